@@ -1,0 +1,6 @@
+/// <summary>
+/// This is an empty class with no members.
+/// </summary>
+public class BattleEnumType {
+
+}

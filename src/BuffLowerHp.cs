@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Raises the holder's cure defence rate for the effect's duration.
+/// </summary>
+public class BuffLowerHp : Buff
+{
+    private float reduceCure;
+
+    public BuffLowerHp(BuffData buffData)
+        : base(buffData)
+    {
+    }
+
+    protected override void SetOperatorValue()
+    {
+        mOperatorValue = GetOverlyingValue(reduceCure);
+    }
+
+    public override void ValueEnable()
+    {
+        if (!isValueEnable)
+        {
+            // Enable and disable add and remove the raw value, not the stacked one, so stacking
+            // does not change what is applied.
+            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate + reduceCure);
+            isValueEnable = true;
+        }
+    }
+
+    public override void ValueDisable()
+    {
+        if (isValueEnable)
+        {
+            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate - reduceCure);
+            isValueEnable = false;
+        }
+    }
+
+    protected override void BuffBecomeEffective()
+    {
+        base.BuffBecomeEffective();
+
+        // Row layout: parameter[0] is the amount and parameter[1] the duration.
+        reduceCure = parameter[0];
+        limitTime = parameter[1];
+        logicType = (int)EnumBuffLogicDef.CONTROL;
+    }
+
+    public override void BuffBecomeInvalid()
+    {
+        base.BuffBecomeInvalid();
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// ACCEPTED is zero, the default task status.
+/// </summary>
+public enum TaskStatus
+{
+    ACCEPTED,
+    OPENED,
+    ACCOMPLISHED,
+    EARNED
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// NONE is the only member.
+/// </summary>
+public enum WeeklyLimitType 
+{
+    NONE = 0
+}
