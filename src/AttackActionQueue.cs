@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataQuery;
 
 /// <summary>
 /// Runs the turn order for a battle. Any skill the player or enemy has saved fires ahead of the

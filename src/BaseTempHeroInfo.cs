@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Events;
 using System.Collections.Generic;
-using TABLE;
 
 /// <summary>
 /// Base for the hero-info template: binds the widgets of the loaded layout to fields, so subclasses

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// Base for the totem-info template. Names and values come as five matched pairs, 0 to 4, so a

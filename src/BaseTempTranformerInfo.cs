@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TABLE;
 
 /// <summary>
 /// Base for the transformer-info template. Only the Props list is a scrolling panel; the three

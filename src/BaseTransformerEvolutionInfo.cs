@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// Base for the evolution-info template; it only binds three text fields found directly under the

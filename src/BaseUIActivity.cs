@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TABLE;
 
 /// <summary>
 /// Base for the activity screen. Unlike the templates, it loads its own layout prefab under its

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// Base for the friend screen with three fixed slots under nodes "0", "1" and "2". Each slot has a

@@ -1,6 +1,4 @@
 using UnityEngine;
-using fogs.proto.msg;
-using fogs.proto.config;
 
 /// <summary>
 /// Base for the battle screen: binds every part of the battle layout to a field by its path under

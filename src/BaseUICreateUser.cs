@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui创建角色界面代码
 /// </summary>

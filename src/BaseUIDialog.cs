@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui对话框代码
 /// </summary>

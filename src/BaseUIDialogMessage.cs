@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui简单提示对话框
 /// </summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Logic;
 /// <summary>
 /// ui钻石界面代码
 /// </summary>

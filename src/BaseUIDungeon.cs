@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui副本界面代码
 /// </summary>

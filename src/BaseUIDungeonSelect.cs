@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Logic;
 /// <summary>
 /// ui副本选择界面代码
 /// </summary>

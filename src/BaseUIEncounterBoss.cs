@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui遇见boss代码
 /// </summary>

@@ -1,4 +1,3 @@
-using Logic;
 /// <summary>
 /// ui兑换代码界面代码
 /// </summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the hero upgrade screen. It loads the layout, caches its widgets and sends clicks and

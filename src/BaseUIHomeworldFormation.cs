@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Loads only the formation layout and binds no widgets. Any binding is left to subclasses.

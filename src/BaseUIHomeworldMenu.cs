@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the home menu. It binds the side menu buttons, the bottom-right function buttons and

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the top resource bar. It binds player info, currency and energy widgets, plus the mail,

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the general loading screen. It binds the blink, label, animation and progress sprites

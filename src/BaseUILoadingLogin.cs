@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the loading screen shown during login. It has the same widget set as BaseUILoading but

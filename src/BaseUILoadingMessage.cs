@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the small connecting message with a mask sprite behind it.

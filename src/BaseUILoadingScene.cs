@@ -1,6 +1,4 @@
 using UnityEngine;
-using Hotfix_LT.UI;
-using Hotfix_LT.Common;
 
 /// <summary>
 /// Base for the scene loading screen, with a progress bar, a label and a model.

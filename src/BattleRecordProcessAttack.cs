@@ -1,5 +1,4 @@
 using UnityEngine;
-using MellaVel.Util;
 
 using System;
 using System.Collections;

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Arrow;
 
-using ASGame;
 
-using Assets;
 
 /// <summary>
 /// Plays the creation cutscene as fifteen segments in actionList. Each segment resets the step

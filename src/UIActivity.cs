@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IZ;
 
 /// <summary>
 /// Event-dungeon list. The server list is fetched again only when the local cache is empty or its

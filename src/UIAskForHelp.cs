@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UICommon;
 
 public class UIAskForHelp : BaseUIAskForHelp, IForward, IModal
 {

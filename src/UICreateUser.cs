@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IZ;
 
 /// <summary>
 /// Hero-selection screen for new players: three heroes stand in a 3D scene, clicking one focuses

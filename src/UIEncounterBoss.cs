@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UICommon;
 
 public class UIEncounterBoss : BaseUIEncounterBoss, IForward, IModal
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using LuaInterface;
-using AssemblyCSharp;
 using System;
 
 public class UIHomeworldMenu : BaseUIHomeworldMenu

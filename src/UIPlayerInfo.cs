@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameFwk;
 
 /// <summary>
 /// Profile screen; it polls the month card every second and lets the player choose a team hero as

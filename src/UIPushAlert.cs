@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ProtoObject;
 using UnityEngine;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Talent;
 
 public class UIWorldBoss : BaseUIWorldBoss, IModal
 {
