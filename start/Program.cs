@@ -1,0 +1,28 @@
+// The start: starts the stand-in servers (unless --no-servers), builds the first scene and runs the
+// engine's frame loop with the console on standard input; the servers end when the game quits.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        bool servers = Array.IndexOf(args, "--no-servers") < 0;
+        if (servers)
+        {
+            var started = StandInServers.Start(new StandInSettings());
+            Engine.UrlMap[started.UpdateUrlPrefix] = started.UpdateUrl;
+        }
+        try
+        {
+            FirstScene.Build();
+            GameConsole.Run(Console.In);
+        }
+        finally
+        {
+            if (servers)
+                StandInServers.Stop();
+        }
+        return 0;
+    }
+}
