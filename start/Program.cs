@@ -10,8 +10,7 @@ public static class Program
         bool servers = Array.IndexOf(args, "--no-servers") < 0;
         if (servers)
         {
-            var started = StandInServers.Start(new StandInSettings());
-            Engine.UrlMap[started.UpdateUrlPrefix] = started.UpdateUrl;
+            GameServer.StandInServers.Start(GameServer.StandInSettings.FromEnvironment());
         }
         try
         {
