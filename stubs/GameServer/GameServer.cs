@@ -42,18 +42,18 @@ namespace GameServer
 		public const string ErrVersion = "core.versionUpdate";
 		public const string ErrUnknownOp = "core.notSupported";
 		public const string ErrNameEmpty = "user.nameEmpty";
-		public const string ErrNameExist = "user.nameExist";
+		public const string ErrNameExist = "user.nameExists";
 		public const string ErrCreated = "user.created";
 		public const string ErrUserNotFound = "user.notFound";
-		public const string ErrGoldLack = "user.goldLack";
+		public const string ErrGoldLack = "user.goldNotEnough";
 		public const string ErrRewardGot = "user.loginRewardGot";
 		public const string ErrHeroNotFound = "hero.notFound";
 		public const string ErrPosition = "hero.positionErr";
-		public const string ErrTeamEmpty = "hero.teamEmpty";
+		public const string ErrTeamEmpty = "hero.lastInTeam";
 		public const string ErrDevour = "hero.devourErr";
-		public const string ErrLevelMax = "hero.levelMax";
-		public const string ErrStarMax = "hero.starMax";
-		public const string ErrLevelLack = "hero.levelLack";
+		public const string ErrLevelMax = "hero.maxLevel";
+		public const string ErrStarMax = "hero.maxStar";
+		public const string ErrLevelLack = "hero.levelNotEnough";
 
 		private class Reply
 		{
