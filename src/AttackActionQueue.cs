@@ -50,7 +50,7 @@ public class AttackActionQueue : IBattleInstance
 			
 		// For example, with BATTLE_ROUND_MAX 30 and ROUND_NEED_TIP_COUNT 5, the tip shows from
 		// round 25 onward.
-		if (Constant.BATTLE_ROUND_MAX - currentNormalRoundCount <= ROUND_NEED_TIP_COUNT) {
+		if (BattleGlobe.BATTLE_ROUND_ALL - currentNormalRoundCount <= ROUND_NEED_TIP_COUNT) {
 			
 			UIManager.Get<UIBattle> ().ShowRoundTip (currentNormalRoundCount);
 		}
@@ -64,7 +64,7 @@ public class AttackActionQueue : IBattleInstance
 			//保存时候,加入时间.用来排列点击队列
 			attackAction.saveTime = BattleGlobe.GetInstance ().BattleDurationTime;
 		}
-		if (camp == BattleData.CAMP_PLAYER) {
+		if (camp == BattleGlobe.CAMP_PLAYER) {
 			playerSkillAttackAction = attackAction;
 		} else {
 			enemySkillAttackAction = attackAction;
@@ -73,7 +73,7 @@ public class AttackActionQueue : IBattleInstance
 
 	public AttackAction GetAttackAction (int camp)
 	{
-		if (camp == BattleData.CAMP_PLAYER) {
+		if (camp == BattleGlobe.CAMP_PLAYER) {
 			return playerSkillAttackAction;
 		} else {
 			return enemySkillAttackAction;
@@ -84,14 +84,14 @@ public class AttackActionQueue : IBattleInstance
 	/// Rebuilds the order by alternating player and enemy: P0, E0, P1, E1 and so on. Once the
 	/// shorter side runs out, the longer side's remaining actors follow in a row.
 	/// </summary>
-	public void ResetQueue (bool isResetIndex)
+	public void ResetQueue (bool isResetIndex = true)
 	{
 		normalAttackActionList.Clear ();
 		List <BattleData> playBattleDatalist = new List<BattleData> ();
 		List <BattleData> enemyBattleDatalist = new List<BattleData> ();
-		for (int i = 0; i < PositionData.COUNT; i++) {
-			BattleData bd = BattleGlobe.GetInstance ().GetRealityCampHeroBattleData (BattleData.CAMP_PLAYER, i);
-			BattleData bd2 = BattleGlobe.GetInstance ().GetRealityCampHeroBattleData (BattleData.CAMP_ENEMY, i);
+		for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++) {
+			BattleData bd = BattleGlobe.GetInstance ().GetRealityCampHeroBattleData (BattleGlobe.CAMP_PLAYER, i);
+			BattleData bd2 = BattleGlobe.GetInstance ().GetRealityCampHeroBattleData (BattleGlobe.CAMP_ENEMY, i);
 			if (!bd.IsEmpty) {
 				playBattleDatalist.Add (bd);
 			}
@@ -172,8 +172,8 @@ public class AttackActionQueue : IBattleInstance
 	{
 		roundChange = false;
 		//回合是否开始切换.
-		if (BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleData.CAMP_ENEMY) == null ||
-		   BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleData.CAMP_PLAYER) == null) {
+		if (BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleGlobe.CAMP_ENEMY) == null ||
+		   BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleGlobe.CAMP_PLAYER) == null) {
 			//任意一方为不存在
 			return;
 		}
@@ -209,8 +209,8 @@ public class AttackActionQueue : IBattleInstance
 			if (IsAttackActionCanUse (prefreAttackAction)) {
 				CastAttackAction (prefreAttackAction);
 				//释放技能后立刻隐藏,为了让技能只修改一回
-				if (prefreAttackAction.camp == BattleData.CAMP_PLAYER && UIManager.Exist<UIBattle> ()) {
-					UISkillReady skillReady = UIManager.Get<UIBattle> ().GetUIReadySkillIcon (BattleData.CAMP_PLAYER);
+				if (prefreAttackAction.camp == BattleGlobe.CAMP_PLAYER && UIManager.Exist<UIBattle> ()) {
+					UISkillReady skillReady = UIManager.Get<UIBattle> ().GetUIReadySkillIcon (BattleGlobe.CAMP_PLAYER);
 					//移动技能图标.
 					skillReady.SkillReadyMoveToFire ();
 				}
@@ -288,7 +288,7 @@ public class AttackActionQueue : IBattleInstance
 
 	public bool IsBeyondRoundMax ()
 	{
-		return currentNormalRoundCount >= Constant.BATTLE_ROUND_MAX;
+		return currentNormalRoundCount >= BattleGlobe.BATTLE_ROUND_ALL;
 	}
 
 	/// <summary>

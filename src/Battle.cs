@@ -32,10 +32,10 @@ public abstract class Battle
         BattleCameraController.GetInstance().SetCameraOpreate(false);
         //释放Action Buff
         Time.timeScale = 1;       
-        globe.ClearCampAllBuffs(BattleGlobe.PLAYER_CAMP);
+        globe.ClearCampAllBuffs(BattleGlobe.CAMP_PLAYER);
         globe.ClearCampAllBuffs(BattleGlobe.CAMP_ENEMY);
         battleUI.RemoveActorAllUI(BattleGlobe.CAMP_ENEMY);//隐藏头顶UI
-        battleUI.RemoveActorAllUI(BattleGlobe.PLAYER_CAMP);//隐藏头顶UI
+        battleUI.RemoveActorAllUI(BattleGlobe.CAMP_PLAYER);//隐藏头顶UI
         Renderer[] mapRenderer = GameObject.Find("Map").GetComponentsInChildren<Renderer>();//关闭场景背景的隐藏
         foreach (Renderer r in mapRenderer)
         {
@@ -61,11 +61,11 @@ public abstract class Battle
 
         if (lastIndex == 5)//攻击顺序是机械
         {
-            actorBattle = globe.GetCampMachineActorBattle(BattleGlobe.PLAYER_CAMP);
+            actorBattle = globe.GetCampMachineActorBattle(BattleGlobe.CAMP_PLAYER);
         }
         else
         {
-            actorBattle = globe.GetCampHeroActorBattle(BattleGlobe.PLAYER_CAMP, lastIndex);
+            actorBattle = globe.GetCampHeroActorBattle(BattleGlobe.CAMP_PLAYER, lastIndex);
         }
         if (BattleGlobe.GetInstance().dungeon.dungeonType == EnumDungeonType.FIRENDBOSS)
         {
@@ -80,7 +80,7 @@ public abstract class Battle
         //恢复数据到原始状态
         for (int i = 0; i < 5; i++)
         {
-            BattleData enemyHeroData = BattleGlobe.GetInstance().GetRealityCampHeroBattleData(BattleGlobe.PLAYER_CAMP, i);
+            BattleData enemyHeroData = BattleGlobe.GetInstance().GetRealityCampHeroBattleData(BattleGlobe.CAMP_PLAYER, i);
             BattleData playerHeroData = BattleGlobe.GetInstance().GetRealityCampHeroBattleData(BattleGlobe.CAMP_ENEMY, i);
 
             if (!enemyHeroData.IsEmpty && enemyHeroData.actorBattle != actorBattle)
@@ -92,7 +92,7 @@ public abstract class Battle
                 playerHeroData.IsEmpty = true;              
             }
         }
-        BattleData enemyMachineData = BattleGlobe.GetInstance().GetCampMachineBattleData(BattleGlobe.PLAYER_CAMP);
+        BattleData enemyMachineData = BattleGlobe.GetInstance().GetCampMachineBattleData(BattleGlobe.CAMP_PLAYER);
         BattleData playerMachineData = BattleGlobe.GetInstance().GetCampMachineBattleData(BattleGlobe.CAMP_ENEMY);
 
         if (!enemyMachineData.IsEmpty && enemyMachineData.actorBattle != actorBattle)
@@ -150,8 +150,8 @@ public abstract class Battle
     //在池子中加载玩家
     public virtual void LoadPlayer(EnumActorPosType posType) 
     {        
-        LoadRealBattleData(posType, BattleGlobe.PLAYER_CAMP, 0);
-        LoadRealBattleUI(BattleGlobe.PLAYER_CAMP);
+        LoadRealBattleData(posType, BattleGlobe.CAMP_PLAYER, 0);
+        LoadRealBattleUI(BattleGlobe.CAMP_PLAYER);
     }
     //在池子中加载敌人
     public virtual void LoadEnemy(EnumActorPosType posType)
@@ -190,7 +190,7 @@ public abstract class Battle
                 {
 
                     Hero heroInfo = new Hero(hero);
-                    battleDatas[j] = CreatHeroBattleData(heroInfo, BattleGlobe.PLAYER_CAMP, j,Global.Player.Level);
+                    battleDatas[j] = CreatHeroBattleData(heroInfo, BattleGlobe.CAMP_PLAYER, j,Global.Player.Level);
                 }
             }
             dungeon.playerBattleDatas.Add(battleDatas);
@@ -199,7 +199,7 @@ public abstract class Battle
             if (machine != null)
             {
                 Transformer mtransForm = new Transformer((Hashtable)s["mb"]);
-                dungeon.playerMachineBattleDatas[i] = CreatMachine(mtransForm, BattleGlobe.PLAYER_CAMP, Global.Player.Level); //初始化机械
+                dungeon.playerMachineBattleDatas[i] = CreatMachine(mtransForm, BattleGlobe.CAMP_PLAYER, Global.Player.Level); //初始化机械
             }
         }
     }
@@ -212,7 +212,7 @@ public abstract class Battle
             Hero hero = heros[i];
             if (hero != null)
             {
-                battleDatas[i] = CreatHeroBattleData(hero, BattleGlobe.PLAYER_CAMP, i, Global.Player.Level);
+                battleDatas[i] = CreatHeroBattleData(hero, BattleGlobe.CAMP_PLAYER, i, Global.Player.Level);
             }
         }
         dungeon.playerBattleDatas.Add(battleDatas);
@@ -220,7 +220,7 @@ public abstract class Battle
         dungeon.playerMachineBattleDatas = new BattleData[1];
         if (machine != null)
         {
-            dungeon.playerMachineBattleDatas[0] = CreatMachine(machine, BattleGlobe.PLAYER_CAMP, Global.Player.Level);//初始化机械
+            dungeon.playerMachineBattleDatas[0] = CreatMachine(machine, BattleGlobe.CAMP_PLAYER, Global.Player.Level);//初始化机械
         }
     }
 
@@ -336,7 +336,7 @@ public abstract class Battle
             if (!battleDatas[i].IsEmpty)
             {
                 BattleData d = battleDatas[i];
-                if (BattleGlobe.BattleProcessType == EnumBattleProcessType.NORMAL)
+                if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
                 {
                     if (d.skillid > 0)
                     {
@@ -348,7 +348,7 @@ public abstract class Battle
                         d.fitSkill.LoadSkill(actorCamp, i, SkillIconType.FIT_SKILL);
 						battleUI.LoadSkillIcon(d.fitSkillid, actorCamp, i, SkillIconType.FIT_SKILL);
                     }
-					if (actorCamp == BattleGlobe.PLAYER_CAMP)
+					if (actorCamp == BattleGlobe.CAMP_PLAYER)
 					{
 						battleUI.LoadPlayerSubBoold(i,d.heroId);
 					}
@@ -371,7 +371,7 @@ public abstract class Battle
 	{
 		BattleData[] battleDatas = null;
         BattleData machineData = null;
-		if (actorCamp == BattleGlobe.PLAYER_CAMP)
+		if (actorCamp == BattleGlobe.CAMP_PLAYER)
 		{
 			battleDatas = (BattleData[])globe.dungeon.playerBattleDatas[pos];
             machineData = globe.dungeon.playerMachineBattleDatas[pos];
@@ -441,7 +441,7 @@ public abstract class Battle
 			case EnumActorPosType.PLACE:
 				return t.position;
 			case EnumActorPosType.NEED_RUN:
-				if (camp == BattleGlobe.PLAYER_CAMP)
+				if (camp == BattleGlobe.CAMP_PLAYER)
 				{
 					return new Vector3(t.position.x + globe.mapScript.mapMoveDistance / 2, t.position.y, t.position.z);
 				}

@@ -104,7 +104,7 @@ public class BattleActivity : Battle
         // Replays and other process types end straight away.
         if (result == EnumBattleResult.WIN)
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.BATTLE)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 mHttp.Request(Protocol.PackBattleFinish(dungeon.id,
                     ReplyManager.GetInstance().GetBattleRecordSaveData(), 0), true, true);
@@ -213,14 +213,14 @@ public class BattleActivity : Battle
                     Hero hero = allHeros[j];
                     if (hero != null)
                     {
-                        battleData[j] = CreatHeroBattleData(hero, (int)EnumBattleLayout.FRIEND, j, Global.Player.Level);
+                        battleData[j] = CreatHeroBattleData(hero, BattleGlobe.CAMP_PLAYER, j, Global.Player.Level);
                     }
                 }
                 dungeon.playerBattleDatas.Add(battleData);
                 Transformer trans = Global.Player.BattleTrans;
                 if (trans != null)
                 {
-                    dungeon.playerMachineBattleDatas[i] = CreatMachine(trans, (int)EnumBattleLayout.FRIEND, Global.Player.Level);
+                    dungeon.playerMachineBattleDatas[i] = CreatMachine(trans, BattleGlobe.CAMP_PLAYER, Global.Player.Level);
                 }
             }
             else
@@ -234,7 +234,7 @@ public class BattleActivity : Battle
                     if (hashTableHero != null)
                     {
                         Hero hero = new Hero(hashTableHero);
-                        battleData[j] = CreatHeroBattleData(hero, (int)EnumBattleLayout.FRIEND, j, levle);
+                        battleData[j] = CreatHeroBattleData(hero, BattleGlobe.CAMP_PLAYER, j, levle);
                     }
                 }
                 dungeon.playerBattleDatas.Add(battleData);
@@ -242,7 +242,7 @@ public class BattleActivity : Battle
                 if (hashTransformer != null)
                 {
                     Transformer trans = new Transformer(hashTransformer);
-                    dungeon.playerMachineBattleDatas[i] = CreatMachine(trans, (int)EnumBattleLayout.FRIEND, levle);
+                    dungeon.playerMachineBattleDatas[i] = CreatMachine(trans, BattleGlobe.CAMP_PLAYER, levle);
                 }
             }
         }
@@ -284,7 +284,7 @@ public class BattleActivity : Battle
                             {
                                 Monster hero = new Monster((int)hashTableHero["id"]);
 
-                                battleData[k] = CreatMonsterBattleData(hero, (int)EnumBattleLayout.ENEMY, k);
+                                battleData[k] = CreatMonsterBattleData(hero, BattleGlobe.CAMP_ENEMY, k);
                                 if (hashTableHero["drop"] != null)
                                 {
 
@@ -306,7 +306,7 @@ public class BattleActivity : Battle
                         if (monsters["mb"] != null)
                         {
                             Transformer trans = new Transformer((Hashtable)monsters["mb"]);
-                            dungeon.enemyMachineBattleDatas[i] = CreatMachine(trans, (int)EnumBattleLayout.ENEMY, 0);
+                            dungeon.enemyMachineBattleDatas[i] = CreatMachine(trans, BattleGlobe.CAMP_ENEMY, 0);
                         }
 
                         break;

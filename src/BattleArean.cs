@@ -38,7 +38,7 @@ public class BattleArean : Battle
             if (hashTableDefendHero != null)
             {
                 Hero hero = new Hero(hashTableDefendHero);
-                battleData[i] = CreatHeroBattleData(hero, (int)EnumBattleLayout.ENEMY,
+                battleData[i] = CreatHeroBattleData(hero, BattleGlobe.CAMP_ENEMY,
                     i, 0);
             }
         }
@@ -50,7 +50,7 @@ public class BattleArean : Battle
         {
             Transformer tran = new Transformer(hashTransformer);
             dungeon.enemyMachineBattleDatas[0] = CreatMachine(tran,
-                (int)EnumBattleLayout.ENEMY, 0);
+                BattleGlobe.CAMP_ENEMY, 0);
         }
     }
     /// <summary>
@@ -93,7 +93,7 @@ public class BattleArean : Battle
                     if (id > 0)
                     {
                         Monster monster = new Monster(id);
-                        battleData[i] = CreatMonsterBattleData(monster, (int)EnumBattleLayout.ENEMY, i);
+                        battleData[i] = CreatMonsterBattleData(monster, BattleGlobe.CAMP_ENEMY, i);
                     }
                 }
                 dungeon.enemyBattleDatas.Add(battleData);
@@ -103,7 +103,7 @@ public class BattleArean : Battle
                 int mobId = int.Parse(mobrow[9]);
                 if (mobId > 0)
                 {
-                    dungeon.enemyMachineBattleDatas[0] = CreatMachine(new Transformer(mobId), (int)EnumBattleLayout.ENEMY, 0);
+                    dungeon.enemyMachineBattleDatas[0] = CreatMachine(new Transformer(mobId), BattleGlobe.CAMP_ENEMY, 0);
                 }
                 BattleGlobe.GetInstance().dungeon = dungeon;
             });
@@ -136,7 +136,7 @@ public class BattleArean : Battle
         battleResult = result;
         if (result == EnumBattleResult.WIN)
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.BATTLE)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 Global.Http.Request(Protocol.PackArenaFinish(globe.dungeon.arenType, globe.dungeon.arenUserid
                     , ReplyManager.GetInstance().GetBattleRecordSaveData()), true, true);
@@ -148,7 +148,7 @@ public class BattleArean : Battle
         }
         else if (result == EnumBattleResult.LOSE)
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.BATTLE)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 Global.Http.Request(Protocol.PackArenaFinish(globe.dungeon.arenType, globe.dungeon.arenUserid
                     , ReplyManager.GetInstance().GetBattleRecordSaveData()), true, true);

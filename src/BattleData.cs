@@ -263,7 +263,7 @@ public class BattleData : ICodeRecord
 				this.battleDataType = EnumBattleDataType.HERO;
 				// The scene actor exists only in the AYSNC run mode. The actorBattle getter
 				// returns null in VIRTUAL mode.
-				if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC) {
+				if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY) {
 					if (actorBattle != null) {
 						actorBattle.ReleaseModel ();
 						actorBattle.StopAllThings ();
@@ -528,7 +528,7 @@ public class BattleData : ICodeRecord
         if (this.isActorDeath == false)
             return;
 
-		if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC) {
+		if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY) {
 			// If a model still exists it is re-shown. Otherwise a new one is loaded from the
 			// movement id for the current type and level.
 			if (actorBattle.Model != null)
@@ -1016,7 +1016,7 @@ public class BattleData : ICodeRecord
 
         // Visual refresh is skipped in VIRTUAL mode and when the battle is skipped. Only the state
         // above is updated then.
-        if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
+        if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
         {
             this.actorBattle.ResetPlayerBuffAnim();
             this.actorBattle.ResetActorStatus();
@@ -1035,7 +1035,7 @@ public class BattleData : ICodeRecord
             
         this.ResetOwnerControlBuffType();
 
-        if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
+        if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
         {
             this.actorBattle.ResetPlayerBuffAnim();
             this.actorBattle.ResetActorStatus();
@@ -1055,7 +1055,7 @@ public class BattleData : ICodeRecord
         this.buffList.Clear();
         this.ResetOwnerControlBuffType();
 
-        if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
+        if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
         {
             this.actorBattle.ResetPlayerBuffAnim();
 			if (UIManager.Get<UIBattle> () != null)
@@ -1135,7 +1135,7 @@ public class BattleData : ICodeRecord
 
         if (this.isActorDeath == true)
         {
-            if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
+            if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP)
             {
                 this.actorBattle.ActorToBeDead();
             }
@@ -1147,7 +1147,7 @@ public class BattleData : ICodeRecord
         else
         {
             // Frozen units do not play the hit reaction, animation 6.
-            if (BattleGlobe.RunTimeType == EnumRunTimeType.AYSNC && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP && this.isOwnerControlBuffFreeze == false)
+            if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY && BattleGlobe.BattleSkipType != EnumBattleSkipType.SKIP && this.isOwnerControlBuffFreeze == false)
             {
                 this.actorBattle.PlayActorAnimation(6, 1f);
             }

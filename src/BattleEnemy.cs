@@ -32,7 +32,7 @@ public class BattleEnemy : Battle
         battleResult = result;
         if (result == EnumBattleResult.WIN)
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.NORMAL)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 int isFullStar = 0;
                 if (Global.Player.InstancesFighted.ContainsKey(BattleGlobe.GetInstance().dungeon.id))

@@ -19,7 +19,7 @@ public class BattleEntrance {
 		int costenergy = DataBase.SelectWhereInt ("Dungeon", 5, dungeonId); //副本id 5列表示使用的体力
 		// Stamina is checked first, so a player with no stamina sees the stamina prompt before any
 		// bag or hero-slot warning.
-		if (!FastConsume.Use ("体力", costenergy, Global.Player.Energy,Global.Player.EnergyMax, new int[]{3,(int)MenuResType.DUNGEON,(int)MenuResType.EASY_DUNGEON}, (int)ConsumeType.ENERGY, (int)SubConsumeType.DUNGEON, -1, Global.Player.RestEnergyNum,false, continuevalue))
+		if (!FastConsume.Use ("体力", costenergy, Global.Player.Energy,Global.Player.EnergyMax, new int[]{3,ItemKey.DAMIANBAO,ItemKey.XIAOMIANBAO}, ItemKey.MIANBAO, ShopKey.MIANBAO, -1, Global.Player.RestEnergyNum,false, continuevalue))
 			return;
 		if (!Global.Player.HasEmptySlot ()) 
 		{
@@ -63,7 +63,7 @@ public class BattleEntrance {
 			UIManager.Alert ("今日挑战次数已用完！！");
 			return;
 		}
-		if(!FastConsume.Use ("体力", costenergy, Global.Player.Energy,Global.Player.EnergyMax, new int[]{3,(int)MenuResType.EASY_DUNGEON,(int)MenuResType.DUNGEON}, (int)ConsumeType.ENERGY, (int)SubConsumeType.DUNGEON, -1, Global.Player.RestEnergyNum, false,()=>{LoadFinsh();}))
+		if(!FastConsume.Use ("体力", costenergy, Global.Player.Energy,Global.Player.EnergyMax, new int[]{3,ItemKey.XIAOMIANBAO,ItemKey.DAMIANBAO}, ItemKey.MIANBAO, ShopKey.MIANBAO, -1, Global.Player.RestEnergyNum, false,()=>{LoadFinsh();}))
 			return;
 
 		if (!Global.Player.HasEmptySlot ()) 
@@ -176,7 +176,7 @@ public class BattleEntrance {
 		}
 		// A mining battle costs 6 vigour (PK energy). The request is sent only if the charge
 		// succeeds.
-		if(FastConsume.Use ("活力", 6, Global.Player.PKEnergy,Global.Player.PKEnergyMax, new int[]{5,(int)MenuResType.PK}, (int)ConsumeType.PKSTR, (int)SubConsumeType.PK1, -1, Global.Player.RestPKEnergyNum,false, LoadFinsh))
+		if(FastConsume.Use ("活力", 6, Global.Player.PKEnergy,Global.Player.PKEnergyMax, new int[]{5,ItemKey.HUOLIYAOSHUIXIAO}, ItemKey.HUOLIYAOSHUI, ShopKey.HUOLIYAOSHUI, -1, Global.Player.RestPKEnergyNum,false, LoadFinsh))
 		{
 			BattleInfoManager.Creat<BattleOre>().RequestIn(type,formulaId,enemyid,chipid,vsname,isEnemies,LoadFinsh);
 		}

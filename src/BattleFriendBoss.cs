@@ -62,7 +62,7 @@ public class BattleFriendBoss : Battle
         battleResult = result;
         if (result == EnumBattleResult.WIN)  
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.NORMAL)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 int maxHP = globe.dungeon.friendBossStartHp;
                 int lastHp =(int) globe.GetRealityCampHeroBattleData(BattleGlobe.CAMP_ENEMY, BattleFriendBoss.BATTLE_FRIEND_POS).hp;
@@ -79,7 +79,7 @@ public class BattleFriendBoss : Battle
         }
         else if (result == EnumBattleResult.LOSE)
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.NORMAL)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
             {
                 int maxHP = globe.dungeon.friendBossStartHp;
                 int lastHp = (int)globe.GetRealityCampHeroBattleData(BattleGlobe.CAMP_ENEMY, BattleFriendBoss.BATTLE_FRIEND_POS).hp;

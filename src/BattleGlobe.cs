@@ -261,7 +261,7 @@ public class BattleGlobe
 		// Each slot keeps its preallocated BattleData object. Empty slots are only flagged and
 		// keep their old fields. A null entry in battleDatas marks the slot empty. battleDatas
 		// must hold at least ACTOR_COUNT entries.
-		if(actorCamp == (int)EnumActorCamp.PLAYER)
+		if(actorCamp == CAMP_PLAYER)
 		{
 			for(int i = 0; i < ACTOR_COUNT; i ++)
 			{
@@ -296,7 +296,7 @@ public class BattleGlobe
 	/* 设置机械数据 */
 	public void SetMachineData(int actorCamp, BattleData battleData)
 	{
-		if(actorCamp == (int)EnumActorCamp.PLAYER)
+		if(actorCamp == CAMP_PLAYER)
 		{
 			if(battleData == null)
 			{
@@ -377,8 +377,8 @@ public class BattleGlobe
 	{
 		for(int i = 0; i < ACTOR_COUNT; i ++)
 		{
-			BattleData playerBattleData = BattleGlobe.GetInstance().GetVirtualCampHeroBattleData((int)EnumActorCamp.PLAYER, i);
-			BattleData enemyBattleData = BattleGlobe.GetInstance().GetVirtualCampHeroBattleData((int)EnumActorCamp.ENEMY, i);
+			BattleData playerBattleData = BattleGlobe.GetInstance().GetVirtualCampHeroBattleData(CAMP_PLAYER, i);
+			BattleData enemyBattleData = BattleGlobe.GetInstance().GetVirtualCampHeroBattleData(CAMP_ENEMY, i);
 			
 			if(!playerBattleData.IsEmpty)
 			{
@@ -403,7 +403,7 @@ public class BattleGlobe
 	/* 获取指定队伍虚拟数据 */
 	public BattleData[] GetVirtualCampHeroBattleDatas(int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			return virtualPlayerBattleDatas;
 		}
@@ -420,7 +420,7 @@ public class BattleGlobe
 	/* 获取指定队伍现实数据 */	
 	public BattleData[] GetRealityCampHeroBattleDatas(int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			return realityPlayerBattleDatas;
 		}
@@ -458,7 +458,7 @@ public class BattleGlobe
 	/* 获取指定方阵营角色战斗对象 */
 	public ActorBattle[] GetCampHeroActorBattles(int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			return playerActorBattles;
 		}
@@ -484,7 +484,7 @@ public class BattleGlobe
 	/* 获取机械数据 */
 	public BattleData GetCampMachineBattleData(int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			return playerMachineBattleData;
 		}
@@ -494,7 +494,7 @@ public class BattleGlobe
 	/* 检查是否为自方阵营 */
 	public bool isPlayerCamp(int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			return true;
 		}
@@ -506,27 +506,27 @@ public class BattleGlobe
 	{
 		if(isPlayerCamp(camp))
 		{
-			return (int)EnumActorCamp.ENEMY;
+			return CAMP_ENEMY;
 		}
-		return (int)EnumActorCamp.PLAYER;
+		return CAMP_PLAYER;
 	}
 	
 	/* 将表中的攻击类型值转换为枚举类型 */
 	public EnumBattleAttackType GetBattleAttackTypeByTableValue(int attackType)
 	{
-		if(attackType == (int)EnumTableBattleAttackType.NORMAL)
+		if(attackType == (int)EnumBattleAttackType.NORMAL)
 		{
 			return EnumBattleAttackType.NORMAL;
 		}
-		else if(attackType == (int)EnumTableBattleAttackType.SKILL)
+		else if(attackType == (int)EnumBattleAttackType.SKILL)
 		{
 			return EnumBattleAttackType.SKILL;
 		}
-		else if(attackType == (int)EnumTableBattleAttackType.FIT)
+		else if(attackType == (int)EnumBattleAttackType.FIT_SKILL)
 		{
 			return EnumBattleAttackType.FIT_SKILL;
 		}
-		else if(attackType == (int)EnumTableBattleAttackType.MACHINE)
+		else if(attackType == (int)EnumBattleAttackType.MACHINE_SKILL)
 		{
 			return EnumBattleAttackType.MACHINE_SKILL;
 		}
@@ -536,15 +536,15 @@ public class BattleGlobe
 	/* 将表中的受击类型值转换为枚举类型 */
 	public EnumBattleHurtType GetBattleHurtTypeByTableValue(int hurtType)
 	{
-		if(hurtType == (int)EnumTableBattleHurtType.NONE)
+		if(hurtType == (int)EnumBattleHurtType.NONE)
 		{
 			return EnumBattleHurtType.NONE;
 		}
-		else if(hurtType == (int)EnumTableBattleHurtType.PHYSICS)
+		else if(hurtType == (int)EnumBattleHurtType.PHYSICS)
 		{
 			return EnumBattleHurtType.PHYSICS;
 		}
-		else if(hurtType == (int)EnumTableBattleHurtType.MAGIC)
+		else if(hurtType == (int)EnumBattleHurtType.MAGIC)
 		{
 			return EnumBattleHurtType.MAGIC;
 		}
@@ -633,7 +633,7 @@ public class BattleGlobe
 	/* 对战斗对象池中指定进度位置对象做释放内存不 */
 	public void ReleasePrefabProgress(int progress, int camp)
 	{
-		if(camp == (int)EnumActorCamp.PLAYER)
+		if(camp == CAMP_PLAYER)
 		{
 			if(dungeon.playerBattleDatas[progress] != null)
 			{
@@ -649,7 +649,7 @@ public class BattleGlobe
 					ReleasePrefabWithBattleData(dungeon.playerMachineBattleDatas[progress]);
 				}
 		}
-		else if(camp == (int)EnumActorCamp.ENEMY)
+		else if(camp == CAMP_ENEMY)
 		{
 			if(dungeon.enemyBattleDatas[progress] != null)
 			{
@@ -677,7 +677,7 @@ public class BattleGlobe
 
 		// Pool key is "Actor/" plus the movement note. ReleasePrefabWithBattleData removes the
 		// same key.
-		string name = DataBase.SelectWhere("Heromovement",(int)EnumDBTableHeromovement.NOTE, battleData.GetHeroMovementId());
+		string name = DataBase.SelectWhere("Heromovement",DB.HEROMOVEMENT_RESNAME, battleData.GetHeroMovementId());
 
 		// 针对角色资源
 		ObjectPool.Add("Actor/"+name, Global.AssetBundleActor, 1, true);
@@ -703,7 +703,7 @@ public class BattleGlobe
 			return;
 		}
 		
-		string name = DataBase.SelectWhere("Heromovement",(int)EnumDBTableHeromovement.NOTE, battleData.GetHeroMovementId());
+		string name = DataBase.SelectWhere("Heromovement",DB.HEROMOVEMENT_RESNAME, battleData.GetHeroMovementId());
 		
 		// 针对角色资源
 		ObjectPool.Remove("Actor/"+name);
@@ -726,7 +726,7 @@ public class BattleGlobe
 		// A skill id of 0 means no skill.
 		if(skillId == 0) return;
 
-		string skillEffectName = DataBase.SelectWhere("Skill", (int)EnumDBTableSkill.EFFECT_NOTE, skillId);
+		string skillEffectName = DataBase.SelectWhere("Skill", DB.SKILL_CARTOON, skillId);
 		ArrayList list = BattleGlobe.GetInstance().GetSkillEffectByName(skillEffectName);
 		
 		int listCount = list.Count;
@@ -748,7 +748,7 @@ public class BattleGlobe
 	/* 将技能特效资源放入对象池 */
 	private void CacheSkillEffect(int skillId)
 	{
-		string skillEffectName = DataBase.SelectWhere("Skill", (int)EnumDBTableSkill.EFFECT_NOTE, skillId);
+		string skillEffectName = DataBase.SelectWhere("Skill", DB.SKILL_CARTOON, skillId);
 		ArrayList list = BattleGlobe.GetInstance().GetSkillEffectByName(skillEffectName);
 		foreach (Hashtable commandEffectObj in list)
 		{
@@ -805,7 +805,7 @@ public class BattleGlobe
 		battleBeginTime = Time.time;
 
 		// 开始回放
-		if(BattleProcessType == EnumBattleProcessType.NORMAL)
+		if(BattleProcessType == EnumBattleProcessType.REALTIME)
 		{
 			BattleRecordCreator.GetInstance().CreateBattleRecordDungeonInfo();
 		}
@@ -838,18 +838,18 @@ public class BattleGlobe
 		
 		for(int i = 0; i < ACTOR_COUNT; i ++)
 		{
-			BattleData bd = GetRunTimeCampHeroBattleData((int)EnumActorCamp.PLAYER, i);
+			BattleData bd = GetRunTimeCampHeroBattleData(CAMP_PLAYER, i);
 			if(!bd.IsEmpty)
 			{
 				bd.actorBattle.Model.gameObject.SetActive(false);
-				UIManager.Get<UIBattle>().ToggleActorUI((int)EnumActorCamp.PLAYER, i, false);
+				UIManager.Get<UIBattle>().ToggleActorUI(CAMP_PLAYER, i, false);
 			}
 		}
-		BattleData bd1 = GetCampMachineBattleData((int)EnumActorCamp.PLAYER);
+		BattleData bd1 = GetCampMachineBattleData(CAMP_PLAYER);
 		if(!bd1.IsEmpty)
 		{
 			bd1.actorBattle.Model.gameObject.SetActive(false);
-			UIManager.Get<UIBattle>().ToggleMachineUI((int)EnumActorCamp.PLAYER, false);
+			UIManager.Get<UIBattle>().ToggleMachineUI(CAMP_PLAYER, false);
 		}
 	}
 	
@@ -859,7 +859,7 @@ public class BattleGlobe
 		string musicName = string.Empty;
 		if(dungeon.dungeonType == EnumDungeonType.MONSTER)
 		{
-			musicName = DataBase.SelectWhere("Dungeon", (int)EnumDBTableDungeon.MUSIC_NAME, dungeon.id);
+			musicName = DataBase.SelectWhere("Dungeon", DB.DUNGEON_MUSIC, dungeon.id);
 		}
 		else if(dungeon.dungeonType == EnumDungeonType.ACTIVITY)
 		{
@@ -933,13 +933,13 @@ public class BattleGlobe
 		{
 			playerTransform[i] = ObjectUtil.Find("BattlePos/PlayerForce/" + i, ActorPoint);
 			playerActorBattles[i] = playerTransform[i].GetComponent<ActorBattle>();
-			realityPlayerBattleDatas[i] = new BattleData((int)EnumActorCamp.PLAYER, i);
-			virtualPlayerBattleDatas[i] = new BattleData((int)EnumActorCamp.PLAYER, i);
+			realityPlayerBattleDatas[i] = new BattleData(CAMP_PLAYER, i);
+			virtualPlayerBattleDatas[i] = new BattleData(CAMP_PLAYER, i);
 
 			enemyTransform[i] = ObjectUtil.Find("BattlePos/EnemyForce/" + i, ActorPoint);
 			enemyActorBattles[i] = enemyTransform[i].GetComponent<ActorBattle>();
-			realityEnemyBattleDatas[i] = new BattleData((int)EnumActorCamp.ENEMY, i);
-			virtualEnemyBattleDatas[i] = new BattleData((int)EnumActorCamp.ENEMY, i);
+			realityEnemyBattleDatas[i] = new BattleData(CAMP_ENEMY, i);
+			virtualEnemyBattleDatas[i] = new BattleData(CAMP_ENEMY, i);
 			
 			//友方boss战斗和世界boss战斗把boss往后移三个单位
 			if(dungeon.dungeonType == EnumDungeonType.FIRENDBOSS || dungeon.dungeonType == EnumDungeonType.WORLDBOSS)
@@ -963,8 +963,8 @@ public class BattleGlobe
 		enemyMachineTransform = ObjectUtil.Find("BattlePos/EnemyForce/5",ActorPoint);
 		playerMachineActorBattle = playerMachineTransform.GetComponent<ActorBattle>();	
 		enemyMachineActorBattle = enemyMachineTransform.GetComponent<ActorBattle>();
-		playerMachineBattleData = new BattleData((int)EnumActorCamp.PLAYER, 5);
-		enemyMachineBattleData = new BattleData((int)EnumActorCamp.ENEMY, 5);
+		playerMachineBattleData = new BattleData(CAMP_PLAYER, 5);
+		enemyMachineBattleData = new BattleData(CAMP_ENEMY, 5);
 	}
 
 	/* 机械怒气增加 */
@@ -1227,9 +1227,9 @@ public class BattleGlobe
 		// MACHINE_COUNT.
 		if(GetInstance().dungeon.GetCurrDungeonNeedTeamMove())
 		{
-			if(camp == (int)EnumActorCamp.ENEMY)
+			if(camp == CAMP_ENEMY)
 			{
-				ActorBattle[] actorBattles = GetCampHeroActorBattles((int)EnumActorCamp.PLAYER);
+				ActorBattle[] actorBattles = GetCampHeroActorBattles(CAMP_PLAYER);
 				foreach(ActorBattle ab in actorBattles)
 				{
 					if(!ab.battleData.IsEmpty && ab.battleData.isActorDeath)
@@ -1240,7 +1240,7 @@ public class BattleGlobe
 				
 				if(!playerMachineBattleData.IsEmpty)
 				{
-					if(playerMachineActorBattle.battleData.machineLevel != EnumMachineDeformType.NO_DEFORM)
+					if(playerMachineActorBattle.battleData.machineLevel != (int)EnumMachineDeformType.NO_DEFORM)
 					{
 						//播放消失特效
 						GameObject effect = (Assets.Load( "Effect/BianShen_tkz_05" , typeof(GameObject) , Global.AssetBundleEffect) as GameObject);
@@ -1253,7 +1253,7 @@ public class BattleGlobe
 					playerMachineActorBattle.SetMachinLevel((int)EnumMachineDeformType.NO_DEFORM);
 					playerMachineActorBattle.movementId = playerMachineActorBattle.battleData.GetHeroMovementId();
 
-					playerMachineActorBattle.PlayActorAnimation((int)EnumHeromovementAnim.STANDBY);
+					playerMachineActorBattle.PlayActorAnimation(DB.HEROMOVEMENT_IDLE);
 
 					// Rage counters restart at MACHINE_COUNT, not at zero, matching their initial
 					// value.
@@ -1271,7 +1271,7 @@ public class BattleGlobe
 	private void BloodChanged(int actorCamp, int index)
 	{
 		BattleData bd = GetRealityCampHeroBattleData(actorCamp, index);
-		if(actorCamp == (int)EnumActorCamp.ENEMY)
+		if(actorCamp == CAMP_ENEMY)
 		{
 			if(GetInstance().dungeon.dungeonType == EnumDungeonType.FIRENDBOSS)
 			{
@@ -1305,7 +1305,7 @@ public class BattleGlobe
 	}
 	
 	/* 扣血 */
-	public void LowerHP(int actorCamp, int index, int hp,bool isCrit,bool isBlock,EnumDamageType damageType,EnumBattleHurtType hurtType)
+	public void LowerHP(int actorCamp, int index, int hp,bool isCrit,bool isBlock = false,EnumDamageType damageType = EnumDamageType.NORMAL,EnumBattleHurtType hurtType = EnumBattleHurtType.NONE)
 	{	
 		BattleData bd = GetRealityCampHeroBattleData(actorCamp, index);
 		// The damage number is red when the hurt type matches the defender's own type and blue
@@ -1319,14 +1319,14 @@ public class BattleGlobe
 			{
 				if(!bd.isActorDeath)
 				{
-					bd.actorBattle.PlayActorAnimation((int)EnumHeromovementAnim.HITTED);
+					bd.actorBattle.PlayActorAnimation(DB.HEROMOVEMENT_HIT);
 				}
 			}
 			
 			bd.BeDamage(damageType,Mathf.Abs(hp));
 			battleUI.ShowBloodChange(actorCamp, index, 
-				(isBlock ? EnumBattleNumberPrefixType.BLOCK : EnumBattleNumberPrefixType.BATTLE), 
-			    (hurtType == defenderType ? EnumBattleNumberColorType.RED_DAMAGE : EnumBattleNumberColorType.BLUE_DAMAGE), 
+				(isBlock ? EnumBattleNumberPrefixType.BLOCK : EnumBattleNumberPrefixType.NULL), 
+			    (hurtType == defenderType ? EnumBattleNumberColorType.RED_DAMAGE : EnumBattleNumberColorType.BLUE_GAIN), 
 				isCrit, 
 				hp,
 				hurtType
@@ -1340,7 +1340,7 @@ public class BattleGlobe
 			}
 			
 			int movementId = bd.GetHeroMovementId();
-			string hurtName = DataBase.SelectWhere("Heromovement", (int)EnumDBTableHeromovement.HURT_NAME, movementId);
+			string hurtName = DataBase.SelectWhere("Heromovement", DB.HEROMOVEMENT_ACTORHITSOUND, movementId);
 
 			// A hurt sound name of "0" means play no sound.
 			if(hurtName != "0") //hurtName为0表示不用播放受击声音，否测可以播放。
@@ -1492,23 +1492,23 @@ public class BattleGlobe
 		
 		for(int i = 0; i < ACTOR_COUNT; i ++)
 		{
-			BattleData playerBd = GetRealityCampHeroBattleData((int)EnumActorCamp.PLAYER, i);
+			BattleData playerBd = GetRealityCampHeroBattleData(CAMP_PLAYER, i);
 			if(!playerBd.IsEmpty)
 			{
 				playerBd.IsEmpty = true;
 			}
-			BattleData enemyBd = GetRealityCampHeroBattleData((int)EnumActorCamp.ENEMY, i);
+			BattleData enemyBd = GetRealityCampHeroBattleData(CAMP_ENEMY, i);
 			if(!enemyBd.IsEmpty)
 			{
 				enemyBd.IsEmpty = true;
 			}
 		}
-		BattleData playerMachineBd = GetCampMachineBattleData((int)EnumActorCamp.PLAYER);
+		BattleData playerMachineBd = GetCampMachineBattleData(CAMP_PLAYER);
 		if(!playerMachineBd.IsEmpty)
 		{
 			playerMachineBd.IsEmpty = true;
 		}
-		BattleData enemyMachineBd = GetCampMachineBattleData((int)EnumActorCamp.ENEMY);
+		BattleData enemyMachineBd = GetCampMachineBattleData(CAMP_ENEMY);
 		if(!enemyMachineBd.IsEmpty)
 		{
 			enemyMachineBd.IsEmpty = true;
@@ -1664,7 +1664,7 @@ public class BattleGlobe
 			return;
 		}
 		
-		AttackAction aa = AttackActionQueue.GetInstance().GetAttackAction((int)EnumActorCamp.PLAYER);
+		AttackAction aa = AttackActionQueue.GetInstance().GetAttackAction(CAMP_PLAYER);
 		if(aa != null)
 		{
 			Transform _actorTransform = BattleGlobe.GetInstance().GetCampAbsoluteTransform(aa.camp, (int)aa.index);
@@ -1696,13 +1696,13 @@ public class BattleGlobe
 		}
 		
 		// For the player camp, indicators move automatically only in AUTO time mode.
-		if(actorCamp == (int)EnumActorCamp.PLAYER && 
+		if(actorCamp == CAMP_PLAYER && 
 			timeScalValue != EnumBattleTimeType.AUTO)
 		{
 			return;
 		}
 		
-		if(actorCamp == (int)EnumActorCamp.PLAYER)
+		if(actorCamp == CAMP_PLAYER)
 		{
 			UISkillReady uiSkillReady = UIManager.Get<UIBattle>().GetUIReadySkillIcon(actorCamp);
 			
@@ -1723,7 +1723,7 @@ public class BattleGlobe
 		{
 			battleUI.UpdateSkillReadyArea(actorCamp, indx, type);
 			
-			if(actorCamp == (int)EnumActorCamp.PLAYER)
+			if(actorCamp == CAMP_PLAYER)
 			{
 				UISkillIcon _icon = battleUI.GetCampSkillIcon(actorCamp, indx, type);
 				UpdateSkillReadyEffectState();
@@ -1785,7 +1785,7 @@ public class BattleGlobe
 					
 					if(skillId > 0)
 					{
-						string skillSelectTypeValue = DataBase.SelectWhere("Skill", (int)EnumDBTableSkill.SELECT_AIM, skillId);
+						string skillSelectTypeValue = DataBase.SelectWhere("Skill", DB.SKILL_SKILLEFFECT, skillId);
 						// SELECT_AIM can hold several values separated by ';'. Only the first
 						// value is used. A leading ';' (index 0) is not split.
 						if(skillSelectTypeValue.IndexOf(";") > 0)
@@ -1797,7 +1797,7 @@ public class BattleGlobe
 						// A skill also qualifies if its buff id matches needBuffid. Healing uses
 						// this to catch cure-buff skills whose aim type differs.
 						if(stype == skillSelectType || 
-							needBuffid != 0 && DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.BUFFID, skillId) == needBuffid)
+							needBuffid != 0 && DataBase.SelectWhereInt("Skill", DB.SKILL_BUFFID, skillId) == needBuffid)
 						{
 							list.Add(bd);
 						}
@@ -1810,7 +1810,7 @@ public class BattleGlobe
 	
 	private BattleData[] getCuringBattleData(int actorCamp, SkillIconType type, EnumSkillSelectType skillSelectType)
 	{
-		BattleData[] skillTypeBattleData = getSkillTypeBattleData(actorCamp, type, skillSelectType, (int)EnumSkillEffectId.CURED);
+		BattleData[] skillTypeBattleData = getSkillTypeBattleData(actorCamp, type, skillSelectType, DB.SKILLBUFF_HUIFUDUN);
 		
 		int rank = 0;
 		foreach(BattleData bd in skillTypeBattleData)
@@ -1818,11 +1818,11 @@ public class BattleGlobe
 			int rankValue = 0;
 			if(type == SkillIconType.FIT_SKILL)
 			{
-				rankValue = DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.GAIN_CURE_COUNT, bd.fitSkillid);
+				rankValue = DataBase.SelectWhereInt("Skill", DB.SKILL_SKILLTARGETNUMBER, bd.fitSkillid);
 			}
 			else
 			{
-				rankValue = DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.GAIN_CURE_COUNT, bd.skillid);
+				rankValue = DataBase.SelectWhereInt("Skill", DB.SKILL_SKILLTARGETNUMBER, bd.skillid);
 			}
 			
 			// First pass finds the highest cure count among candidates. The second pass keeps only
@@ -1839,11 +1839,11 @@ public class BattleGlobe
 			int rankValue = 0;
 			if(type == SkillIconType.FIT_SKILL)
 			{
-				rankValue = DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.GAIN_CURE_COUNT, bd.fitSkillid);
+				rankValue = DataBase.SelectWhereInt("Skill", DB.SKILL_SKILLTARGETNUMBER, bd.fitSkillid);
 			}
 			else
 			{
-				rankValue = DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.GAIN_CURE_COUNT, bd.skillid);
+				rankValue = DataBase.SelectWhereInt("Skill", DB.SKILL_SKILLTARGETNUMBER, bd.skillid);
 			}
 			
 			if(rankValue == rank)
@@ -1895,7 +1895,7 @@ public class BattleGlobe
 					
 					if(skillId > 0)
 					{
-						string skillSelectTypeValue = DataBase.SelectWhere("Skill", (int)EnumDBTableSkill.SELECT_AIM, skillId);
+						string skillSelectTypeValue = DataBase.SelectWhere("Skill", DB.SKILL_SKILLEFFECT, skillId);
 						if(skillSelectTypeValue.IndexOf(";") > 0)
 						{	
 							skillSelectTypeValue = skillSelectTypeValue.Split(";"[0])[0];
@@ -2080,7 +2080,7 @@ public class BattleGlobe
 
 				if(skillId > 0)
 				{
-					EnumSkillSelectType  curTargetType = (EnumSkillSelectType)DataBase.SelectWhereInt("Skill", (int)EnumDBTableSkill.SELECT_AIM, skillId);
+					EnumSkillSelectType  curTargetType = (EnumSkillSelectType)DataBase.SelectWhereInt("Skill", DB.SKILL_SKILLEFFECT, skillId);
 					if(curTargetType == skillType)
 					{
 						int quality = bd.heroQuality;
@@ -2106,7 +2106,7 @@ public class BattleGlobe
 							actorIndex = bd.id;
 						}
 		
-						if(skillType == EnumSkillSelectType.SINGLE)
+						if(skillType == EnumSkillSelectType.NORMAL)
 						{
 							otherList.Add(bd.id);
 						}
@@ -2116,7 +2116,7 @@ public class BattleGlobe
 		}
 		
 		// 选择单体技能随机一个action
-		if(skillType == EnumSkillSelectType.SINGLE && otherList.Count > 0)
+		if(skillType == EnumSkillSelectType.NORMAL && otherList.Count > 0)
 		{
 			return otherList[UnityEngine.Random.Range(0, otherList.Count)];
 		}
@@ -2133,7 +2133,7 @@ public class BattleGlobe
 		switch(battleRecord.battleRecordType)
 		{
 		case EnumBattleRecordType.DUNGEON_INFO:
-			if(BattleProcessType == EnumBattleProcessType.NORMAL)
+			if(BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				if(dungeon.IsSweepDungeon)
 				{
@@ -2159,15 +2159,15 @@ public class BattleGlobe
 			// A battle-after film plays only for a won normal-mode monster dungeon that has gone
 			// past at least one wave. The film event is looked up by the index of the last
 			// finished wave, duplicateProgress - 1.
-			if(GetInstance().duplicateProgress > 0 && BattleProcessType == EnumBattleProcessType.NORMAL && 
+			if(GetInstance().duplicateProgress > 0 && BattleProcessType == EnumBattleProcessType.REALTIME && 
 				GetInstance().dungeon.dungeonType == EnumDungeonType.MONSTER && battleRecord.battleResult == EnumBattleResult.WIN)
 			{
 				Dungeon currDungeon = GetInstance().dungeon;
 				if(currDungeon.EventIsFilmBattleAfter(GetInstance().duplicateProgress - 1))
 				{
 					int filmId = currDungeon.GetEventFilmId(GetInstance().duplicateProgress - 1);
-					FilmManager.GetInstance().PlayFilm(DataBase.SelectWhere("Event", (int)EnumDBTableEvent.MOVIE_JSON_NOTE, filmId),
-													   DataBase.SelectWhere("Event", (int)EnumDBTableEvent.MOVIE_SPRITE_NOTE, filmId),
+					FilmManager.GetInstance().PlayFilm(DataBase.SelectWhere("Event", DB.EVENT_ARGU, filmId),
+													   DataBase.SelectWhere("Event", DB.EVENT_REWARDTYPE, filmId),
 													   FilmEnd, EnumFilmEndType.BATTLE_AFTER);	
 				}
 				else
@@ -2188,7 +2188,7 @@ public class BattleGlobe
 			break;
 		case EnumBattleRecordType.HERO_ATTACK:
 			//设置最后一个出手的角色
-			if(battleRecord.self_camp == (int)EnumActorCamp.PLAYER)
+			if(battleRecord.self_camp == CAMP_PLAYER)
 			{
 				lasetPlayerActionIndex = battleRecord.self_index;
 			}
@@ -2205,7 +2205,7 @@ public class BattleGlobe
 			}
 			break;
 		case EnumBattleRecordType.MECHINE_ATTACK:
-			lasetPlayerActionIndex = (int)EnumActorIndex.MACHINE;
+			lasetPlayerActionIndex = MACHINE_INDEX;
 			if(BattleSkipType == EnumBattleSkipType.NORMAL)
 			{
 				BattleRecordProcessAttack.GetInstance().Execute();
@@ -2321,7 +2321,7 @@ public class BattleGlobe
 		// 跳过逃跑功能
 		if(skipReply)
 		{
-			if(BattleProcessType == EnumBattleProcessType.NORMAL)
+			if(BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				BattleRecordCreator.GetInstance().CreateBattleRecordDungeonEnd(debugResult);
 			}
@@ -2368,12 +2368,12 @@ public class BattleGlobe
 			
 			// Player defeat is checked before enemy defeat. If both sides are wiped in the same
 			// step, the result is a loss.
-			if(isAllActorDeath((int)EnumActorCamp.PLAYER))
+			if(isAllActorDeath(CAMP_PLAYER))
 			{
 				if(dungeon.dungeonType == EnumDungeonType.ACTIVITY && dungeon.activityType == ActivityType.FRIEND &&
 				  BattleInfoManager.Get<BattleActivity>().isPlayerHaveNext())
 				{
-					BattleRecordCreator.GetInstance().CreateBattleRecordTeamTurnNext((int)EnumActorCamp.PLAYER);
+					BattleRecordCreator.GetInstance().CreateBattleRecordTeamTurnNext(CAMP_PLAYER);
 				}
 				else
 				{
@@ -2381,7 +2381,7 @@ public class BattleGlobe
 				}
 				return;
 			}
-			else if(isAllActorDeath((int)EnumActorCamp.ENEMY))
+			else if(isAllActorDeath(CAMP_ENEMY))
 			{
 				// When the enemy team is cleared, the team moves on to the next wave until
 				// duplicateProgress reaches the number of waves. At that point the battle is a
@@ -2405,11 +2405,11 @@ public class BattleGlobe
 				int _camp = 0;
 				if(isPlayerMachineAttack)
 				{
-					_camp = (int)EnumActorCamp.PLAYER;
+					_camp = CAMP_PLAYER;
 				}
 				else if(isEnemeyMachineAttack)
 				{
-					_camp = (int)EnumActorCamp.ENEMY;
+					_camp = CAMP_ENEMY;
 				}
 				
 				machineAttackCount = getMachineAttackCount(_camp);
@@ -2462,7 +2462,7 @@ public class BattleGlobe
 						bd.GetMachineSkillId(),
 						aimCamp,
 						_camp,
-						(int)EnumActorIndex.MACHINE,
+						MACHINE_INDEX,
 						int.Parse(tempSkillName[21]),
 						int.Parse(tempSkillName[22]),
 						hurtType
@@ -2482,7 +2482,7 @@ public class BattleGlobe
 						}
 						BattleRecordCreator.GetInstance().CreateBattleRecordAttack(
 							_camp, 
-							(int)EnumActorIndex.MACHINE,
+							MACHINE_INDEX,
 							bd.GetMachineSkillId());
 						return;
 					}
@@ -2540,7 +2540,7 @@ public class BattleGlobe
 				BattleData _bd = GetCampMachineBattleData(camp);
 				if(!_bd.IsEmpty)
 				{
-					ShowEntranceMovie(camp, (int)EnumActorIndex.MACHINE);
+					ShowEntranceMovie(camp, MACHINE_INDEX);
 					TaskManager.Timeout(delegate()
 					                    {
 											if(callBack != null)
@@ -2568,7 +2568,7 @@ public class BattleGlobe
 	{
 		// 运行目标的数据
 		BattleData _targetPlayer;
-		if (index == (int)EnumActorIndex.MACHINE) //机械
+		if (index == MACHINE_INDEX) //机械
 		{
 			_targetPlayer = GetInstance().GetCampMachineBattleData(camp);
 		}
@@ -2594,7 +2594,7 @@ public class BattleGlobe
 			{
 				_model.gameObject.SetActive(true);
 				
-				if (index == (int)EnumActorIndex.MACHINE) //机械
+				if (index == MACHINE_INDEX) //机械
 				{
 					UIManager.Get<UIBattle>().ToggleMachineUI(camp, true);
 				}

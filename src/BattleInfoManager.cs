@@ -21,7 +21,7 @@ public class BattleInfoManager
     
 	public static void LoadPlayer()
 	{
-        battleInfo.LoadPlayer(getType(BattleGlobe.PLAYER_CAMP));
+        battleInfo.LoadPlayer(getType(BattleGlobe.CAMP_PLAYER));
     }
     public static void LoadPlayer(EnumActorPosType type)
     {
@@ -127,7 +127,7 @@ public class BattleInfoManager
     {
         if (dungeon.dungeonType == EnumDungeonType.MONSTER || dungeon.dungeonType == EnumDungeonType.ACTIVITY || dungeon.dungeonType == EnumDungeonType.FIRENDBOSS || dungeon.dungeonType == EnumDungeonType.WORLDBOSS)
         {
-            if (camp == BattleGlobe.PLAYER_CAMP)
+            if (camp == BattleGlobe.CAMP_PLAYER)
             {
                 return EnumActorPosType.PLACE;
             }

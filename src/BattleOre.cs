@@ -79,7 +79,7 @@ public class BattleOre : Battle
 		
 		if(result == EnumBattleResult.WIN)
 		{			
-			if(BattleGlobe.BattleProcessType == BattleProcessTypeEnum.NORMAL)
+			if(BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				//发送PAck
 				mHttp.Request(Protocol.PackOreFinish(globe.dungeon.oreFormulaid,globe.dungeon.oreFormulaPiece, (int)globe.dungeon.oreType 
@@ -92,7 +92,7 @@ public class BattleOre : Battle
 		}
 		else if(result == EnumBattleResult.LOSE)
 		{
-			if(BattleGlobe.BattleProcessType == BattleProcessTypeEnum.NORMAL)
+			if(BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				mHttp.Request(Protocol.PackOreFinish(globe.dungeon.oreFormulaid,globe.dungeon.oreFormulaPiece, (int)globe.dungeon.oreType 
 					, globe.dungeon.oreUserid, ReplyManager.GetInstance().GetBattleRecordSaveData()),true,true);

@@ -95,7 +95,7 @@ public class BattleRecordCreator : IBattleInstance {
         this.battleRecord.selfLiveHeroCount = total;
         ReplyManager.GetInstance().SaveSingleBattleRecord(battleRecord);
         // In lockstep mode the whole battle's records are saved once, when the battle ends.
-        if (BattleGlobe.BattleProcessType == EnumBattleProcessType.LOCKSTEP) {
+        if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME) {
             ReplyManager.GetInstance().SaveAllBattleRecord();
         }
         BattleGlobe.GetInstance().BattleRecordPlay(this.battleRecord);        
@@ -1604,7 +1604,7 @@ public class BattleRecordCreator : IBattleInstance {
     /// <param name="isCrit">是否触发暴击</param>
     /// <param name="isBlock">是否触发格挡</param>
     /// <param name="skillHurtDamageRadio">Skill hurt damage radio.</param>
-    public int CalcDamage(BattleData attacker, BattleData beatener, EnumBattleHurtType hurtType, bool isCrit, bool isBlock, int skillHurtDamageRadio = 10000) {
+    public int CalcDamage(BattleData attacker, BattleData beatener, EnumBattleHurtType hurtType, bool isCrit = false, bool isBlock = false, int skillHurtDamageRadio = 10000) {
         // 计算等级压制系数
         float levelPercentage = 10000f;
         // Level pressure only applies when the target has a levelPress value. The level gap is

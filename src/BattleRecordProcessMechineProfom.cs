@@ -304,7 +304,7 @@ public class BattleRecordProcessMechineProfom : IBattleRecordProcess, IBattleIns
         // here.
         string animationName = movementRaw[15];
 
-        machine.PlayActorAnimation((int)EnumAnimation.DEFORM_IDLE);
+        machine.PlayActorAnimation(DB.HEROMOVEMENT_SPECIAL1);
 
         Animation anim = machine.Model.GetComponentInChildren<Animation>();
 

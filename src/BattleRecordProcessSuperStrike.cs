@@ -27,7 +27,7 @@ public class BattleRecordProcessSuperStrike
     /// </summary>
     public void Execute()
     {
-        BattleGlobe.GetInstance().PlayAnimation(1, (int)EnumAnimation.SUPERSTRIKE, 1f);
+        BattleGlobe.GetInstance().PlayAnimation(1, DB.HEROMOVEMENT_SKILL, 1f);
 
         TaskManager.Timeout(() =>
         {

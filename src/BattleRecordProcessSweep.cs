@@ -72,7 +72,7 @@ public class BattleRecordProcessSweep : IBattleRecordProcess, IBattleInstance
 
     private void StartMapScroll()
     {
-        BattleGlobe.GetInstance().PlayAnimation(1, (int)EnumAnimation.RUN, 1.5f);
+        BattleGlobe.GetInstance().PlayAnimation(1, DB.HEROMOVEMENT_RUN, 1.5f);
 
         AudioManager.PlaySound("UI_SoundNormal1");
 
@@ -106,7 +106,7 @@ public class BattleRecordProcessSweep : IBattleRecordProcess, IBattleInstance
     {
         BattleInfoManager.LoadSweepEnemy();
 
-        BattleGlobe.GetInstance().PlayAnimation(0, (int)EnumAnimation.IDLE, 1f);
+        BattleGlobe.GetInstance().PlayAnimation(0, DB.HEROMOVEMENT_IDLE, 1f);
 
         iTween.MoveBy(EnemyForce.gameObject, iTween.Hash("x", BattleGlobe.GetInstance().mapScript.mapMoveDistance * 1.7f, "time", BattleGlobe.GetInstance().mapScript.mapScrollTime * 2, "easeType", iTween.EaseType.linear));
     }
@@ -123,7 +123,7 @@ public class BattleRecordProcessSweep : IBattleRecordProcess, IBattleInstance
         }
         else
         {
-            BattleGlobe.GetInstance().PlayAnimation(1, (int)EnumAnimation.IDLE, 1f);
+            BattleGlobe.GetInstance().PlayAnimation(1, DB.HEROMOVEMENT_IDLE, 1f);
 
             End();
         }

@@ -37,11 +37,11 @@ public class BattleRecordProcessTeamDirectAppear : IBattleRecordProcess, IBattle
         AttackActionQueue.GetInstance().ResetQueue();
 
         /****************** 一顿动画序列播放 *******************/
-        globe.PlayAnimation(0, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(0, DB.HEROMOVEMENT_IDLE, 1f);
 
-        globe.PlayAnimation(1, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(1, DB.HEROMOVEMENT_IDLE, 1f);
 
-        globe.PlayAnimation(0, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(0, DB.HEROMOVEMENT_IDLE, 1f);
 
         battleUI.RunPublicCD(1, BattleGlobe.GetInstance().BattleDurationTime);
 

@@ -137,7 +137,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
             }
             else
             {
-                globe.PlayAnimationExceptMachine(1, (int)EnumAnimation.CLEAR, 1f);
+                globe.PlayAnimationExceptMachine(1, DB.HEROMOVEMENT_WIN, 1f);
 
                 UIManager.Get<UIBattle>().ShowFightTip(UIBattle.EnumFightTipType.CLEAR, () =>
                 {
@@ -162,7 +162,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
     {
         globe.mapScript.SetMapActive();
 
-        globe.PlayAnimation(1, (int)EnumAnimation.RUN, 1.5f);
+        globe.PlayAnimation(1, DB.HEROMOVEMENT_RUN, 1.5f);
 
         for (int i = 0; i < 5; i++)
         {
@@ -235,7 +235,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
 
         AttackActionQueue.GetInstance().ResetQueue();
 
-        globe.PlayAnimation(0, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(0, DB.HEROMOVEMENT_IDLE, 1f);
 
         ActorBattle[] enemys = BattleGlobe.GetInstance().GetCampHeroActorBattles(0);
 
@@ -292,7 +292,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
 
             if (dungeon.EventIsFilmOnly(globe.duplicateProgress))
             {
-                globe.PlayAnimation(1, (int)EnumAnimation.IDLE, 1f);
+                globe.PlayAnimation(1, DB.HEROMOVEMENT_IDLE, 1f);
 
                 FilmManager.GetInstance().PlayFilm(DataBase.SelectWhere("Event", 2, eventId), DataBase.SelectWhere("Event", 3, eventId), FilmEnd, EnumFilmEndType.BATTLE_ONLY_FILM);
 
@@ -301,7 +301,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
             
             if (dungeon.EventIsFilmBattleBefore(globe.duplicateProgress))
             {
-                globe.PlayAnimation(1, (int)EnumAnimation.IDLE, 1f);
+                globe.PlayAnimation(1, DB.HEROMOVEMENT_IDLE, 1f);
 
                 FilmManager.GetInstance().PlayFilm(DataBase.SelectWhere("Event", 2, eventId), DataBase.SelectWhere("Event", 3, eventId), FilmEnd, EnumFilmEndType.BATTLE_BEFORE);
 
@@ -321,9 +321,9 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
      *****************************************************************/
     private void ResetAll()
     {
-        globe.PlayAnimation(1, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(1, DB.HEROMOVEMENT_IDLE, 1f);
 
-        globe.PlayAnimation(0, (int)EnumAnimation.IDLE, 1f);
+        globe.PlayAnimation(0, DB.HEROMOVEMENT_IDLE, 1f);
 
         // The player cooldown and the lower UI start only on the first wave; the enemy cooldown
         // restarts on every wave.
@@ -366,7 +366,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
         }
 
         // BOSSFIGHT is shown if any enemy in the wave is a boss, and End runs only after the tip.
-        UIManager.Get<UIBattle>().ShowFightTip(isBoss ? UIBattle.EnumFightTipType.BOSSFIGHT : UIBattle.EnumFightTipType.FIGHT, () =>
+        UIManager.Get<UIBattle>().ShowFightTip(isBoss ? UIBattle.EnumFightTipType.BOSS : UIBattle.EnumFightTipType.FIGHT, () =>
         {
             End();
         });

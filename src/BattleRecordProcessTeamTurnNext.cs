@@ -91,12 +91,12 @@ public class BattleRecordProcessTeamTurnNext : IBattleRecordProcess, IBattleInst
                     iTween.MoveBy(machine.Model, iTween.Hash("x", startz, "time", 1.5f, "easeType", iTween.EaseType.linear));
                 }
 
-                BattleGlobe.GetInstance().PlayAnimation(battleRecord.teamTurnNextCamp, (int)EnumAnimation.RUN, 1f);
+                BattleGlobe.GetInstance().PlayAnimation(battleRecord.teamTurnNextCamp, DB.HEROMOVEMENT_RUN, 1f);
 
                 // Matches the 1.5 s tween, so the idle starts as the squad arrives.
                 TaskManager.Timeout(() =>
                     {
-                        BattleGlobe.GetInstance().PlayAnimation(battleRecord.teamTurnNextCamp, (int)EnumAnimation.IDLE, 1f);
+                        BattleGlobe.GetInstance().PlayAnimation(battleRecord.teamTurnNextCamp, DB.HEROMOVEMENT_IDLE, 1f);
 
                         End();
 

@@ -39,7 +39,7 @@ public class BattleSky : Battle
 		
 		if(result == EnumBattleResult.WIN)
 		{			
-			if(BattleGlobe.BattleProcessType == BattleProcessTypeEnum.NORMAL)
+			if(BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				//发送Pack							
 				mHttp.Request(Protocol.PackTowerFinish(dungeon.skyLevelId,ReplyManager.GetInstance().GetBattleRecordSaveData()), true,true);
@@ -51,7 +51,7 @@ public class BattleSky : Battle
 		}
 		else if(result == EnumBattleResult.LOSE)
 		{
-			if(BattleGlobe.BattleProcessType == BattleProcessTypeEnum.NORMAL)
+			if(BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
 			{
 				mHttp.Request(Protocol.PackTowerFinish(dungeon.skyLevelId,ReplyManager.GetInstance().GetBattleRecordSaveData()), true,true);
 			}

@@ -63,9 +63,9 @@ public class BattleWorldBoss : Battle
 		
 		// Reports damage dealt as start HP minus remaining HP, floored at zero; for example a 5000
 		// start with -20 left reports 5000.
-		if(BattleGlobe.BattleProcessType == BattleProcessTypeEnum.NORMAL)
+		if(BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME)
 		{
-			BaseHero hero =globe.GetRealityCampHeroBattleData(BATTLE_WORLD_POS,0);
+			BattleData hero =globe.GetRealityCampHeroBattleData(BATTLE_WORLD_POS,0);
 			int preHp = globe.dungeon.worldStartHp;
 			int aftHp =(int) hero.hp;
 			if(aftHp < 0)

@@ -32,7 +32,7 @@ public class BuffDizziness : Buff
 
         // parameter[0] is the duration, so the table row must hold at least one value.
         limitTime = parameter[0];
-        logicType = (int)EnumBuffLogicDef.CONTROL;
+        logicType = LOGIC_TYPE_TIME;
     }
 
 	public override void BuffBecomeInvalid ()

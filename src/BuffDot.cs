@@ -25,11 +25,11 @@ public class BuffDot : Buff
     {
         // DOT sizes its stack value from the attacker's attack times a percentage plus a flat
         // amount.
-        if (buffId == (int)EnumBattleBuffID.DOT)
+        if (buffId == DB.SKILLBUFF_DANTIDU)
         {
             mOperatorValue = GetOverlyingValue(attackerBattleData.iAtt * Function.ConvertToPercentage(damageMultiple) + fixValue);
         }
-        else if (buffId == (int)EnumBattleBuffID.HOT)
+        else if (buffId == DB.SKILLBUFF_HUIFUDUN)
         {
             // HOT sizes its stack value as tick count times multiple, e.g. limit 10, interval 2,
             // multiple 500 gives 2500.
@@ -57,20 +57,20 @@ public class BuffDot : Buff
     {
         base.BuffBecomeEffective();
 
-        logicType = (int)EnumBuffLogicDef.DOT;
+        logicType = LOGIC_TYPE_WAIT_TIME;
         // parameter[0] is the tick interval for both kinds; a zero interval would make the tick
         // count divide by zero.
         intervalTime = parameter[0];
 
         // DOT and HOT read the table row in different layouts, so the index of limitTime differs
         // between them.
-        if (buffId == (int)EnumBattleBuffID.DOT)
+        if (buffId == DB.SKILLBUFF_DANTIDU)
         {
             damageMultiple = parameter[1];
             fixValue = parameter[2];
             limitTime = parameter[3];
         }
-        else if (buffId == (int)EnumBattleBuffID.HOT)
+        else if (buffId == DB.SKILLBUFF_HUIFUDUN)
         {
             damageMultiple = parameter[1];
             limitTime = parameter[2];
@@ -202,7 +202,7 @@ public class BuffDot : Buff
         float surplusTimeMultiple = surplusTime / intervalTime;
 
         bool isCritLocal = false;
-        if (buffId == (int)EnumBattleBuffID.DOT)
+        if (buffId == DB.SKILLBUFF_DANTIDU)
         {
             isCritLocal = BattleRecordCreator.GetInstance().CalcCureCrit(attackerBattleData);
 
@@ -210,7 +210,7 @@ public class BuffDot : Buff
             dotNumber = BattleRecordCreator.GetInstance().CalcCure(attackerBattleData, applyBattleData, num);
             dotNumber = BattleRecordCreator.GetInstance().ReviseCritValue(isCritLocal, dotNumber, EnumBattleHurtType.NONE);
         }
-        else if (buffId == (int)EnumBattleBuffID.HOT)
+        else if (buffId == DB.SKILLBUFF_HUIFUDUN)
         {
             isCritLocal = BattleRecordCreator.GetInstance().CalcCrit(attackerBattleData, applyBattleData, -1);
 

@@ -43,7 +43,7 @@ public class BuffEscort : Buff
         reduceDamageMultiple = parameter[1];
         apportionDamageMultiple = parameter[2];
 
-        logicType = (int)EnumBuffLogicDef.CONTROL;
+        logicType = LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

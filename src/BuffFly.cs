@@ -36,7 +36,7 @@ public class BuffFly : Buff
         base.BuffBecomeEffective();
 
         damageMultiple = parameter[0];
-        logicType = (int)EnumBuffLogicDef.FLY;
+        logicType = LOGIC_TYPE_WAIT_ROUND;
     }
 
 	public override void BuffBecomeInvalid ()

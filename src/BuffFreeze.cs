@@ -31,7 +31,7 @@ public class BuffFreeze : Buff
         base.BuffBecomeEffective();
 
         limitTime = parameter[0];
-        logicType = (int)EnumBuffLogicDef.CONTROL;
+        logicType = LOGIC_TYPE_TIME;
     }
 
 	public override void BuffBecomeInvalid ()

@@ -44,7 +44,7 @@ public class BuffLowerHp : Buff
         // Row layout: parameter[0] is the amount and parameter[1] the duration.
         reduceCure = parameter[0];
         limitTime = parameter[1];
-        logicType = (int)EnumBuffLogicDef.CONTROL;
+        logicType = LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

@@ -53,7 +53,7 @@ public class BuffManager : MonoBehaviour, IBattleInstance
         // throws here.
         int buffId = int.Parse(skillTable[29]);
         // An empty result is returned when the skill has no buff or there are no targets.
-        if (buffId == (int)EnumBattleBuffID.NONE || aimIndexs.Length == 0)
+        if (buffId == 0 || aimIndexs.Length == 0)
         {
             return new BuffData[0];
         }
@@ -90,60 +90,60 @@ public class BuffManager : MonoBehaviour, IBattleInstance
         int buffId = int.Parse(skillTable[29]);
         switch (buffId)
         {
-            case (int)EnumBattleBuffID.DOT: buff = new BuffDot(buffData); break;
-            case (int)EnumBattleBuffID.HOT: buff = new BuffDot(buffData); break;
-            case (int)EnumBattleBuffID.FREEZE: buff = new BuffFreeze(buffData); break;
-            case (int)EnumBattleBuffID.SILENCE: buff = new BuffSilence(buffData); break;
-            case (int)EnumBattleBuffID.YAN_JI: buff = new BuffTime(buffData); break;
-            case (int)EnumBattleBuffID.REBOUND_INJURY: buff = new BuffReturnDamage(buffData); break;
-            case (int)EnumBattleBuffID.EXECUTE_REBOUND_INJURY: buff = new BuffReturnDamage(buffData); break;
-            case (int)EnumBattleBuffID.VENGEANCE: buff = new BuffReturnDamage(buffData); break;
-            case (int)EnumBattleBuffID.BANISH: buff = new BuffReturnDamage(buffData); break;
-            case (int)EnumBattleBuffID.FLY: buff = new BuffFly(buffData); break;
-            case (int)EnumBattleBuffID.ESCORT: buff = new BuffEscort(buffData); break;
-            case (int)EnumBattleBuffID.CONFUSION: buff = new BuffConfusion(buffData); break;
-            case (int)EnumBattleBuffID.LOWER_HP: buff = new BuffLowerHp(buffData); break;
-            case (int)EnumBattleBuffID.VALUE_SHIELD_DAMAGE: buff = new BuffValueShield(buffData); break;
-            case (int)EnumBattleBuffID.VALUE_CORRECT_INCREASE: buff = new BuffValueCorrect(buffData); break;
-            case (int)EnumBattleBuffID.VALUE_CORRECT_DYSTROPHIC: buff = new BuffValueCorrect(buffData); break;
-            case (int)EnumBattleBuffID.VALUE_CORRECT_RADIO_INCREASE: buff = new BuffValueCorrect(buffData); break;
-            case (int)EnumBattleBuffID.VALUE_CORRECT_RADIO_DYSTROPHIC: buff = new BuffValueCorrect(buffData); break;
-            case (int)EnumBattleBuffID.AWAKE: buff = new BuffAwake(buffData); break;
-            case (int)EnumBattleBuffID.SINK: buff = new BuffAwake(buffData); break;
-            case (int)EnumBattleBuffID.WILD_INCREASE: buff = new BuffWild(buffData); break;
-            case (int)EnumBattleBuffID.WILD_DYSTROPHIC: buff = new BuffWild(buffData); break;
-            case (int)EnumBattleBuffID.ATTACK_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.ATTACK_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DEF_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DEF_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HP_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HP_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.BROKEN_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.BROKEN_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.ATTACK_RADIO_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.ATTACK_RADIO_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DEF_RADIO_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DEF_RADIO_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRIT_RADIO_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRIT_RADIO_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HP_RADIO_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HP_RADIO_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRIT_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRIT_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRITDEF_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.CRITDEF_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HIT_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.HIT_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DODGE_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.DODGE_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.RESIST_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.RESIST_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.SURE_VALUE_INCREASE: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.SURE_VALUE_DYSTROPHIC: buff = new BuffPropertyCorrect(buffData); break;
-            case (int)EnumBattleBuffID.SLEEPING: buff = new BuffSleeping(buffData); break;
-            case (int)EnumBattleBuffID.DIZZINESS: buff = new BuffDizziness(buffData); break;
-            case (int)EnumBattleBuffID.STEALTH: buff = new BuffStealth(buffData); break;
-            case (int)EnumBattleBuffID.ACCUMULATOR: buff = new BuffAccumulator(buffData); break;
+            case DB.SKILLBUFF_DANTIDU: buff = new BuffDot(buffData); break;
+            case DB.SKILLBUFF_HUIFUDUN: buff = new BuffDot(buffData); break;
+            case DB.SKILLBUFF_BINGDONG: buff = new BuffFreeze(buffData); break;
+            case DB.SKILLBUFF_CHENMO: buff = new BuffSilence(buffData); break;
+            case DB.SKILLBUFF_DANGSHANG: buff = new BuffTime(buffData); break;
+            case DB.SKILLBUFF_WUDANFAN: buff = new BuffReturnDamage(buffData); break;
+            case DB.SKILLBUFF_WUQUNFAN: buff = new BuffReturnDamage(buffData); break;
+            case DB.SKILLBUFF_FADANFAN: buff = new BuffReturnDamage(buffData); break;
+            case DB.SKILLBUFF_FAQUNFAN: buff = new BuffReturnDamage(buffData); break;
+            case DB.SKILLBUFF_FEIXING: buff = new BuffFly(buffData); break;
+            case DB.SKILLBUFF_HUWEI: buff = new BuffEscort(buffData); break;
+            case DB.SKILLBUFF_HUNLUAN: buff = new BuffConfusion(buffData); break;
+            case DB.SKILLBUFF_JIANGZHILIAO: buff = new BuffLowerHp(buffData); break;
+            case DB.SKILLBUFF_SHUZHIDUN: buff = new BuffValueShield(buffData); break;
+            case DB.SKILLBUFF_SHIJIANJIANGONG: buff = new BuffValueCorrect(buffData); break;
+            case DB.SKILLBUFF_SHIJIANJIANSHANG: buff = new BuffValueCorrect(buffData); break;
+            case DB.SKILLBUFF_WUSHANGZENGJIA: buff = new BuffValueCorrect(buffData); break;
+            case DB.SKILLBUFF_FASHANGZENGJIA: buff = new BuffValueCorrect(buffData); break;
+            case DB.SKILLBUFF_WUBIANSHEN: buff = new BuffAwake(buffData); break;
+            case DB.SKILLBUFF_FABIANSHEN: buff = new BuffAwake(buffData); break;
+            case DB.SKILLBUFF_WUKUANGBAO: buff = new BuffWild(buffData); break;
+            case DB.SKILLBUFF_FAKUANGBAO: buff = new BuffWild(buffData); break;
+            case DB.SKILLBUFF_GUJIAGONGJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIANGONGJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUZENGFANGYU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIANFANGYU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIAXUEXIAN: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIANXUEXIAN: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIAPOFANG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_GUJIANPOFANG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIAGONGJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIANGONGJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIZENGFANGYU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIANFANGYU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIAPOFANG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIANPOFANG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIAXUEXIAN: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_BIJIANXUEXIAN: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIABAOJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANBAOJI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIARENXING: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANRENXING: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIAMINGZHONG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANMINGZHONG: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIASHANBI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANSHANBI: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIAZHAOJIA: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANZHAOJIA: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIACHUANTOU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_JIANCHUANTOU: buff = new BuffPropertyCorrect(buffData); break;
+            case DB.SKILLBUFF_SHUIMIAN: buff = new BuffSleeping(buffData); break;
+            case DB.SKILLBUFF_XUANYUN: buff = new BuffDizziness(buffData); break;
+            case DB.SKILLBUFF_YINSHEN: buff = new BuffStealth(buffData); break;
+            case DB.SKILLBUFF_XULISHANGHAI: buff = new BuffAccumulator(buffData); break;
         }
 
         return buff;

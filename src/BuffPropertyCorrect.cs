@@ -28,91 +28,91 @@ public class BuffPropertyCorrect : Buff
             // changes nothing but still marks the buff enabled.
             switch (buffId)
             {
-                case (int)EnumBattleBuffID.ATTACK_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAGONGJI:
                     // Enable and disable both call GetOverlyingValue, so the stack must stay the
                     // same between them or the stat will drift.
                     applyBattleData.iAttValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.ATTACK_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANGONGJI:
                     applyBattleData.iAttValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUZENGFANGYU:
                     applyBattleData.iDefValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANFANGYU:
                     applyBattleData.iDefValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAXUEXIAN:
                     applyBattleData.hpMaxValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANXUEXIAN:
                     applyBattleData.hpMaxValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.BROKEN_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAPOFANG:
                     applyBattleData.iBrokenValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.BROKEN_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANPOFANG:
                     applyBattleData.iBrokenValue -= (int)GetOverlyingValue(addValue);
                     break; 
-                case (int)EnumBattleBuffID.ATTACK_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAGONGJI:
                     applyBattleData.iAttRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.ATTACK_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANGONGJI:
                     applyBattleData.iAttRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIZENGFANGYU:
                     applyBattleData.iDefRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANFANGYU:
                     applyBattleData.iDefRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAPOFANG:
                     // The CRIT_RADIO ids change iBrokenRadio.
                     applyBattleData.iBrokenRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANPOFANG:
                     applyBattleData.iBrokenRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAXUEXIAN:
                     applyBattleData.hpMaxRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANXUEXIAN:
                     applyBattleData.hpMaxRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIABAOJI:
                     applyBattleData.iCritCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANBAOJI:
                     applyBattleData.iCritCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRITDEF_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIARENXING:
                     applyBattleData.iCritDefCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRITDEF_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANRENXING:
                     applyBattleData.iCritDefCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HIT_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIAMINGZHONG:
                     applyBattleData.iHitCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HIT_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANMINGZHONG:
                     applyBattleData.iHitCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DODGE_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIASHANBI:
                     applyBattleData.iDodgeCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DODGE_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANSHANBI:
                     applyBattleData.iDodgeCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.RESIST_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIAZHAOJIA:
                     applyBattleData.iWithstandCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.RESIST_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANZHAOJIA:
                     applyBattleData.iWithstandCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.SURE_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIACHUANTOU:
                     applyBattleData.iAccurateCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.SURE_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANCHUANTOU:
                     applyBattleData.iAccurateCoefficient -= GetOverlyingValue(addValue);
                     break;
             }
@@ -127,88 +127,88 @@ public class BuffPropertyCorrect : Buff
             // Each case reverses its matching case in ValueEnable.
             switch (buffId)
             {
-                case (int)EnumBattleBuffID.ATTACK_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAGONGJI:
                     applyBattleData.iAttValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.ATTACK_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANGONGJI:
                     applyBattleData.iAttValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUZENGFANGYU:
                     applyBattleData.iDefValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANFANGYU:
                     applyBattleData.iDefValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAXUEXIAN:
                     applyBattleData.hpMaxValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANXUEXIAN:
                     applyBattleData.hpMaxValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.BROKEN_VALUE_INCREASE:
+                case DB.SKILLBUFF_GUJIAPOFANG:
                     applyBattleData.iBrokenValue -= (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.BROKEN_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_GUJIANPOFANG:
                     applyBattleData.iBrokenValue += (int)GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.ATTACK_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAGONGJI:
                     applyBattleData.iAttRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.ATTACK_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANGONGJI:
                     applyBattleData.iAttRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIZENGFANGYU:
                     applyBattleData.iDefRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DEF_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANFANGYU:
                     applyBattleData.iDefRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAPOFANG:
                     applyBattleData.iBrokenRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANPOFANG:
                     applyBattleData.iBrokenRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_RADIO_INCREASE:
+                case DB.SKILLBUFF_BIJIAXUEXIAN:
                     applyBattleData.hpMaxRadio -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HP_RADIO_DYSTROPHIC:
+                case DB.SKILLBUFF_BIJIANXUEXIAN:
                     applyBattleData.hpMaxRadio += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIABAOJI:
                     applyBattleData.iCritCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRIT_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANBAOJI:
                     applyBattleData.iCritCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRITDEF_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIARENXING:
                     applyBattleData.iCritDefCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.CRITDEF_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANRENXING:
                     applyBattleData.iCritDefCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HIT_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIAMINGZHONG:
                     applyBattleData.iHitCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.HIT_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANMINGZHONG:
                     applyBattleData.iHitCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DODGE_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIASHANBI:
                     applyBattleData.iDodgeCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.DODGE_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANSHANBI:
                     applyBattleData.iDodgeCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.RESIST_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIAZHAOJIA:
                     applyBattleData.iWithstandCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.RESIST_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANZHAOJIA:
                     applyBattleData.iWithstandCoefficient += GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.SURE_VALUE_INCREASE:
+                case DB.SKILLBUFF_JIACHUANTOU:
                     applyBattleData.iAccurateCoefficient -= GetOverlyingValue(addValue);
                     break;
-                case (int)EnumBattleBuffID.SURE_VALUE_DYSTROPHIC:
+                case DB.SKILLBUFF_JIANCHUANTOU:
                     applyBattleData.iAccurateCoefficient += GetOverlyingValue(addValue);
                     break;
             }
@@ -223,7 +223,7 @@ public class BuffPropertyCorrect : Buff
         // Row layout: parameter[0] is the amount and parameter[1] the duration.
         addValue = parameter[0];
         limitTime = parameter[1];
-        logicType = (int)EnumBuffLogicDef.CONTROL;
+        logicType = LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

@@ -58,7 +58,7 @@ public class BuffReturnDamage : Buff
         limitCount = (int)parameter[2];
         buffReturnDamageDisplay = parameter[3].ToString();
 
-        logicType = (int)EnumBuffLogicType.返伤;
+        logicType = LOGIC_TYPE_COUNT;
     }
 
     public override void BuffBecomeInvalid()
@@ -117,7 +117,7 @@ public class BuffReturnDamage : Buff
                         return;
                     }
 
-                    if (buffId == (int)EnumBuffId.返还物理伤害)
+                    if (buffId == DB.SKILLBUFF_WUDANFAN)
                     {
                         aimData.buffReturnDamageHurtType = EnumBattleHurtType.PHYSICS;
 
@@ -178,7 +178,7 @@ public class BuffReturnDamage : Buff
                         }
                         else
                         {
-                            if (buffId == (int)EnumBuffId.返还物理伤害群体)
+                            if (buffId == DB.SKILLBUFF_WUQUNFAN)
                             {
                                 aimData.buffReturnDamageHurtType = EnumBattleHurtType.PHYSICS;
 

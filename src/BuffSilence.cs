@@ -32,7 +32,7 @@ public class BuffSilence : Buff
 
         limitTime = parameter[0];
 
-        logicType = (int)EnumBuffLogicType.属性修正;
+        logicType = LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

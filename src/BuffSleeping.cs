@@ -32,7 +32,7 @@ public class BuffSleeping : Buff
 
         limitTime = parameter[0];
 
-        logicType = (int)EnumBuffLogicType.眩晕;
+        logicType = LOGIC_TYPE_TIME | LOGIC_TYPE_DAMAGE;
     }
 
     public override void BuffBecomeInvalid()

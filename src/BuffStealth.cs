@@ -38,11 +38,11 @@ public class BuffStealth : Buff
 
         damageMultiple = parameter[0];
 
-        logicType = (int)EnumBuffLogicType.隐身;
+        logicType = LOGIC_TYPE_WAIT_ROUND;
 
         // Alpha changes run only in a player runtime. Other runtimes have no visible actor to
         // change.
-        if (BattleGlobe.RunTimeType == EnumBattleRunTimeType.PLAYER)
+        if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY)
         {
             applyBattleData.actorBattle.SetAlphaf(0.3f);
         }
@@ -53,7 +53,7 @@ public class BuffStealth : Buff
         base.BuffBecomeInvalid();
 
         // This sets full opacity back, matching the 0.3 alpha set when the buff took effect.
-        if (BattleGlobe.RunTimeType == EnumBattleRunTimeType.PLAYER)
+        if (BattleGlobe.RunTimeType == EnumRunTimeType.REALITY)
         {
             applyBattleData.actorBattle.SetAlphaf(1f);
         }

@@ -38,7 +38,7 @@ public class BuffTime : Buff
         limitCount = (int)parameter[0];
         limitTime = parameter[1];
 
-        logicType = (int)EnumBuffLogicType.持续伤害;
+        logicType = LOGIC_TYPE_COUNT | LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

@@ -25,17 +25,17 @@ public class BuffValueCorrect : Buff
             // one branch must be made in the other too.
             switch (buffId)
             {
-                case (int)EnumBuffId.攻击:
+                case DB.SKILLBUFF_SHIJIANJIANGONG:
                     applyBattleData.iDamageAttRate += GetOverlyingValue(damageMultiple);
 
                     break;
-                case (int)EnumBuffId.防御:
+                case DB.SKILLBUFF_SHIJIANJIANSHANG:
                     applyBattleData.iDamageDefRate += GetOverlyingValue(damageMultiple);
                     break;
-                case (int)EnumBuffId.物防:
+                case DB.SKILLBUFF_WUSHANGZENGJIA:
                     applyBattleData.iPhyDamageDefRate += GetOverlyingValue(damageMultiple);
                     break;
-                case (int)EnumBuffId.魔防:
+                case DB.SKILLBUFF_FASHANGZENGJIA:
                     applyBattleData.iMagDamageDefRate += GetOverlyingValue(damageMultiple);
                     break;
                 default:
@@ -52,17 +52,17 @@ public class BuffValueCorrect : Buff
         {
             switch (buffId)
             {
-                case (int)EnumBuffId.攻击:
+                case DB.SKILLBUFF_SHIJIANJIANGONG:
                     applyBattleData.iDamageAttRate -= GetOverlyingValue(damageMultiple);
 
                     break;
-                case (int)EnumBuffId.防御:
+                case DB.SKILLBUFF_SHIJIANJIANSHANG:
                     applyBattleData.iDamageDefRate -= GetOverlyingValue(damageMultiple);
                     break;
-                case (int)EnumBuffId.物防:
+                case DB.SKILLBUFF_WUSHANGZENGJIA:
                     applyBattleData.iPhyDamageDefRate -= GetOverlyingValue(damageMultiple);
                     break;
-                case (int)EnumBuffId.魔防:
+                case DB.SKILLBUFF_FASHANGZENGJIA:
                     applyBattleData.iMagDamageDefRate -= GetOverlyingValue(damageMultiple);
                     break;
                 default:
@@ -81,7 +81,7 @@ public class BuffValueCorrect : Buff
         damageMultiple = parameter[0];
         limitTime = parameter[1];
 
-        logicType = (int)EnumBuffLogicType.属性修正;
+        logicType = LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

@@ -51,7 +51,7 @@ public class BuffValueShield : Buff
         // ConvertToPercentage turns 20 into 0.2. Later changes to attack don't change the shield.
         limitValue = Function.RoundToInt(applyBattleData.iAtt * Function.ConvertToPercentage(limit1) + limit2);
 
-        logicType = (int)EnumBuffLogicType.护盾;
+        logicType = LOGIC_TYPE_VALUE | LOGIC_TYPE_TIME;
     }
 
     public override void BuffBecomeInvalid()

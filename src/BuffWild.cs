@@ -28,11 +28,11 @@ public class BuffWild : Buff
         {
             switch (buffId)
             {
-                case (int)EnumBuffId.物理狂暴:
+                case DB.SKILLBUFF_WUKUANGBAO:
                     applyBattleData.iPhyDamageAttRate += GetOverlyingValue(attDamageMultiple);
                     applyBattleData.iDamageDefRate += GetOverlyingValue(defDamageMultiple);
                     break;
-                case (int)EnumBuffId.魔法狂暴:
+                case DB.SKILLBUFF_FAKUANGBAO:
                     applyBattleData.iMagDamageAttRate += GetOverlyingValue(attDamageMultiple);
                     applyBattleData.iDamageDefRate += GetOverlyingValue(defDamageMultiple);
                     break;
@@ -50,11 +50,11 @@ public class BuffWild : Buff
         {
             switch (buffId)
             {
-                case (int)EnumBuffId.物理狂暴:
+                case DB.SKILLBUFF_WUKUANGBAO:
                     applyBattleData.iPhyDamageAttRate -= GetOverlyingValue(attDamageMultiple);
                     applyBattleData.iDamageDefRate -= GetOverlyingValue(defDamageMultiple);
                     break;
-                case (int)EnumBuffId.魔法狂暴:
+                case DB.SKILLBUFF_FAKUANGBAO:
                     applyBattleData.iMagDamageAttRate -= GetOverlyingValue(attDamageMultiple);
                     applyBattleData.iDamageDefRate -= GetOverlyingValue(defDamageMultiple);
                     break;
@@ -75,7 +75,7 @@ public class BuffWild : Buff
         defDamageMultiple = parameter[1];
         limitTime = parameter[2];
 
-        logicType = (int)EnumBuffLogicType.属性修正; 
+        logicType = LOGIC_TYPE_TIME; 
     }
 
     public override void BuffBecomeInvalid()

@@ -229,7 +229,7 @@ class FilmRun : FilmBase
 			relativeObject = FilmManager.GetInstance().ParseCommandRelative(commandRelative);
 		}
 
-		actorObject.PlayActorAnimation(ActorAnimation.RUN, 1f);
+		actorObject.PlayActorAnimation(DB.HEROMOVEMENT_RUN, 1f);
 
 		Vector3 targetPos = FilmManager.GetCommandOffset(relativeObject, offset);
 		// Faces the target before the tween starts so the run animation points the right way.
@@ -259,7 +259,7 @@ class FilmRun : FilmBase
 		if(actorObject.Model != null){
 
 			actorObject.Model.transform.LookAt(relavePos);
-			actorObject.PlayActorAnimation(ActorAnimation.STAND, 1f);
+			actorObject.PlayActorAnimation(DB.HEROMOVEMENT_IDLE, 1f);
 		}
 	}
 }

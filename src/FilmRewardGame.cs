@@ -96,7 +96,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
         // runs to which slot and who opens the chest.
         for (int i = 0; i < 5; i++)
         {
-            ActorBattle ab = BattleGlobe.GetInstance().GetCampHeroActorBattle(Budding.EnumCamp.Right, i);
+            ActorBattle ab = BattleGlobe.GetInstance().GetCampHeroActorBattle(BattleGlobe.CAMP_PLAYER, i);
             if (!ab.IsEmpty && !ab.battleData.isActorDeath)
             {
                 ct.Add(ab);
@@ -142,7 +142,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
 
     GameObject MCreateActor(int movementId)
     {
-        GameObject box = Assets.Load("Actor/" + DataBase.SelectWhere("Heromovement", (int)HeroMovement.ResourceFile, movementId),
+        GameObject box = Assets.Load("Actor/" + DataBase.SelectWhere("Heromovement", DB.HEROMOVEMENT_RESNAME, movementId),
             typeof(GameObject), Global.AssetBundleActor) as GameObject;
 
         Transform film = GameObject.Find("Datapoints/Film").transform;
@@ -155,7 +155,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
 
     void MRun(ActorBattle ab, Vector3 targetPos, float duration, System.Action callBack = null)
     {
-        ab.PlayActorAnimation(HeroAction.Run, 1f);
+        ab.PlayActorAnimation(DB.HEROMOVEMENT_RUN, 1f);
         ab.Model.transform.LookAt(targetPos);
         // Movement is linear so the run lasts exactly duration seconds, matching the timeout that
         // fires the callback.
@@ -184,7 +184,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
                 if (ani[animateName] != null)
                 {
                     ani[animateName].wrapMode = old;
-                    ab.PlayActorAnimation(HeroAction.Idle, 1f);
+                    ab.PlayActorAnimation(DB.HEROMOVEMENT_IDLE, 1f);
                 }
                 if (callBack != null) callBack();
             }, Convert.ToInt32(duration * 1000));
@@ -259,12 +259,12 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
             {
                 for (int i = 0; i < allActorBattle.Length; i++)
                 {
-                    allActorBattle[i].PlayActorAnimation(HeroAction.Win, 1f);
+                    allActorBattle[i].PlayActorAnimation(DB.HEROMOVEMENT_WIN, 1f);
                 }
             }
             else
             {
-                allActorBattle[0].PlayActorAnimation(HeroAction.Win, 1f);
+                allActorBattle[0].PlayActorAnimation(DB.HEROMOVEMENT_WIN, 1f);
             }
             showRewardIndex++;
         }
@@ -287,7 +287,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
         // The hero entry id is parsed into an array whose first element is the hero id used to
         // look up the model.
         int[] heroArr = Function.ParseHeroStr(rewardList[0].entryId);
-        int modelId = int.Parse(DataBase.SelectWhere("Hero", (int)Hero.Model, heroArr[0]));
+        int modelId = int.Parse(DataBase.SelectWhere("Hero", DB.HERO_HEROMOVEMENTID, heroArr[0]));
         ActorObject = MCreateActor(modelId);
         ActorObject.transform.localPosition = FixVector3(ActorObject.transform.localPosition, -10f, 1.4f, 0f);
 
@@ -306,7 +306,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
                 MRun(ab, target, 1f, () =>
                 {
                     ab.Model.transform.LookAt(BoxObject.transform);
-                    ab.PlayActorAnimation(HeroAction.AttackPhysics, 1f);
+                    ab.PlayActorAnimation(DB.HEROMOVEMENT_ATTTACK, 1f);
                     TaskManager.Timeout(() =>
                     {
                         // The hit reaction is delayed 200 ms to land on the attack swing.
@@ -400,7 +400,7 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
     public void End()
     {
         BattleGlobe.GetInstance().UpdateSkillReadyEffectState(false);
-        BattleGlobe.GetInstance().ActorResumeNormalPosition(Budding.EnumCamp.Right);
+        BattleGlobe.GetInstance().ActorResumeNormalPosition(BattleGlobe.CAMP_PLAYER);
         UIManager.Get<UIBattle>().ResetTimeScale();
         UIManager.Get<UIBattle>().FilmEnd(() =>
         {

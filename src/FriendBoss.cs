@@ -118,13 +118,13 @@ public class FriendBoss : System.IComparable<FriendBoss>
 			// as fled two minutes before the received expiry time.
 			Expire = (int)data["expire"] - 120;
 			AttackedCount = (int)data["num"];
-			HashUtil.TryGetValue(data, "update", out Arousal);
+			HashUtil.TryGetValue(data, "update", ref Arousal);
 			CheckFlee();
             mBossInfo = DataBase.SelectWhere("FriendBoss", BossEntryId);
 			InitStarLowArea();
             BossName = Arousal ? mBossInfo[2] : mBossInfo[1];
             BossIcon = mBossInfo[12];
-			HashUtil.TryGetValue(data, "HP", out mHp);
+			HashUtil.TryGetValue(data, "HP", ref mHp);
             HpMax = Arousal ? int.Parse(mBossInfo[10]) : int.Parse(mBossInfo[7]);
             MonsterEntryId = int.Parse(mBossInfo[3]);
             mMonsterInfo = DataBase.SelectWhere("Monster", MonsterEntryId);
@@ -300,8 +300,8 @@ public class FriendBoss : System.IComparable<FriendBoss>
 				atker.HP = (int)item["HP"];
 				atker.UserId = (int)item["userId"];
 				atker.Time = (int)item["time"];
-				HashUtil.TryGetValue(item, "icon", out atker.IconId);
-				HashUtil.TryGetValue(item, "name", out atker.Name);
+				HashUtil.TryGetValue(item, "icon", ref atker.IconId);
+				HashUtil.TryGetValue(item, "name", ref atker.Name);
 				AttackerList.Add(atker);
 
 				if (!finded && atker.UserId == Global.Player.Id)
@@ -340,7 +340,7 @@ public class FriendBoss : System.IComparable<FriendBoss>
 			else 
 			{
                 Hp = (int)item["HP"];
-				HashUtil.TryGetValue(item, "time", out CreatedTime);
+				HashUtil.TryGetValue(item, "time", ref CreatedTime);
 			}
 		}
 		
@@ -386,7 +386,7 @@ public class FriendBoss : System.IComparable<FriendBoss>
 		atker.UserId = (int)add["userId"];
 		atker.Time = (int)add["time"];
 		atker.Name = Global.Player.Name;
-		HashUtil.TryGetValue(add, "iconId", out atker.IconId);
+		HashUtil.TryGetValue(add, "iconId", ref atker.IconId);
 		
 		AttackerList.Add(atker);
 	}
@@ -737,7 +737,7 @@ public class FriendRole : Role
 
 	internal void InitAccount(Hashtable data)
 	{
-		HashUtil.TryGetValue(data, "vip", out VipLevel);
+		HashUtil.TryGetValue(data, "vip", ref VipLevel);
 	}
 
 	internal void InitUserInfo(Hashtable userInfo)

@@ -247,7 +247,7 @@ public class Function
     /// layer or the normal one. It plays every system, then destroys the effect after the longest
     /// system duration and runs the callback.
     /// </summary>
-    public static GameObject PlayParticle(string name, Transform parent, bool isForward,Action callBack = null)
+    public static GameObject PlayParticle(string name, Transform parent, bool isForward = false,Action callBack = null)
     {
         GameObject prefab = Assets.Load("Effect/" + name, typeof(GameObject), Global.AssetBundleEffect) as GameObject;
         GameObject particle = InstantiateChindren(prefab, parent);

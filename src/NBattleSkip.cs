@@ -312,7 +312,7 @@ public class BattleSkip : IBattleInstance
                 {
                     // NO_HURT marks a support skill, handled in the else branch: cure, rebirth and
                     // purify.
-                    if (battleRecord.battleHurtType != EnumBattleHurtType.NO_HURT)
+                    if (battleRecord.battleHurtType != EnumBattleHurtType.NONE)
                     {
                         BattleData selfBattleData = BattleGlobe.GetInstance().GetRealityCampHeroBattleData(battleRecord.self_camp, battleRecord.self_index);
                         if (selfBattleData.isActorDeath)
@@ -521,7 +521,7 @@ public class BattleSkip : IBattleInstance
                     {
                         SkillData skillData = battleRecord.skillData[i];
                         AimData[] aimDatas = skillData.aimData;
-                        if (battleRecord.battleHurtType != EnumBattleHurtType.NO_HURT)
+                        if (battleRecord.battleHurtType != EnumBattleHurtType.NONE)
                         {
                             for (int j = 0; j < aimDatas.Length; j++)
                             {

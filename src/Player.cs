@@ -42,7 +42,7 @@ public class Player : Role
     public int WorldBossAtkCD;
     public int MAX_OTHER_UPGRADE_LEVEL;
     public int MAX_HERO_UPGRADE_LEVEL;
-    private Dictionary<GradOpenType, int> heroGradNum;
+    private Dictionary<global::GradOpenType, int> heroGradNum;
     public Dictionary<string, RecordData> AreanRecordList;
     public Dictionary<string, RecordData> OreRecordList;
     public Dictionary<int, Task> Activities;
@@ -110,7 +110,7 @@ public class Player : Role
     public int ArenaGrade;
     public int ArenaScore;
     public int GrowFundTime;
-    public GradOpenType GradOpenPopup;
+    public global::GradOpenType GradOpenPopup;
     public List<int> nextBattleids;
     public List<Limit> lifeLimits;
     public List<Limit> daliyLimits;
@@ -186,19 +186,19 @@ public class Player : Role
         DungeonActivities = new Dictionary<int, Activity>();
         AreanRecordList = new Dictionary<string, RecordData>();
         OreRecordList = new Dictionary<string, RecordData>();
-        heroGradNum = new Dictionary<GradOpenType, int>();
+        heroGradNum = new Dictionary<global::GradOpenType, int>();
         ShopBarCD = new Dictionary<int, SBar>();
         KillBosses = new List<int>();
         PushDatas = new List<Hashtable>();
         HelperList = new List<int>();
         MissionEvents = new Dictionary<int, MissionEvent>();
-        heroGradNum[GradOpenType.TWOHERO] = 2;
-        heroGradNum[GradOpenType.THREEHERO] = 3;
-        heroGradNum[GradOpenType.FOURHERO] = 4;
-        heroGradNum[GradOpenType.FIVEHERO] = 5;
+        heroGradNum[global::GradOpenType.TWOHERO] = 2;
+        heroGradNum[global::GradOpenType.THREEHERO] = 3;
+        heroGradNum[global::GradOpenType.FOURHERO] = 4;
+        heroGradNum[global::GradOpenType.FIVEHERO] = 5;
     }
 
-    public GradOpenType[] HeroGrads
+    public global::GradOpenType[] HeroGrads
     {
         get { return heroGrads; }
     }
@@ -559,13 +559,13 @@ public class Player : Role
     }
 
 	public WorldBoss WorldBoss = new WorldBoss(null);
-    private GradOpenType[] heroGrads = new GradOpenType[] { GradOpenType.TWOHERO, GradOpenType.THREEHERO, GradOpenType.FOURHERO, GradOpenType.FIVEHERO };
+    private global::GradOpenType[] heroGrads = new global::GradOpenType[] { global::GradOpenType.TWOHERO, global::GradOpenType.THREEHERO, global::GradOpenType.FOURHERO, global::GradOpenType.FIVEHERO };
     public ArrayList SendGifts = new ArrayList();
     public ArrayList GotGifts = new ArrayList();
     public bool[] PurchasedVIPChest = new bool[10];
     public const int VIPMaxLevel = 7;
     public ArrayList battleRandoms = new ArrayList();
-    private Dictionary<GradOpenType, bool> mGradOpenDict = new Dictionary<GradOpenType, bool>();
+    private Dictionary<global::GradOpenType, bool> mGradOpenDict = new Dictionary<global::GradOpenType, bool>();
 
 	public const int REFRESH_GIFT_TIME = 4;
 
@@ -789,7 +789,7 @@ public class Player : Role
         {
             for (int i = 0; i < uos.Count; i++)
             {
-                mGradOpenDict[(GradOpenType)((int)uos[i])] = true;
+                mGradOpenDict[(global::GradOpenType)((int)uos[i])] = true;
             }
         }
 
@@ -875,7 +875,7 @@ public class Player : Role
 
         // Friend boss reminders are added only when the feature is open, for bosses created by a
         // current friend that are still attackable and not yet expired.
-        if (Global.Player.IsGradOpen(GradOpenType.FRIENDBOSS))
+        if (Global.Player.IsGradOpen(global::GradOpenType.FRIENDBOSS))
         {
             foreach (FriendBoss b in FriendBosses.Values)
             {
@@ -894,7 +894,7 @@ public class Player : Role
         // The adventure-hero reminder depends on the map box mode. In mode 1 it needs all nine
         // boxes loaded and no lifetime BOX_S_REWARD limit. In mode 0 it only needs no lifetime
         // BOX_A_REWARD limit.
-        if (Global.Player.IsGradOpen(GradOpenType.REMARKABLEHERO))
+        if (Global.Player.IsGradOpen(global::GradOpenType.REMARKABLEHERO))
         {
             if (Global.Player.mapBox == 1 && !Global.Player.ContainsLiftLimit(LimitType.BOX_S_REWARD))
             {
@@ -1136,19 +1136,19 @@ public class Player : Role
             // unlocked. Other daily types get none.
             if (t.Type == TaskType.DAILYMISSION && t.Status != TaskStatus.EARNED)
             {
-                if(t.DalyType == DalyMissionType.DALY_AREN && Global.Player.IsGradOpen(GradOpenType.ARENA))
+                if(t.DalyType == DalyMissionType.DALY_AREN && Global.Player.IsGradOpen(global::GradOpenType.ARENA))
                 {
                     AddAssistant(AssistantType.DAILYMISSION, t);
                 }
-                else if (t.DalyType == DalyMissionType.DALY_ORE && Global.Player.IsGradOpen(GradOpenType.PIECESOFWAR))
+                else if (t.DalyType == DalyMissionType.DALY_ORE && Global.Player.IsGradOpen(global::GradOpenType.PIECESOFWAR))
                 {
                     AddAssistant(AssistantType.DAILYMISSION, t);
                 }
-                else if(t.DalyType == DalyMissionType.DALY_ACTIVITY && Global.Player.IsGradOpen(GradOpenType.ACTIVITYOFDUNGEON))
+                else if(t.DalyType == DalyMissionType.DALY_ACTIVITY && Global.Player.IsGradOpen(global::GradOpenType.ACTIVITYOFDUNGEON))
                 {
                     AddAssistant(AssistantType.DAILYMISSION, t);
                 }
-                else if(t.DalyType == DalyMissionType.DALY_FRIEND_BOSS && Global.Player.IsGradOpen(GradOpenType.FRIENDBOSS))
+                else if(t.DalyType == DalyMissionType.DALY_FRIEND_BOSS && Global.Player.IsGradOpen(global::GradOpenType.FRIENDBOSS))
                 {
                     AddAssistant(AssistantType.DAILYMISSION, t);
                 }
@@ -1189,9 +1189,9 @@ public class Player : Role
     /// <summary>
     /// When friend bosses unlock, the player's boss data is requested.
     /// </summary>
-    void FriendBossOpen(GradOpenType type)
+    void FriendBossOpen(global::GradOpenType type)
     {
-        if (type == GradOpenType.FRIENDBOSS)
+        if (type == global::GradOpenType.FRIENDBOSS)
         {
             Http.Request(Protocol.PackBossGetUserBoss());
         }
@@ -1350,7 +1350,7 @@ public class Player : Role
         switch (t)
         { 
             case ItemType.Equip:
-                if (!IsGradOpen(GradOpenType.EQUIPSYSTEM)) break;
+                if (!IsGradOpen(global::GradOpenType.EQUIPSYSTEM)) break;
                 Equip newEquip = r.obj as Equip;
                 if (newEquip != null)
                 {
@@ -1383,7 +1383,7 @@ public class Player : Role
                 }
                 break;
             case ItemType.Rune:
-                if (!IsGradOpen(GradOpenType.RUNE)) break;
+                if (!IsGradOpen(global::GradOpenType.RUNE)) break;
                 Rune newRune = r.obj as Rune;
                 if (newRune != null)
                 {
@@ -1410,7 +1410,7 @@ public class Player : Role
                 }
                 break;
             case ItemType.Totem: //能装备就提示更换 && 获得的图腾比当前的高
-                if (!IsGradOpen(GradOpenType.TOTEMS)) break;
+                if (!IsGradOpen(global::GradOpenType.TOTEMS)) break;
                 Totem newTotem = r.obj as Totem;
                 if (newTotem != null && CanEquip(newTotem))
                 {
@@ -2026,7 +2026,7 @@ public class Player : Role
         }
         else if (evt.Type == Protocol.BOSS_PUSHHELP)
         {
-            if (Global.Player.IsGradOpen(GradOpenType.FRIENDBOSS))
+            if (Global.Player.IsGradOpen(global::GradOpenType.FRIENDBOSS))
             {
                 Hashtable t = (Hashtable)evt.data;
                 // A boss id that is already known is ignored. When the friend boss screen is open
@@ -2065,7 +2065,7 @@ public class Player : Role
         }
         else if (evt.Type == Protocol.BOSS_PUSHCHANGE)
         {
-            if (Global.Player.IsGradOpen(GradOpenType.FRIENDBOSS))
+            if (Global.Player.IsGradOpen(global::GradOpenType.FRIENDBOSS))
             {
                 Hashtable t = (Hashtable)evt.data;
                 int bossId = (int)t["bossId"];
@@ -2095,7 +2095,7 @@ public class Player : Role
         }
         else if (evt.Type == Protocol.BOSS_PUSHKILL)
         {
-            if (Global.Player.IsGradOpen(GradOpenType.FRIENDBOSS))
+            if (Global.Player.IsGradOpen(global::GradOpenType.FRIENDBOSS))
             {
                 Hashtable t = (Hashtable)evt.data;
                 int bossId = (int)t["bossId"];
@@ -2424,7 +2424,7 @@ public class Player : Role
         Dictionary<string, string[]> table = DB.getTab("GradeOpen");
         foreach (string[] row in table.Values)
         {
-            GradOpenType type = (GradOpenType)int.Parse(row[0]);
+            global::GradOpenType type = (global::GradOpenType)int.Parse(row[0]);
             if (mGradOpenDict.ContainsKey(type)) continue;
             
             int levelLimit = int.Parse(row[3]);
@@ -2457,15 +2457,15 @@ public class Player : Role
             }
 
             // Unlocking the adventure hero loads the map boxes and adds its reminder.
-            if (type == GradOpenType.REMARKABLEHERO)
+            if (type == global::GradOpenType.REMARKABLEHERO)
             {
                 this.Http.Request(Protocol.PackBoxGetUserMapBox());
                 AddAssistant(AssistantType.ADVENTURE_HERO);
             }
             // These features gate daily mission reminders, so the reminders are rebuilt as soon as
             // one unlocks.
-            if(type == GradOpenType.ARENA || type == GradOpenType.PIECESOFWAR
-                || type == GradOpenType.ACTIVITYOFDUNGEON || type == GradOpenType.FRIENDBOSS )
+            if(type == global::GradOpenType.ARENA || type == global::GradOpenType.PIECESOFWAR
+                || type == global::GradOpenType.ACTIVITYOFDUNGEON || type == global::GradOpenType.FRIENDBOSS )
             {
                 UpdateTasks(null);
             }
@@ -2475,7 +2475,7 @@ public class Player : Role
     /// <summary>
     /// Shows the pending unlock alert and runs callback when it is closed. With nothing pending the
     /// callback runs at once. Returns true only if an alert was shown, and the pending type is
-    /// cleared so it shows once. 0 is not a member of GradOpenType and means none pending.
+    /// cleared so it shows once. 0 is not a member of global::GradOpenType and means none pending.
     /// </summary>
     public bool CheckGradOpenPopup(Action callback)
     {
@@ -3236,7 +3236,7 @@ public class Player : Role
                 int id = (int)((Hashtable)taskDatas[i])["taskId"];
                 TaskType t = (TaskType)((int)taskData["type"]);
                 TaskStatus status = (TaskStatus)(int)taskData["status"];
-                if (status == TaskStatus.FINISHED)
+                if (status == TaskStatus.EARNED)
                 {
                     continue;
                 }
@@ -3417,11 +3417,11 @@ public class Player : Role
     {
         this.onGradOpened -= handler;
     }
-    public bool IsGradOpen(GradOpenType type)
+    public bool IsGradOpen(global::GradOpenType type)
     {
         return (mGradOpenDict.ContainsKey(type) && mGradOpenDict[type]);
     }
-    public string GradOpenNotOpenTips(GradOpenType type)
+    public string GradOpenNotOpenTips(global::GradOpenType type)
     {
         string[] row = DataBase.SelectWhere("GradeOpen", (int)type);
         return string.Format("<font color='ff0000'>{0}</font>开放条件:\n{1}", row[2], GetGradOpenDesc(row));
@@ -3460,7 +3460,7 @@ public class Player : Role
 
         return string.Join("、", arr.ToArray());
     }
-    public string GetGradOpenDesc(GradOpenType type)
+    public string GetGradOpenDesc(global::GradOpenType type)
     {
         string[] row = DataBase.SelectWhere("GradeOpen", (int)type);
         return GetGradOpenDesc(row);
@@ -3692,7 +3692,7 @@ public class Player : Role
     public delegate void OnDiamondChange();
     public delegate void OnFriendBossUpdate(HttpRequestEvent evt, params FriendBoss[] friendBosses);
     public delegate void OnFriendUpdate(HttpRequestEvent evt, params Friend[] friends);
-    public delegate void OnGradOpened(GradOpenType type);
+    public delegate void OnGradOpened(global::GradOpenType type);
     public delegate void OnInviteReward(InviteReward inviteReward);
     public delegate void OnMail(Mail mail);
     public delegate void OnMailsChange();

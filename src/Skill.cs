@@ -66,7 +66,7 @@ public class Skill
     {
         get
         {
-            if((int)type == (int)EnumActionType.MAIN_SKILL)
+            if((int)type == (int)SkillIconType.SKILL)
             {
                 return battleData.skillid;
             }
@@ -84,7 +84,7 @@ public class Skill
     {
         get
         {
-            if((int)type == (int)EnumActionType.MAIN_SKILL)
+            if((int)type == (int)SkillIconType.SKILL)
             {
                 //主动技能，禁止和当前合击CD set的合击技能
                 return !battleData.IsCanCastSkill;
@@ -114,7 +114,7 @@ public class Skill
     {
         get
         {
-            return int.Parse(DataBase.SelectWhere("Skill", (int)Skillnew.Cd_1, skillid));
+            return int.Parse(DataBase.SelectWhere("Skill", DB.SKILL_STILLCD, skillid));
         }
     }
 
@@ -182,7 +182,7 @@ public class Skill
     {
         get
         {
-            return DataBase.SelectWhere("Skill", (int)Skillnew.IconName, skillid);
+            return DataBase.SelectWhere("Skill", DB.SKILL_STILLIMAGE, skillid);
         }
     }
 
@@ -193,7 +193,7 @@ public class Skill
     {
         get
         {
-            return DataBase.SelectWhere("Skill", (int)Skillnew.Name, skillid);
+            return DataBase.SelectWhere("Skill", DB.SKILL_STILLNAMEID, skillid);
         }
     }
 
@@ -204,7 +204,7 @@ public class Skill
     {
         get
         {
-            return DataBase.SelectWhere("Skill", (int)Skillnew.Explain, skillid);
+            return DataBase.SelectWhere("Skill", DB.SKILL_STILLEXPLAIN, skillid);
         }
     }
 
@@ -220,7 +220,7 @@ public class Skill
             {
                 return true;
             }
-            if ((int)type == (int)EnumActionType.MAIN_SKILL && battleData.skillid == 0)
+            if ((int)type == (int)SkillIconType.SKILL && battleData.skillid == 0)
             {
                 return true;
             }

@@ -189,7 +189,7 @@ public class UIAdventureCharge : BaseUIAdventureCharge, IModal
             if (adventureType == AdventureType.ADDCHARGE || adventureType == AdventureType.SINGLEMAXCHARGE)
             {
                 // Closes this screen before opening the recharge page of the shop.
-                if (data.Status == TaskStatus.CAN_SHOW || data.Status == TaskStatus.OPENED)
+                if (data.Status == TaskStatus.ACCEPTED || data.Status == TaskStatus.OPENED)
                 {
                     UIManager.Close(this);
                     UIManager.Open<UIShop>().InitShopPage(ShopPage.SHOP_RECH);
@@ -197,7 +197,7 @@ public class UIAdventureCharge : BaseUIAdventureCharge, IModal
             }
             else if (adventureType == AdventureType.ADDCONSUME)
             {
-                if (data.Status == TaskStatus.CAN_SHOW || data.Status == TaskStatus.OPENED)
+                if (data.Status == TaskStatus.ACCEPTED || data.Status == TaskStatus.OPENED)
                 {
                     UIManager.Message("条件未达成！", 3000);
                 }

@@ -149,7 +149,7 @@ public class UIAdventureFund : BaseUIAdventureFund, IModal
 
         if (task.Status == TaskStatus.ACCOMPLISHED)
         {
-            go.SetGray(false);
+            Function.SetGray(go, false);
             cell.GetButton.gameObject.SetActive(true);
             cell.GotLabel.gameObject.SetActive(false);
         }
@@ -157,13 +157,13 @@ public class UIAdventureFund : BaseUIAdventureFund, IModal
         {
             cell.GetButton.gameObject.SetActive(false);
             cell.GotLabel.gameObject.SetActive(true);
-            go.SetGray(false);
+            Function.SetGray(go, false);
         }
         else
         {
             cell.GetButton.gameObject.SetActive(true);
             cell.GotLabel.gameObject.SetActive(false);
-            go.SetGray();
+            Function.SetGray(go, true);
         }
     }
 

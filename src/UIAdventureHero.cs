@@ -112,7 +112,7 @@ public class UIAdventureHero : BaseUIAdventureHero, IModal
                     seals[i].SetActive(i >= acceptCount);
                     locations[i].SetActive(i == acceptCount);
 
-                    progresses[i].SetGray(i >= acceptCount);
+                    Function.SetGray(progresses[i], i >= acceptCount);
 
                     locationLabels[i].text = mapBox.code;
                     accepteds[i].SetActive(mapBox.acceptId > 0);

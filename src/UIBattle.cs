@@ -9,13 +9,13 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     public SKILLICONCLICK SkillIconClick;
 
 
-    UIActor[] playerUIs = new UIActor[BattleRule.MAX_SLOT_COUNT];
-    GameObject[] downBloods = new GameObject[BattleRule.MAX_SLOT_COUNT];
-    UIActor[] enemyUIs = new UIActor[BattleRule.MAX_SLOT_COUNT];
-    UISkillIcon[] playerSkillIconObject = new UISkillIcon[BattleRule.MAX_SLOT_COUNT];
-    UISkillIcon[] playerFitSkillIconObject = new UISkillIcon[BattleRule.MAX_SLOT_COUNT];
-    UISkillIcon[] enemySkillIconObject = new UISkillIcon[BattleRule.MAX_SLOT_COUNT];
-    UISkillIcon[] enemyFitSkillIconObject = new UISkillIcon[BattleRule.MAX_SLOT_COUNT];
+    UIActor[] playerUIs = new UIActor[BattleGlobe.ACTOR_COUNT];
+    GameObject[] downBloods = new GameObject[BattleGlobe.ACTOR_COUNT];
+    UIActor[] enemyUIs = new UIActor[BattleGlobe.ACTOR_COUNT];
+    UISkillIcon[] playerSkillIconObject = new UISkillIcon[BattleGlobe.ACTOR_COUNT];
+    UISkillIcon[] playerFitSkillIconObject = new UISkillIcon[BattleGlobe.ACTOR_COUNT];
+    UISkillIcon[] enemySkillIconObject = new UISkillIcon[BattleGlobe.ACTOR_COUNT];
+    UISkillIcon[] enemyFitSkillIconObject = new UISkillIcon[BattleGlobe.ACTOR_COUNT];
     UIMachine playerMachineUI;
     UIMachine enemyMachineUI;
 
@@ -35,7 +35,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     {
         base.Initialite();
         mUIChatHomeworld.Init (true);
-        for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+        for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
         {
             playerUIs[i] = (mPlayerUI.FindChild(i.ToString())).GetComponent<UIActor>();
             enemyUIs[i] = (mEnemyUI.FindChild(i.ToString())).GetComponent<UIActor>();
@@ -120,7 +120,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
         }
         switch (BattleGlobe.BattleProcessType)
         {
-            case EnumBattleProcessType.REAL:
+            case EnumBattleProcessType.REALTIME:
                 if (dungeon.IsShowSuperStrikeDungeon)
                 {
                     mBtnOperate.gameObject.SetActive(true);
@@ -452,7 +452,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     {
         get
         {
-            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REAL && dungeon.dungeonType != EnumDungeonType.FIRENDBOSS)
+            if (BattleGlobe.BattleProcessType == EnumBattleProcessType.REALTIME && dungeon.dungeonType != EnumDungeonType.FIRENDBOSS)
             {
                 return true;
             }
@@ -542,7 +542,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
         {
             switch (BattleGlobe.BattleProcessType)
             {
-                case EnumBattleProcessType.REAL:
+                case EnumBattleProcessType.REALTIME:
                     if (dungeon.IsCanSuperStrikeDungeon)
                     {
                         if (PlayerPrefsX.GetInt("SuperStrike", 0) == 1)
@@ -779,7 +779,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     /// <summary>
     /// 机甲的怒气资源刷新
     /// </summary>
-    public void MachineAnger(int camp, int count, bool isgong)
+    public void MachineAnger(int camp, int count, bool isgong = true)
     {
         UIMachine machine = null;
         if (globe.isPlayerCamp(camp))
@@ -868,17 +868,17 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     /// <param name="camp"></param>
     public void ReleaseSubUI(int camp)
     {
-        for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+        for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
         {
             //角色UI清理
-            if (camp == BattleCampType.ENEMY)//同时清理造成伤害ui和技能效果ui
+            if (camp == BattleGlobe.CAMP_ENEMY)//同时清理造成伤害ui和技能效果ui
             {
                 enemyUIs[i].IsEmpty = true;
                 enemyUIs[i].SetEnableBlood(false);
                 enemySkillIconObject[i].gameObject.SetActive(false);
                 enemyFitSkillIconObject[i].gameObject.SetActive(false);
             }
-            else if (camp == BattleCampType.MINE)
+            else if (camp == BattleGlobe.CAMP_PLAYER)
             {
                 playerUIs[i].IsEmpty = true;
                 playerUIs[i].SetEnableBlood(false);
@@ -889,37 +889,37 @@ public class UIBattle : BaseUIBattle, ITransitionNone
         }
 
         //机甲ui清理
-        if (camp == BattleCampType.ENEMY)
+        if (camp == BattleGlobe.CAMP_ENEMY)
         {
             enemyMachineUI.IsEmpty = true;
             enemyMachineUI.SetEnableBlood(false);
             //如果是敌方阵营死亡再刷新玩家相关UI
-            for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+            for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
             {
-                BattleData tempBattleData = BattleGlobe.GetInstance().GetRunTimeCampHeroBattleData(BattleCampType.MINE, i);
+                BattleData tempBattleData = BattleGlobe.GetInstance().GetRunTimeCampHeroBattleData(BattleGlobe.CAMP_PLAYER, i);
                 if (downBloods[i].activeSelf && !tempBattleData.IsEmpty)
                 {
-                    UpdateBloodHp(BattleCampType.MINE, i);
+                    UpdateBloodHp(BattleGlobe.CAMP_PLAYER, i);
                 }
             }
 
         }
-        else if (camp == BattleCampType.MINE)
+        else if (camp == BattleGlobe.CAMP_PLAYER)
         {
             playerMachineUI.IsEmpty = true;
             playerMachineUI.SetEnableBlood(false);
-            for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+            for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
             {
-                BattleData tempBattleData = BattleGlobe.GetInstance().GetRunTimeCampHeroBattleData(BattleCampType.ENEMY, i);
+                BattleData tempBattleData = BattleGlobe.GetInstance().GetRunTimeCampHeroBattleData(BattleGlobe.CAMP_ENEMY, i);
 
                 if (downBloods[i].activeSelf && !tempBattleData.IsEmpty)
                 {
-                    UpdateBloodHp(BattleCampType.ENEMY, i);
+                    UpdateBloodHp(BattleGlobe.CAMP_ENEMY, i);
                 }
             }
         }
         RemoveSkillReady(camp);
-        if (camp == BattleCampType.MINE)
+        if (camp == BattleGlobe.CAMP_PLAYER)
         {
             HideSkillTip();
         }
@@ -927,7 +927,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
 
     public void ResetBuffIcon(int actorCamp)
     {
-        for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+        for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
         {
             ResetBuffIcon(actorCamp, i);
         }
@@ -935,7 +935,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
 
     public void ResetBuffIcon(int actorCamp, int index)
     {
-        if (index < BattleRule.MAX_SLOT_COUNT)
+        if (index < BattleGlobe.ACTOR_COUNT)
         {
             UIActor actorUI = GetActorUI(actorCamp, index);
             if (!actorUI.IsEmpty)
@@ -1018,7 +1018,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
 
     void UpdateBloodHp(int camp, int index)
     {
-        if (camp == BattleCampType.ENEMY)
+        if (camp == BattleGlobe.CAMP_ENEMY)
         {
             return;
         }
@@ -1072,7 +1072,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     /// 刷新技能图标的释放按钮
     /// </summary>
     /// <param name="actRealityData"></param>
-    public void UpdateSkillReadyArea(int actorCamp, int actorIndex, SkillIconType type, bool isPlayerCLicked)
+    public void UpdateSkillReadyArea(int actorCamp, int actorIndex, SkillIconType type, bool isPlayerCLicked = false)
     {
         if (isBattleEnd)
             return;
@@ -1153,11 +1153,11 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     /// <returns></returns>
     public UISkillReady GetUIReadySkillIcon(int actorCamp)
     {
-        if (actorCamp == BattleCampType.MINE)
+        if (actorCamp == BattleGlobe.CAMP_PLAYER)
         {
             return mPlayerIconReady.GetComponent<UISkillReady>();
         }
-        else if (actorCamp == BattleCampType.ENEMY)
+        else if (actorCamp == BattleGlobe.CAMP_ENEMY)
         {
             return mEnemyIconReady.GetComponent<UISkillReady>();
         }
@@ -1197,7 +1197,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
         if (!clickSkill.isLimit)
         {
             AudioManager.PlaySound("UI_SoundNormal1001");
-            UISkillReady readyicon = GetUIReadySkillIcon(BattleCampType.MINE);
+            UISkillReady readyicon = GetUIReadySkillIcon(BattleGlobe.CAMP_PLAYER);
             if (readyicon.HasReady && readyicon.ReadySkill.skillid == clickSkill.skillid)
             {
                 //如果已经有准备的技能 并且就是点击的这个 那么直接返回
@@ -1250,14 +1250,14 @@ public class UIBattle : BaseUIBattle, ITransitionNone
                 });
             }
             //之前技能准备图标显示技能
-            UpdateSkillReadyArea(BattleCampType.MINE, clickSkill.id, clickSkill.type, true);
+            UpdateSkillReadyArea(BattleGlobe.CAMP_PLAYER, clickSkill.id, clickSkill.type, true);
             globe.UpdateSkillReadyEffectState(false);
         }
     }
 
     public void CancelSkillReady(int camp)
     {       
-        RemoveSkillReady(BattleCampType.MINE);
+        RemoveSkillReady(BattleGlobe.CAMP_PLAYER);
         if (UIManager.Get<UIBattle>() != null)
         {
             ShowSkillTip("释放", 3 * 1000);
@@ -1341,7 +1341,7 @@ public class UIBattle : BaseUIBattle, ITransitionNone
         UISkillIcon[] iconObjects = playerSkillIconObject;
         UISkillIcon[] fitIconObjects = playerFitSkillIconObject;
 
-        for (int i = 0; i < BattleRule.MAX_SLOT_COUNT; i++)
+        for (int i = 0; i < BattleGlobe.ACTOR_COUNT; i++)
         {
             if (iconObjects[i].gameObject.activeSelf)
             {
@@ -1605,12 +1605,12 @@ public class UIBattle : BaseUIBattle, ITransitionNone
             if (!readySkillIcon.HasReady)//检测是否有技能处于准备阶段 
             {
                 //CD完成就会触发这个
-                if ((camp == BattleCampType.MINE && BattleGlobe.GetInstance().timeScalValue == EnumBattleTimeType.AUTO) || camp == BattleCampType.ENEMY)
+                if ((camp == BattleGlobe.CAMP_PLAYER && BattleGlobe.GetInstance().timeScalValue == EnumBattleTimeType.AUTO) || camp == BattleGlobe.CAMP_ENEMY)
                 {
                     globe.ResetSkillReadyArea(camp);
                 }
 
-                if (camp == BattleCampType.MINE
+                if (camp == BattleGlobe.CAMP_PLAYER
                     && BattleGlobe.GetInstance().timeScalValue != EnumBattleTimeType.AUTO && IsNeedTipClickIcon && readyCount== totalCount)
                 {
                     ShowSkillTip("", 2 * 1000);

@@ -548,7 +548,7 @@ public class UIBattleWin : BaseUIBattleWin
 			mFriendBossIconBox.SetIcon(heroReward);
 		}
 		int update = 0;
-		HashUtil.TryGetValue(dungeon.backHashTable, "update", out update);
+		HashUtil.TryGetValue(dungeon.backHashTable, "update", ref update);
 		string[] bossRow = DataBase.SelectWhere("FriendBoss", dungeon.friendBossdID);
 		// An update value of 0, also used when the key is absent, takes the kill text; any other
 		// value takes the angered text.

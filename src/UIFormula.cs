@@ -104,9 +104,9 @@ public class UIFormula : BaseUIFormula, IModal
     private void ShowFormulaInfo(string[] formulaInfo)
     {
         this.formulaInfo = formulaInfo;
-        this.formulaId = int.Parse(formulaInfo[(int)Formula.ID]);
+        this.formulaId = int.Parse(formulaInfo[DB.FORMULA_ID]);
 
-        formulaItemList = Function.Split(formulaInfo[(int)Formula.COMPONENT], ";");
+        formulaItemList = Function.Split(formulaInfo[DB.FORMULA_NEEDITEM], ";");
 
         ShowFormula(formulaInfo, mTarget, true);
 
@@ -175,8 +175,8 @@ public class UIFormula : BaseUIFormula, IModal
     /// </summary>
     private void ShowFormula(string[] info, UIIconBox iconBox, bool showTips = false)
     {
-        int type = int.Parse(info[(int)Formula.TYPEID]);
-        int entryId = int.Parse(info[(int)Formula.ENTRYID]);
+        int type = int.Parse(info[DB.FORMULA_TARGETTYPE]);
+        int entryId = int.Parse(info[DB.FORMULA_TARGETID]);
         if (type == 1)
         {
             iconBox.SetIcon(ItemType.Equip, entryId);
@@ -298,7 +298,7 @@ public class UIFormula : BaseUIFormula, IModal
         for (int i = 0; i < formulaInfoList.Count; i += 1)
         {
             string[] info = formulaInfoList[i];
-            string tag = int.Parse(info[(int)Formula.TYPEID]).ToString();
+            string tag = int.Parse(info[DB.FORMULA_TARGETTYPE]).ToString();
             if (!tagList.Contains(tag))
             {
                 tagList.Add(tag);
@@ -341,7 +341,7 @@ public class UIFormula : BaseUIFormula, IModal
         mFormulaList.clearDatas(mTagType == type);
         foreach (string[] info in formulaInfoList)
         {
-            if (int.Parse(info[(int)Formula.TYPEID]) == type)
+            if (int.Parse(info[DB.FORMULA_TARGETTYPE]) == type)
             {
                 mFormulaList.addData(info);
             }
@@ -443,15 +443,15 @@ public class UIFormula : BaseUIFormula, IModal
             {
                 if (type == 1)
                 {
-                    return DataBase.SelectWhereInt("Equip", (int)Equipment.COLUMN_QUALITY, entryId);
+                    return DataBase.SelectWhereInt("Equip", DB.EQUIP_EQUIP_QUALITY, entryId);
                 }
                 else if (type == 2)
                 {
-                    return DataBase.SelectWhereInt("Rune", (int)Rune.COLUMN_QUALITY, entryId);
+                    return DataBase.SelectWhereInt("Rune", DB.RUNE_RUNEQUA, entryId);
                 }
                 else if (type == 3)
                 {
-                    return DataBase.SelectWhereInt("Totems", (int)Totem.COLUMN_QUALITY, entryId);
+                    return DataBase.SelectWhereInt("Totems", DB.TOTEMS_TOTEMS_QUALITY, entryId);
                 }
                 return 0;
             };
@@ -460,21 +460,21 @@ public class UIFormula : BaseUIFormula, IModal
             Dictionary<int, int> formulaQualityDict = new Dictionary<int, int>();
             formulaInfoList.Sort((x, y) =>
             {
-                int typeX = int.Parse(x[(int)Formula.TYPEID]);
-                int typeY = int.Parse(y[(int)Formula.TYPEID]);
+                int typeX = int.Parse(x[DB.FORMULA_TARGETTYPE]);
+                int typeY = int.Parse(y[DB.FORMULA_TARGETTYPE]);
 
-                int formulaIdX = int.Parse(x[(int)Formula.ID]);
-                int formulaIdY = int.Parse(y[(int)Formula.ID]);
+                int formulaIdX = int.Parse(x[DB.FORMULA_ID]);
+                int formulaIdY = int.Parse(y[DB.FORMULA_ID]);
 
                 int qualityX;
                 if (!formulaQualityDict.TryGetValue(formulaIdX, out qualityX))
                 {
-                    formulaQualityDict[formulaIdX] = qualityX = getQuality(typeX, int.Parse(x[(int)Formula.ENTRYID]));
+                    formulaQualityDict[formulaIdX] = qualityX = getQuality(typeX, int.Parse(x[DB.FORMULA_TARGETID]));
                 }
                 int qualityY;
                 if (!formulaQualityDict.TryGetValue(formulaIdY, out qualityY))
                 {
-                    formulaQualityDict[formulaIdY] = qualityY = getQuality(typeY, int.Parse(y[(int)Formula.ENTRYID]));
+                    formulaQualityDict[formulaIdY] = qualityY = getQuality(typeY, int.Parse(y[DB.FORMULA_TARGETID]));
                 }
 
                 // Sorted by quality, highest first; the order between equal qualities isn't

@@ -17,8 +17,8 @@ public class UIFormulaRevenge : BaseUIFormulaRevenge, IModal
         // The chip name and quality come from FormulaPieces using the chip's entry id.
         string[] info = DataBase.SelectWhere("FormulaPieces", mChipInfo.entryId);
         mTxtContent.text = string.Format("该玩家成功抢夺了您的<font color='#{0}'>{1}</font>。是否对该玩家进行复仇？"
-            , Global.GetQualityHexColor(int.Parse(info[(int)FormulaPieces.COLUMN_QUALITY]))
-            , info[(int)FormulaPieces.COLUMN_NAME]
+            , Global.GetQualityHexColor(int.Parse(info[DB.FORMULAPIECES_COLOR]))
+            , info[DB.FORMULAPIECES_NM]
             );
     }
 

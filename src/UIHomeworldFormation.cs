@@ -38,7 +38,7 @@ public class UIHomeworldFormation : BaseUIHomeworldFormation
 
 	
 
-	internal void MyLoad (Hero[] team, Transformer t, Totem totem, bool isFriend = false)
+	internal void MyLoad (Hero[] team, Transformer t = null, Totem totem = null, bool isFriend = false)
 	{
 		this.isFriend = isFriend;
 

@@ -380,6 +380,14 @@ public static class UIManager
 	{
 		return UIManager.OnTop(UIManager.Get<T>(), ignores);
 	}
+	public static bool OnTop<T, I>() where T : UIBase
+	{
+		return UIManager.OnTop<T>(typeof(I));
+	}
+	public static bool OnTop<T, I1, I2>() where T : UIBase
+	{
+		return UIManager.OnTop<T>(typeof(I1), typeof(I2));
+	}
 	public static bool OnTop(UIBase ui, params Type[] ignores)
 	{
 		if (ui != null && UIManager.UIBaseList.Count > 0)

@@ -116,7 +116,7 @@ public class UIOre : BaseUIOre, IModal
                     oreData = new OreData(eKEY);
                     model.gameObject.SetActive(true);
                     string[] info = DataBase.SelectWhere("Hero", oreData.icon);
-                    model.model = int.Parse(info[(int)Sprite.COLUMN_MODEL]);
+                    model.model = int.Parse(info[DB.HERO_HEROMOVEMENTID]);
                 }
                 else
                 {
@@ -146,8 +146,8 @@ public class UIOre : BaseUIOre, IModal
         }
 
         string[] info2 = DataBase.SelectWhere("Formula", formulaId);
-        int type = int.Parse(info2[(int)Formula.TYPEID]);
-        int entryId = int.Parse(info2[(int)Formula.ENTRYID]);
+        int type = int.Parse(info2[DB.FORMULA_TARGETTYPE]);
+        int entryId = int.Parse(info2[DB.FORMULA_TARGETID]);
         if (type == 1)
         {
             mAimIconBox.SetIcon(ItemType.Equip, entryId);

@@ -78,10 +78,10 @@ public class UIShop : BaseUIShop, IModal
 		this.mHttp.AddEventListener(Protocol.GOODS_BARTEN, new Action<BaseEvent>(this.HttpRequestHandler));
 		UIShop.Init();
 		UIShop.CalcNavTips();
-		this.mNavList.addData(ShopPage.SHOP_BAR, null);
-		this.mNavList.addData(ShopPage.SHOP_RECH, null);
-		this.mNavList.addData(ShopPage.SHOP_SHOP, null);
-		this.mNavList.addData(ShopPage.SHOP_PACK, null);
+		this.mNavList.addData(ShopPage.SHOP_BAR);
+		this.mNavList.addData(ShopPage.SHOP_RECH);
+		this.mNavList.addData(ShopPage.SHOP_SHOP);
+		this.mNavList.addData(ShopPage.SHOP_PACK);
 	}
 
 	/// <summary>
@@ -886,7 +886,7 @@ public class UIShop : BaseUIShop, IModal
 		this.mShopList.clearDatas(true);
 		foreach (Bar current in UIShop.BarList)
 		{
-			this.mShopList.addData(current, null);
+			this.mShopList.addData(current);
 		}
 	}
 
@@ -897,7 +897,7 @@ public class UIShop : BaseUIShop, IModal
 		this.mShopList.clearDatas(true);
 		foreach (Rech current in UIShop.rechList)
 		{
-			this.mShopList.addData(current, null);
+			this.mShopList.addData(current);
 		}
 	}
 
@@ -915,7 +915,7 @@ public class UIShop : BaseUIShop, IModal
 				{
 					shop = current;
 				}
-				this.mShopList.addData(current, null);
+				this.mShopList.addData(current);
 			}
 		}
 		if (shop != null)
@@ -970,19 +970,19 @@ public class UIShop : BaseUIShop, IModal
 		}
 		foreach (Shop current2 in list3)
 		{
-			this.mShopList.addData(current2, null);
+			this.mShopList.addData(current2);
 		}
 		foreach (Shop current3 in list2)
 		{
-			this.mShopList.addData(current3, null);
+			this.mShopList.addData(current3);
 		}
 		foreach (Shop current4 in list)
 		{
-			this.mShopList.addData(current4, null);
+			this.mShopList.addData(current4);
 		}
 		foreach (Shop current5 in list4)
 		{
-			this.mShopList.addData(current5, null);
+			this.mShopList.addData(current5);
 		}
 	}
 

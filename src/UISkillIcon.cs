@@ -36,7 +36,7 @@ public class UISkillIcon : MonoBehaviour
 	{
 		get
 		{
-			 if (type == SkillIconType.ACTOR_SKILL)
+			 if (type == SkillIconType.SKILL)
 			 	return battleData.skill;
 			 else
 			 	return battleData.fitSkill;

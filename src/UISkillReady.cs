@@ -191,7 +191,7 @@ public class UISkillReady : MonoBehaviour
 		Skill SKill = null;
 		this.id = actorId;
 		this.camp = actorCamp;
-		if (type == SkillIconType.ACTOR_SKILL)
+		if (type == SkillIconType.SKILL)
 			SKill = battleData.skill;
 		else
 			SKill = battleData.fitSkill;

@@ -43,7 +43,7 @@ public class UITask : BaseUITask,IModal
             foreach (Task task in Global.Player.Achivements.Values)
             {
                 // Claimed and unfinishable tasks are left out.
-                if (task.Status != TaskStatus.EARNED && task.Status != TaskStatus.CANNOT_FINISH)
+                if (task.Status != TaskStatus.EARNED && task.Status != TaskStatus.ACCEPTED)
                 {
                     tasks.Add(task);
                 }

@@ -220,7 +220,7 @@ public class UITransformerEvolution : BaseUITransformerEvolution, IModal
     }
     void DelayRequestHandler(OneArmBandit.ResultType resultType)
     {
-        if (resultType == OneArmBandit.ResultType.Init)
+        if (resultType == OneArmBandit.ResultType.NONE)
         {
             return;
         }

@@ -146,7 +146,7 @@ public class UITransformerLevelUp : BaseUITransformerLevelUp, IModal
 		this.mModel.model = transformer.Model;
 		this.mExpBar.SetValue((float)transformer.ClearExp, (float)transformer.ClearExpMax);
 		int itemCount = Global.Player.GetItemCount(UITransformerLevelUp.TRANSFORMER_LEVELUP_ITEMID);
-		this.mCounter.Max = (float)itemCount;
+		this.mCounter.Max = itemCount;
 		// With no items the counter starts at 0, which makes the OK button ask the player to add a
 		// quantity.
 		this.mCounter.Count = ((itemCount <= 0) ? 0 : 1);

@@ -29,7 +29,7 @@ public class UIWorldBoss : BaseUIWorldBoss, IModal
 
         Global.Player.onWorldBossUpdate += WorldBossUpdate;
 
-        mHttp.Request(Protocol.PackBossGetWBoss());
+        mHttp.Request(Protocol.PackBossGetWBoss((int)Global.Player.WorldBoss.BossId));
     }
 
     protected override void Terminate()
@@ -48,14 +48,14 @@ public class UIWorldBoss : BaseUIWorldBoss, IModal
         if (go == mBtnAtk.gameObject)
         {
             mIsAtking = 0;
-            mHttp.Request(Protocol.PackBossGetWBoss());
+            mHttp.Request(Protocol.PackBossGetWBoss((int)Global.Player.WorldBoss.BossId));
         }
         else if (go == mBtnAtkPay.gameObject)
         {
             if (FastConsume.CanUseMoney<UIWorldBoss>(Global.Player.WorldBoss.BossPay))
             {
                 mIsAtking = 1;
-                mHttp.Request(Protocol.PackBossGetWBoss());
+                mHttp.Request(Protocol.PackBossGetWBoss((int)Global.Player.WorldBoss.BossId));
             }
         }
         else if (go == mBtnFormation.gameObject)
@@ -177,7 +177,7 @@ public class UIWorldBoss : BaseUIWorldBoss, IModal
             {
                 mTaskId2 = TaskManager.Interval(() =>
                 {
-                    mHttp.Request(Protocol.PackBossGetWBoss());
+                    mHttp.Request(Protocol.PackBossGetWBoss((int)Global.Player.WorldBoss.BossId));
                 },
                 5000);
             }
@@ -214,7 +214,7 @@ public class UIWorldBoss : BaseUIWorldBoss, IModal
                     mTxtStart.text = GetActivityDesc();
                     if (mOpen && GetActivityState())
                     {
-                        mHttp.Request(Protocol.PackBossGetWBoss());
+                        mHttp.Request(Protocol.PackBossGetWBoss((int)Global.Player.WorldBoss.BossId));
                         mOpen = false;
                     }
                 }

@@ -104,8 +104,8 @@ public class WorldBoss{
 	public void Update(Hashtable data = null) {
 
 		if (data != null) {
-			HashUtil.TryGetValue(data, "bossId", out BossId);
-			HashUtil.TryGetValue(data, "level", out Level);
+			HashUtil.TryGetValue(data, "bossId", ref BossId);
+			HashUtil.TryGetValue(data, "level", ref Level);
 			// The WorldBoss row is keyed by Level, not BossId. Columns 2, 3 and 5 to 8 are read
 			// from it below.
 			Info = DataBase.SelectWhere("WorldBoss", (int)Level);
@@ -133,9 +133,9 @@ public class WorldBoss{
 				}
 			}
 
-			HashUtil.TryGetValue(data, "HP", out mHp);
-			HashUtil.TryGetValue(data, "MHP", out mHpMax);
-			if (HashUtil.TryGetValue(data, "startTime", out StartTime)) {
+			HashUtil.TryGetValue(data, "HP", ref mHp);
+			HashUtil.TryGetValue(data, "MHP", ref mHpMax);
+			if (HashUtil.TryGetValue(data, "startTime", ref StartTime)) {
 				// EndTime is only recomputed when startTime arrives. The duration comes from
 				// column 5 of the WorldBoss row.
 				EndTime = (int)StartTime + Convert.ToInt32( Info[5] );
@@ -318,16 +318,16 @@ public class WorldBoss{
 		public UserWBossDetail(int rank, Hashtable data = null) {
 			if (data != null) {
 
-				HashUtil.TryGetValue(data, "icon", out UserIcon);
-				HashUtil.TryGetValue(data, "userName", out UserName);
-				HashUtil.TryGetValue(data, "HP", out Dmg);
-				HashUtil.TryGetValue(data, "num", out AtkCount);
-				HashUtil.TryGetValue(data, "isLastFight", out IsKiller);
-				HashUtil.TryGetValue(data, "status", out mStatus);
-				HashUtil.TryGetValue(data, "lastTime", out LastAtkTime);
+				HashUtil.TryGetValue(data, "icon", ref UserIcon);
+				HashUtil.TryGetValue(data, "userName", ref UserName);
+				HashUtil.TryGetValue(data, "HP", ref Dmg);
+				HashUtil.TryGetValue(data, "num", ref AtkCount);
+				HashUtil.TryGetValue(data, "isLastFight", ref IsKiller);
+				HashUtil.TryGetValue(data, "status", ref mStatus);
+				HashUtil.TryGetValue(data, "lastTime", ref LastAtkTime);
 				// The explicit "rank" entry wins over the list position. A passed rank of -1 means
 				// keep whatever the lookup left in Rank.
-				if (!HashUtil.TryGetValue(data, "rank", out Rank) && rank != -1) {
+				if (!HashUtil.TryGetValue(data, "rank", ref Rank) && rank != -1) {
 					Rank = rank;
 				}
 			}

@@ -1,0 +1,40 @@
+// Stand-in for the PlayerPrefsX helper: typed values kept in PlayerPrefs under the given key (only the int, float and string kinds the game uses).
+using UnityEngine;
+
+public static class PlayerPrefsX
+{
+	public static bool HasKey(string key)
+	{
+		return PlayerPrefs.HasKey(key);
+	}
+
+	public static int GetInt(string key, int defaultValue = 0)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+
+	public static void SetInt(string key, int value)
+	{
+		PlayerPrefs.SetInt(key, value);
+	}
+
+	public static float GetFloat(string key, float defaultValue = 0f)
+	{
+		return PlayerPrefs.GetFloat(key, defaultValue);
+	}
+
+	public static void SetFloat(string key, float value)
+	{
+		PlayerPrefs.SetFloat(key, value);
+	}
+
+	public static string GetString(string key, string defaultValue = "")
+	{
+		return PlayerPrefs.GetString(key, defaultValue);
+	}
+
+	public static void SetString(string key, string value)
+	{
+		PlayerPrefs.SetString(key, value);
+	}
+}
