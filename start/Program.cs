@@ -20,7 +20,7 @@ public static class Program
         finally
         {
             if (servers)
-                StandInServers.Stop();
+                GameServer.StandInServers.Stop();
         }
         return 0;
     }

@@ -58,7 +58,6 @@ namespace UnityEngine
 
         /// <summary>Registers the Java-side stand-in for a class: its static methods and fields.</summary>
         public static void Register(string className, IJavaObject statics) { lock (registry) registry[className] = statics; }
-        internal static void Reset() { lock (registry) registry.Clear(); }
 
         internal static IJavaObject Lookup(string className)
         {

@@ -173,7 +173,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and clears the engine's statics (time, scene, prefs cache, registries), for tests.</summary>
+        /// <summary>Destroys every object and clears the engine's statics (time, input, scene, prefs cache, Resources cache), for tests. Settings and Java registrations stay.</summary>
         public static void Reset()
         {
             while (posted.TryDequeue(out _)) { }
@@ -185,7 +185,6 @@ namespace UnityEngine
             Application.Reset();
             PlayerPrefs.Forget();
             Resources.Reset();
-            AndroidJavaClass.Reset();
             inFrame = false;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering types (Camera, Renderer and kin, Material, Shader, Texture, Mesh, Light, Font, RenderSettings...): they keep their state and draw nothing.
+// Stand-in for UnityEngine's rendering types (Camera, Renderer and kin, Mesh, Material, Shader, Texture, Font, RenderSettings, StaticBatchingUtility): they keep their state and draw nothing.
 using System;
 using System.Collections.Generic;
 

@@ -1,1 +1,0 @@
-// Temporary shells: each is removed when its real class is written.
