@@ -2012,6 +2012,11 @@ public class UILoopDraggablePanel : MonoBehaviour
             items.Add(go);
             UILoopDraggablePanelContents comp = go.GetComponent<UILoopDraggablePanelContents>();
             comp.createBoxCollider();
+            foreach (Collider col in go.GetComponentsInChildren<Collider>(true))
+            {
+                GameObject target = col.gameObject;
+                UIEventListener.Get(target).onClick += delegate { if (onContentClick != null) onContentClick(this, go, target); };
+            }
             addUpdateItem(go);
             mCalculatedBounds = false;
 
