@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace Game.Tests
 {
@@ -12,16 +13,9 @@ namespace Game.Tests
     {
         public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-        public static string RepoRoot
-        {
-            get
-            {
-                var dir = new DirectoryInfo(AppContext.BaseDirectory);
-                while (!File.Exists(Path.Combine(dir.FullName, "Game.sln")))
-                    dir = dir.Parent;
-                return dir.FullName;
-            }
-        }
+        public static string RepoRoot => Root();
+
+        static string Root([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
 
         public string Run(string commands, string extraEnv = null)
         {
