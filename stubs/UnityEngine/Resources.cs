@@ -213,14 +213,14 @@ namespace UnityEngine
             {
                 const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
                 var f = t.GetField(member, flags);
-                if (f != null) { f.SetValue(target, Convert(value, f.FieldType, root, loadRef)); return; }
+                if (f != null) { f.SetValue(target, Convert(value, f.FieldType, root, loadRef, g)); return; }
                 var p = t.GetProperty(member, flags);
-                if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, root, loadRef)); return; }
+                if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, root, loadRef, g)); return; }
             }
             Debug.LogError(where + typeName + " has no field or property " + member);
         }
 
-        internal static object Convert(string s, Type t, GameObject root, Func<string, Object> loadRef)
+        internal static object Convert(string s, Type t, GameObject root, Func<string, Object> loadRef, GameObject self = null)
         {
             if (t == typeof(string)) return s;
             string v = s.Trim();
@@ -241,8 +241,9 @@ namespace UnityEngine
             if (t == typeof(Rect)) { var a = nums(); return new Rect(a[0], a[1], a[2], a[3]); }
             if (typeof(Object).IsAssignableFrom(t))
             {
-                // A path inside this prefab ("." = its root), else an asset path under Resources.
-                Transform found = v == "." ? root.transform : root.transform.Find(v);
+                // A path under the component's own object, else inside this prefab ("." = its root),
+                // else an asset path under Resources.
+                Transform found = v == "." ? root.transform : (self != null ? self.transform.Find(v) : null) ?? root.transform.Find(v);
                 if (found != null)
                 {
                     if (t == typeof(GameObject)) return found.go;
@@ -256,13 +257,13 @@ namespace UnityEngine
             {
                 var parts = v.Length == 0 ? new string[0] : v.Split('|');
                 var arr = Array.CreateInstance(t.GetElementType(), parts.Length);
-                for (int i = 0; i < parts.Length; i++) arr.SetValue(Convert(parts[i], t.GetElementType(), root, loadRef), i);
+                for (int i = 0; i < parts.Length; i++) arr.SetValue(Convert(parts[i], t.GetElementType(), root, loadRef, self), i);
                 return arr;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (System.Collections.IList)Activator.CreateInstance(t);
-                if (v.Length > 0) foreach (var part in v.Split('|')) list.Add(Convert(part, t.GetGenericArguments()[0], root, loadRef));
+                if (v.Length > 0) foreach (var part in v.Split('|')) list.Add(Convert(part, t.GetGenericArguments()[0], root, loadRef, self));
                 return list;
             }
             return System.Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
