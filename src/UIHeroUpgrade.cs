@@ -134,7 +134,8 @@ public class UIHeroUpgrade : BaseUIHeroUpgrade, IModal
 	}
 
 	/// <summary>
-	/// Exp gained times HeroLevel column 2 (资质消耗比例) of the hero's current level, floored.
+	/// Exp gained times HeroLevel column 2 (资质消耗比例, a percentage: 100 = one gold an exp) of
+	/// the hero's current level, floored.
 	/// </summary>
 	private int GetCost()
 	{
@@ -143,7 +144,7 @@ public class UIHeroUpgrade : BaseUIHeroUpgrade, IModal
 		{
 			return 0;
 		}
-		return Mathf.FloorToInt(GetAddExp() * float.Parse(row[2]));
+		return Mathf.FloorToInt(GetAddExp() * float.Parse(row[2]) / 100f);
 	}
 
 	#endregion

@@ -108,7 +108,31 @@ namespace GameServer
 			LoadState();
 		}
 
-		public void Start() => http.Start(settings.GamePort);
+		/// <summary>
+		/// Listens on settings.GamePort. With port 0 and a data folder it first tries the port of the
+		/// last run (kept in the state), so the serverUrl a returning client saved still answers, as a
+		/// real server's address stays the same.
+		/// </summary>
+		public void Start()
+		{
+			int last = settings.GamePort == 0 && StateFile != null ? J.Int(store, "gamePort") : 0;
+			try
+			{
+				http.Start(last != 0 ? last : settings.GamePort);
+			}
+			catch (System.Net.Sockets.SocketException) when (last != 0)
+			{
+				http.Start(settings.GamePort);
+			}
+			if (StateFile != null)
+			{
+				lock (gate)
+				{
+					store["gamePort"] = http.Port;
+					SaveState();
+				}
+			}
+		}
 
 		public void Stop() => http.Stop();
 
@@ -410,7 +434,35 @@ namespace GameServer
 			extend["loginDay"] = Math.Min(J.Int(account, "loginDays", 1), maxLoginDay);
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
+			if (J.Obj(data, "userFriends") is JsonObject friends)
+			{
+				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))
+				{
+					FillFriend((JsonObject)entry);
+				}
+			}
 			return data;
+		}
+
+		/// <summary>A stored friend entry names the other account by "person"; the client's Friend reads that account's id, name, icon, level, exp, achieve, power and vip.</summary>
+		private void FillFriend(JsonObject entry)
+		{
+			JsonObject other = AccountByPerson(J.Str(entry, "person"));
+			JsonObject user = J.Obj(J.Obj(other, "userData"), "user");
+			if (user == null)
+			{
+				return;
+			}
+			entry["friendId"] = J.Int(other, "userId");
+			entry["name"] = J.Str(user, "name") ?? "";
+			entry["icon"] = J.Int(user, "icon");
+			entry["level"] = J.Int(user, "level", 1);
+			entry["exp"] = J.Int(user, "exp");
+			entry["achieve"] = J.Int(user, "achieve");
+			entry["loginTime"] = J.Int(J.Obj(J.Obj(other, "userData"), "account"), "loginTime");
+			entry["power"] = TeamPower(J.Obj(other, "userData"));
+			entry["vip"] = J.Int(J.Obj(J.Obj(other, "userData"), "account"), "vip");
+			if (entry["status"] == null) entry["status"] = 2;
 		}
 
 		private JsonObject FindHero(JsonObject data, int id)
@@ -906,7 +958,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>301 HERO_DEVOUR: heroId, devourIds "a,b,..": exp of the devoured heroes (Hero.ExpEating), levels by HeroLevel, gold = exp * HeroLevel column 2 of the hero's level.</summary>
+		/// <summary>301 HERO_DEVOUR: heroId, devourIds "a,b,..": exp of the devoured heroes (Hero.ExpEating), levels by HeroLevel, gold = exp * HeroLevel column 2 (a percentage) of the hero's level / 100.</summary>
 		private void Devour(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -936,7 +988,7 @@ namespace GameServer
 			{
 				gained += ExpEating(m);
 			}
-			int cost = (int)Math.Floor(gained * CsvTables.Float(Tables.Row("HeroLevel", level), 2));
+			int cost = (int)Math.Floor(gained * CsvTables.Float(Tables.Row("HeroLevel", level), 2) / 100f);
 			TakeGold(data, cost, reply);
 
 			int exp = J.Int(hero, "exp") + gained;
