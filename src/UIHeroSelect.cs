@@ -7,10 +7,19 @@ public class UIHeroSelect : BaseUIHeroSelect, IModal
     public void Init(Hero selectedHero)
     {
         mList.clearDatas(true);
+        AddChoices(mList, selectedHero);
+    }
+
+    /// <summary>
+    /// The choices for a team slot: an empty entry (false) to take the slot's hero off, unless it is
+    /// the last hero, then every hero not in the team that shares no HeroId with a team member.
+    /// </summary>
+    public static void AddChoices(UILoopDraggablePanel list, Hero selectedHero)
+    {
         //最后一个英雄不可取消
         if (!UIHomeworldFormation.IsLastHero() && selectedHero != null)
         {
-            mList.addData(false);
+            list.addData(false);
         }
 
         var heroList = Global.Player.GetSortedHeroList(0);
@@ -25,7 +34,7 @@ public class UIHeroSelect : BaseUIHeroSelect, IModal
                 continue;
             }
 
-            mList.addData(hero);
+            list.addData(hero);
         }
     }
 

@@ -297,9 +297,7 @@ public class UIHeroTeam : BaseUITeam, IModal
 	#region Select page
 
 	/// <summary>
-	/// Fills the list as the home screen's hero selector does: an empty entry (false) to take the
-	/// slot's hero off, unless it is the last hero of the team, then every hero not in the team,
-	/// skipping heroes that share a HeroId with a team member.
+	/// Fills the list as the home screen's hero selector does (UIHeroSelect.AddChoices).
 	/// </summary>
 	private void ShowSelectPage(int pos)
 	{
@@ -310,23 +308,7 @@ public class UIHeroTeam : BaseUITeam, IModal
 		mPageHeroSelect.gameObject.SetActive(true);
 
 		mList.clearDatas(false);
-		if (selectedHero != null && !UIHomeworldFormation.IsLastHero())
-		{
-			mList.addData(false);
-		}
-
-		foreach (Hero hero in Global.Player.GetSortedHeroList(0))
-		{
-			if (hero.InTeam)
-			{
-				continue;
-			}
-			if (UIHomeworldFormation.IsSameHeroInTeam(hero, selectedHero))
-			{
-				continue;
-			}
-			mList.addData(hero);
-		}
+		UIHeroSelect.AddChoices(mList, selectedHero);
 	}
 
 	protected override void OnContentUpdate(UILoopDraggablePanel panel, GameObject go)
