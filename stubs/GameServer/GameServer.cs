@@ -35,7 +35,7 @@ namespace GameServer
 		}
 	}
 
-	public class GameServer
+	public partial class GameServer
 	{
 		// Error codes this server answers with; each needs a row in the Error table (column 1).
 		public const string ErrToken = "core.errToken";

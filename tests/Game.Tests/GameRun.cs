@@ -13,6 +13,9 @@ namespace Game.Tests
     {
         public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>From the start to the home of a premade account whose login reward is due (start-state.json): download, tap, Start, flip a card, Enter.</summary>
+        public const string Home = "wait 2; click btnOk; wait 4; click MaskLayer; wait 2; click StartButton; wait 3; click Card4; wait 3; click EnterButton; wait 6";
+
         public static string RepoRoot => Root();
 
         static string Root([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));

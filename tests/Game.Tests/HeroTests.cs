@@ -5,14 +5,13 @@ namespace Game.Tests
     /// <summary>The team, hero level-up and star-up screens and a friend's totem tip, from the start command.</summary>
     public class HeroTests
     {
-        const string Home = "wait 2; click btnOk; wait 4; click MaskLayer; wait 2; click StartButton; wait 3; click Card4; wait 3; click EnterButton; wait 6";
         const string Veteran = "GAME_SDK_USER=veteran";
 
         [Fact]
         public void TeamSlotsTakeAndDropHeroesButKeepTheLast()
         {
             using var game = new GameRun();
-            var screens = game.Run(Home + "; click BtnMenuFormation; wait 1; show; click hero2; wait 1; show; " +
+            var screens = game.Run(GameRun.Home + "; click BtnMenuFormation; wait 1; show; click hero2; wait 1; show; " +
                 "click UITeam_List_Cell(Clone)_0; wait 2; show; click hero1; wait 1; click UITeam_List_Cell(Clone)_0; wait 2; show; " +
                 "click hero2; wait 1; click UITeam_List_Cell(Clone)_0; wait 2; click hero0; wait 1; show", Veteran).Split("> show");
             Assert.Contains("txtName0: text \"格罗姆\"", screens[1]);
@@ -28,7 +27,7 @@ namespace Game.Tests
         public void LevelUpPreviewsTheMaterialsAndTakesTheServersResult()
         {
             using var game = new GameRun();
-            var screens = game.Run(Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_1; wait 0.5; " +
+            var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_1; wait 0.5; " +
                 "click btnUpgrade; wait 1; click btnOk; wait 0.3; show; click UIHeroUpgrade_HeroList_Cell(Clone)_0; wait 1; " +
                 "click UIHeroUpgrade_HeroList_Cell(Clone)_0; wait 1; show; click btnOk; wait 3; show", Veteran).Split("> show");
             Assert.Contains("请在下方列表中选择用来升级的伙伴", screens[1]);
@@ -44,7 +43,7 @@ namespace Game.Tests
         public void StarUpConsumesTheMaterialAndAddsAStar()
         {
             using var game = new GameRun();
-            var screens = game.Run(Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_2; wait 0.5; show; " +
+            var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_2; wait 0.5; show; " +
                 "click btnStar; wait 1; click UIHeroStarUpgrade_HeroList_Cell(Clone)_0; wait 1; show; click btnOk; wait 3; " +
                 "click btnHome; wait 2; show", Veteran).Split("> show");
             Assert.Contains("txtPage: text \"5/50\"", screens[1]);
@@ -58,7 +57,7 @@ namespace Game.Tests
         public void FriendsTotemTipShowsItsNameLevelAndEffects()
         {
             using var game = new GameRun();
-            string output = game.Run(Home + "; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_0; wait 4; " +
+            string output = game.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_0; wait 4; " +
                 "click 7; wait 1; show", Veteran);
             Assert.Contains("txtName: text \"Rival\"", output);
             Assert.Contains("txtItemName: text \"白银图腾\"", output);
