@@ -4,11 +4,12 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(MaxParallelThreads = 8)]
 
 namespace Game.Tests
 {
     /// <summary>The rules the jobs rest on, run in this process through the game's own code.</summary>
+    [Collection("in-process")]
     public class RuleTests
     {
         static void LoadTables()

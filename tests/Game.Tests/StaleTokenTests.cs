@@ -9,6 +9,7 @@ namespace Game.Tests
     /// A login with a stale token, run in this process so the test can make the server forget the
     /// token between two logins of one session (the only test here that builds the first scene).
     /// </summary>
+    [Collection("in-process")]
     public class StaleTokenTests
     {
         [Fact]
