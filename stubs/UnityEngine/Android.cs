@@ -35,8 +35,6 @@ namespace UnityEngine
         public FieldType Get<FieldType>(string fieldName) => Cast<FieldType>(Target.Get(fieldName));
         public FieldType GetStatic<FieldType>(string fieldName) => Cast<FieldType>(Target.Get(fieldName));
         public void Set<FieldType>(string fieldName, FieldType val) => Invoke("set:" + fieldName, new object[] { val });
-        public void SetStatic<FieldType>(string fieldName, FieldType val) => Invoke("set:" + fieldName, new object[] { val });
-        public IntPtr GetRawObject() => IntPtr.Zero;
         public void Dispose() { }
 
         IJavaObject Target => impl ?? throw new Exception("java.lang.NullPointerException: AndroidJavaObject without a Java object");

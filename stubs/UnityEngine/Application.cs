@@ -14,24 +14,13 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static SystemLanguage systemLanguage => SystemLanguage.Chinese;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version => "1.0";
-        public static string unityVersion => "4.6.0f3";
-        public static string bundleIdentifier => "com.game.client";
 
         // The editor's meaning: the Assets folder (a player's own data lives nowhere on disk here).
         public static string dataPath => Engine.AssetsPath.Replace('\\', '/');
-        public static string streamingAssetsPath => Path.Combine(Engine.AssetsPath, "StreamingAssets").Replace('\\', '/');
-        public static string persistentDataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath.Replace('\\', '/'); } }
-        public static string temporaryCachePath { get { string p = Path.Combine(Engine.DataPath, "Temp"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
 
-        public static string loadedLevelName => loadedName;
-        public static int loadedLevel => loadedIndex;
-        public static bool isLoadingLevel { get; private set; }
 
         public static void LoadLevel(string name) => Engine.QueueLoad(name, IndexOf(name), false);
         public static void LoadLevel(int index) => Engine.QueueLoad(NameOf(index), index, false);
@@ -46,7 +35,6 @@ namespace UnityEngine
         static readonly System.Collections.Generic.List<string> levels = new System.Collections.Generic.List<string>();
         static int IndexOf(string name) { int i = levels.IndexOf(name); if (i < 0) { levels.Add(name); i = levels.Count - 1; } return i; }
         static string NameOf(int index) { while (levels.Count <= index) levels.Add("Level" + levels.Count); return levels[index]; }
-        public static int levelCount => levels.Count;
 
         internal static void SetLoaded(string name, int index) { loadedName = name; loadedIndex = index; }
         internal static void Reset() { loadedName = ""; loadedIndex = 0; levels.Clear(); Engine.QuitRequested = false; }
@@ -64,9 +52,7 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static float dpi => 160f;
         public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class Time
@@ -76,12 +62,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.333f;
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         // Game frames, not the wall clock: each frame is 1/30 s (Engine.Run paces frames to real time).
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get => mTimeScale; set => mTimeScale = Math.Max(0f, value); }
@@ -123,8 +106,5 @@ namespace UnityEngine
                 catch (IOException) { return "0123456789abcdef0123456789abcdef"; }
             }
         }
-        public static string deviceModel => "StandIn Android Device";
-        public static string deviceName => "android";
-        public static string operatingSystem => "Android OS 4.4.2 / API-19";
     }
 }

@@ -29,16 +29,11 @@ namespace UnityEngine
         }
 
         public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary, "memory");
-        public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes(binary, "memory");
         public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) => new AssetBundleCreateRequest(FromBytes(binary, "memory"));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => CreateFromMemory(binary);
         public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null;
-        public static AssetBundle LoadFromFile(string path) => CreateFromFile(path);
 
-        public Object mainAsset => null;
 
         public bool Contains(string name) => !closed && FindEntry(name, typeof(Object)) != null;
-        public string[] GetAllAssetNames() => entries.ToArray();
 
         public Object Load(string name) => Load(name, typeof(Object));
         public Object Load(string name, Type type)
@@ -59,7 +54,6 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type) => Load(name, type);
         public T LoadAsset<T>(string name) where T : Object => Load(name, typeof(T)) as T;
         public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest(Load(name, type));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => LoadAsync(name, type);
         public Object[] LoadAll() => LoadAll(typeof(Object));
         public Object[] LoadAll(Type type)
         {
@@ -71,7 +65,6 @@ namespace UnityEngine
             }
             return res.ToArray();
         }
-        public Object[] LoadAllAssets() => LoadAll();
 
         public void Unload(bool unloadAllLoadedObjects)
         {

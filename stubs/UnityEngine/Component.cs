@@ -69,6 +69,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
             }
         }
-        public bool isActiveAndEnabled => mEnabled && go != null && go.activeInHierarchy;
     }
 }

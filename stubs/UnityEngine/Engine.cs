@@ -127,8 +127,6 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit: the loop that runs frames (the console) stops.</summary>
         public static bool QuitRequested { get; set; }
 
-        /// <summary>As the device pausing or resuming the app: OnApplicationPause(paused) to every active behaviour.</summary>
-        public static void ApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused, true);
 
         // ---- The frame ----
         static bool inFrame;

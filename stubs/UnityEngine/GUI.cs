@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static Color backgroundColor = Color.white;
-        public static Color contentColor = Color.white;
         public static bool enabled = true;
         public static int depth;
         public static Matrix4x4 matrix = Matrix4x4.identity;
@@ -17,32 +16,18 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Box(Rect position, string text) { }
         public static bool Button(Rect position, string text) => false;
-        public static void DrawTexture(Rect position, Texture image) { }
         public static string TextField(Rect position, string text) => text;
-        public static void FocusControl(string name) { }
-        public static void SetNextControlName(string name) { }
-        public static string GetNameOfFocusedControl() => "";
     }
 
     public static class GUILayout
     {
         public static GUILayoutOption Width(float w) => new GUILayoutOption("width", w);
         public static GUILayoutOption Height(float h) => new GUILayoutOption("height", h);
-        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption("minWidth", w);
-        public static GUILayoutOption MaxWidth(float w) => new GUILayoutOption("maxWidth", w);
-        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption("expandWidth", e ? 1 : 0);
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) => false;
         public static string TextField(string text, params GUILayoutOption[] options) => text;
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
         public static void EndScrollView() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
     }
 }

@@ -202,13 +202,11 @@ namespace UnityEngine
 
         // Finding objects in the scene (active ones only)
         public static GameObject Find(string name) => Engine.FindGameObject(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (var g in Engine.AllActiveObjects()) if (g.CompareTag(tag)) return g;
             return null;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllActiveObjects().FindAll(g => g.CompareTag(tag)).ToArray();
 
     }
 }

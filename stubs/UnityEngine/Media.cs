@@ -14,11 +14,8 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public float frameRate = 30f;
         public WrapMode wrapMode;
-        public bool legacy = true;
         public bool empty => false;
-        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public class AnimationState
@@ -33,7 +30,6 @@ namespace UnityEngine
         public bool enabled;
         public int layer;
         public WrapMode wrapMode;
-        public AnimationBlendMode blendMode;
 
         public float length => clip != null ? clip.length : 0f;
         // Time runs from when the state was played.
@@ -42,7 +38,6 @@ namespace UnityEngine
             get { if (!playing) return 0f; float t = (Time.time - startTime) * speed; WrapMode w = EffectiveWrap; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever ? t : Mathf.Min(t, length); }
             set { startTime = Time.time - (speed != 0f ? value / speed : 0f); }
         }
-        public float normalizedTime { get => length > 0f ? time / length : 1f; set => time = value * length; }
         internal WrapMode EffectiveWrap => wrapMode != WrapMode.Default ? wrapMode : owner != null && owner.wrapMode != WrapMode.Default ? owner.wrapMode : clip != null ? clip.wrapMode : WrapMode.Default;
         internal bool IsPlaying
         {
@@ -56,17 +51,13 @@ namespace UnityEngine
         }
         public void AddMixingTransform(Transform mix) { }
         public void AddMixingTransform(Transform mix, bool recursive) { }
-        public void RemoveMixingTransform(Transform mix) { }
     }
 
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
-        public bool animatePhysics;
-        public AnimationCullingType cullingType;
         public Bounds localBounds;
 
         // A state of that name; one is made on first use (the clips are the art's, not here).
@@ -123,8 +114,6 @@ namespace UnityEngine
         public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) => AddClip(c, newName);
         public void RemoveClip(string name) => states.RemoveAll(s => s.name == name);
         public void RemoveClip(AnimationClip c) => states.RemoveAll(s => s.clip == c);
-        public AnimationClip GetClip(string name) => State(name, false)?.clip;
-        public int GetClipCount() => states.Count;
         public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
     }
 
@@ -134,10 +123,7 @@ namespace UnityEngine
         public int samples = 44100;
         public int channels = 2;
         public int frequency = 44100;
-        public bool isReadyToPlay => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        public bool GetData(float[] data, int offset) => true;
-        public bool SetData(float[] data, int offset) => true;
     }
 
     public class AudioSource : Behaviour
@@ -160,12 +146,10 @@ namespace UnityEngine
         public float time { get => playing ? Time.time - playStart : 0f; set => playStart = Time.time - value; }
         public void Play() { playing = true; playStart = Time.time; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) { playing = true; playStart = Time.time + delay; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() => playing = false;
         public void Pause() => playing = false;
-        public void UnPause() => playing = true;
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
     }
@@ -186,17 +170,9 @@ namespace UnityEngine
         public bool loop = true;
         public bool playOnAwake = true;
         public float startDelay, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation, gravityModifier, emissionRate = 10f;
-        public Color startColor = Color.white;
-        public float playbackSpeed = 1f;
         public float time { get => playing ? Time.time - playStart : 0f; set => playStart = Time.time - value; }
-        public bool enableEmission = true;
-        public int maxParticles = 1000;
-        public int particleCount => 0;
-        public ParticleSystemSimulationSpace simulationSpace;
 
         public bool isPlaying => playing && (loop || Time.time - playStart < duration + startLifetime);
-        public bool isStopped => !isPlaying;
-        public bool isPaused => false;
         public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren) => isPlaying;
         public void Play() => Play(true);
@@ -209,7 +185,6 @@ namespace UnityEngine
         public void Clear(bool withChildren) { }
         public void Simulate(float t) { }
         public void Simulate(float t, bool withChildren, bool restart) { }
-        public void Emit(int count) { }
         IEnumerable<ParticleSystem> Children()
         {
             foreach (var p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, startQueued, onEnableCalled;
 
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -24,7 +23,6 @@ namespace UnityEngine
             var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
             return Engine.StartCoroutine(this, e, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.Root == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.MethodName == methodName);
@@ -76,7 +74,6 @@ namespace UnityEngine
         internal float mProgress;
         public bool isDone => done;
         public float progress => done ? 1f : mProgress;
-        public bool allowSceneActivation = true;
         public int priority;
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public HideFlags hideFlags;
 
         public virtual string name { get => mName; set => mName = value ?? ""; }
-        public int GetInstanceID() => instanceId;
 
         // A copy of a non-scene object (material, texture, text...) for Instantiate.
         internal virtual Object CloneAsset()

@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool isTrigger;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.center;
     }
 
     public class BoxCollider : Collider
@@ -30,17 +29,12 @@ namespace UnityEngine
         public Vector3 point, normal, barycentricCoordinate;
         public float distance;
         public Vector2 textureCoord, textureCoord2, lightmapCoord;
-        public int triangleIndex;
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int IgnoreRaycastLayer = 4;
-        public const int AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Ray ray) => false;
         public static bool Raycast(Ray ray, float maxDistance) => false;
@@ -56,11 +50,8 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => new RaycastHit[0];
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
         public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
-        public static bool Linecast(Vector3 start, Vector3 end) => false;
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
     }
 
     public struct LayerMask
@@ -81,13 +72,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(names, layerName);
-        }
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
         }
     }
 }

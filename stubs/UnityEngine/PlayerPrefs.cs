@@ -86,7 +86,5 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Get(key) is string s ? s : defaultValue;
         public static bool HasKey(string key) => Get(key) != null;
-        public static void DeleteKey(string key) { lock (gate) Values.Remove(key); Save(); }
-        public static void DeleteAll() { lock (gate) Values.Clear(); Save(); }
     }
 }

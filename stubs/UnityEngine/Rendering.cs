@@ -18,11 +18,8 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float depth;
         public int cullingMask = -1;
-        public int eventMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect = new Rect(0, 0, 1, 1);
-        public bool useOcclusionCulling = true;
 
         public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         public float pixelWidth => rect.width * Screen.width;
@@ -42,8 +39,6 @@ namespace UnityEngine
         public static Camera mainCamera => main;
         public static Camera current => main;
         public static Camera[] allCameras => Array.ConvertAll(Engine.FindObjects(typeof(Camera), true).FindAll(o => ((Camera)o).enabled).ToArray(), o => (Camera)o);
-        public static int allCamerasCount => allCameras.Length;
-        public static int GetAllCameras(Camera[] cameras) { var all = allCameras; int n = Math.Min(all.Length, cameras.Length); Array.Copy(all, cameras, n); return n; }
 
         public Matrix4x4 worldToCameraMatrix
         {
@@ -59,7 +54,6 @@ namespace UnityEngine
             }
             set { }
         }
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -85,21 +79,13 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
         public Ray ViewportPointToRay(Vector3 v) { Vector3 a = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), b = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane + 1f)); return new Ray(a, b - a); }
         public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
-        public void Render() { }
-        public void ResetAspect() { }
     }
 
     public class Renderer : Component
     {
         Material[] mMaterials = new Material[0];
         public bool enabled = true;
-        public bool castShadows = true;
-        public bool receiveShadows = true;
-        public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
         public int lightmapIndex = -1;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         public Material material
@@ -122,15 +108,12 @@ namespace UnityEngine
             get { for (int i = 0; i < mMaterials.Length; i++) if (mMaterials[i] != null && !mMaterials[i].instanced) mMaterials[i] = new Material(mMaterials[i]) { instanced = true }; return (Material[])mMaterials.Clone(); }
             set => mMaterials = value == null ? new Material[0] : (Material[])value.Clone();
         }
-        public Material[] sharedMaterials { get => (Material[])mMaterials.Clone(); set => mMaterials = value == null ? new Material[0] : (Material[])value.Clone(); }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform rootBone;
         public Transform[] bones = new Transform[0];
-        public bool updateWhenOffscreen;
         public Bounds localBounds;
     }
     public class MeshFilter : Component
@@ -150,33 +133,15 @@ namespace UnityEngine
         public Color32[] colors32 = new Color32[0];
         public int[] triangles = new int[0];
         public Bounds bounds;
-        public int subMeshCount = 1;
         int[][] subMeshes = new int[1][] { new int[0] };
-        public int vertexCount => vertices.Length;
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; triangles = new int[0]; tangents = new Vector4[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
-        public void Optimize() { }
-        public void MarkDynamic() { }
-        public void SetTriangles(int[] tris, int submesh) { if (submesh >= subMeshes.Length) Array.Resize(ref subMeshes, submesh + 1); subMeshes[submesh] = tris; if (submesh == 0) triangles = tris; }
-        public int[] GetTriangles(int submesh) => submesh < subMeshes.Length ? subMeshes[submesh] ?? new int[0] : new int[0];
-        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
-        public void SetUVs(int channel, List<Vector2> v) { if (channel == 0) uv = v.ToArray(); else uv2 = v.ToArray(); }
         public void SetColors(List<Color> c) => colors = c.ToArray();
         public void SetColors(List<Color32> c) => colors32 = c.ToArray();
     }
 
     public class Shader : Object
     {
-        public int maximumLOD = -1;
-        public bool isSupported => true;
         // Every shader exists here: Find gives a blank shader of that name.
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
         public static Shader Find(string name)
@@ -188,7 +153,6 @@ namespace UnityEngine
                 return s;
             }
         }
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Material : Object
@@ -197,8 +161,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
         public int renderQueue = -1;
-        public string[] shaderKeywords = new string[0];
-        public int passCount => 1;
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source)
@@ -210,42 +172,27 @@ namespace UnityEngine
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         T Get<T>(string key, T def) => props.TryGetValue(key, out var v) && v is T t ? t : def;
-        public bool HasProperty(string name) => props.ContainsKey(name) || name == "_Color" || name == "_MainTex";
         public void SetColor(string name, Color c) => props[name] = c;
         public Color GetColor(string name) => Get(name, Color.white);
         public void SetFloat(string name, float v) => props[name] = v;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetInt(string name, int v) => props[name] = (float)v;
         public int GetInt(string name) => (int)Get(name, 0f);
-        public void SetVector(string name, Vector4 v) => props[name] = v;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public void SetTexture(string name, Texture t) => props[name] = t;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 o) => props[name + "_ST.offset"] = o;
         public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
         public void SetTextureScale(string name, Vector2 s) => props[name + "_ST.scale"] = s;
         public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
-        public void SetMatrix(string name, Matrix4x4 m) => props[name] = m;
-        public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
-        public bool SetPass(int pass) => true;
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public int anisoLevel = 1;
-        public float mipMapBias;
-        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
-        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
     }
 
     public class Texture2D : Texture
@@ -260,8 +207,6 @@ namespace UnityEngine
         }
         internal Texture2D() : this(1, 1) { }
 
-        public Color GetPixel(int x, int y) => width == 0 || height == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
         public void Apply() { }
         // Images are not decoded: the texture keeps its size.
@@ -271,21 +216,14 @@ namespace UnityEngine
     public class Font : Object
     {
         public Material material;
-        public string[] fontNames = new string[0];
-        public bool dynamic = true;
         public Font() { }
         public Font(string name) { this.name = name; }
-        public bool HasCharacter(char c) => true;
     }
 
     public static class RenderSettings
     {
         public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static bool fog;
-        public static Color fogColor = Color.gray;
-        public static float fogDensity = 0.01f;
         public static float fogStartDistance, fogEndDistance = 300f;
-        public static Material skybox;
     }
 
     public static class StaticBatchingUtility

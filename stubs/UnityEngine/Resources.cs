@@ -76,7 +76,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
-        public static void UnloadAsset(Object asset) { lock (cache) { var keys = new List<string>(); foreach (var kv in cache) if ((object)kv.Value == asset) keys.Add(kv.Key); foreach (var k in keys) cache.Remove(k); } }
         public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindObjectsOfTypeAll(type);
     }
 

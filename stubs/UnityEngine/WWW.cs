@@ -132,8 +132,6 @@ namespace UnityEngine
         public bool isDone => mDone;
         public string error => mError;
         public float progress => mDone ? 1f : mProgress;
-        public float uploadProgress => mDone ? 1f : 0f;
-        public int bytesDownloaded => mDone ? mBytes.Length : 0;
         public int size => mDone ? mBytes.Length : 0;
         public Dictionary<string, string> responseHeaders { get { lock (this) return new Dictionary<string, string>(mHeaders); } }
         public byte[] bytes => mDone ? mBytes : new byte[0];
@@ -151,11 +149,9 @@ namespace UnityEngine
             }
         }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public Texture2D textureNonReadable => texture;
         public AudioClip audioClip => new AudioClip { name = Path.GetFileNameWithoutExtension(mUrl) };
         public AudioClip GetAudioClip(bool threeD) => audioClip;
         public AudioClip GetAudioClip(bool threeD, bool stream) => audioClip;
-        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
         public void Dispose() { }
 
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
@@ -232,8 +228,6 @@ namespace UnityEngine
         public static bool ready => true;
         public static long spaceOccupied { get { lock (gate) { return Directory.Exists(Dir) ? SumSizes() : 0; } } }
         public static long maximumAvailableDiskSpace { get; set; } = 4L << 30;
-        public static long spaceFree => maximumAvailableDiskSpace - spaceOccupied;
-        public static int expirationDelay { get; set; } = 150 * 24 * 3600;
         static long SumSizes() { long s = 0; foreach (var f in Directory.GetFiles(Dir)) s += new FileInfo(f).Length; return s; }
 
         static Dictionary<string, (int version, string file)> ReadIndex()
@@ -264,15 +258,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool CleanCache()
-        {
-            lock (gate)
-            {
-                if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
-                return true;
-            }
-        }
-        public static bool MarkAsUsed(string url, int version) => IsVersionCached(url, version);
 
         internal static async Task Fetch(WWW w, string url, int version, uint crc)
         {
