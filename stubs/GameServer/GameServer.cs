@@ -392,6 +392,11 @@ namespace GameServer
 			hero["critDef"] = CsvTables.Int(row, 25);
 			hero["withstand"] = CsvTables.Int(row, 26);
 			hero["accurate"] = CsvTables.Int(row, 27);
+			AddGear(stored, hero);
+			att = J.Int(hero, "att");
+			def = J.Int(hero, "def");
+			hp = J.Int(hero, "hp");
+			broken = J.Int(hero, "broken");
 			// Power as the client's preview hero computes it from the Fighting weights.
 			float power = 0;
 			power += (float)Math.Round(Fighting(101, 1) * (1 + 0.16f * Fighting(11, 0)) * att);
@@ -679,7 +684,13 @@ namespace GameServer
 				case 112: AddNewGuide(fields, account, reply); break;
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
+				case 303: ComposeHero(fields, account, reply); break;
+				case 304: SellHeroes(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
+				case 501: SwitchEquips(fields, account, reply); break;
+				case 502: RefineEquip(fields, account, reply); break;
+				case 1801: DevourRunes(fields, account, reply); break;
+				case 1803: SwitchRunes(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
