@@ -65,5 +65,131 @@ namespace Game.Tests
 			Assert.Equal(50000 + 2000 + 400 + 1400, (int)data["user"]["gold"]);
 			Assert.Equal(6, data["heros"].AsArray().Count);
 		}
+
+		[Fact]
+		public void CompoundTakesATeamHeroOffThenTurnsTwoHeroesAndTheScrollIntoANewHero()
+		{
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_2; wait 0.5; " +
+				"click btnCompound; wait 1; show; click btnOk; wait 2; click btnCompound; wait 1; " +
+				"click UIHeroCompound_HeroList_Cell(Clone)_0; wait 1; show; click btnOk; wait 3; show", Keeper).Split("> show");
+			Assert.Contains("txtContent: text \"上阵的伙伴不能用来合成，是否下阵？", screens[1]);
+			Assert.Contains("UIHeroCompound(Clone)/heroInfo/txtHeroName: text \"凯特\"", screens[2]);
+			Assert.Contains("hero2/iconBox2/txtValue: label \"Lv.1\"", screens[2]);
+			Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"1_320\"", screens[3]);
+			JsonObject data = KeeperState(game);
+			var heroIds = data["heros"].AsArray().Select(h => (int)h["heroId"]).ToList();
+			Assert.DoesNotContain(301, heroIds);
+			Assert.Contains(320, heroIds);
+			Assert.Empty(data["bag"]["items"].AsArray());
+		}
+
+		[Fact]
+		public void EquipScreenPutsOnAndTakesOffGearAndSavesItOnLeaving()
+		{
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; show; click btnEquip; wait 1; " +
+				"click UIHeroEquip_EquipList_Cell(Clone)_1; wait 1; show; click UIHeroEquip_EquippedList_Cell(Clone)_0/bxSelected/btnDrop; wait 1; show; " +
+				"click btnHome; wait 2; show", Keeper).Split("> show");
+			Assert.Contains("content1/txtPower: text \"战力:1216\"", screens[1]);
+			Assert.Contains("UIHeroEquip_EquippedList_Cell(Clone)_2/iconBox/iconSprite: sprite \"0_equip1003\"", screens[2]);
+			Assert.Contains("heroProps/txtEffects: text \"防御 +23\\n生命 +50\"", screens[2]);
+			Assert.Contains("UIHeroEquip_EquippedList_Cell(Clone)_0/iconBox/txtTip: text \"武器\"", screens[3]);
+			Assert.Contains("UIDialogMessage(Clone)/txtContent: text \"攻击-25\"", screens[3]);
+			Assert.Contains("content1/txtPower: text \"战力:1232\"", screens[4]);
+			JsonObject data = KeeperState(game);
+			var wearer = data["bag"]["equips"].AsArray().ToDictionary(e => (int)e["id"], e => (int)e["heroId"]);
+			Assert.Equal(0, wearer[80101]);
+			Assert.Equal(80001, wearer[80103]);
+		}
+
+		[Fact]
+		public void RefiningRaisesTheEquipLevelForItsGoldAndAShortfallAsksToGoEarnGold()
+		{
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click btnEquip; wait 1; click btnUpgrade; wait 1; show; " +
+				"click btnUpgrade; wait 2; show; click UIHeroEquipUpgrade_EquipList_Cell(Clone)_1; wait 0.5; click btnUpgrade; wait 1; show", Keeper).Split("> show");
+			Assert.Contains("UIHeroEquipUpgrade(Clone)/txtCost: text \"100\"", screens[1]);
+			Assert.Contains("heroInfo/txtLevel: text \"LV.1\"", screens[1]);
+			Assert.Contains("heroInfo/txtLevel: text \"LV.2\"", screens[2]);
+			Assert.Contains("bxProps/txtEffectMain: text \"攻击+30\"", screens[2]);
+			Assert.Contains("UIHeroEquipUpgrade(Clone)/txtCost: text \"200\"", screens[2]);
+			Assert.Contains("此次操作所需金币不足，可以通过酒馆招募商城购买核桃", screens[3]);
+			JsonObject data = KeeperState(game);
+			Assert.Equal(52000 - 100, (int)data["user"]["gold"]);
+			Assert.Equal(1, (int)data["bag"]["equips"].AsArray().First(e => (int)e["id"] == 80104)["level"]);
+		}
+
+		[Fact]
+		public void RuneScreenSetsARuneInASlotAndSavesItOnLeaving()
+		{
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click btnRune; wait 1; " +
+				"click UIHeroRune_RuneList_Cell(Clone)_0; wait 1; show; click btnHome; wait 2; show", Keeper).Split("> show");
+			Assert.Contains("UIHeroRune_EquippedList_Cell(Clone)_0/iconBox/iconSprite: sprite \"0_rune2002\"", screens[1]);
+			Assert.Contains("heroProps/txtRuneName: text \"守护符石\"", screens[1]);
+			Assert.Contains("content1/txtPower: text \"战力:1231\"", screens[2]);
+			JsonObject data = KeeperState(game);
+			Assert.Equal(80001, (int)data["bag"]["runes"].AsArray().First(r => (int)r["id"] == 80202)["heroId"]);
+		}
+
+		[Fact]
+		public void RuneUpgradeWithAZeroOddsStuffFailsUsesItUpAndRaisesTheLuck()
+		{
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click btnRune; wait 1; click btnUpgrade; wait 1; show; " +
+				"click btnUpgrade; wait 1; click UIHeroRuneUpgrade_RuneList_Cell(Clone)_0; wait 1; show; click btnOk; wait 2; show", Keeper).Split("> show");
+			Assert.Contains("UIHeroRuneList(Clone)/heroInfo/txtName: text \"守护符石\"", screens[1]);
+			Assert.Contains("txtStuffTip: text \"升级成功率：0.00%（幸运+0.00%）\"", screens[2]);
+			Assert.Contains("UIHeroRuneUpgrade(Clone)/txtCost: text \"400\"", screens[2]);
+			Assert.Contains("txtContent: text \"升级失败\\n下次升级成功率+1%\"", screens[3]);
+			Assert.Contains("effectPanel/txtLevel: text \"LV.1\"", screens[3]);
+			JsonObject data = KeeperState(game);
+			Assert.Equal(100, (int)data["extend"]["runeOdds"]);
+			Assert.Equal(52000 - 400, (int)data["user"]["gold"]);
+			Assert.Equal(3, data["bag"]["runes"].AsArray().Count);
+		}
+			static System.Collections.Generic.Dictionary<string, string> Ask(GameServer.GameServer server, string token, int op, params string[] fields)
+		{
+			var request = new System.Collections.Generic.Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
+			for (int i = 0; i < fields.Length; i += 2) request[fields[i]] = fields[i + 1];
+			JsonObject reply = server.Process(request);
+			return new System.Collections.Generic.Dictionary<string, string> { ["error"] = (string)reply["error"], ["data"] = reply["data"].ToJsonString() };
+		}
+
+		[Fact]
+		public void ServerDrawsARuneUpgradeFromTheLuckAndRefusesWhatTheRulesForbid()
+		{
+			// Keeper with the luck at 50000: one stuff of five brings 10000 of 10000, a sure success.
+			var start = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.RepoRoot, "stubs", "GameServer", "start-state.json")));
+			var keeper = start["accounts"].AsArray().First(a => (string)a["person"] == "hero-keeper");
+			keeper["userData"]["extend"]["runeOdds"] = 50000;
+			string path = Path.Combine(Path.GetTempPath(), "hero-rules-" + System.Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(path, start.ToJsonString());
+			try
+			{
+				var server = new GameServer.GameServer(new GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), StartStatePath = path }, () => 0, () => 0);
+				string token = (string)server.Process(new System.Collections.Generic.Dictionary<string, string> { ["op"] = "101", ["person"] = "hero-keeper" })["data"]["token"];
+
+				var up = Ask(server, token, 1801, "runeId", "80202", "devourIds", "80201");
+				Assert.Null(up["error"]);
+				Assert.Contains("\"success\":true", up["data"]);
+				JsonObject data = (JsonObject)server.Account("hero-keeper")["userData"];
+				Assert.Equal(0, (int)data["extend"]["runeOdds"]);
+				var rune = data["bag"]["runes"].AsArray().First(r => (int)r["id"] == 80202);
+				Assert.Equal(2, (int)rune["level"]);
+				Assert.Equal(8 + 2 * 2, (int)rune["effects"][0]["value"]);
+
+				Assert.Equal("rune.devourErr", Ask(server, token, 1801, "runeId", "80202", "devourIds", "80202")["error"]);
+				Assert.Equal("rune.sameKind", Ask(server, token, 1803, "heroId", "80005", "runeIds", "80203,80204")["error"]);
+				Assert.Equal("hero.inTeam", Ask(server, token, 304, "sellIds", "80006,80001")["error"]);
+				Assert.Equal("hero.formulaErr", Ask(server, token, 303, "formulaId", "90", "composeIds", "80004,80006")["error"]);
+				Assert.Equal("equip.notFound", Ask(server, token, 501, "heroId", "80002", "equipIds", "80101,99999")["error"]);
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
 	}
 }
