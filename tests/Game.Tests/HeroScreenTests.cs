@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -149,47 +150,40 @@ namespace Game.Tests
 			Assert.Equal(52000 - 400, (int)data["user"]["gold"]);
 			Assert.Equal(3, data["bag"]["runes"].AsArray().Count);
 		}
-			static System.Collections.Generic.Dictionary<string, string> Ask(GameServer.GameServer server, string token, int op, params string[] fields)
+			[Fact]
+		public void RuneUpgradeOnFullLuckSucceedsAndRaisesTheLevelAndCost()
 		{
-			var request = new System.Collections.Generic.Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
+			using var game = new GameRun();
+			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click btnRune; wait 1; click btnUpgrade; wait 1; " +
+				"click btnUpgrade; wait 1; click UIHeroRuneUpgrade_RuneList_Cell(Clone)_0; wait 1; show; click btnOk; wait 3; show", "GAME_SDK_USER=hero-lucky").Split("> show");
+			Assert.Contains("txtStuffTip: text \"升级成功率：28.80%（幸运+100.00%）\"", screens[1]);
+			Assert.Contains("effectPanel/txtLevel: text \"LV.2\"", screens[2]);
+			Assert.Contains("effectPanel/txtEffects: text \"防御 +12\"", screens[2]);
+			Assert.Contains("UIHeroRuneUpgrade(Clone)/txtCost: text \"600\"", screens[2]);
+			Assert.DoesNotContain("UIHeroRuneUpgrade_RuneList_Cell", screens[2]);
+		}
+
+		static string Refusal(GameServer.GameServer server, string token, int op, params string[] fields)
+		{
+			var request = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
 			for (int i = 0; i < fields.Length; i += 2) request[fields[i]] = fields[i + 1];
-			JsonObject reply = server.Process(request);
-			return new System.Collections.Generic.Dictionary<string, string> { ["error"] = (string)reply["error"], ["data"] = reply["data"].ToJsonString() };
+			return (string)server.Process(request)["error"];
 		}
 
 		[Fact]
-		public void ServerDrawsARuneUpgradeFromTheLuckAndRefusesWhatTheRulesForbid()
+		public void ServerRefusesGearAndHeroesTheRulesForbid()
 		{
-			// Keeper with the luck at 50000: one stuff of five brings 10000 of 10000, a sure success.
-			var start = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.RepoRoot, "stubs", "GameServer", "start-state.json")));
-			var keeper = start["accounts"].AsArray().First(a => (string)a["person"] == "hero-keeper");
-			keeper["userData"]["extend"]["runeOdds"] = 50000;
-			string path = Path.Combine(Path.GetTempPath(), "hero-rules-" + System.Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(path, start.ToJsonString());
-			try
-			{
-				var server = new GameServer.GameServer(new GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), StartStatePath = path }, () => 0, () => 0);
-				string token = (string)server.Process(new System.Collections.Generic.Dictionary<string, string> { ["op"] = "101", ["person"] = "hero-keeper" })["data"]["token"];
-
-				var up = Ask(server, token, 1801, "runeId", "80202", "devourIds", "80201");
-				Assert.Null(up["error"]);
-				Assert.Contains("\"success\":true", up["data"]);
-				JsonObject data = (JsonObject)server.Account("hero-keeper")["userData"];
-				Assert.Equal(0, (int)data["extend"]["runeOdds"]);
-				var rune = data["bag"]["runes"].AsArray().First(r => (int)r["id"] == 80202);
-				Assert.Equal(2, (int)rune["level"]);
-				Assert.Equal(8 + 2 * 2, (int)rune["effects"][0]["value"]);
-
-				Assert.Equal("rune.devourErr", Ask(server, token, 1801, "runeId", "80202", "devourIds", "80202")["error"]);
-				Assert.Equal("rune.sameKind", Ask(server, token, 1803, "heroId", "80005", "runeIds", "80203,80204")["error"]);
-				Assert.Equal("hero.inTeam", Ask(server, token, 304, "sellIds", "80006,80001")["error"]);
-				Assert.Equal("hero.formulaErr", Ask(server, token, 303, "formulaId", "90", "composeIds", "80004,80006")["error"]);
-				Assert.Equal("equip.notFound", Ask(server, token, 501, "heroId", "80002", "equipIds", "80101,99999")["error"]);
-			}
-			finally
-			{
-				File.Delete(path);
-			}
+			var server = new GameServer.GameServer(new GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }, () => 0, () => 0);
+			string token = (string)server.Process(new Dictionary<string, string> { ["op"] = "101", ["person"] = "hero-keeper" })["data"]["token"];
+			Assert.Equal("rune.devourErr", Refusal(server, token, 1801, "runeId", "80202", "devourIds", "80202"));
+			Assert.Equal("rune.sameKind", Refusal(server, token, 1803, "heroId", "80005", "runeIds", "80203,80204"));
+			Assert.Equal("hero.inTeam", Refusal(server, token, 304, "sellIds", "80006,80001"));
+			Assert.Equal("hero.formulaErr", Refusal(server, token, 303, "formulaId", "90", "composeIds", "80004,80006"));
+			Assert.Equal("equip.notFound", Refusal(server, token, 501, "heroId", "80002", "equipIds", "80101,99999"));
+			Assert.Equal("user.goldNotEnough", Refusal(server, token, 502, "equipId", "80104"));
+			JsonObject data = (JsonObject)server.Account("hero-keeper")["userData"];
+			Assert.Equal(8, data["heros"].AsArray().Count);
+			Assert.Equal(0, (int)data["bag"]["equips"].AsArray().First(e => (int)e["id"] == 80104)["heroId"]);
 		}
 	}
 }
