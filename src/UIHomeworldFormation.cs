@@ -48,11 +48,11 @@ public class UIHomeworldFormation : BaseUIHomeworldFormation
 
 		int initNum = 0;
 		if (isFriend) {
-			// Friends get all 7 slots. Otherwise only the five hero slots are made here, so tPos
-			// and totemPos stay null.
+			// Friends get all 7 slots; the player's own home gets the five hero slots and the
+			// machine slot, so totemPos stays null.
 			initNum = 7;
 		}else 
-			initNum = 5;
+			initNum = 6;
 		for (int i = 1; i <= initNum; i++) {
 			GameObject go;
 			// Slots 6 and 7 are machine and totem and are never added to HeroPosGroup. This keeps
@@ -60,7 +60,7 @@ public class UIHomeworldFormation : BaseUIHomeworldFormation
 			if (i == 6) {
 				go = CreatePos(i);
 				tPos = go;
-				SetPosChild(ref go, true, false);
+				SetPosChild(ref go, isFriend || Global.Player.IsGradOpen(GradOpenType.MACHINEPET), !isFriend);
 				
 			} else if (i == 7) {
 				go = CreatePos(i);
@@ -162,7 +162,6 @@ public class UIHomeworldFormation : BaseUIHomeworldFormation
 		    || type == GradOpenType.FIVEHERO) {
 			HeroPosCheck ();
 		} else if (type == GradOpenType.MACHINEPET) {
-			// Only reached for a non-friend, where tPos was never created.
 			SetPosChild (ref tPos, Global.Player.IsGradOpen (GradOpenType.MACHINEPET));
 		}
 	}

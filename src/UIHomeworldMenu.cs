@@ -71,7 +71,7 @@ public class UIHomeworldMenu : BaseUIHomeworldMenu
 		Global.Player.onAdventureChange += RefreshNewMsgQiYu;
 
 		formation.onModelClick = ButtonClickHandler;
-        formation.MyLoad(Global.Player.Team);
+        formation.MyLoad(Global.Player.Team, Global.Player.BattleTrans);
 
 		RefreshMenuBtns();
 		var parent = NGUITools.FindInParents<UIPanel>(gameObject).transform;

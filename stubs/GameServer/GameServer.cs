@@ -427,6 +427,12 @@ namespace GameServer
 				heros.Add(HeroOut((JsonObject)node));
 			}
 			data["heros"] = heros;
+			var mbs = new JsonArray();
+			foreach (JsonNode node in J.ArrOf(stored, "mb"))
+			{
+				mbs.Add(MbOut((JsonObject)node));
+			}
+			data["mb"] = mbs;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
 			JsonObject extend = J.ObjOf(data, "extend");
 			int maxLoginDay = MaxLoginDay;
@@ -681,6 +687,16 @@ namespace GameServer
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 902: ChoiceMb(fields, account, reply); break;
+				case 903: MbLevelUp(fields, account, reply); break;
+				case 904: MbEvolve(fields, account, reply); break;
+				case 905: MbRemodel(fields, account, reply); break;
+				case 907: MbSell(fields, account, reply); break;
+				case 908: MbChipCompose(fields, account, reply); break;
+				case 910: MbWash(fields, account, reply); break;
+				case 911: MbSaveProps(fields, account, reply); break;
+				case 1601: TotemDevour(fields, account, reply); break;
+				case 1603: TotemUse(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}
