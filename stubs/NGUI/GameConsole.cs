@@ -18,7 +18,7 @@ public static class GameConsole
 
 	/// <summary>
 	/// Runs one command and returns what it printed, with whatever the game logged meanwhile (all of
-	/// it also goes to Engine.Out): show [path], click &lt;path|name&gt;, type &lt;path|name&gt; &lt;text&gt;,
+	/// it also goes to Engine.Out): show [path], click &lt;path|name&gt;, type &lt;path|name&gt; &lt;text&gt;, drag &lt;path|name&gt; &lt;dx&gt; &lt;dy&gt;,
 	/// key &lt;KeyCode&gt;, wait &lt;seconds&gt;, quit. A bad command or target prints a one-line error.
 	/// </summary>
 	public static string Execute(string line)
@@ -154,6 +154,9 @@ public static class GameConsole
 			case "type":
 				Type(rest, output);
 				break;
+			case "drag":
+				Drag(rest, output);
+				break;
 			case "key":
 				Key(rest, output);
 				break;
@@ -164,7 +167,7 @@ public static class GameConsole
 				sQuit = true;
 				break;
 			default:
-				output.WriteLine("unknown command: " + command + " (show, click, type, key, wait, quit)");
+				output.WriteLine("unknown command: " + command + " (show, click, type, drag, key, wait, quit)");
 				break;
 		}
 	}
@@ -251,6 +254,50 @@ public static class GameConsole
 		}
 		if (!Clickable(go, output, "click")) return;
 		Tap(go, output);
+	}
+
+	/// <summary>
+	/// drag &lt;path|name&gt; &lt;dx&gt; &lt;dy&gt;: a finger presses the object, moves by (dx, dy) pixels over a few frames
+	/// (OnDrag with each step's delta) and lifts: OnPress(true), OnDrag..., OnPress(false), and no OnClick, as
+	/// NGUI's camera sends a drag.
+	/// </summary>
+	private static void Drag(string rest, TextWriter output)
+	{
+		string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		float dx = 0f, dy = 0f;
+		if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) ||
+			!float.TryParse(parts[parts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+		{
+			output.WriteLine("drag: which object and how far? (drag <path|name> <dx> <dy>)");
+			return;
+		}
+		string spec = string.Join(" ", parts, 0, parts.Length - 2);
+		GameObject go = FindTarget(Unquote(spec));
+		if (go == null)
+		{
+			output.WriteLine("drag: no active object " + spec);
+			return;
+		}
+		if (!Clickable(go, output, "drag")) return;
+		UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch();
+		UICamera.currentCamera = NGUITools.FindCameraForLayer(go.layer);
+		touch.pos = ScreenPosition(go, UICamera.currentCamera);
+		touch.pressed = go;
+		UICamera.currentTouch = touch;
+		UICamera.currentTouchID = -1;
+		UICamera.hoveredObject = go;
+		UICamera.selectedObject = go;
+		Notify(go, "OnPress", true, output);
+		const int steps = 5;
+		for (int i = 0; i < steps; i++)
+		{
+			Vector2 delta = new Vector2(dx / steps, dy / steps);
+			touch.pos += delta;
+			UICamera.lastTouchPosition = touch.pos;
+			Notify(go, "OnDrag", delta, output);
+			Engine.Frame();
+		}
+		Notify(go, "OnPress", false, output);
 	}
 
 	private static void Type(string rest, TextWriter output)

@@ -10,6 +10,7 @@ namespace Game.Tests
     {
         const string Mechanic = "GAME_SDK_USER=mechanic";
         const string List = "; click BtnTLook; wait 2";
+        const string Totems = "; click BtnMenuFormation; wait 2; click clickTotem; wait 2";
 
         /// <summary>The mechanic account's stored userData, as the stand-in server kept it.</summary>
         static JsonNode Stored(GameRun game)
@@ -61,6 +62,123 @@ namespace Game.Tests
             var data = Stored(game);
             Assert.Equal(2150, (int)data["mb"][0]["exp"]);
             Assert.Equal(202000 - 20 * 2, (int)data["user"]["gold"]);
+        }
+
+        [Fact]
+        public void CoreEvolvesByTheSlotMultiplierTheServerDrew()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + List + "; click btnUpdate; wait 2; drag Ball 0 -100; wait 10; " +
+                "show Camera/Anchor/UITransformerEvolution(Clone)", Mechanic).Split("> show");
+            var data = Stored(game);
+            int starExp = (int)data["mb"][0]["starExp"];
+            Assert.Contains(starExp / 10, new[] { 1, 2, 5, 10, 20 });
+            Assert.Equal(starExp >= 100 ? 1 : 0, (int)data["mb"][0]["star"]);
+            Assert.Contains("txtExp: text \"还需要" + ((starExp >= 100 ? 300 : 100) - starExp) + "内核经验升级\"", screens[1]);
+            Assert.Contains("txtCore: text \"内核等级：" + (starExp >= 100 ? "初级-1" : "初级") + "\"", screens[1]);
+            Assert.Contains("txtItemNum: text \"(29)\"", screens[1]);
+        }
+
+        [Fact]
+        public void RemodelRaisesTheQualityAndAFormulaCraftsANewOne()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + List + "; click UITransformerList_TList_Cell(Clone)_1; wait 1; click btnStar; wait 2; " +
+                "click UITransformerStar_List_Cell(Clone)_0; wait 1; show Camera/Anchor/UITransformerStar(Clone)/txtCost; click btnOk; wait 4; " +
+                "click UITransformerList_TList_Cell(Clone)_3; wait 2; click UITransformerStar_List_Cell(Clone)_0; wait 1; click btnOk; wait 4; " +
+                "show Camera/Anchor/UITransformerList(Clone)/TempTransformerList", Mechanic).Split("> show");
+            Assert.Contains("txtCost: text \"500\"", screens[1]);
+            Assert.Contains("TList_Cell(Clone)_1/txtName: text \"钢铁机械兽\"", screens[2]);
+            Assert.Contains("TList_Cell(Clone)_4/txtWhite", screens[2]);
+            var data = Stored(game);
+            Assert.Equal(new[] { 1, 2, 1, 1 }, data["mb"].AsArray().Select(m => (int)m["mbId"]).ToArray());
+            Assert.Equal(0, (int)data["bag"]["items"].AsArray().First(i => (int)i["itemId"] == 70)["itemNum"]);
+            Assert.Equal(202000 - 500 - 1000, (int)data["user"]["gold"]);
+        }
+
+        [Fact]
+        public void SellingPaysThePriceAndKeepsTheBattleTransformer()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + List + "; click btnSell; wait 2; click UITransformerSell_List_Cell(Clone)_0; wait 0.5; " +
+                "show Camera/Anchor/UITransformerSell(Clone)/txtEarned; click btnOk; wait 2; show Camera/Anchor/UITransformerSell(Clone)/TempTransformerList", Mechanic).Split("> show");
+            Assert.Contains("txtEarned: text \"1120\"", screens[1]);
+            Assert.Contains("Cell(Clone)_0/txtGold: text \"1030\"", screens[2]);
+            Assert.DoesNotContain("Cell(Clone)_1", screens[2]);
+            var data = Stored(game);
+            Assert.Equal(2, data["mb"].AsArray().Count);
+            Assert.Equal(202000 + 1120, (int)data["user"]["gold"]);
+        }
+
+        [Fact]
+        public void ChipsComposeIntoCoreParts()
+        {
+            using var game = new GameRun();
+            string output = game.Run(GameRun.Home + List + "; click btnCombine; wait 2; click btnPlus; click btnOk; wait 1; show", Mechanic);
+            Assert.Contains("合成成功！", output);
+            Assert.Contains("txtChipHave: text \"(现有2)\"", output);
+            var items = Stored(game)["bag"]["items"].AsArray();
+            Assert.Equal(32, (int)items.First(i => (int)i["itemId"] == 14)["itemNum"]);
+        }
+
+        [Fact]
+        public void WashedPropertiesWaitUntilSaved()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + List + "; click Camera/Anchor/UITransformerList(Clone)/TempTranformerInfo/Props; wait 2; " +
+                "click btnDoIt; wait 2; show Camera/Anchor/UITransformerProps(Clone)/Board; click btnChange; wait 2; show Camera/Anchor/UITransformerProps(Clone)/Board", Mechanic).Split("> show");
+            var mb = Stored(game)["mb"][0];
+            string[] prop = ((string)mb["propertys"]).Split(',');
+            Assert.Equal("", (string)mb["prepropertys"]);
+            string shown = " " + new System.Collections.Generic.Dictionary<string, string> { ["att"] = "攻击", ["hp"] = "血量", ["def"] = "防御", ["crit"] = "暴击" }[prop[1]] + "+" + prop[2] + " (LV.1)";
+            Assert.Contains("RightList_Cell(Clone)_0/txt: text \"", screens[1]);
+            Assert.Contains(shown, screens[1].Substring(screens[1].IndexOf("RightList")));
+            Assert.Contains("LeftList_Cell(Clone)_0/txt: text \"未洗炼\"", screens[1]);
+            Assert.Contains(shown, screens[2].Substring(0, screens[2].IndexOf("RightList")));
+            Assert.Contains("RightList_Cell(Clone)_0/txt: text \"点击‘洗炼’获取新属性\"", screens[2]);
+        }
+
+        [Fact]
+        public void ChosenTotemBecomesActiveWithItsBonus()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Totems + "; show Camera/Anchor/UITotem(Clone); click UITotem_EquipList_Cell(Clone)_1; wait 0.5; " +
+                "click btnSetFight; wait 2; show Camera/Anchor/UITotem(Clone)", Mechanic).Split("> show");
+            Assert.Contains("EquipList_Cell(Clone)_0/tagFight", screens[1]);
+            Assert.Contains("EquipList_Cell(Clone)_0/txtName: text \"青铜图腾\"", screens[1]);
+            Assert.Contains("totemInfo/txtValue0: text \"+11\"", screens[1]);
+            Assert.Contains("EquipList_Cell(Clone)_0/txtName: text \"白银图腾\"", screens[2]);
+            Assert.Contains("EquipList_Cell(Clone)_0/tagFight", screens[2]);
+            Assert.DoesNotContain("EquipList_Cell(Clone)_1/tagFight", screens[2]);
+            Assert.Contains("totemInfo/txtValue0: text \"+20\"", screens[2]);
+            Assert.Contains("btnSetFight/label: text \"当前出战\"", screens[2]);
+            var totems = Stored(game)["bag"]["totems"].AsArray();
+            Assert.Equal(new[] { 0, 1, 0, 0 }, totems.Select(t => (int)t["status"]).ToArray());
+        }
+
+        [Fact]
+        public void TotemUpgradeDevoursTheMaterialAndSucceedsOrAddsLuck()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Totems + "; click UITotem_EquipList_Cell(Clone)_1; wait 0.5; click btnUpgrade; wait 2; " +
+                "click UITotemUpgrade_UpgradeList_Cell(Clone)_0; wait 1; show Camera/Anchor/UITotemUpgrade(Clone); click btnUpgrade; wait 1.5; show CameraForward", Mechanic).Split("> show");
+            Assert.Contains("txtUpgradeTip: text \"升级成功率：11.2% (幸运+0%)\"", screens[1]);
+            Assert.Contains("upgradeCost/txtCost: text \"4\"", screens[1]);
+            var data = Stored(game);
+            var totems = data["bag"]["totems"].AsArray();
+            Assert.Equal(3, totems.Count);
+            if ((int)totems[1]["level"] == 2)
+            {
+                Assert.Contains("spText: sprite \"shengjichenggong\"", screens[2]);
+                Assert.Equal(0, (int)data["extend"]["totemOdds"]);
+                Assert.Equal(22, (int)totems[1]["effects"][0]["value"]);
+            }
+            else
+            {
+                Assert.Contains("spText: sprite \"shengjishibai\"", screens[2]);
+                Assert.Contains("幸运值增加'1.12'%", screens[2]);
+                Assert.Equal(112, (int)data["extend"]["totemOdds"]);
+            }
         }
     }
 }
