@@ -180,5 +180,78 @@ namespace Game.Tests
                 Assert.Equal(112, (int)data["extend"]["totemOdds"]);
             }
         }
+
+        /// <summary>The stand-in game server in this process, logged in as the mechanic account; Op sends one request and returns the reply.</summary>
+        sealed class Server
+        {
+            readonly global::GameServer.GameServer server = new global::GameServer.GameServer(
+                new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
+            readonly string token;
+
+            public Server() => token = (string)Op(101, "person", "mechanic")["data"]["token"];
+
+            public JsonObject Op(int op, params string[] fields)
+            {
+                var form = new System.Collections.Generic.Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
+                for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+                return server.Process(form);
+            }
+
+            public JsonNode Data => server.Account("mechanic")["userData"];
+        }
+
+        [Fact]
+        public void SaleRefusesTheBattleTransformerAndTheRefusalReadsFromTheErrorTable()
+        {
+            var server = new Server();
+            var mb = server.Data["mb"].AsArray().Select(m => m["id"].ToString()).ToArray();
+            Assert.Equal("mb.inTeam", (string)server.Op(907, "userMbIds", mb[1] + "," + mb[0])["error"]);
+            Assert.Equal("mb.notFound", (string)server.Op(907, "userMbIds", "1")["error"]);
+            Assert.Equal(3, server.Data["mb"].AsArray().Count);
+            var reply = server.Op(907, "userMbIds", mb[1] + "," + mb[2] + "," + mb[2]);
+            Assert.Equal(1120 + 1030, (int)reply["changes"]["user"]["gold"] - 200000);
+            Assert.Equal(new[] { int.Parse(mb[1]), int.Parse(mb[2]) }, reply["removes"]["mbs"].AsArray().Select(n => (int)n).ToArray());
+            var settings = new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") };
+            Global.AssetBundleCsv = UnityEngine.AssetBundle.CreateFromMemoryImmediate(new global::GameServer.UpdateServer(settings).BuildCsvBundle());
+            DataBase.LoadDataBase();
+            Assert.Equal("出战的机械兽不能出售", Global.GetErrorMsg("mb.inTeam", out int type));
+            Assert.Equal(1, type);
+        }
+
+        [Fact]
+        public void EvolutionExpIsPartsTimesTheDrawnMultiplierAndStopsAtTheCoreLimit()
+        {
+            var server = new Server();
+            var ids = server.Data["mb"].AsArray().Select(m => m["id"].ToString()).ToArray();
+            var seen = new System.Collections.Generic.HashSet<int>();
+            int exp = 0;
+            for (int i = 0; i < 6 && (int)server.Data["mb"][0]["star"] < 3; i++)
+            {
+                var reply = server.Op(904, "userMbId", ids[0], "num", "1");
+                int odd = (int)reply["data"]["odd"]["exp"];
+                seen.Add(odd);
+                exp += 10 * odd;
+                Assert.Equal(exp, (int)reply["data"]["userMb"]["starExp"]);
+                Assert.Equal(exp >= 600 ? 3 : exp >= 300 ? 2 : exp >= 100 ? 1 : 0, (int)reply["data"]["userMb"]["star"]);
+            }
+            Assert.Subset(new System.Collections.Generic.HashSet<int> { 1, 2, 5, 10, 20 }, seen);
+            Assert.Equal("mb.maxStar", (string)server.Op(904, "userMbId", ids[1], "num", "1")["error"]);
+            Assert.Equal("mb.itemNotEnough", (string)server.Op(904, "userMbId", ids[2], "num", "50")["error"]);
+            Assert.Equal("mb.itemNotEnough", (string)server.Op(903, "userMbId", ids[2], "itemId", "14", "itemNum", "1")["error"]);
+        }
+
+        [Fact]
+        public void TotemUpgradeTakesOnlyFreeTotemsAndStopsAtThePlayersCap()
+        {
+            var server = new Server();
+            var ids = server.Data["bag"]["totems"].AsArray().Select(t => t["id"].ToString()).ToArray();
+            Assert.Equal("totem.devourErr", (string)server.Op(1601, "totemId", ids[1], "devourIds", ids[0])["error"]);
+            Assert.Equal("totem.devourErr", (string)server.Op(1601, "totemId", ids[1], "devourIds", ids[1])["error"]);
+            Assert.Equal("totem.devourErr", (string)server.Op(1601, "totemId", ids[1], "devourIds", "")["error"]);
+            Assert.Equal(4, server.Data["bag"]["totems"].AsArray().Count);
+            var reply = server.Op(1601, "totemId", ids[1], "devourIds", ids[2] + "," + ids[3]);
+            Assert.Equal((bool)reply["data"]["success"] ? 0 : 224, (int)reply["changes"]["extend"]["totemOdds"]);
+            Assert.Equal(new[] { int.Parse(ids[2]), int.Parse(ids[3]) }, reply["removes"]["totems"].AsArray().Select(n => (int)n).ToArray());
+        }
     }
 }
