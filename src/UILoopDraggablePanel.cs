@@ -2012,9 +2012,11 @@ public class UILoopDraggablePanel : MonoBehaviour
             items.Add(go);
             UILoopDraggablePanelContents comp = go.GetComponent<UILoopDraggablePanelContents>();
             comp.createBoxCollider();
+            // The cell's own collider selects it (OnClick); its buttons and icons raise onContentClick.
             foreach (Collider col in go.GetComponentsInChildren<Collider>(true))
             {
                 GameObject target = col.gameObject;
+                if (target == go) continue;
                 UIEventListener.Get(target).onClick += delegate { if (onContentClick != null) onContentClick(this, go, target); };
             }
             addUpdateItem(go);

@@ -269,6 +269,7 @@ namespace GameServer
 				if (mb["id"] == null) mb["id"] = NextEntityId();
 			}
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
+			FillMails(data);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
 			{
 				NormalizeHero((JsonObject)node);
@@ -441,6 +442,7 @@ namespace GameServer
 					FillFriend((JsonObject)entry);
 				}
 			}
+			SocialOut(account, data);
 			return data;
 		}
 
@@ -681,6 +683,17 @@ namespace GameServer
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 1: ChatSay(fields, account, reply); break;
+				case 702: InviteFriend(fields, account, reply); break;
+				case 703: ConfirmFriend(fields, account, reply); break;
+				case 704: RefuseFriend(fields, account, reply); break;
+				case 705: DeleteFriend(fields, account, reply); break;
+				case 706: SendGift(fields, account, reply); break;
+				case 707: AcceptGift(fields, account, reply); break;
+				case 802: ReadMail(fields, account, reply); break;
+				case 803: DeleteMail(fields, account, reply); break;
+				case 804: TakeAttachment(fields, account, reply); break;
+				case 1901: GetRank(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

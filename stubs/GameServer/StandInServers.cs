@@ -60,6 +60,7 @@ namespace GameServer
 					Push.Start();
 					PushServer push = Push;
 					Game = new GameServer(settings, () => push.Port, () => push.Version);
+					Game.Pushes = push;
 					Game.Start();
 					if (settings.StartUpdateServer)
 					{

@@ -57,7 +57,7 @@ namespace Game.Tests
         public void FriendsTotemTipShowsItsNameLevelAndEffects()
         {
             using var game = new GameRun();
-            string output = game.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_0; wait 4; " +
+            string output = game.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_0/UserSelectionCell/IconBox; wait 4; " +
                 "click 7; wait 1; show", Veteran);
             Assert.Contains("txtName: text \"Rival\"", output);
             Assert.Contains("txtItemName: text \"白银图腾\"", output);
