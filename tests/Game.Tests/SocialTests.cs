@@ -203,5 +203,75 @@ namespace Game.Tests
             Assert.Contains("\"toName\":\"Rival\"", rival.Pushed);
             Assert.DoesNotContain("psst", fan.Pushed);
         }
+
+        [Fact]
+        public void RankTabsListThePlayersInTheirOrderAndARowVisitsThatPlayer()
+        {
+            using var game = new GameRun();
+            var screens = Screens(game.Run(GameRun.Home + "; click btnRank; wait 2; show UIRank(Clone)/List; click UIRank_TabList_Cell(Clone)_1; wait 2; show UIRank(Clone)/List; " +
+                "click UIRank_TabList_Cell(Clone)_3; wait 2; show UIRank(Clone); click UIRank_List_Cell(Clone)_0/IconBox; wait 3; show; click BtnAdd; wait 1; show", Socialite));
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Pal\"", screens[1]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"900000\"", screens[1]);
+            Assert.Contains("UIRank_List_Cell(Clone)_1/txtName: text \"Socialite\"", screens[1]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Rival\"", screens[2]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"4686\"", screens[2]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Pal\"", screens[3]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"120\"", screens[3]);
+            Assert.Contains("UIRoleHomeWorld(Clone)/Top/baseInfo/txtName: text \"Pal\"", screens[4]);
+            Assert.Contains("已发送好友申请！", screens[5]);
+        }
+
+        static Dictionary<string, string> Fields(string form)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (string pair in form.Split('&'))
+                fields[pair.Split('=')[0]] = pair.Split('=')[1];
+            return fields;
+        }
+
+        static (GameServer.GameServer, Func<string, JsonObject>) Server(string person)
+        {
+            var server = new GameServer.GameServer(new GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }, () => 0, () => 0);
+            string token = (string)server.Process(Fields("op=101&person=" + person))["data"]["token"];
+            return (server, form => server.Process(Fields(form + "&token=" + token)));
+        }
+
+        [Fact]
+        public void ArenaAroundMeGivesTheRanksNextToThePlayer()
+        {
+            var (server, send) = Server("socialite");
+            var list = send("op=1901&type=6")["data"]["res"].AsArray();
+            int me = server.UserId("socialite");
+            int at = -1;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if ((int)list[i]["id"] == me) at = i;
+                if (i > 0) Assert.Equal((int)list[i - 1]["rank"] + 1, (int)list[i]["rank"]);
+            }
+            Assert.True(at >= 0);
+            Assert.Equal("Pal", (string)send("op=1901&type=4")["data"]["res"][0]["name"]);
+            Assert.Equal("core.paramError", (string)send("op=1901&type=9")["error"]);
+        }
+
+        [Fact]
+        public void RefusalsMailWithAttachmentGiftTwiceAndUnknownWhisper()
+        {
+            var (server, send) = Server("socialite");
+            string attached = null;
+            foreach (JsonNode m in server.Account("socialite")["userData"]["userMails"].AsArray())
+                if ((string)m["attach"] != "") attached = ((int)m["id"]).ToString();
+            Assert.Equal("mail.attachLeft", (string)send("op=803&userMailIds=" + attached)["error"]);
+            Assert.Null(send("op=804&userMailId=" + attached)["error"]);
+            Assert.Equal("mail.noAttach", (string)send("op=804&userMailId=" + attached)["error"]);
+            Assert.Null(send("op=803&userMailIds=" + attached)["error"]);
+            int rival = server.UserId("npc-rival");
+            Assert.Null(send("op=706&giftId=1&friendIds=" + rival)["error"]);
+            Assert.Equal("friend.giftSent", (string)send("op=706&giftId=1&friendIds=" + rival)["error"]);
+            Assert.Equal("friend.notFriend", (string)send("op=706&giftId=1&friendIds=" + server.UserId("veteran"))["error"]);
+            Assert.Null(send("op=707&giftId=0&friendIds=" + rival)["error"]);
+            Assert.Equal("friend.noGift", (string)send("op=707&giftId=0&friendIds=" + rival)["error"]);
+            Assert.Equal("friend.notFound", (string)send("op=1&channel=0&toName=Nobody&content=hi")["error"]);
+            Assert.Equal("friend.already", (string)send("op=702&friendName=Rival")["error"]);
+        }
     }
 }
