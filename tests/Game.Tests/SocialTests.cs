@@ -254,7 +254,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RefusalsMailWithAttachmentGiftTwiceAndUnknownWhisper()
+        public void RefusalsOfMailGiftsAndWhispersAndAFriendDeletedOnBothSides()
         {
             var (server, send) = Server("socialite");
             string attached = null;
@@ -272,6 +272,9 @@ namespace Game.Tests
             Assert.Equal("friend.noGift", (string)send("op=707&giftId=0&friendIds=" + rival)["error"]);
             Assert.Equal("friend.notFound", (string)send("op=1&channel=0&toName=Nobody&content=hi")["error"]);
             Assert.Equal("friend.already", (string)send("op=702&friendName=Rival")["error"]);
+            Assert.Equal(rival, (int)send("op=705&friendIds=" + rival)["data"]["delFriend"][0]);
+            Assert.DoesNotContain("socialite", server.Account("npc-rival")["userData"]["userFriends"]?["friendDetail"]?.ToJsonString() ?? "");
+            Assert.Equal("friend.notFriend", (string)send("op=706&giftId=1&friendIds=" + rival)["error"]);
         }
     }
 }
