@@ -236,6 +236,13 @@ namespace GameServer
 
 		private int ConfirmedCount(JsonObject account) => J.ArrOf(Friends(account), "friendDetail").Count;
 
+		/// <summary>Friends when either list names the other (a premade account may list only its side).</summary>
+		private bool AreFriends(JsonObject a, JsonObject b)
+		{
+			return Entry(J.ArrOf(Friends(a), "friendDetail"), J.Str(b, "person")) != null ||
+				Entry(J.ArrOf(Friends(b), "friendDetail"), J.Str(a, "person")) != null;
+		}
+
 		/// <summary>702 FRIEND_INVITEFRIEND: friendName: a request kept by that player and pushed to it (714).</summary>
 		private void InviteFriend(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
@@ -251,7 +258,7 @@ namespace GameServer
 				throw new Failure(ErrFriendSelf);
 			}
 			string me = J.Str(account, "person");
-			if (Entry(J.ArrOf(Friends(account), "friendDetail"), J.Str(other, "person")) != null)
+			if (AreFriends(account, other))
 			{
 				throw new Failure(ErrFriendAlready);
 			}
@@ -332,7 +339,7 @@ namespace GameServer
 			foreach (int id in Ids(fields, "friendIds"))
 			{
 				JsonObject other = CreatedById(id);
-				if (other == null || Entry(J.ArrOf(Friends(account), "friendDetail"), J.Str(other, "person")) == null)
+				if (other == null || !AreFriends(account, other))
 				{
 					throw new Failure(ErrNotFriend);
 				}
@@ -348,7 +355,8 @@ namespace GameServer
 			var ids = new JsonArray();
 			foreach (JsonObject other in Confirmed(fields, account))
 			{
-				J.ArrOf(Friends(account), "friendDetail").Remove(Entry(J.ArrOf(Friends(account), "friendDetail"), J.Str(other, "person")));
+				JsonObject mine = Entry(J.ArrOf(Friends(account), "friendDetail"), J.Str(other, "person"));
+				if (mine != null) J.ArrOf(Friends(account), "friendDetail").Remove(mine);
 				JsonObject back = Entry(J.ArrOf(Friends(other), "friendDetail"), me);
 				if (back != null) J.ArrOf(Friends(other), "friendDetail").Remove(back);
 				ids.Add(J.Int(other, "userId"));

@@ -186,22 +186,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WhisperFromAFriendsHomeReachesOnlyThatFriend()
+        public void WhisperFromAFriendsHomeReachesOnlyThatFriendWhoThenEndsTheFriendship()
         {
             using var game = new GameRun();
             var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_1/UserSelectionCell/IconBox; " +
-                "wait 3; click BtnWisper; wait 2; type FriendsMsgContainer/UIChatBox/Input psst; click FriendsMsgContainer/UIChatBox/SendButton; wait 2; show", Socialite));
+                "wait 3; click BtnWisper; wait 2; type FriendsMsgContainer/UIChatBox/Input psst; click FriendsMsgContainer/UIChatBox/SendButton; wait 2; show; " +
+                "click SelectionCell; wait 1; show", Socialite));
             OtherPlayer.WaitFor(game.DataDir, "socialite", AtHome);
             var rival = new OtherPlayer(game.DataDir, "npc-rival");
             var fan = new OtherPlayer(game.DataDir, "socialfan");
             rival.Subscribe();
             fan.Subscribe();
+            for (int i = 0; i < 600 && !rival.Pushed.Contains("psst"); i++) Thread.Sleep(100);
+            Assert.Null(rival.Send("op=705&friendIds=" + OtherPlayer.Account(game.DataDir, "socialite")["userId"])["error"]);
             var screens = Screens(run.Result);
             Assert.Contains("SelectionCell/txtName: label \"Rival\"", screens[1]);
             Assert.Contains("FriendsMsgContainer/UIChatBox/List/Grid/UIChatBox_List_Cell(Clone)_1/ContentLabel: text \"Socialite：psst\"", screens[1]);
             Assert.Contains("\"content\":\"psst\"", rival.Pushed);
             Assert.Contains("\"toName\":\"Rival\"", rival.Pushed);
             Assert.DoesNotContain("psst", fan.Pushed);
+            Assert.Contains("Numbers: text \"0/30\"", screens[2]);
+            Assert.DoesNotContain("txtName: label \"Rival\"", screens[2]);
         }
 
         [Fact]
