@@ -122,15 +122,19 @@ namespace Game.Tests
         public void FriendsRequestGiftAndChatLinesArriveThroughThePushSocket()
         {
             using var game = new GameRun();
-            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 1; show; click BtnMenuFriend; wait 2; click btnAdd; wait 1; " +
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 3; show; click BtnMenuFriend; wait 2; click btnAdd; wait 1; " +
                 "type Input Veteran; click btnOk; wait 5; show; click UIFriend_AllList_Cell(Clone)_0; wait 1; " +
                 "click UIFriend_SysList_Cell(Clone)_1/btnRefuse; wait 2; click btnHome; wait 2; show", Socialite));
             OtherPlayer.WaitFor(game.DataDir, "socialite", AtHome);
             int me = (int)OtherPlayer.Account(game.DataDir, "socialite")["userId"];
             var fan = new OtherPlayer(game.DataDir, "socialfan");
             Assert.Null(fan.Send("op=702&friendName=Socialite")["error"]);
-            Thread.Sleep(6000);
-            Assert.Null(fan.Send("op=1&channel=1&toName=Fan&content=hi all")["error"]);
+            // World lines while the home opens; the ticker shows those that arrive once it is open.
+            for (int i = 0; i < 3; i++)
+            {
+                Thread.Sleep(i == 0 ? 5000 : 2000);
+                Assert.Null(fan.Send("op=1&channel=1&toName=Fan&content=hi all")["error"]);
+            }
             OtherPlayer.WaitFor(game.DataDir, "veteran", a => Invited(a, "socialite"));
             var veteran = new OtherPlayer(game.DataDir, "veteran");
             Assert.Null(veteran.Send("op=703&friendIds=" + me)["error"]);
