@@ -150,6 +150,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AddFriendByNameReachesTheOtherAtItsNextLogin()
+        {
+            using var game = new GameRun();
+            var screens = Screens(game.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; click btnAdd; wait 1; type Input Nobody; click btnOk; wait 1; show; " +
+                "click btnAdd; wait 1; type Input Veteran; click btnOk; wait 1; show", Socialite));
+            Assert.Contains("txtContent: text \"玩家不存在\"", screens[1]);
+            Assert.Contains("txtContent: text \"已发送好友申请！\"", screens[2]);
+            using var other = new GameRun();
+            Directory.CreateDirectory(other.DataDir);
+            File.Copy(Path.Combine(game.DataDir, "server-state.json"), Path.Combine(other.DataDir, "server-state.json"));
+            var theirs = Screens(other.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; show; click UIFriend_AllList_Cell(Clone)_0; wait 1; show", "GAME_SDK_USER=veteran"));
+            Assert.Contains("UIFriend_AllList_Cell(Clone)_0/NewNumber: label \"1\"", theirs[1]);
+            Assert.Contains("UIFriend_SysList_Cell(Clone)_0/txtName: label \"Socialite\"", theirs[2]);
+        }
+
+        [Fact]
         public void PendingRequestAcceptedAndEnergyGiftsSentAndTaken()
         {
             using var game = new GameRun();
