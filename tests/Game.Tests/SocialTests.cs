@@ -235,15 +235,21 @@ namespace Game.Tests
             using var game = new GameRun();
             var screens = Screens(game.Run(GameRun.Home + "; click btnRank; wait 2; show UIRank(Clone)/List; click UIRank_TabList_Cell(Clone)_1; wait 2; show UIRank(Clone)/List; " +
                 "click UIRank_TabList_Cell(Clone)_3; wait 2; show UIRank(Clone); click UIRank_List_Cell(Clone)_0/IconBox; wait 3; show; click BtnAdd; wait 1; show", Socialite));
+            // Other areas' premade players rank too, so each tab is checked by the order of this area's players.
             Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Pal\"", screens[1]);
             Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"900000\"", screens[1]);
-            Assert.Contains("UIRank_List_Cell(Clone)_1/txtName: text \"Socialite\"", screens[1]);
-            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Rival\"", screens[2]);
-            Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"4686\"", screens[2]);
-            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Pal\"", screens[3]);
-            Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"120\"", screens[3]);
+            Assert.True(Rank(screens[1], "Pal") < Rank(screens[1], "Socialite"));
+            Assert.True(Rank(screens[2], "Rival") < Rank(screens[2], "Socialite"));
+            Assert.True(Rank(screens[3], "Pal") < Rank(screens[3], "Socialite"));
             Assert.Contains("UIRoleHomeWorld(Clone)/Top/baseInfo/txtName: text \"Pal\"", screens[4]);
             Assert.Contains("已发送好友申请！", screens[5]);
+        }
+
+        static int Rank(string screen, string name)
+        {
+            int at = screen.IndexOf("/txtName: text \"" + name + "\"");
+            Assert.True(at >= 0, name + " is not listed");
+            return at;
         }
 
         static Dictionary<string, string> Fields(string form)

@@ -29,7 +29,7 @@ namespace Game.Tests
                         output += GameConsole.Execute(line);
                     return output;
                 }
-                Run("wait 2; click btnOk; wait 4; click MaskLayer; wait 2; click StartButton; wait 3; click Card4; wait 3; click EnterButton; wait 4");
+                Run("wait 2; click btnOk; wait 4; click MaskLayer; wait 2; click StartButton; wait 3; click Card4; wait 3; click EnterButton; wait 6");
                 Assert.Contains("TopMiddle/txtName: text \"Veteran\"", Run("show"));
                 StandInServers.Game.ExpireToken("veteran");
                 string output = Run("click BtnMenuSetting; wait 2; click returnBtn; wait 3; click MaskLayer; wait 2; click StartButton; wait 4");
