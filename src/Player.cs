@@ -3236,7 +3236,7 @@ public class Player : Role
                 int id = (int)((Hashtable)taskDatas[i])["taskId"];
                 TaskType t = (TaskType)((int)taskData["type"]);
                 TaskStatus status = (TaskStatus)(int)taskData["status"];
-                if (status == TaskStatus.EARNED)
+                if (status == TaskStatus.FINISHED)
                 {
                     continue;
                 }

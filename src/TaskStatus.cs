@@ -6,5 +6,6 @@ public enum TaskStatus
     ACCEPTED,
     OPENED,
     ACCOMPLISHED,
-    EARNED
+    EARNED,
+    FINISHED
 }

@@ -189,6 +189,18 @@ public class UIAdventure : BaseUIAdventure, IModal
                 items.Add(new AdventureItem(AdventureType.SELLER, seller.CanGet(), i));
             }
         }
+        if (Global.Player.IsGradOpen(GradOpenType.INVITATIONOFGIFT))
+            items.Add(new AdventureItem(AdventureType.INVITE));
+        if (Global.Player.IsGradOpen(GradOpenType.FIVESTAREVALUATE) && Global.Player.grade == 0)
+            items.Add(new AdventureItem(AdventureType.GRADE));
+        if (Global.Player.MissionGrowFund.Count > 0 && !AdventureGrowFundIsAllOver)
+            items.Add(new AdventureItem(AdventureType.GROWFUND, Global.Player.MissionGrowFundReward.Count > 0));
+        if (Global.Player.MissionAddCharge.Count > 0)
+            items.Add(new AdventureItem(AdventureType.ADDCHARGE, Global.Player.MissionAddChargeReward.Count > 0));
+        if (Global.Player.MissionAddConsume.Count > 0)
+            items.Add(new AdventureItem(AdventureType.ADDCONSUME, Global.Player.MissionAddConsumeReward.Count > 0));
+        if (Global.Player.MissionMaxCharge.Count > 0)
+            items.Add(new AdventureItem(AdventureType.SINGLEMAXCHARGE, Global.Player.MissionMaxChargeReward.Count > 0));
         // 爱心便当
         items.Add(new AdventureItem(AdventureType.ENERGY, this.CanGetEnergy()));
 

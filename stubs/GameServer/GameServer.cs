@@ -104,6 +104,7 @@ namespace GameServer
 			this.pushPort = pushPort;
 			this.pushVersion = pushVersion;
 			Tables = new CsvTables(settings.AssetsPath);
+			J.Shift = ClockShift();
 			http = new MiniHttpServer("game server", Handle);
 			LoadState();
 		}
@@ -273,6 +274,7 @@ namespace GameServer
 			{
 				NormalizeHero((JsonObject)node);
 			}
+			FillAdventure(data, userId);
 		}
 
 		private void NormalizeHero(JsonObject hero)
@@ -680,7 +682,19 @@ namespace GameServer
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
+				case 104: FiveStarReward(account, reply); break;
+				case 105: AcceptInvite(fields, account, reply); break;
+				case 113: SevenDayReward(account, reply); break;
+				case 116: BuyFund(account, reply); break;
+				case 117: MealEnergy(account, reply); break;
+				case 602: MissionPrize(fields, account, reply); break;
+				case 606: MissionCounts(account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 1301: MapBoxes(account, reply); break;
+				case 1302: ActivateBox(fields, account, reply); break;
+				case 1303: CollectBoxes(account, reply); break;
+				case 1702: SellerBuy(fields, account, reply); break;
+				case 1703: SellerReward(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

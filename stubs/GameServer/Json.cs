@@ -76,10 +76,13 @@ namespace GameServer
 			return a;
 		}
 
-		/// <summary>Unix seconds now.</summary>
+		/// <summary>Seconds the stand-in servers' clock is ahead of the real one (StandInSettings.ClockHour).</summary>
+		public static int Shift;
+
+		/// <summary>Unix seconds now (on the stand-in servers' clock).</summary>
 		public static int Now()
 		{
-			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + Shift;
 		}
 	}
 }

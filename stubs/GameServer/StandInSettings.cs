@@ -39,6 +39,8 @@ namespace GameServer
 		public bool SendCrc = true;
 		/// <summary>Seconds east of UTC of the server's clock (its day starts at local midnight).</summary>
 		public int ZoneOffset = 8 * 3600;
+		/// <summary>0..23: the server's clock is moved by whole hours so that its local hour (by ZoneOffset) is this one (meal times); -1 = the real clock.</summary>
+		public int ClockHour = -1;
 
 		/// <summary>Name of the scene object holding the SDK behaviour (SDK.SDKHandler).</summary>
 		public string SdkObjectName = "SDK";
@@ -49,7 +51,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Settings from environment variables: GAME_ASSETS_DIR, GAME_SERVER_DATA (data folder),
-		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1.
+		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1,
+		/// GAME_SERVER_HOUR (ClockHour).
 		/// </summary>
 		public static StandInSettings FromEnvironment()
 		{
@@ -62,6 +65,7 @@ namespace GameServer
 			string user = Environment.GetEnvironmentVariable("GAME_SDK_USER");
 			if (!string.IsNullOrEmpty(user)) s.SdkUser = user;
 			s.StartUpdateServer = Environment.GetEnvironmentVariable("GAME_NO_UPDATE_SERVER") != "1";
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_HOUR"), out int hour)) s.ClockHour = hour;
 			return s;
 		}
 
