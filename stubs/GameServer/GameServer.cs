@@ -269,6 +269,7 @@ namespace GameServer
 				if (mb["id"] == null) mb["id"] = NextEntityId();
 			}
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
+			FillBars(data);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
 			{
 				NormalizeHero((JsonObject)node);
@@ -534,7 +535,7 @@ namespace GameServer
 					}
 					if (item == null)
 					{
-						item = new JsonObject { ["id"] = NextEntityId(), ["itemId"] = entry, ["itemNum"] = 0, ["expire"] = 0, ["sailPrice"] = CsvTables.Int(Tables.Row("Props", entry), 8) };
+						item = new JsonObject { ["id"] = NextEntityId(), ["itemId"] = entry, ["itemNum"] = 0, ["expire"] = 0, ["sailPrice"] = CsvTables.Int(Tables.Row("Props", entry), 7) };
 						items.Add(item);
 					}
 					item["itemNum"] = J.Int(item, "itemNum") + count;
@@ -680,6 +681,11 @@ namespace GameServer
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
+				case 401: Buy(fields, account, reply); break;
+				case 402: Sell(fields, account, reply); break;
+				case 403: Bar(fields, account, reply); break;
+				case 404: UseItem(fields, account, reply); break;
+				case 408: BarTen(account, reply); break;
 				case 711: Visit(fields, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
