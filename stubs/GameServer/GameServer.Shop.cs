@@ -30,9 +30,10 @@ namespace GameServer
 		private static readonly string[] LimitLists = { null, "life", "daily", "week" };
 		private static readonly string[] LimitChanges = { null, "lifeLimit", "dailyLimit", "weekLimit" };
 
-		/// <summary>Every tavern row with a cooldown (HeroLottery ids 1..3) has a bar entry the client keeps its cooldown in.</summary>
-		private void FillBars(JsonObject data)
+		/// <summary>The shop state the client reads at login: a bar entry (its cooldown) for each tavern row with a cooldown (HeroLottery ids 1..3) and the list of mystery sellers.</summary>
+		private void FillShop(JsonObject data)
 		{
+			J.ArrOf(data, "sseller");
 			JsonArray bars = J.ArrOf(data, "bar");
 			for (int id = 1; id < 4; id++)
 			{
@@ -362,7 +363,7 @@ namespace GameServer
 			}
 			int barId = CsvTables.Int(bar, 0);
 			CheckHeroRoom(data, 2);
-			FillBars(data);
+			FillShop(data);
 			JsonObject state = null;
 			foreach (JsonNode b in J.ArrOf(data, "bar"))
 			{

@@ -269,7 +269,7 @@ namespace GameServer
 				if (mb["id"] == null) mb["id"] = NextEntityId();
 			}
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
-			FillBars(data);
+			FillShop(data);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
 			{
 				NormalizeHero((JsonObject)node);
