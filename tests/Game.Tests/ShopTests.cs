@@ -77,5 +77,75 @@ namespace Game.Tests
             Assert.Equal(2 + 3 * 2 + 11, kept["heros"].AsArray().Count);
             Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 7 || (int)i["itemId"] == 8);
         }
+            [Fact]
+        public void BuyingTheMonthCardAPackAndABatchThenTooFewDiamondsLeadToTopUp()
+        {
+            using var game = new GameRun();
+            const string Cell = "click UIShop_ShopList_Cell(Clone)_";
+            var screens = game.Run(GameRun.Home + "; click BtnMenuShop; wait 1.5; click UIShop_NavList_Cell(Clone)_2; wait 1; " + Cell + "0/other/rechBtn; wait 0.5; show; " +
+                "click btnOk; wait 1.5; show; click btnOk; wait 1.5; show; click btnOk; wait 0.3; " + Cell + "4/other/rechBtn; wait 1; click btnPlus; wait 0.2; click btnOk; wait 1.5; show; " +
+                "click btnOk; wait 0.3; click UIShop_NavList_Cell(Clone)_3; wait 1; " + Cell + "1/other/rechBtn; wait 0.5; click btnOk; wait 1.5; click btnOk; wait 0.3; show; " +
+                "click UIShop_NavList_Cell(Clone)_2; wait 1; " + Cell + "0/other/rechBtn; wait 0.5; show; click btnOk; wait 1; " + Cell + "0/other/rechBtn; wait 0.5; show", Shopper).Split("> show");
+            Assert.Contains("txtContent: text \"是否花费300购买月卡\"", screens[1]);
+            Assert.Contains("购买成功，你现在要使用月卡吗？", screens[2]);
+            Assert.Contains("txtContent: text \"月卡使用成功\"", screens[3]);
+            Assert.Contains("txtContent: text \"购买成功\"", screens[4]);
+            Assert.Contains("shoptext: text \"一袋金币\"", screens[5]);
+            Assert.DoesNotContain("小巧神秘礼盒", screens[5]);
+            Assert.Contains("txtTitle: text \"钻石不足\"", screens[6]);
+            Assert.Contains("shoptext: text \"60钻石\"", screens[7]);
+            Assert.Contains("txtContent: text \"功能暂未开通!\"", screens[7]);
+            var kept = Kept(game);
+            Assert.Equal(500 - 300 - 2 * 10 - 60, (int)kept["account"]["coin"]);
+            Assert.True((int)kept["extend"]["mcExpire"] > 0);
+            Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 21 && (int)i["itemNum"] == 5);
+            Assert.Contains(kept["userLimit"]["life"].AsArray(), l => (int)l["limitId"] == 202 && (int)l["limitNum"] == 1);
+        }
+            [Fact]
+        public void TopBarEnergyUsesTheOwnedFoodThenBuysAndUsesAPotion()
+        {
+            using var game = new GameRun();
+            const string Bar = "show Camera/Anchor/UIHomeworldProps(Clone)/TopLeft; ";
+            var screens = game.Run(GameRun.Home + "; " + Bar + "click BuyEnergyArea; wait 0.5; show; click btnOk; wait 1.5; " + Bar +
+                "click BuyEnergyArea; wait 0.5; show; click btnOk; wait 2; " + Bar, Shopper).Split("> show");
+            Assert.Contains("txtEnergy: label \"20/60\"", screens[1]);
+            Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[2]);
+            Assert.Contains("txtEnergy: label \"40/60\"", screens[3]);
+            Assert.Contains("您可以花费50购买1个体力药水,恢复全部体力", screens[4]);
+            Assert.Contains("(今日还可以购买4次)", screens[4]);
+            Assert.Contains("txtEnergy: label \"60/60\"", screens[5]);
+            Assert.Contains("txtMoney: text \"450\"", screens[5]);
+            var kept = Kept(game);
+            Assert.Contains(kept["userLimit"]["daily"].AsArray(), l => (int)l["limitId"] == 12 && (int)l["limitNum"] == 1);
+            Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 3 || (int)i["itemId"] == 74);
+        }
+            [Fact]
+        public void VipScreenListsTheLevelsShowsTheChestAndSellsIt()
+        {
+            using var game = new GameRun();
+            const string Vip = "show Camera/Anchor/UIVip(Clone); ";
+            var screens = game.Run(GameRun.Home + "; click TopMiddle/IconBox; wait 1.5; click btnVipInfo; wait 1.5; " + Vip + "click btnDetail; wait 1; show; " +
+                "click btnCancel; wait 0.5; click btnBuy; wait 1.5; show; click btnOk; wait 0.5; " + Vip + "click btnRight; wait 0.5; " + Vip, Shopper).Split("> show");
+            Assert.Contains("txtVipUpgrade: text \"再充值200即可升级为VIP2\"", screens[1]);
+            Assert.Contains("txtVipChest: text \"小巧神秘礼盒\"", screens[1]);
+            Assert.Contains("btnBuy/label: text \"100\"", screens[1]);
+            Assert.Contains("UIChest(Clone)/txtTitle: text \"礼包详情\"", screens[2]);
+            Assert.Contains("UIChest_List_Cell(Clone)_1/IconBox/txtValue: label \"5000\"", screens[2]);
+            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/iconSprite: sprite \"0_item88\"", screens[3]);
+            Assert.Contains("btnBuy/label: text \"已购买\"", screens[4]);
+            Assert.Contains("txtVipIntro: text \"VIP2特权\"", screens[5]);
+            Assert.Contains("btnBuy/label: text \"200\"", screens[5]);
+            Assert.Equal(400, (int)Kept(game)["account"]["coin"]);
+        }
+
+        [Fact]
+        public void MonthCardInfoOpensFromThePlayerInfoAndGoesBackToIt()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click TopMiddle/IconBox; wait 1.5; click btnMcInfo; wait 1; show; click btnBack; wait 1; show", Shopper).Split("> show");
+            Assert.Contains("UIMonthCard(Clone)/txtContent2: text \"30天内每天领取100钻石\\n\"", screens[1]);
+            Assert.Contains("UIPlayerInfo(Clone)/Content/txtMoney: text \"钻石:500\"", screens[2]);
+            Assert.DoesNotContain("UIMonthCard", screens[2]);
+        }
     }
 }
