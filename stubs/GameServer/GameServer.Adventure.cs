@@ -14,8 +14,7 @@ namespace GameServer
 		public const string ErrMissionNotDone = "mission.notFinished";
 		public const string ErrMissionEarned = "mission.earned";
 		public const string ErrFundNotBought = "mission.fundNotBought";
-		public const string ErrVipLack = "user.vipNotEnough";
-		public const string ErrFundCoinLack = "user.coinNotEnough";
+		public const string ErrFundVipLack = "user.vipNotEnough";
 		public const string ErrFundBought = "user.fundBought";
 		public const string ErrGradeGot = "user.gradeGot";
 		public const string ErrNotMealTime = "energy.notMealTime";
@@ -29,7 +28,6 @@ namespace GameServer
 		public const string ErrSellerGone = "seller.notFound";
 		public const string ErrSellerSoldOut = "seller.soldOut";
 		public const string ErrSellerNotReady = "seller.notReady";
-		public const string ErrSellerItemLack = "item.notEnough";
 
 		// LimitType / DailyLimitType numbers as the client reads them.
 		private const int LimitBoxA = 11, LimitBoxS = 12, LimitLunch = 13, LimitDinner = 14;
@@ -39,6 +37,8 @@ namespace GameServer
 		private const int MealEnergyGain = 40;
 		/// <summary>BoxDrop groups of the map-box rewards: activating another player's coordinate, and all nine of one's own activated.</summary>
 		private const int BoxDropA = 901, BoxDropS = 902;
+		/// <summary>Seconds a premade seller stays (the tables give none).</summary>
+		private const int SellerStay = 3600;
 
 		private readonly Random adventureRandom = new Random();
 
@@ -119,7 +119,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Completes and updates the player's tasks: ids, type and op code from the tables, cnum from the counts, the status from the count and the level and VIP limits (a claimed task stays claimed).</summary>
+		/// <summary>Completes and updates the player's tasks: ids, type and op code from the tables, cnum from the counts, the status from the count and the level and VIP limits (a claimed task stays claimed until a new day starts its daily tasks again).</summary>
 		private void FillMissions(JsonObject data)
 		{
 			if (data == null)
@@ -128,6 +128,28 @@ namespace GameServer
 			}
 			int level = J.Int(J.Obj(data, "user"), "level", 1);
 			int vip = J.Int(J.Obj(data, "account"), "vip");
+			int day = J.Int(data, "countsDay", -1);
+			if (day != Today)
+			{
+				if (day != -1)
+				{
+					// A new day: daily tasks start again from no count, and yesterday's daily limits go.
+					foreach (JsonNode node in J.ArrOf(data, "missions"))
+					{
+						if (J.Int(node, "type") == TaskDaily)
+						{
+							node["status"] = StatusOpened;
+							J.ObjOf(data, "counts")[J.Str(node, "optCode") ?? ""] = 0;
+						}
+					}
+					JsonArray daily = J.ArrOf(J.ObjOf(data, "userLimit"), "daily");
+					for (int i = daily.Count - 1; i >= 0; i--)
+					{
+						if (J.Int(daily[i], "day") != Today) daily.RemoveAt(i);
+					}
+				}
+				data["countsDay"] = Today;
+			}
 			foreach (JsonNode node in J.ArrOf(data, "missions"))
 			{
 				var task = (JsonObject)node;
@@ -218,24 +240,6 @@ namespace GameServer
 			{
 				Give(data, reward.Trim(), reply);
 			}
-		}
-
-		/// <summary>Takes diamonds, coupons first, and records the account in the changes.</summary>
-		private void TakeCoin(JsonObject data, int cost, string lack, Reply reply)
-		{
-			JsonObject account = J.ObjOf(data, "account");
-			int coupon = J.Int(account, "coupon");
-			int coin = J.Int(account, "coin");
-			if (coupon + coin < cost)
-			{
-				throw new Failure(lack);
-			}
-			int fromCoupon = Math.Min(coupon, cost);
-			account["coupon"] = coupon - fromCoupon;
-			account["coin"] = coin - (cost - fromCoupon);
-			JsonObject changed = J.ObjOf(reply.ChangesOf(), "account");
-			changed["coupon"] = J.Int(account, "coupon");
-			changed["coin"] = J.Int(account, "coin");
 		}
 
 		/// <summary>The player's limit of that type in a list of userData.userLimit ("life" or "daily"; a daily one counts on its day only), or null.</summary>
@@ -365,9 +369,9 @@ namespace GameServer
 			}
 			if (J.Int(J.Obj(data, "account"), "vip") < FundVip)
 			{
-				throw new Failure(ErrVipLack);
+				throw new Failure(ErrFundVipLack);
 			}
-			TakeCoin(data, FundPrice, ErrFundCoinLack, reply);
+			TakeMoney(data, FundPrice, reply);
 			extend["fund"] = J.Now();
 			J.ObjOf(reply.ChangesOf(), "extend")["fund"] = J.Int(extend, "fund");
 		}
@@ -504,7 +508,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Completes a seller: its goods drawn from the MyBusiness rows of its group (= sellerId) by weight, with their number, and its leaving time from the MyBusinessman CD.</summary>
+		/// <summary>Completes a seller: its goods drawn from the MyBusiness rows of its group (= sellerId) by weight, with their number, and its leaving time (SellerStay from now).</summary>
 		private void FillSeller(JsonObject seller)
 		{
 			int sellerId = J.Int(seller, "sellerId", 1);
@@ -516,7 +520,7 @@ namespace GameServer
 				seller["goodsMaxNum"] = CsvTables.Int(goods, 4, 1);
 			}
 			if (seller["goodsNum"] == null) seller["goodsNum"] = 0;
-			if (seller["expire"] == null) seller["expire"] = J.Now() + CsvTables.Int(Tables.Row("MyBusinessman", sellerId), 5);
+			if (seller["expire"] == null) seller["expire"] = J.Now() + SellerStay;
 		}
 
 		private JsonObject SellerAt(JsonObject data, int index)
@@ -550,7 +554,7 @@ namespace GameServer
 			}
 			else
 			{
-				TakeCoin(data, price, ErrFundCoinLack, reply);
+				TakeMoney(data, price, reply);
 			}
 			Give(data, CsvTables.Int(shop, 8) + "_" + CsvTables.Int(shop, 9) + "_" + CsvTables.Int(shop, 10), reply);
 			seller["goodsNum"] = J.Int(seller, "goodsNum") + 1;
@@ -579,31 +583,6 @@ namespace GameServer
 				Give(data, reward[0] + "_" + reward[1] + "_" + int.Parse(reward[2], CultureInfo.InvariantCulture) * times, reply);
 			}
 			J.ArrOf(data, "sseller").RemoveAt(index);
-		}
-
-		/// <summary>Takes count of a bag item (Props id); an emptied entry is removed.</summary>
-		private void TakeItem(JsonObject data, int itemId, int count, Reply reply)
-		{
-			JsonArray items = J.ArrOf(J.ObjOf(data, "bag"), "items");
-			JsonObject item = null;
-			foreach (JsonNode node in items)
-			{
-				if (J.Int(node, "itemId") == itemId) item = (JsonObject)node;
-			}
-			if (item == null || J.Int(item, "itemNum") < count)
-			{
-				throw new Failure(ErrSellerItemLack);
-			}
-			item["itemNum"] = J.Int(item, "itemNum") - count;
-			if (J.Int(item, "itemNum") == 0)
-			{
-				items.Remove(item);
-				J.ArrOf(reply.RemovesOf(), "items").Add(J.Int(item, "id"));
-			}
-			else
-			{
-				J.ArrOf(reply.ChangesOf(), "items").Add(item.DeepClone());
-			}
 		}
 	}
 }

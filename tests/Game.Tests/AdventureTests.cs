@@ -99,16 +99,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MysterySellerSellsItsGoodsThenLeavesItsReward()
+        public void MysterySellerSellsItsGoodsThenLeavesItsRewardDoubledForBoughtMelons()
         {
             using var game = new GameRun();
-            var screens = RunAt(game, 16, Hub + "; click UIAdventure_List_Cell(Clone)_14; wait 1; show; click BuyButton; wait 2; show; click GetButton; wait 2; show").Split("> show");
+            var screens = RunAt(game, 16, Hub + "; click UIAdventure_List_Cell(Clone)_14; wait 1; show; click BuyButton; wait 2; show; click DoubleGetButton; wait 1; show; " +
+                "click btnOk; wait 3; show").Split("> show");
             Assert.Contains("State1/BuyButton/label: text \"140\"", screens[1]);
             Assert.Contains("State1/BuyIconBox/iconSprite: sprite \"0_item8\"", screens[1]);
             Assert.Contains("购买成功，烈酒+1", screens[2]);
             Assert.Contains("State0/GetIconBox/txtValue: label \"100\"", screens[2]);
-            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"100\"", screens[3]);
-            Assert.Empty((JsonArray)Stored(game, "adventurer")["sseller"]);
+            Assert.Contains("爽口的西瓜不足，是否需要购买？（将花费20）", screens[3]);
+            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"200\"", screens[4]);
+            JsonObject data = Stored(game, "adventurer");
+            Assert.Empty((JsonArray)data["sseller"]);
+            Assert.DoesNotContain(data["bag"]["items"].AsArray(), i => (int)i["itemId"] == 28);
         }
 
         [Fact]
@@ -195,6 +199,34 @@ namespace Game.Tests
             Assert.Contains("UIAssistant_List_Cell(Clone)_1/NameLabel: text \"神秘商人\"", screens[1]);
             Assert.Contains("UIAssistant_List_Cell(Clone)_2/NameLabel: text \"奇遇伙伴\"", screens[1]);
             Assert.Contains("UITask(Clone)", screens[2]);
+        }
+
+        [Fact]
+        public void ServerRefusesWhatIsNotDue()
+        {
+            var server = new GameServer.GameServer(new StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), ClockHour = 16 }, () => 0, () => 0);
+            JsonObject login = server.Process(new Dictionary<string, string> { ["op"] = "101", ["person"] = "adventurer" });
+            string token = (string)login["data"]["token"];
+            var missions = new Dictionary<int, string>();
+            foreach (JsonNode m in (JsonArray)login["data"]["userData"]["missions"])
+                missions[(int)m["taskId"]] = ((int)m["id"]).ToString();
+            string Error(string op, params string[] pairs)
+            {
+                var fields = new Dictionary<string, string> { ["op"] = op, ["token"] = token };
+                for (int i = 0; i < pairs.Length; i += 2) fields[pairs[i]] = pairs[i + 1];
+                return (string)server.Process(fields)["error"];
+            }
+            Assert.Equal("mission.notFinished", Error("602", "id", missions[1094]));
+            Assert.Null(Error("602", "id", missions[1060]));
+            Assert.Equal("mission.earned", Error("602", "id", missions[1060]));
+            Assert.Equal("mission.fundNotBought", Error("602", "id", missions[5001]));
+            Assert.Equal("energy.notMealTime", Error("117"));
+            Assert.Equal("seller.notReady", Error("1703", "index", "0", "x2", "0"));
+            Assert.Equal("box.notAll", Error("1303"));
+            Assert.Equal("invite.codeInvalid", Error("105", "inviteCode", "ADVENTURE"));
+            Assert.Null(Error("113"));
+            Assert.Null(Error("113"));
+            Assert.Equal("user.loginRewardGot", Error("113"));
         }
     }
 }
