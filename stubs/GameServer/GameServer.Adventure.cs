@@ -119,6 +119,13 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count (e.g. "uhcc" + color for a composed hero, "dbattle" for a dungeon fight); the tasks follow at the next 602/606 or login.</summary>
+		private void AddCount(JsonObject data, string optCode, int add)
+		{
+			JsonObject counts = J.ObjOf(data, "counts");
+			counts[optCode] = J.Int(counts, optCode) + add;
+		}
+
 		/// <summary>Completes and updates the player's tasks: ids, type and op code from the tables, cnum from the counts, the status from the count and the level and VIP limits (a claimed task stays claimed until a new day starts its daily tasks again).</summary>
 		private void FillMissions(JsonObject data)
 		{
