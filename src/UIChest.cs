@@ -40,7 +40,7 @@ public class UIChest : BaseUIChest, IForward, IModal
     public void InitBaseInfo(Item item, string title)
     {
         // Column 18 of the item's data holds the drop box id used to look up its rewards.
-        InitBaseInfo(Drops(int.Parse(item.Info[18])), true, title);
+        InitBaseInfo(Drops(int.Parse(item.Info[18])), item.EntryId, title);
     }
 
     public void InitBaseInfo(List<Reward> datas, string title)
@@ -57,9 +57,8 @@ public class UIChest : BaseUIChest, IForward, IModal
     {
         mItemId = ItemId;
         var num = Global.Player.GetItemCount(mItemId);
-        // All public overloads pass isCancel true, so only the cancel button is shown through
-        // them.
-        InitBaseInfo(datas, true,title);
+        // The open button shows while the player owns one of the chest.
+        InitBaseInfo(datas, num == 0,title);
     }
 
     public void InitBaseInfo(List<Reward> datas, bool isCancel, string title)

@@ -24,7 +24,7 @@ namespace Game.Tests
             Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[1]);
             Assert.Contains("txtContent: text \"成功增加20点体力\"", screens[2]);
             Assert.Contains("txtContent: text \"成功扩充5格背包栏\"", screens[3]);
-            Assert.Contains("Numbers: text \"7/55\"", screens[3]);
+            Assert.Contains("Numbers: text \"8/55\"", screens[3]);
             Assert.Contains("成功使用月卡,月卡持续30天", screens[4]);
             var kept = Kept(game);
             Assert.Equal(40, (int)kept["user"]["lastEnergy"]);
@@ -38,7 +38,7 @@ namespace Game.Tests
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click btnSell; wait 1; click UIBagSell_List_Cell(Clone)_1; wait 0.3; " +
                 "click UIBagSell_List_Cell(Clone)_2; wait 0.3; click btnOk; wait 0.5; show; click CameraForward/Anchor/UIDialog(Clone)/btnOk; wait 1.5; show", Shopper).Split("> show");
             Assert.Contains("出售已选的2件物品将获得40金币，是否继续？", screens[1]);
-            Assert.Contains("Numbers: text \"7/50\"", screens[2]);
+            Assert.Contains("Numbers: text \"8/50\"", screens[2]);
             Assert.DoesNotContain("葡萄酒", screens[2]);
             Assert.DoesNotContain("装备图纸", screens[2]);
             Assert.Equal(52040, (int)Kept(game)["user"]["gold"]);
@@ -146,6 +146,33 @@ namespace Game.Tests
             Assert.Contains("UIMonthCard(Clone)/txtContent2: text \"30天内每天领取100钻石\\n\"", screens[1]);
             Assert.Contains("UIPlayerInfo(Clone)/Content/txtMoney: text \"钻石:500\"", screens[2]);
             Assert.DoesNotContain("UIMonthCard", screens[2]);
+        }
+            [Fact]
+        public void TappingAChestIconPreviewsItsDropsAndOpensOne()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "4/IconBox; wait 1; show; click btnOk; wait 1.5; show", Shopper).Split("> show");
+            Assert.Contains("UIChest(Clone)/txtTitle: text \"礼包详情\"", screens[1]);
+            Assert.Contains("UIChest_List_Cell(Clone)_0/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
+            Assert.Contains("UIChest_List_Cell(Clone)_1/IconBox/txtValue: label \"5000\"", screens[1]);
+            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"5000\"", screens[2]);
+            Assert.DoesNotContain("UIChest(Clone)", screens[2]);
+            Assert.Contains(Kept(game)["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 2);
+        }
+
+        [Fact]
+        public void TappingItemTotemAndHeroIconsOpensTheirTips()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "7/IconBox; wait 1; show CameraForward; click btnOk; wait 0.5; " +
+                "click " + Bag + "9/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; click btnHome; wait 2; click BtnMenuShop; wait 1.5; " +
+                "click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1.5; click UIShopRewardBar(Clone)/Layout/single/IconBox; wait 1; show Camera/Anchor/UIAdventureHeroInfo(Clone)", Shopper).Split("> show");
+            Assert.Contains("UITipsItem(Clone)/txtEffect: text \"恢复20点体力。\"", screens[1]);
+            Assert.Contains("UITipsItem(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
+            Assert.Contains("UITipsTotem(Clone)/Single/IconBox2/iconSprite: sprite \"0_totem1\"", screens[2]);
+            Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[2]);
+            Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[3]);
+            Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[3]);
         }
     }
 }
