@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -173,6 +174,61 @@ namespace Game.Tests
             Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[2]);
             Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[3]);
             Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[3]);
+        }
+            /// <summary>Runs requests of the shopper on an in-process stand-in server; returns each reply's error code or null.</summary>
+        sealed class Shop
+        {
+            readonly global::GameServer.GameServer server = new global::GameServer.GameServer(
+                new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
+            readonly string token;
+
+            public Shop() => token = (string)server.Process(new Dictionary<string, string> { ["op"] = "101", ["person"] = "shopper" })["data"]["token"];
+
+            public string Send(int op, params (string key, object value)[] fields)
+            {
+                var request = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
+                foreach (var (key, value) in fields) request[key] = value.ToString();
+                return (string)server.Process(request)["error"];
+            }
+
+            public JsonNode Kept => server.Account("shopper")["userData"];
+        }
+
+        [Fact]
+        public void BuyingChecksThePriceTheDailyLimitAndTheDiamonds()
+        {
+            var shop = new Shop();
+            Assert.Equal("core.paramError", shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 49)));
+            for (int i = 0; i < 4; i++)
+                Assert.Null(shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 50)));
+            Assert.Equal("shop.buyLimit", shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 50)));
+            Assert.Null(shop.Send(401, ("goodsId", 18), ("num", 1), ("cprice", 300)));
+            Assert.Equal("user.coinNotEnough", shop.Send(401, ("goodsId", 50), ("num", 1), ("cprice", 100)));
+            Assert.Equal(0, (int)shop.Kept["account"]["coin"]);
+            Assert.Contains(shop.Kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 3 && (int)i["itemNum"] == 4);
+            Global.AssetBundleCsv = UnityEngine.AssetBundle.CreateFromMemoryImmediate(new global::GameServer.UpdateServer(
+                new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }).BuildCsvBundle());
+            DataBase.LoadDataBase();
+            int type;
+            Assert.Equal("购买次数已用完", Global.GetErrorMsg("shop.buyLimit", out type));
+            Assert.Equal(1, type);
+        }
+
+        [Fact]
+        public void UsingSellingAndRecruitingRefuseWhatThePlayerCannotDo()
+        {
+            var shop = new Shop();
+            Assert.Equal("item.notEnough", shop.Send(404, ("itemId", 75), ("num", 1)));
+            Assert.Equal("item.notEnough", shop.Send(404, ("itemId", 88), ("num", 4)));
+            Assert.Equal("item.cannotUse", shop.Send(404, ("itemId", 6), ("num", 1)));
+            int wine = shop.Kept["bag"]["items"].AsArray().First(i => (int)i["itemId"] == 7)["id"].GetValue<int>();
+            Assert.Equal("item.cannotSell", shop.Send(402, ("items", "2," + wine + ";2," + wine)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 0)));
+            Assert.Equal("shop.barCooling", shop.Send(403, ("dropId", 101), ("isPay", 0)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Equal("item.notEnough", shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Equal(2 + 3 * 2, shop.Kept["heros"].AsArray().Count);
         }
     }
 }
