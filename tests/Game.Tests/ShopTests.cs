@@ -175,7 +175,27 @@ namespace Game.Tests
             Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[3]);
             Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[3]);
         }
-            /// <summary>Runs requests of the shopper on an in-process stand-in server; returns each reply's error code or null.</summary>
+            [Fact]
+        public void FullRosterAndBagAlertsExpandByBuyingOrWithTheItemAndClearToTheBag()
+        {
+            using var game = new GameRun();
+            const string Bread = "click UIShop_ShopList_Cell(Clone)_1/other/rechBtn; wait 1; ";
+            var screens = game.Run(GameRun.Home + "; click BtnMenuShop; wait 1.5; click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1; show CameraForward; click btnBuy; wait 0.5; show CameraForward; " +
+                "click CameraForward/Anchor/UIDialog(Clone)/btnOk; wait 1.5; click UIShop_NavList_Cell(Clone)_2; wait 1; " + Bread + "show CameraForward; click btnClear; wait 1; show; " +
+                "click btnHome; wait 2; click BtnMenuShop; wait 1.5; " + Bread + "click btnBuy; wait 1.5; show CameraForward", "GAME_SDK_USER=shopper-full").Split("> show");
+            Assert.Contains("txtContent: text \"亲~你携带的伙伴数量已达上限！\\n你可以进行以下操作：\"", screens[1]);
+            Assert.Contains("txtContent: text \"确定要花费50扩充5个伙伴位吗？\"", screens[2]);
+            Assert.Contains("txtContent: text \"亲~你携带的道具数量已达上限！\\n你可以进行以下操作：\"", screens[3]);
+            Assert.Contains("UIBagUse(Clone)/Numbers: text \"3/3\"", screens[4]);
+            Assert.DoesNotContain("UIFullAlert", screens[5]);
+            var kept = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray()
+                .First(a => (string)a["person"] == "shopper-full")["userData"];
+            Assert.Equal(7, (int)kept["extend"]["heroSize"]);
+            Assert.Equal(8, (int)kept["extend"]["bagSize"]);
+            Assert.Equal(450, (int)kept["account"]["coin"]);
+        }
+
+        /// <summary>Runs requests of the shopper on an in-process stand-in server; returns each reply's error code or null.</summary>
         sealed class Shop
         {
             readonly global::GameServer.GameServer server = new global::GameServer.GameServer(
