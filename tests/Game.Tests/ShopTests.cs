@@ -116,7 +116,7 @@ namespace Game.Tests
             Assert.Contains("txtEnergy: label \"20/60\"", screens[1]);
             Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[2]);
             Assert.Contains("txtEnergy: label \"40/60\"", screens[3]);
-            Assert.Contains("您可以花费50购买1个体力药水,恢复全部体力", screens[4]);
+            Assert.Contains("您可以花费50购买1个面包,恢复全部体力", screens[4]);
             Assert.Contains("(今日还可以购买4次)", screens[4]);
             Assert.Contains("txtEnergy: label \"60/60\"", screens[5]);
             Assert.Contains("txtMoney: text \"450\"", screens[5]);
