@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -16,16 +17,18 @@ namespace Game.Tests
                 .First(a => (string)a["person"] == "shopper")["userData"];
 
         [Fact]
-        public void UsingEnergyBagSlotAndMonthCardShowsWhatEachGives()
+        public void UsingEnergyBagSlotAndMonthCardShowsWhatEachGivesAndATotemGoesToItsScreenOnceOpen()
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "7/btnUse; wait 0.5; show; click btnOk; wait 1.5; show; " +
-                "click btnOk; wait 0.3; click " + Bag + "7/btnUse; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "5/btnUse; wait 1.5; show", Shopper).Split("> show");
+                "click btnOk; wait 0.3; click " + Bag + "7/btnUse; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "5/btnUse; wait 1.5; show; " +
+                "click btnOk; wait 0.3; click " + Bag + "6/btnUse; wait 0.5; show", Shopper).Split("> show");
             Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[1]);
             Assert.Contains("txtContent: text \"成功增加20点体力\"", screens[2]);
             Assert.Contains("txtContent: text \"成功扩充5格背包栏\"", screens[3]);
-            Assert.Contains("Numbers: text \"7/55\"", screens[3]);
+            Assert.Contains("Numbers: text \"8/55\"", screens[3]);
             Assert.Contains("成功使用月卡,月卡持续30天", screens[4]);
+            Assert.Contains("UIDialogMessage(Clone)/txtContent: text \"图腾开放条件:\\n角色等级达到'34'级\"", screens[5]);
             var kept = Kept(game);
             Assert.Equal(40, (int)kept["user"]["lastEnergy"]);
             Assert.True((int)kept["extend"]["mcExpire"] > 0);
@@ -38,23 +41,25 @@ namespace Game.Tests
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click btnSell; wait 1; click UIBagSell_List_Cell(Clone)_1; wait 0.3; " +
                 "click UIBagSell_List_Cell(Clone)_2; wait 0.3; click btnOk; wait 0.5; show; click CameraForward/Anchor/UIDialog(Clone)/btnOk; wait 1.5; show", Shopper).Split("> show");
             Assert.Contains("出售已选的2件物品将获得40金币，是否继续？", screens[1]);
-            Assert.Contains("Numbers: text \"7/50\"", screens[2]);
+            Assert.Contains("Numbers: text \"8/50\"", screens[2]);
             Assert.DoesNotContain("葡萄酒", screens[2]);
             Assert.DoesNotContain("装备图纸", screens[2]);
             Assert.Equal(52040, (int)Kept(game)["user"]["gold"]);
         }
 
         [Fact]
-        public void BatchOpeningTwoChestsGivesTheirDropsTwice()
+        public void BatchOpeningTwoChestsAndAllGoldPouchesGivesTheirContentsForEach()
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "4/btnUse; wait 1; show; click btnPlus; wait 0.3; " +
-                "click btnOk; wait 1.5; show", Shopper).Split("> show");
+                "click btnOk; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "6; wait 1; click btnMax; wait 0.3; click btnOk; wait 1.5; show", Shopper).Split("> show");
             Assert.Contains("UIBatchUse(Clone)/IconBox/txtValue: label \"3\"", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"10000\"", screens[2]);
             Assert.Contains("iconSprite: sprite \"0_item74\"", screens[2]);
             var kept = Kept(game);
-            Assert.Equal(62000, (int)kept["user"]["gold"]);
+            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"3000\"", screens[3]);
+            Assert.Equal(65000, (int)kept["user"]["gold"]);
+            Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 21);
             Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 1);
         }
             [Fact]
@@ -111,7 +116,7 @@ namespace Game.Tests
             Assert.Contains("txtEnergy: label \"20/60\"", screens[1]);
             Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[2]);
             Assert.Contains("txtEnergy: label \"40/60\"", screens[3]);
-            Assert.Contains("您可以花费50购买1个体力药水,恢复全部体力", screens[4]);
+            Assert.Contains("您可以花费50购买1个面包,恢复全部体力", screens[4]);
             Assert.Contains("(今日还可以购买4次)", screens[4]);
             Assert.Contains("txtEnergy: label \"60/60\"", screens[5]);
             Assert.Contains("txtMoney: text \"450\"", screens[5]);
@@ -146,6 +151,108 @@ namespace Game.Tests
             Assert.Contains("UIMonthCard(Clone)/txtContent2: text \"30天内每天领取100钻石\\n\"", screens[1]);
             Assert.Contains("UIPlayerInfo(Clone)/Content/txtMoney: text \"钻石:500\"", screens[2]);
             Assert.DoesNotContain("UIMonthCard", screens[2]);
+        }
+            [Fact]
+        public void TappingAChestIconPreviewsItsDropsAndOpensOne()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "4/IconBox; wait 1; show; click btnOk; wait 1.5; show", Shopper).Split("> show");
+            Assert.Contains("UIChest(Clone)/txtTitle: text \"礼包详情\"", screens[1]);
+            Assert.Contains("UIChest_List_Cell(Clone)_0/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
+            Assert.Contains("UIChest_List_Cell(Clone)_1/IconBox/txtValue: label \"5000\"", screens[1]);
+            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"5000\"", screens[2]);
+            Assert.DoesNotContain("UIChest(Clone)", screens[2]);
+            Assert.Contains(Kept(game)["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 2);
+        }
+
+        [Fact]
+        public void TappingItemTotemAndHeroIconsOpensTheirTips()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "7/IconBox; wait 1; show CameraForward; click btnOk; wait 0.5; " +
+                "click " + Bag + "9/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; click btnHome; wait 2; click BtnMenuShop; wait 1.5; " +
+                "click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1.5; click UIShopRewardBar(Clone)/Layout/single/IconBox; wait 1; show Camera/Anchor/UIAdventureHeroInfo(Clone)", Shopper).Split("> show");
+            Assert.Contains("UITipsItem(Clone)/txtEffect: text \"恢复20点体力。\"", screens[1]);
+            Assert.Contains("UITipsItem(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
+            Assert.Contains("UITipsTotem(Clone)/Single/IconBox2/iconSprite: sprite \"0_totem1\"", screens[2]);
+            Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[2]);
+            Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[3]);
+            Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[3]);
+        }
+            [Fact]
+        public void FullRosterAndBagAlertsExpandByBuyingOrWithTheItemAndClearToTheBag()
+        {
+            using var game = new GameRun();
+            const string Bread = "click UIShop_ShopList_Cell(Clone)_1/other/rechBtn; wait 1; ";
+            var screens = game.Run(GameRun.Home + "; click BtnMenuShop; wait 1.5; click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1; show CameraForward; click btnBuy; wait 0.5; show CameraForward; " +
+                "click CameraForward/Anchor/UIDialog(Clone)/btnOk; wait 1.5; click UIShop_NavList_Cell(Clone)_2; wait 1; " + Bread + "show CameraForward; click btnClear; wait 1; show; " +
+                "click btnHome; wait 2; click BtnMenuShop; wait 1.5; " + Bread + "click btnBuy; wait 1.5; show CameraForward", "GAME_SDK_USER=shopper-full").Split("> show");
+            Assert.Contains("txtContent: text \"亲~你携带的伙伴数量已达上限！\\n你可以进行以下操作：\"", screens[1]);
+            Assert.Contains("txtContent: text \"确定要花费50扩充5个伙伴位吗？\"", screens[2]);
+            Assert.Contains("txtContent: text \"亲~你携带的道具数量已达上限！\\n你可以进行以下操作：\"", screens[3]);
+            Assert.Contains("UIBagUse(Clone)/Numbers: text \"3/3\"", screens[4]);
+            Assert.DoesNotContain("UIFullAlert", screens[5]);
+            var kept = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray()
+                .First(a => (string)a["person"] == "shopper-full")["userData"];
+            Assert.Equal(7, (int)kept["extend"]["heroSize"]);
+            Assert.Equal(8, (int)kept["extend"]["bagSize"]);
+            Assert.Equal(450, (int)kept["account"]["coin"]);
+        }
+
+        /// <summary>Runs requests of the shopper on an in-process stand-in server; returns each reply's error code or null.</summary>
+        sealed class Shop
+        {
+            readonly global::GameServer.GameServer server = new global::GameServer.GameServer(
+                new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
+            readonly string token;
+
+            public Shop() => token = (string)server.Process(new Dictionary<string, string> { ["op"] = "101", ["person"] = "shopper" })["data"]["token"];
+
+            public string Send(int op, params (string key, object value)[] fields)
+            {
+                var request = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token };
+                foreach (var (key, value) in fields) request[key] = value.ToString();
+                return (string)server.Process(request)["error"];
+            }
+
+            public JsonNode Kept => server.Account("shopper")["userData"];
+        }
+
+        [Fact]
+        public void BuyingChecksThePriceTheDailyLimitAndTheDiamonds()
+        {
+            var shop = new Shop();
+            Assert.Equal("core.paramError", shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 49)));
+            for (int i = 0; i < 4; i++)
+                Assert.Null(shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 50)));
+            Assert.Equal("shop.buyLimit", shop.Send(401, ("goodsId", 12), ("num", 1), ("cprice", 50)));
+            Assert.Null(shop.Send(401, ("goodsId", 18), ("num", 1), ("cprice", 300)));
+            Assert.Equal("user.coinNotEnough", shop.Send(401, ("goodsId", 50), ("num", 1), ("cprice", 100)));
+            Assert.Equal(0, (int)shop.Kept["account"]["coin"]);
+            Assert.Contains(shop.Kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 3 && (int)i["itemNum"] == 4);
+            Global.AssetBundleCsv = UnityEngine.AssetBundle.CreateFromMemoryImmediate(new global::GameServer.UpdateServer(
+                new global::GameServer.StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }).BuildCsvBundle());
+            DataBase.LoadDataBase();
+            int type;
+            Assert.Equal("购买次数已用完", Global.GetErrorMsg("shop.buyLimit", out type));
+            Assert.Equal(1, type);
+        }
+
+        [Fact]
+        public void UsingSellingAndRecruitingRefuseWhatThePlayerCannotDo()
+        {
+            var shop = new Shop();
+            Assert.Equal("item.notEnough", shop.Send(404, ("itemId", 75), ("num", 1)));
+            Assert.Equal("item.notEnough", shop.Send(404, ("itemId", 88), ("num", 4)));
+            Assert.Equal("item.cannotUse", shop.Send(404, ("itemId", 6), ("num", 1)));
+            int wine = shop.Kept["bag"]["items"].AsArray().First(i => (int)i["itemId"] == 7)["id"].GetValue<int>();
+            Assert.Equal("item.cannotSell", shop.Send(402, ("items", "2," + wine + ";2," + wine)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 0)));
+            Assert.Equal("shop.barCooling", shop.Send(403, ("dropId", 101), ("isPay", 0)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Null(shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Equal("item.notEnough", shop.Send(403, ("dropId", 101), ("isPay", 1)));
+            Assert.Equal(2 + 3 * 2, shop.Kept["heros"].AsArray().Count);
         }
     }
 }
