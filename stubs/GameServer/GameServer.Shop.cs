@@ -325,23 +325,21 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>A mystery seller may follow a recruit: each MyBusinessman row (goods column 2, stay in seconds column 3) comes with its column 5 chance in 100.</summary>
+		/// <summary>A mystery seller may follow a recruit: one of the MyBusinessman rows open at the player's level (column 2), drawn by weight (column 3), once the column 5 time (seconds) since the last seller has passed.</summary>
 		private void MaybeSeller(JsonObject data, Reply reply)
 		{
-			foreach (string[] row in Tables.Rows("MyBusinessman"))
+			int level = J.Int(J.Obj(data, "user"), "level", 1);
+			int now = J.Now();
+			List<string[]> open = Tables.Rows("MyBusinessman").FindAll(r => CsvTables.Int(r, 2) <= level && now >= J.Int(data, "sellerTime") + CsvTables.Int(r, 5));
+			if (open.Count == 0)
 			{
-				if (shopRandom.Next(100) < CsvTables.Int(row, 5))
-				{
-					var seller = new JsonObject
-					{
-						["sellerId"] = CsvTables.Int(row, 0), ["goodsId"] = CsvTables.Int(row, 2), ["goodsNum"] = 0,
-						["goodsMaxNum"] = 1, ["expire"] = J.Now() + CsvTables.Int(row, 3),
-					};
-					J.ArrOf(data, "sseller").Add(seller);
-					reply.Data["userSSeller"] = seller.DeepClone();
-					return;
-				}
+				return;
 			}
+			var seller = new JsonObject { ["sellerId"] = CsvTables.Int(DrawByWeight(open, 3), 0) };
+			FillSeller(seller);
+			data["sellerTime"] = now;
+			J.ArrOf(data, "sseller").Add(seller);
+			reply.Data["userSSeller"] = seller.DeepClone();
 		}
 
 		/// <summary>403 GOODS_BAR: dropId (HeroLottery column 6 of a bar 1..3), isPay: free once the column 11 cooldown has passed (bar 1 also column 10 times a day), else one column 5 item; gives the column 13 gift hero and one drawn hero.</summary>

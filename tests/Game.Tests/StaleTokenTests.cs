@@ -5,6 +5,10 @@ using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>The tests that run the engine or the tables in this process: one at a time, with no other test beside them.</summary>
+    [CollectionDefinition("in-process", DisableParallelization = true)]
+    public class InProcess { }
+
     /// <summary>
     /// A login with a stale token, run in this process so the test can make the server forget the
     /// token between two logins of one session (the only test here that builds the first scene).
