@@ -269,6 +269,7 @@ namespace GameServer
 				if (mb["id"] == null) mb["id"] = NextEntityId();
 			}
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
+			FillNotices(data, now);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
 			{
 				NormalizeHero((JsonObject)node);
@@ -676,7 +677,9 @@ namespace GameServer
 				case 102: SetName(fields, account, reply); break;
 				case 103: InitUser(fields, account, reply); break;
 				case 106: LoginReward(account, reply); break;
+				case 109: ChangeIcon(fields, account, reply); break;
 				case 112: AddNewGuide(fields, account, reply); break;
+				case 115: CdkeyPrize(fields, account, reply); break;
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;

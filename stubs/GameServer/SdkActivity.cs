@@ -116,6 +116,12 @@ namespace GameServer
 					return null;
 				case "ShowUserCenter":
 					UserCenterShown = true;
+					if (!string.IsNullOrEmpty(settings.SdkSwitchUser))
+					{
+						// The user switches account there: the platform logs the current one out.
+						User = settings.SdkSwitchUser;
+						Logout();
+					}
 					return null;
 				case "ToggleToolBar":
 					ToolBarShown = args.Length > 0 && Convert.ToBoolean(args[0]);

@@ -44,12 +44,15 @@ namespace GameServer
 		public string SdkObjectName = "SDK";
 		/// <summary>The platform account the SDK logs in (klperson); the game server keys accounts by it.</summary>
 		public string SdkUser = "player1";
+		/// <summary>The account the platform's user center switches to: ShowUserCenter then logs the user out (op 3) and the next Login answers with it. Null: the user center only opens.</summary>
+		public string SdkSwitchUser;
 		/// <summary>Delay of each SDK reply, in milliseconds.</summary>
 		public int SdkDelayMs = 100;
 
 		/// <summary>
 		/// Settings from environment variables: GAME_ASSETS_DIR, GAME_SERVER_DATA (data folder),
-		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1.
+		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_SDK_SWITCH_USER,
+		/// GAME_NO_UPDATE_SERVER=1.
 		/// </summary>
 		public static StandInSettings FromEnvironment()
 		{
@@ -61,6 +64,7 @@ namespace GameServer
 			s.PushPort = EnvInt("GAME_PUSH_PORT");
 			string user = Environment.GetEnvironmentVariable("GAME_SDK_USER");
 			if (!string.IsNullOrEmpty(user)) s.SdkUser = user;
+			s.SdkSwitchUser = Environment.GetEnvironmentVariable("GAME_SDK_SWITCH_USER");
 			s.StartUpdateServer = Environment.GetEnvironmentVariable("GAME_NO_UPDATE_SERVER") != "1";
 			return s;
 		}

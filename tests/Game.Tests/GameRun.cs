@@ -20,7 +20,7 @@ namespace Game.Tests
 
         static string Root([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
 
-        public string Run(string commands, string extraEnv = null)
+        public string Run(string commands, params string[] extraEnv)
         {
             Directory.CreateDirectory(DataDir);
             var info = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\"")
@@ -33,9 +33,9 @@ namespace Game.Tests
             info.Environment["GAME_DATA_DIR"] = DataDir;
             info.Environment["GAME_SERVER_DATA"] = DataDir;
             info.Environment["GAME_ASSETS_DIR"] = Path.Combine(RepoRoot, "Assets");
-            if (extraEnv != null)
+            foreach (string env in extraEnv)
             {
-                var kv = extraEnv.Split('=', 2);
+                var kv = env.Split('=', 2);
                 info.Environment[kv[0]] = kv[1];
             }
             using var p = Process.Start(info);
