@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -9,6 +11,15 @@ namespace Game.Tests
         const string Homebody = "GAME_SDK_USER=homebody";
         /// <summary>Homebody has a new notice, so the notice screen opens first; its button goes on to the home.</summary>
         const string Home = GameRun.Home + "; click btnHome; wait 2";
+
+        /// <summary>Homebody's account as the server kept it.</summary>
+        static JsonNode Kept(GameRun game)
+        {
+            foreach (JsonNode account in (JsonArray)JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"])
+                if ((string)account["person"] == "homebody")
+                    return account;
+            return null;
+        }
 
         [Fact]
         public void NewNoticeOpensBeforeTheHomeAndAgainFromSettings()
@@ -66,7 +77,53 @@ namespace Game.Tests
             Assert.Contains("UIReward_List_Cell(Clone)_1/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
             Assert.Contains("txtContent: text \"兑换码已被使用\"", screens[2]);
             Assert.Contains("txtContent: text \"兑换码无效\"", screens[3]);
-            Assert.Contains("\"used\": true", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+            Assert.True((bool)Kept(game)["cdkeys"][0]["used"]);
+        }
+
+        [Fact]
+        public void ProfileShowsThePlayerAndATeamHeroBecomesTheAvatar()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Home + "; click IconBox; wait 2; show; click UnSelected/IconBox; wait 1; click UIPlayerInfo_List_Cell(Clone)_0; wait 2; show; " +
+                "click btnBack; wait 2; show", Homebody).Split("> show");
+            Assert.Contains("UnSelected/txtName: text \"Homebody\"", screens[1]);
+            Assert.Contains("UnSelected/txtLv: text \"LV.10\"", screens[1]);
+            Assert.Contains("UnSelected/txtVip: text \"VIP1\"", screens[1]);
+            Assert.Contains("UnSelected/IconBox/iconSprite: sprite \"1_315\"", screens[1]);
+            Assert.Contains("txtContent: text \"更换头像成功！\"", screens[2]);
+            Assert.Contains("UnSelected/IconBox/iconSprite: sprite \"1_304\"", screens[2]);
+            Assert.Contains("UIHomeworldProps(Clone)/TopMiddle/IconBox/iconSprite: sprite \"1_304\"", screens[3]);
+        }
+
+        [Fact]
+        public void TappingAHeroModelShowsItAndLookOpensItInTheHeroList()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Home + "; click 1; wait 1; show; click BtnLook; wait 2; show", Homebody).Split("> show");
+            Assert.Contains("HeroSelected/Hero/txtHeroName: text \"格罗姆\"", screens[1]);
+            Assert.Contains("HeroSelected/Hero/txtHeroLv: text \"Lv.10\"", screens[1]);
+            Assert.Contains("UIHeroList(Clone)/heroInfo/content1/txtHeroName: text \"格罗姆\"", screens[2]);
+            Assert.Contains("UIHeroList(Clone)/heroInfo/content1/txtHeroLevel: text \"Lv.10\"", screens[2]);
+        }
+
+        [Fact]
+        public void EmptySlotsOfTheHomeTakeBenchHeroesUpToTheLimitAndChangeTakesOneOut()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Home + "; click pos3; wait 1; show; click UIHeroSelect_List_Cell(Clone)_0; wait 2; click pos4; wait 1; " +
+                "click UIHeroSelect_List_Cell(Clone)_0; wait 2; click pos5; wait 1; show; click 3; wait 1; show; " +
+                "click BtnChange; wait 1; click UIHeroSelect_List_Cell(Clone)_0; wait 2; show", Homebody).Split("> show");
+            Assert.Contains("UIHeroSelect_List_Cell(Clone)_0/heroInfo/txtName: text \"雷恩\"", screens[1]);
+            Assert.Contains("UIHeroSelect_List_Cell(Clone)_1/heroInfo/txtName: text \"亚瑟\"", screens[1]);
+            Assert.Contains("txtContent: text \"五人上阵开放条件:\\n角色等级达到'15'级\"", screens[2]);
+            Assert.Contains("HeroSelected/Hero/txtHeroName: text \"雷恩\"", screens[3]);
+            Assert.DoesNotContain("UIHeroSelect", screens[4]);
+            Assert.Contains("UIHomeworldMenu(Clone)/BottomLeft", screens[4]);
+            var positions = new Dictionary<int, int>();
+            foreach (JsonNode hero in (JsonArray)Kept(game)["userData"]["heros"])
+                positions[(int)hero["heroId"]] = (int)hero["position"];
+            Assert.Equal(4, positions[301]);
+            Assert.Equal(0, positions[310]);
         }
     }
 }
