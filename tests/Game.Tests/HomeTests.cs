@@ -12,14 +12,15 @@ namespace Game.Tests
         /// <summary>Homebody has a new notice, so the notice screen opens first; its button goes on to the home.</summary>
         const string Home = GameRun.Home + "; click btnHome; wait 2";
 
-        /// <summary>Homebody's account as the server kept it.</summary>
-        static JsonNode Kept(GameRun game)
+        /// <summary>An account as the server kept it.</summary>
+        static JsonNode Kept(GameRun game, string person)
         {
             foreach (JsonNode account in (JsonArray)JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"])
-                if ((string)account["person"] == "homebody")
+                if ((string)account["person"] == person)
                     return account;
             return null;
         }
+
 
         [Fact]
         public void NewNoticeOpensBeforeTheHomeAndAgainFromSettings()
@@ -77,7 +78,7 @@ namespace Game.Tests
             Assert.Contains("UIReward_List_Cell(Clone)_1/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
             Assert.Contains("txtContent: text \"兑换码已被使用\"", screens[2]);
             Assert.Contains("txtContent: text \"兑换码无效\"", screens[3]);
-            Assert.True((bool)Kept(game)["cdkeys"][0]["used"]);
+            Assert.True((bool)Kept(game, "homebody")["cdkeys"][0]["used"]);
         }
 
         [Fact]
@@ -120,10 +121,38 @@ namespace Game.Tests
             Assert.DoesNotContain("UIHeroSelect", screens[4]);
             Assert.Contains("UIHomeworldMenu(Clone)/BottomLeft", screens[4]);
             var positions = new Dictionary<int, int>();
-            foreach (JsonNode hero in (JsonArray)Kept(game)["userData"]["heros"])
+            foreach (JsonNode hero in (JsonArray)Kept(game, "homebody")["userData"]["heros"])
                 positions[(int)hero["heroId"]] = (int)hero["position"];
             Assert.Equal(4, positions[301]);
             Assert.Equal(0, positions[310]);
+        }
+
+        [Fact]
+        public void NewAccountsFirstGuideRunsToItsEndAndIsNotShownAgain()
+        {
+            using var game = new GameRun();
+            const string ToStart = "wait 2; click btnOk; wait 4; click MaskLayer; wait 2; click StartButton; wait 3";
+            var screens = game.Run(ToStart + "; type NicknameInput Trainee; click EnterButton; wait 25; click btnChoose1; wait 1; click RightButton; wait 4; show; " +
+                "click 1; wait 1; click BtnLook; wait 2; click btnUpgrade; wait 1; click btnOk; wait 1; click btnHome; wait 1; click btnHome; wait 2; show",
+                "GAME_SDK_USER=trainee").Split("> show");
+            Assert.Contains("UIGuide(Clone)/Talk/TalkLabel: text \"点击给我升级\"", screens[1]);
+            Assert.Contains("UIHomeworldMenu", screens[2]);
+            Assert.DoesNotContain("点击给我升级", screens[2]);
+            var next = game.Run(ToStart + "; wait 3; show", "GAME_SDK_USER=trainee").Split("> show");
+            Assert.Contains("UIHomeworldMenu", next[1]);
+            Assert.DoesNotContain("点击给我升级", next[1]);
+            Assert.Contains("16", Kept(game, "trainee")["userData"]["extend"]["newGuide"].ToString().Split(','));
+        }
+
+        [Fact]
+        public void TeamGuideLeadsToAnEmptySlotAndEndsOnTheWayHome()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Home + "; click BtnMenuFormation; wait 1; click hero2; wait 1; click UITeam_List_Cell(Clone)_0; wait 2; show; click btnHome; wait 2; show",
+                Homebody).Split("> show");
+            Assert.Contains("UIGuide(Clone)/Talk/TalkLabel: text \"带着强力小伙伴继续战斗吧！\"", screens[1]);
+            Assert.DoesNotContain("带着强力小伙伴继续战斗吧！", screens[2]);
+            Assert.Equal("12", Kept(game, "homebody")["userData"]["extend"]["newGuide"].ToString());
         }
     }
 }
