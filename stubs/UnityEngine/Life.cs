@@ -437,7 +437,9 @@ namespace UnityEngine
             return op;
         }
 
-        // Loads at the end of the frame: every root not kept (DontDestroyOnLoad) is destroyed; the scene itself is empty.
+        // Loads at the end of the frame: every root not kept (DontDestroyOnLoad) is destroyed, then the scene's blank
+        // placeholder is built: Assets/Scenes/<name>.scene in the prefab form, each top-level object of it a root
+        // (a scene with no such file loads empty).
         static void RunSceneLoad()
         {
             var load = pendingLoad;
@@ -447,10 +449,23 @@ namespace UnityEngine
                 foreach (var r in roots.ToArray())
                     if (!r.keepOnLoad) Guard(() => DestroyNow(r));
             Application.SetLoaded(load.Name, load.Index);
+            Guard(() => BuildScene(load.Name));
             Time.LevelLoaded();
             load.Op.done = true;
             foreach (var mb in behaviours.ToArray())
                 if (Live(mb)) Call(mb, "OnLevelWasLoaded", load.Index, true);
+        }
+
+        static void BuildScene(string name)
+        {
+            string file = System.IO.Path.Combine(AssetsPath, "Scenes", name + ".scene");
+            if (name == null || !System.IO.File.Exists(file)) return;
+            var template = Prefab.Build(name, Prefab.Decode(System.IO.File.ReadAllBytes(file)), p => Resources.Load(p, typeof(Object)));
+            foreach (var t in template.transform.children.ToArray())
+            {
+                var g = (GameObject)Instantiate(t.go, null, false, null, null);
+                g.name = t.go.name;
+            }
         }
     }
 }
