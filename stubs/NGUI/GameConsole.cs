@@ -203,7 +203,7 @@ public static class GameConsole
 		for (int i = 0; i < t.childCount; ++i) ShowTree(t.GetChild(i), output);
 	}
 
-	/// <summary>What the object's enabled widgets show, or null when it holds none.</summary>
+	/// <summary>What the object's enabled widgets show (and a panel's alpha while it is faded), or null when it holds none.</summary>
 	private static string Shows(GameObject go)
 	{
 		StringBuilder sb = new StringBuilder();
@@ -215,6 +215,7 @@ public static class GameConsole
 			if (c is UILabel) item = "label " + Quote(((UILabel)c).text);
 			else if (c is UIRichText) item = "text " + Quote(((UIRichText)c).GetHtmlText());
 			else if (c is UIInput) item = "input " + Quote(((UIInput)c).value);
+			else if (c is UIPanel && ((UIPanel)c).alpha < 1f) item = "alpha " + ((UIPanel)c).alpha.ToString("0.##", CultureInfo.InvariantCulture);
 			else if (c is UISprite) item = "sprite " + Quote(((UISprite)c).spriteName);
 			else if (c is UITexture)
 			{

@@ -154,5 +154,16 @@ namespace Game.Tests
             Assert.DoesNotContain("带着强力小伙伴继续战斗吧！", screens[2]);
             Assert.Equal("12", Kept(game, "homebody")["userData"]["extend"]["newGuide"].ToString());
         }
+
+        [Fact]
+        public void LoginIntroFadesTheLoginScreenInDuringTheFlight()
+        {
+            using var game = new GameRun();
+            var screens = game.Run("wait 2; click btnOk; wait 1.5; show; wait 1.5; show; wait 2; show", Homebody).Split("> show");
+            Assert.Contains("Camera/Anchor/UILogin(Clone): alpha 0\n", screens[1].Replace("\r", ""));
+            Assert.Matches("UILogin\\(Clone\\): alpha 0\\.\\d", screens[2]);
+            Assert.Contains("UILogin(Clone)", screens[3]);
+            Assert.DoesNotContain("alpha", screens[3]);
+        }
     }
 }
