@@ -104,6 +104,7 @@ namespace GameServer
 			this.pushPort = pushPort;
 			this.pushVersion = pushVersion;
 			Tables = new CsvTables(settings.AssetsPath);
+			J.Shift = ClockShift();
 			http = new MiniHttpServer("game server", Handle);
 			LoadState();
 		}
@@ -271,10 +272,12 @@ namespace GameServer
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
 			FillNotices(data, now);
 			FillMails(data);
+			FillShop(data);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
 			{
 				NormalizeHero((JsonObject)node);
 			}
+			FillAdventure(data, userId);
 		}
 
 		private void NormalizeHero(JsonObject hero)
@@ -537,7 +540,7 @@ namespace GameServer
 					}
 					if (item == null)
 					{
-						item = new JsonObject { ["id"] = NextEntityId(), ["itemId"] = entry, ["itemNum"] = 0, ["expire"] = 0, ["sailPrice"] = CsvTables.Int(Tables.Row("Props", entry), 8) };
+						item = new JsonObject { ["id"] = NextEntityId(), ["itemId"] = entry, ["itemNum"] = 0, ["expire"] = 0, ["sailPrice"] = CsvTables.Int(Tables.Row("Props", entry), 7) };
 						items.Add(item);
 					}
 					item["itemNum"] = J.Int(item, "itemNum") + count;
@@ -685,6 +688,18 @@ namespace GameServer
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
+				case 401: Buy(fields, account, reply); break;
+				case 402: Sell(fields, account, reply); break;
+				case 403: Bar(fields, account, reply); break;
+				case 404: UseItem(fields, account, reply); break;
+				case 408: BarTen(account, reply); break;
+				case 104: FiveStarReward(account, reply); break;
+				case 105: AcceptInvite(fields, account, reply); break;
+				case 113: SevenDayReward(account, reply); break;
+				case 116: BuyFund(account, reply); break;
+				case 117: MealEnergy(account, reply); break;
+				case 602: MissionPrize(fields, account, reply); break;
+				case 606: MissionCounts(account, reply); break;
 				case 711: Visit(fields, reply); break;
 				case 1: ChatSay(fields, account, reply); break;
 				case 702: InviteFriend(fields, account, reply); break;
@@ -697,6 +712,11 @@ namespace GameServer
 				case 803: DeleteMail(fields, account, reply); break;
 				case 804: TakeAttachment(fields, account, reply); break;
 				case 1901: GetRank(fields, account, reply); break;
+				case 1301: MapBoxes(account, reply); break;
+				case 1302: ActivateBox(fields, account, reply); break;
+				case 1303: CollectBoxes(account, reply); break;
+				case 1702: SellerBuy(fields, account, reply); break;
+				case 1703: SellerReward(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}
@@ -775,6 +795,7 @@ namespace GameServer
 					}
 				}
 				J.ObjOf(data, "account")["loginTime"] = now;
+				FillMissions(data);
 				reply.Data["userData"] = UserDataOut(account);
 			}
 			else
