@@ -14,7 +14,6 @@ namespace GameServer
 		public const string ErrFriendNotFound = "friend.notFound";
 		public const string ErrFriendAlready = "friend.already";
 		public const string ErrFriendFull = "friend.full";
-		public const string ErrParam = "core.paramError";
 		public const string ErrFriendSelf = "friend.self";
 		public const string ErrNoInvite = "friend.noInvite";
 		public const string ErrNotFriend = "friend.notFriend";
