@@ -165,5 +165,26 @@ namespace Game.Tests
             Assert.Contains("UILogin(Clone)", screens[3]);
             Assert.DoesNotContain("alpha", screens[3]);
         }
+
+        [Fact]
+        public void TopBarCountsWhatThePlayerHoldsAndOpensMailNewsDiamondAndRank()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Home + "; show; click btnMail; wait 2; show; click btnHome; wait 2; click btnNews; wait 2; show; click CancelButton; wait 2; " +
+                "click btnDiamond; wait 2; show; click BackButton; wait 2; click btnRank; wait 2; show; click btnHome; wait 2; show",
+                Homebody, "GAME_SERVER_HOUR=12").Split("> show");
+            Assert.Contains("TopMiddle/newMailTag/txtNewMail: text \"1\"", screens[1]);
+            Assert.Contains("btnNews/txtNews: text \"1\"", screens[1]);
+            Assert.Contains("btnDiamond/txtDiamond: text \"2\"", screens[1]);
+            Assert.Contains("BtnMenuShop/NewNumber: label \"3\"", screens[1]);
+            Assert.Contains("UIMail_List_Cell(Clone)_0/TitleLabel: text \"营地来信\"", screens[2]);
+            Assert.Contains("UIMail(Clone)/CountLabel: text \"2/50\"", screens[2]);
+            Assert.Contains("UIAssistant_List_Cell(Clone)_0/NameLabel: text \"午餐体力\"", screens[3]);
+            Assert.Contains("UIDiamond_List_Cell(Clone)_0/NameLabel: text \"登录奖励\"", screens[4]);
+            Assert.Matches("UIRank_List_Cell\\(Clone\\)_\\d+/txtName: text \"Homebody\"", screens[5]);
+            Assert.DoesNotContain("UIRank", screens[6]);
+            Assert.Contains("UIHomeworldMenu(Clone)/BottomLeft", screens[6]);
+            Assert.Contains("UIHomeworldProps(Clone)/TopMiddle/txtName: text \"Homebody\"", screens[6]);
+        }
     }
 }
