@@ -21,7 +21,6 @@ namespace Game.Tests
             return null;
         }
 
-
         [Fact]
         public void NewNoticeOpensBeforeTheHomeAndAgainFromSettings()
         {
