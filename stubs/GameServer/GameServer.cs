@@ -270,6 +270,7 @@ namespace GameServer
 				if (mb["id"] == null) mb["id"] = NextEntityId();
 			}
 			if (data["arena"] == null) data["arena"] = new JsonObject { ["score"] = 0, ["grade"] = 1 };
+			FillNotices(data, now);
 			FillMails(data);
 			FillShop(data);
 			foreach (JsonNode node in J.ArrOf(data, "heros"))
@@ -689,20 +690,42 @@ namespace GameServer
 		{
 			switch (op)
 			{
+				case 1: ChatSay(fields, account, reply); break;
 				case 102: SetName(fields, account, reply); break;
 				case 103: InitUser(fields, account, reply); break;
+				case 104: FiveStarReward(account, reply); break;
+				case 105: AcceptInvite(fields, account, reply); break;
 				case 106: LoginReward(account, reply); break;
+				case 109: ChangeIcon(fields, account, reply); break;
 				case 112: AddNewGuide(fields, account, reply); break;
+				case 113: SevenDayReward(account, reply); break;
+				case 115: CdkeyPrize(fields, account, reply); break;
+				case 116: BuyFund(account, reply); break;
+				case 117: MealEnergy(account, reply); break;
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 303: ComposeHero(fields, account, reply); break;
 				case 304: SellHeroes(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
+				case 401: Buy(fields, account, reply); break;
+				case 402: Sell(fields, account, reply); break;
+				case 403: Bar(fields, account, reply); break;
+				case 404: UseItem(fields, account, reply); break;
+				case 408: BarTen(account, reply); break;
 				case 501: SwitchEquips(fields, account, reply); break;
 				case 502: RefineEquip(fields, account, reply); break;
-				case 1801: DevourRunes(fields, account, reply); break;
-				case 1803: SwitchRunes(fields, account, reply); break;
+				case 602: MissionPrize(fields, account, reply); break;
+				case 606: MissionCounts(account, reply); break;
+				case 702: InviteFriend(fields, account, reply); break;
+				case 703: ConfirmFriend(fields, account, reply); break;
+				case 704: RefuseFriend(fields, account, reply); break;
+				case 705: DeleteFriend(fields, account, reply); break;
+				case 706: SendGift(fields, account, reply); break;
+				case 707: AcceptGift(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 802: ReadMail(fields, account, reply); break;
+				case 803: DeleteMail(fields, account, reply); break;
+				case 804: TakeAttachment(fields, account, reply); break;
 				case 902: ChoiceMb(fields, account, reply); break;
 				case 903: MbLevelUp(fields, account, reply); break;
 				case 904: MbEvolve(fields, account, reply); break;
@@ -711,36 +734,16 @@ namespace GameServer
 				case 908: MbChipCompose(fields, account, reply); break;
 				case 910: MbWash(fields, account, reply); break;
 				case 911: MbSaveProps(fields, account, reply); break;
-				case 1601: TotemDevour(fields, account, reply); break;
-				case 1603: TotemUse(fields, account, reply); break;
-				case 1: ChatSay(fields, account, reply); break;
-				case 702: InviteFriend(fields, account, reply); break;
-				case 703: ConfirmFriend(fields, account, reply); break;
-				case 704: RefuseFriend(fields, account, reply); break;
-				case 705: DeleteFriend(fields, account, reply); break;
-				case 706: SendGift(fields, account, reply); break;
-				case 707: AcceptGift(fields, account, reply); break;
-				case 802: ReadMail(fields, account, reply); break;
-				case 803: DeleteMail(fields, account, reply); break;
-				case 804: TakeAttachment(fields, account, reply); break;
-				case 1901: GetRank(fields, account, reply); break;
-				case 401: Buy(fields, account, reply); break;
-				case 402: Sell(fields, account, reply); break;
-				case 403: Bar(fields, account, reply); break;
-				case 404: UseItem(fields, account, reply); break;
-				case 408: BarTen(account, reply); break;
-				case 104: FiveStarReward(account, reply); break;
-				case 105: AcceptInvite(fields, account, reply); break;
-				case 113: SevenDayReward(account, reply); break;
-				case 116: BuyFund(account, reply); break;
-				case 117: MealEnergy(account, reply); break;
-				case 602: MissionPrize(fields, account, reply); break;
-				case 606: MissionCounts(account, reply); break;
 				case 1301: MapBoxes(account, reply); break;
 				case 1302: ActivateBox(fields, account, reply); break;
 				case 1303: CollectBoxes(account, reply); break;
+				case 1601: TotemDevour(fields, account, reply); break;
+				case 1603: TotemUse(fields, account, reply); break;
 				case 1702: SellerBuy(fields, account, reply); break;
 				case 1703: SellerReward(fields, account, reply); break;
+				case 1801: DevourRunes(fields, account, reply); break;
+				case 1803: SwitchRunes(fields, account, reply); break;
+				case 1901: GetRank(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}
