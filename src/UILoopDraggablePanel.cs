@@ -30,6 +30,8 @@ public class UILoopDraggablePanel : MonoBehaviour
 
     public delegate void OnContentClick(UILoopDraggablePanel dragPanel, GameObject item, GameObject target);
     public OnContentClick onContentClick;
+    private GameObject mLastClicked;
+    private int mLastClickFrame = -1;
 
     public delegate void OnContentUpdate(UILoopDraggablePanel dragPanel, GameObject go);
     public OnContentUpdate onContentUpdate;
@@ -2012,12 +2014,24 @@ public class UILoopDraggablePanel : MonoBehaviour
             items.Add(go);
             UILoopDraggablePanelContents comp = go.GetComponent<UILoopDraggablePanelContents>();
             comp.createBoxCollider();
-            // The cell's own collider selects it (OnClick); its buttons and icons raise onContentClick.
-            foreach (Collider col in go.GetComponentsInChildren<Collider>(true))
+            // The cell's buttons and icons raise onContentClick. Its own collider selects it (OnClick),
+            // and raises onContentClick too where the cell has no other collider (a tab); once a
+            // click, as selecting replays the cell's onClick in the same frame.
+            Collider[] colliders = go.GetComponentsInChildren<Collider>(true);
+            foreach (Collider col in colliders)
             {
                 GameObject target = col.gameObject;
-                if (target == go) continue;
-                UIEventListener.Get(target).onClick += delegate { if (onContentClick != null) onContentClick(this, go, target); };
+                if (target == go && colliders.Length > 1) continue;
+                UIEventListener.Get(target).onClick += delegate
+                {
+                    if (target == go)
+                    {
+                        if (mLastClicked == go && mLastClickFrame == Time.frameCount) return;
+                        mLastClicked = go;
+                        mLastClickFrame = Time.frameCount;
+                    }
+                    if (onContentClick != null) onContentClick(this, go, target);
+                };
             }
             addUpdateItem(go);
             mCalculatedBounds = false;

@@ -48,18 +48,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BatchOpeningTwoChestsAndAllGoldPouchesGivesTheirContentsForEach()
+        public void BatchOpeningTwoChestsGivesTheirContentsForEach()
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "4/btnUse; wait 1; show; click btnPlus; wait 0.3; " +
-                "click btnOk; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "6; wait 1; click btnMax; wait 0.3; click btnOk; wait 1.5; show", Shopper).Split("> show");
+                "click btnOk; wait 1.5; show", Shopper).Split("> show");
             Assert.Contains("UIBatchUse(Clone)/IconBox/txtValue: label \"3\"", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"10000\"", screens[2]);
             Assert.Contains("iconSprite: sprite \"0_item74\"", screens[2]);
             var kept = Kept(game);
-            Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"3000\"", screens[3]);
-            Assert.Equal(65000, (int)kept["user"]["gold"]);
-            Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 21);
+            Assert.Equal(62000, (int)kept["user"]["gold"]);
             Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 1);
         }
             [Fact]

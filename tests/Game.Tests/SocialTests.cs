@@ -235,21 +235,23 @@ namespace Game.Tests
             using var game = new GameRun();
             var screens = Screens(game.Run(GameRun.Home + "; click btnRank; wait 2; show UIRank(Clone)/List; click UIRank_TabList_Cell(Clone)_1; wait 2; show UIRank(Clone)/List; " +
                 "click UIRank_TabList_Cell(Clone)_3; wait 2; show UIRank(Clone); click UIRank_List_Cell(Clone)_0/IconBox; wait 3; show; click BtnAdd; wait 1; show", Socialite));
-            // Other areas' premade players rank too, so each tab is checked by the order of this area's players.
+            // Other areas' premade players rank too: each tab is checked for its order, and the gold tab for its richest.
             Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Pal\"", screens[1]);
             Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"900000\"", screens[1]);
-            Assert.True(Rank(screens[1], "Pal") < Rank(screens[1], "Socialite"));
-            Assert.True(Rank(screens[2], "Rival") < Rank(screens[2], "Socialite"));
-            Assert.True(Rank(screens[3], "Pal") < Rank(screens[3], "Socialite"));
+            foreach (int tab in new[] { 1, 2, 3 })
+                Descending(screens[tab]);
             Assert.Contains("UIRoleHomeWorld(Clone)/Top/baseInfo/txtName: text \"Pal\"", screens[4]);
             Assert.Contains("已发送好友申请！", screens[5]);
         }
 
-        static int Rank(string screen, string name)
+        static void Descending(string screen)
         {
-            int at = screen.IndexOf("/txtName: text \"" + name + "\"");
-            Assert.True(at >= 0, name + " is not listed");
-            return at;
+            var values = new List<long>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(screen, "/txtFp: text \"(\\d+)\""))
+                values.Add(long.Parse(m.Groups[1].Value));
+            Assert.True(values.Count > 1);
+            for (int i = 1; i < values.Count; i++)
+                Assert.True(values[i - 1] >= values[i], string.Join(",", values));
         }
 
         static Dictionary<string, string> Fields(string form)
