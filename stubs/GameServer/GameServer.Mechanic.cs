@@ -199,7 +199,7 @@ namespace GameServer
 			MbChanged(mb, reply);
 		}
 
-		/// <summary>904 MB_UPDATEUSERMBSTAR: userMbId, num core parts (the TransCoreStuff item): the multiplier is drawn from MachineIntense, core exp = num * Props column 10 * multiplier, gold = num * column 7 of the core row; the core rises by the cumulative exp of column 6 up to its last row.</summary>
+		/// <summary>904 MB_UPDATEUSERMBSTAR: userMbId, num core parts (the item of MachinePet column 13): the multiplier is drawn from MachineIntense, core exp = num * Props column 10 * multiplier, gold = num * column 7 of the core row; the core rises by the cumulative exp of column 6 up to its last row.</summary>
 		private void MbEvolve(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -216,12 +216,8 @@ namespace GameServer
 			{
 				throw new Failure(ErrMbStarMax);
 			}
-			string[] part = null;
-			foreach (string[] row in Tables.Rows("Props"))
-			{
-				if (part == null && CsvTables.Int(row, 3) == 17) part = row;
-			}
-			int partId = CsvTables.Int(part, 0);
+			int partId = CsvTables.Int(Tables.Row("MachinePet", J.Int(mb, "mbId")), 13);
+			string[] part = Tables.Row("Props", partId);
 			CheckItems(data, partId, num);
 			TakeGold(data, num * CsvTables.Int(MbLevelRow(2, quality, star), 7), reply);
 			TakeItems(data, partId, num, reply);
@@ -339,14 +335,22 @@ namespace GameServer
 			Give(data, "2_" + target.ToString(CultureInfo.InvariantCulture) + "_" + num.ToString(CultureInfo.InvariantCulture), reply);
 		}
 
-		/// <summary>910 MB_CHANGEPROPERTY: userMbId: for MachinePet column 20 gold, draws MachinePet column 19 properties from MpProperty by weight into the pending set (prepropertys).</summary>
+		/// <summary>The property types of MpProperty columns 1-10, in the order DB.cs names them (UITransformerProps.TYPENAMES).</summary>
+		private static readonly string[] MpPropertyTypes = { null, "hp", "att", "def", "broken", "hit", "dodge", "crit", "critDef", "withstand", "accurate" };
+
+		/// <summary>910 MB_CHANGEPROPERTY: userMbId: for MachinePet column 20 gold, draws MachinePet column 19 properties into the pending set (prepropertys): each a job of the Hero table, a level row of MpProperty (column 0) and one of its types above 0 (columns 1-10), with that column's value.</summary>
 		private void MbWash(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
 			JsonObject mb = FindMb(data, IntField(fields, "userMbId"));
 			string[] pet = Tables.Row("MachinePet", J.Int(mb, "mbId"));
 			List<string[]> pool = Tables.Rows("MpProperty");
-			if (pool.Count == 0)
+			var jobs = new List<int>();
+			foreach (string[] hero in Tables.Rows("Hero"))
+			{
+				if (!jobs.Contains(CsvTables.Int(hero, 5))) jobs.Add(CsvTables.Int(hero, 5));
+			}
+			if (pool.Count == 0 || jobs.Count == 0)
 			{
 				throw new Failure(ErrMbFormula);
 			}
@@ -354,9 +358,15 @@ namespace GameServer
 			var props = new List<string>();
 			for (int i = 0; i < Math.Max(1, CsvTables.Int(pet, 19)); i++)
 			{
-				string[] row = Draw(pool, 6);
-				int value = MechanicDice.Next(CsvTables.Int(row, 4), CsvTables.Int(row, 5) + 1);
-				props.Add(string.Join(",", row[1].Trim(), row[2].Trim(), value.ToString(CultureInfo.InvariantCulture), row[3].Trim()));
+				string[] row = pool[MechanicDice.Next(pool.Count)];
+				var types = new List<int>();
+				for (int col = 1; col < MpPropertyTypes.Length; col++)
+				{
+					if (CsvTables.Int(row, col) > 0) types.Add(col);
+				}
+				int type = types.Count > 0 ? types[MechanicDice.Next(types.Count)] : 1;
+				props.Add(string.Join(",", jobs[MechanicDice.Next(jobs.Count)].ToString(CultureInfo.InvariantCulture), MpPropertyTypes[type],
+					CsvTables.Int(row, type).ToString(CultureInfo.InvariantCulture), row[0].Trim()));
 			}
 			mb["prepropertys"] = string.Join("|", props);
 			MbChanged(mb, reply);

@@ -275,30 +275,13 @@ namespace GameServer
 			reply.Data["gold"] = gold;
 		}
 
-		/// <summary>One recruit draw from the HeroDrop rows of a drop (column 1): hero column 2 at level column 3, weight column 4; a first recruit of a bar of quality 3 or more draws only heroes of that color or better.</summary>
-		private void DrawHero(JsonObject data, int dropId, int minColor, Reply reply)
+		/// <summary>One recruit draw from the HeroDrop rows of a drop (column 1): hero column 2 at level 1, drawn by the weight of column 3.</summary>
+		private void DrawHero(JsonObject data, int dropId, Reply reply)
 		{
-			var rows = new List<string[]>();
-			foreach (string[] row in Tables.Rows("HeroDrop"))
+			string[] row = DrawByWeight(Tables.Rows("HeroDrop").FindAll(r => CsvTables.Int(r, 1) == dropId), 3);
+			if (row != null)
 			{
-				if (CsvTables.Int(row, 1) == dropId && CsvTables.Int(Tables.Row("Hero", CsvTables.Int(row, 2)), 6) >= minColor) rows.Add(row);
-			}
-			if (rows.Count == 0 && minColor > 0)
-			{
-				DrawHero(data, dropId, 0, reply);
-				return;
-			}
-			int total = 0;
-			foreach (string[] row in rows) total += CsvTables.Int(row, 4);
-			int pick = shopRandom.Next(Math.Max(total, 1));
-			foreach (string[] row in rows)
-			{
-				pick -= CsvTables.Int(row, 4);
-				if (pick < 0)
-				{
-					AddHero(data, CsvTables.Int(row, 2), CsvTables.Int(row, 3, 1), reply);
-					return;
-				}
+				AddHero(data, CsvTables.Int(row, 2), 1, reply);
 			}
 		}
 
@@ -342,7 +325,7 @@ namespace GameServer
 			reply.Data["userSSeller"] = seller.DeepClone();
 		}
 
-		/// <summary>403 GOODS_BAR: dropId (HeroLottery column 6 of a bar 1..3), isPay: free once the column 11 cooldown has passed (bar 1 also column 10 times a day), else one column 5 item; gives the column 13 gift hero and one drawn hero.</summary>
+		/// <summary>403 GOODS_BAR: dropId (HeroLottery column 6 of a bar 1..3), isPay: free once the column 11 cooldown has passed (the bar of item 6 also column 10 times a day), else one column 5 item; gives the column 13 gift hero and one hero drawn from the drop (the column 7 drop at the first recruit).</summary>
 		private void Bar(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -373,7 +356,7 @@ namespace GameServer
 				{
 					throw new Failure(ErrBarCooling);
 				}
-				if (CsvTables.Int(bar, 5) == 6)
+				if (CsvTables.Int(bar[5].Split('|'), 0) == 6)
 				{
 					// The malt bar's free recruits a day (Bar.isTop reads this TASK_FINISH limit).
 					JsonObject limit = Limit(data, account, 2, LimitTaskFinish, 0);
@@ -391,7 +374,7 @@ namespace GameServer
 			}
 			state["sTime"] = now;
 			GiveBarGift(data, bar, reply);
-			DrawHero(data, dropId, first ? CsvTables.Int(bar, 4) : 0, reply);
+			DrawHero(data, first ? CsvTables.Int(bar, 7) : dropId, reply);
 			reply.Data["userSelectHero"] = state.DeepClone();
 			MaybeSeller(data, reply);
 		}
@@ -412,7 +395,7 @@ namespace GameServer
 			GiveBarGift(data, bar, reply);
 			for (int i = 0; i < count; i++)
 			{
-				DrawHero(data, CsvTables.Int(bar, 6), 0, reply);
+				DrawHero(data, CsvTables.Int(bar, 6), reply);
 			}
 			MaybeSeller(data, reply);
 		}

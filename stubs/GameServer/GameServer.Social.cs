@@ -378,13 +378,16 @@ namespace GameServer
 			return n;
 		}
 
-		/// <summary>VIP column 9 "send_id_count|accept_id_count": the day's gift limits of a VIP level (part 0 sends, part 1 accepts).</summary>
+		/// <summary>VIP column 9 entries "kind_0_count" joined by "|": the day's gift limits of a VIP level (kind 1 sends, kind 2 accepts), as Vip.Decode reads them.</summary>
 		private int GiftLimit(JsonObject account, int part)
 		{
 			string[] row = Tables.Row("VIP", J.Int(J.Obj(J.Obj(account, "userData"), "account"), "vip"));
-			string[] parts = row != null && row.Length > 9 ? row[9].Split('|') : new string[0];
-			string[] p = parts.Length > part ? parts[part].Split('_') : new string[0];
-			return p.Length == 3 && int.TryParse(p[2], out int n) ? n : 0;
+			foreach (string entry in (row != null && row.Length > 9 ? row[9] : "").Split('|'))
+			{
+				string[] p = entry.Split('_');
+				if (p.Length == 3 && CsvTables.Int(p, 0) == part + 1 && CsvTables.Int(p, 1) == 0) return CsvTables.Int(p, 2);
+			}
+			return 0;
 		}
 
 		/// <summary>706 FRIEND_SENDGIFT: friendIds (one), giftId: a friend's daily energy gift, pushed to it (710); the sender gets 1 energy.</summary>
