@@ -40,7 +40,6 @@ namespace GameServer
 		/// <summary>Seconds a premade seller stays (the tables give none).</summary>
 		private const int SellerStay = 3600;
 
-		private readonly Random adventureRandom = new Random();
 
 		/// <summary>StandInSettings.ClockHour as a shift of the clock in whole hours (0 for the real clock).</summary>
 		private int ClockShift()
@@ -240,72 +239,6 @@ namespace GameServer
 			reply.Data["res"] = res;
 		}
 
-		/// <summary>Gives each "type_id_count" of a list.</summary>
-		private void GiveAll(JsonObject data, IEnumerable<string> rewards, Reply reply)
-		{
-			foreach (string reward in rewards)
-			{
-				Give(data, reward.Trim(), reply);
-			}
-		}
-
-		/// <summary>The player's limit of that type in a list of userData.userLimit ("life" or "daily"; a daily one counts on its day only), or null.</summary>
-		private JsonObject FindLimit(JsonObject data, string period, int type)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "userLimit"), period))
-			{
-				if (J.Int(node, "typeId") == type && (period != "daily" || J.Int(node, "day", Today) == Today))
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
-		}
-
-		/// <summary>Adds a limit of that type (used once) and sends it in the changes (dailyLimit or lifeLimit).</summary>
-		private void AddLimit(JsonObject data, string period, int type, Reply reply)
-		{
-			JsonArray list = J.ArrOf(J.ObjOf(data, "userLimit"), period);
-			if (period == "daily")
-			{
-				for (int i = list.Count - 1; i >= 0; i--)
-				{
-					if (J.Int(list[i], "typeId") == type) list.RemoveAt(i);
-				}
-			}
-			var limit = new JsonObject
-			{
-				["id"] = NextEntityId(), ["typeId"] = type, ["limitId"] = 0, ["limitNum"] = 1,
-				["userId"] = J.Int(J.Obj(data, "user"), "id"), ["day"] = Today,
-			};
-			list.Add(limit);
-			J.ArrOf(reply.ChangesOf(), period == "daily" ? "dailyLimit" : "lifeLimit").Add(limit.DeepClone());
-		}
-
-		/// <summary>A random row of a table's rows that match, by the weight in column weightCol.</summary>
-		private string[] DrawByWeight(List<string[]> rows, int weightCol)
-		{
-			int total = 0;
-			foreach (string[] row in rows)
-			{
-				total += Math.Max(0, CsvTables.Int(row, weightCol));
-			}
-			if (total <= 0)
-			{
-				return null;
-			}
-			int pick = adventureRandom.Next(total);
-			foreach (string[] row in rows)
-			{
-				pick -= Math.Max(0, CsvTables.Int(row, weightCol));
-				if (pick < 0)
-				{
-					return row;
-				}
-			}
-			return null;
-		}
-
 		/// <summary>104 USER_GRADE: the five-star rating reward (FiveStarEvaluate row 1: three type/id/count triples), once; extend.grade marks it taken.</summary>
 		private void FiveStarReward(JsonObject account, Reply reply)
 		{
@@ -393,12 +326,13 @@ namespace GameServer
 			{
 				throw new Failure(ErrNotMealTime);
 			}
-			if (FindLimit(data, "daily", meal) != null)
+			JsonObject eaten = Limit(data, 2, meal, 0);
+			if (J.Int(eaten, "limitNum") > 0)
 			{
 				throw new Failure(ErrMealGot);
 			}
 			Give(data, "7_0_" + MealEnergyGain, reply);
-			AddLimit(data, "daily", meal, reply);
+			CountLimit(data, eaten, 2, 1, reply);
 		}
 
 		/// <summary>1301 BOX_GETUSERMAPBOX: the player's nine coordinates once it has them (mapBox 1), else none.</summary>
@@ -414,7 +348,8 @@ namespace GameServer
 		private void ActivateBox(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
-			if (FindLimit(data, "life", LimitBoxA) != null)
+			JsonObject got = Limit(data, 1, LimitBoxA, 0);
+			if (J.Int(got, "limitNum") > 0)
 			{
 				throw new Failure(ErrBoxGot);
 			}
@@ -440,7 +375,7 @@ namespace GameServer
 			box["acceptId"] = J.Int(account, "userId");
 			box["acceptTime"] = J.Now();
 			GiveBoxDrop(data, BoxDropA, reply);
-			AddLimit(data, "life", LimitBoxA, reply);
+			CountLimit(data, got, 1, 1, reply);
 
 			JsonObject extend = J.ObjOf(data, "extend");
 			if (J.Int(extend, "mapBox") == 0)
@@ -461,7 +396,8 @@ namespace GameServer
 		private void CollectBoxes(JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
-			if (FindLimit(data, "life", LimitBoxS) != null)
+			JsonObject got = Limit(data, 1, LimitBoxS, 0);
+			if (J.Int(got, "limitNum") > 0)
 			{
 				throw new Failure(ErrBoxGot);
 			}
@@ -476,7 +412,7 @@ namespace GameServer
 				throw new Failure(ErrBoxNotAll);
 			}
 			GiveBoxDrop(data, BoxDropS, reply);
-			AddLimit(data, "life", LimitBoxS, reply);
+			CountLimit(data, got, 1, 1, reply);
 		}
 
 		private void GiveBoxDrop(JsonObject data, int boxId, Reply reply)
@@ -497,7 +433,7 @@ namespace GameServer
 				var chars = new char[12];
 				for (int i = 0; i < chars.Length; i++)
 				{
-					chars[i] = (char)('0' + adventureRandom.Next(10));
+					chars[i] = (char)('0' + dice.Next(10));
 				}
 				string code = new string(chars);
 				bool used = false;

@@ -11,7 +11,6 @@ namespace GameServer
 	public partial class GameServer
 	{
 		public const string ErrInTeam = "hero.inTeam";
-		public const string ErrItemLack = "item.notEnough";
 		public const string ErrFormula = "hero.formulaErr";
 		public const string ErrEquipNotFound = "equip.notFound";
 		public const string ErrEquipSlot = "equip.slotErr";
@@ -24,7 +23,6 @@ namespace GameServer
 		/// <summary>Luck (1/10000) a failed rune upgrade adds for each devoured rune; a success resets it.</summary>
 		private const int RuneLuckPerStuff = 100;
 
-		private readonly Random heroRandom = new Random();
 
 		/// <summary>Hero property types (Property table) and the hero fields they add to.</summary>
 		private static readonly Dictionary<int, string> GearFields = new Dictionary<int, string>
@@ -32,30 +30,6 @@ namespace GameServer
 			[100] = "hp", [101] = "att", [102] = "def", [103] = "speed", [104] = "broken",
 			[200] = "hit", [201] = "dodge", [202] = "crit", [203] = "critDef", [204] = "withstand", [205] = "accurate",
 		};
-
-		private static List<int> IdList(Dictionary<string, string> fields, string key)
-		{
-			string text;
-			fields.TryGetValue(key, out text);
-			var ids = new List<int>();
-			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				ids.Add(int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : -1);
-			}
-			return ids;
-		}
-
-		private static JsonObject FindIn(JsonObject data, string kind, int id)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), kind))
-			{
-				if (J.Int(node, "id") == id)
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
-		}
 
 		private int ConstCtrl(string key, int fallback)
 		{
@@ -178,12 +152,7 @@ namespace GameServer
 			JsonObject data = J.Obj(account, "userData");
 			int formulaId = IntField(fields, "formulaId");
 			string[] formula = Tables.Row("HeroFormula", formulaId);
-			JsonObject scroll = null;
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "items"))
-			{
-				if (J.Int(node, "itemId") == formulaId && J.Int(node, "itemNum") > 0) scroll = (JsonObject)node;
-			}
-			if (formula == null || scroll == null)
+			if (formula == null || ItemCount(data, formulaId) < 1)
 			{
 				throw new Failure(ErrItemLack);
 			}
@@ -213,7 +182,7 @@ namespace GameServer
 				{
 					if (CsvTables.Int(row, 6) == quality) pool.Add(CsvTables.Int(row, 0));
 				}
-				if (pool.Count > 0) result = pool[heroRandom.Next(pool.Count)];
+				if (pool.Count > 0) result = pool[dice.Next(pool.Count)];
 			}
 			if (Tables.Row("Hero", result) == null)
 			{
@@ -221,17 +190,7 @@ namespace GameServer
 			}
 
 			RemoveHeroes(data, heroes, reply);
-			int left = J.Int(scroll, "itemNum") - 1;
-			if (left > 0)
-			{
-				scroll["itemNum"] = left;
-				J.ArrOf(reply.ChangesOf(), "items").Add(scroll.DeepClone());
-			}
-			else
-			{
-				J.ArrOf(J.ObjOf(data, "bag"), "items").Remove(scroll);
-				J.ArrOf(reply.RemovesOf(), "items").Add(J.Int(scroll, "id"));
-			}
+			TakeItem(data, formulaId, 1, reply);
 			Give(data, "3_" + result + "_1", reply);
 			reply.Data["heroId"] = result;
 		}
@@ -375,7 +334,7 @@ namespace GameServer
 			JsonObject extend = J.ObjOf(data, "extend");
 			int luck = J.Int(extend, "runeOdds");
 			float chance = Math.Min(6000f, odds) + stuff.Count / 5f * luck;
-			bool success = heroRandom.Next(10000) < chance;
+			bool success = dice.Next(10000) < chance;
 
 			JsonArray runes = J.ArrOf(J.ObjOf(data, "bag"), "runes");
 			foreach (JsonObject r in stuff)

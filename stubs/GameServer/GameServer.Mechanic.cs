@@ -26,8 +26,6 @@ namespace GameServer
 		public const string ErrTotemDevour = "totem.devourErr";
 		public const string ErrTotemLevelMax = "totem.maxLevel";
 
-		private static readonly Random MechanicDice = new Random();
-
 		private JsonObject FindMb(JsonObject data, int id)
 		{
 			foreach (JsonNode node in J.ArrOf(data, "mb"))
@@ -74,65 +72,21 @@ namespace GameServer
 
 		private void MbChanged(JsonObject mb, Reply reply) => J.ArrOf(reply.ChangesOf(), "mbs").Add(MbOut(mb));
 
-		private JsonObject FindItem(JsonObject data, int itemId)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "items"))
-			{
-				if (J.Int(node, "itemId") == itemId)
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
-		}
-
-		/// <summary>Checks and takes that many items of a Props entry; the item's new count goes in the changes.</summary>
-		private void TakeItems(JsonObject data, int itemId, int count, Reply reply)
-		{
-			JsonObject item = FindItem(data, itemId);
-			if (count <= 0 || item == null || J.Int(item, "itemNum") < count)
-			{
-				throw new Failure(ErrMbItemLack);
-			}
-			item["itemNum"] = J.Int(item, "itemNum") - count;
-			J.ArrOf(reply.ChangesOf(), "items").Add(item.DeepClone());
-		}
-
 		private void CheckItems(JsonObject data, int itemId, int count)
 		{
-			JsonObject item = FindItem(data, itemId);
-			if (count <= 0 || item == null || J.Int(item, "itemNum") < count)
+			if (count <= 0 || ItemCount(data, itemId) < count)
 			{
 				throw new Failure(ErrMbItemLack);
 			}
 		}
 
-		private void CheckGold(JsonObject data, int cost)
+		/// <summary>Checks and takes that many items of a Props entry, its entry kept at 0; the item's new count goes in the changes.</summary>
+		private void TakeItems(JsonObject data, int itemId, int count, Reply reply)
 		{
-			if (J.Int(J.Obj(data, "user"), "gold") < cost)
-			{
-				throw new Failure(ErrGoldLack);
-			}
-		}
-
-		/// <summary>A row drawn by the weights in one column.</summary>
-		private static string[] Draw(List<string[]> rows, int weightCol)
-		{
-			int total = 0;
-			foreach (string[] row in rows)
-			{
-				total += Math.Max(0, CsvTables.Int(row, weightCol));
-			}
-			int roll = MechanicDice.Next(Math.Max(1, total));
-			foreach (string[] row in rows)
-			{
-				roll -= Math.Max(0, CsvTables.Int(row, weightCol));
-				if (roll < 0)
-				{
-					return row;
-				}
-			}
-			return rows.Count > 0 ? rows[0] : null;
+			CheckItems(data, itemId, count);
+			JsonObject item = BagItem(data, itemId);
+			item["itemNum"] = J.Int(item, "itemNum") - count;
+			J.ArrOf(reply.ChangesOf(), "items").Add(item.DeepClone());
 		}
 
 		/// <summary>902 MB_CHOICEUSERMB: userMbId: that transformer becomes the battle transformer (status 1), the one before it leaves (status 0).</summary>
@@ -222,7 +176,7 @@ namespace GameServer
 			TakeGold(data, num * CsvTables.Int(MbLevelRow(2, quality, star), 7), reply);
 			TakeItems(data, partId, num, reply);
 
-			int multiple = CsvTables.Int(Draw(Tables.Rows("MachineIntense"), 2), 1, 1);
+			int multiple = CsvTables.Int(DrawByWeight(Tables.Rows("MachineIntense"), 2), 1, 1);
 			int starExp = J.Int(mb, "starExp") + num * CsvTables.Int(part, 10) * multiple;
 			while (star < limit && starExp >= CsvTables.Int(MbLevelRow(2, quality, star), 6, int.MaxValue))
 			{
@@ -283,12 +237,10 @@ namespace GameServer
 		private void MbSell(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
-			string text;
-			fields.TryGetValue("userMbIds", out text);
 			var sold = new List<JsonObject>();
-			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			foreach (int id in IdList(fields, "userMbIds"))
 			{
-				JsonObject mb = FindMb(data, int.TryParse(s.Trim(), out int id) ? id : -1);
+				JsonObject mb = FindMb(data, id);
 				if (J.Int(mb, "status") != 0)
 				{
 					throw new Failure(ErrMbInTeam);
@@ -358,14 +310,14 @@ namespace GameServer
 			var props = new List<string>();
 			for (int i = 0; i < Math.Max(1, CsvTables.Int(pet, 19)); i++)
 			{
-				string[] row = pool[MechanicDice.Next(pool.Count)];
+				string[] row = pool[dice.Next(pool.Count)];
 				var types = new List<int>();
 				for (int col = 1; col < MpPropertyTypes.Length; col++)
 				{
 					if (CsvTables.Int(row, col) > 0) types.Add(col);
 				}
-				int type = types.Count > 0 ? types[MechanicDice.Next(types.Count)] : 1;
-				props.Add(string.Join(",", jobs[MechanicDice.Next(jobs.Count)].ToString(CultureInfo.InvariantCulture), MpPropertyTypes[type],
+				int type = types.Count > 0 ? types[dice.Next(types.Count)] : 1;
+				props.Add(string.Join(",", jobs[dice.Next(jobs.Count)].ToString(CultureInfo.InvariantCulture), MpPropertyTypes[type],
 					CsvTables.Int(row, type).ToString(CultureInfo.InvariantCulture), row[0].Trim()));
 			}
 			mb["prepropertys"] = string.Join("|", props);
@@ -384,18 +336,6 @@ namespace GameServer
 			mb["propertys"] = J.Str(mb, "prepropertys");
 			mb["prepropertys"] = "";
 			MbChanged(mb, reply);
-		}
-
-		private JsonObject FindTotem(JsonObject data, int id)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "totems"))
-			{
-				if (J.Int(node, "id") == id)
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
 		}
 
 		/// <summary>A totem's effects at its level: the five (type, value, growth) triples of its Totems row from column 6, value + growth * (level - 1).</summary>
@@ -418,7 +358,7 @@ namespace GameServer
 		private void TotemUse(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
-			JsonObject chosen = FindTotem(data, IntField(fields, "totemId")) ?? throw new Failure(ErrTotemNotFound);
+			JsonObject chosen = FindIn(data, "totems", IntField(fields, "totemId")) ?? throw new Failure(ErrTotemNotFound);
 			JsonArray changed = J.ArrOf(reply.ChangesOf(), "totems");
 			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "totems"))
 			{
@@ -436,19 +376,17 @@ namespace GameServer
 		private void TotemDevour(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
-			JsonObject totem = FindTotem(data, IntField(fields, "totemId")) ?? throw new Failure(ErrTotemNotFound);
+			JsonObject totem = FindIn(data, "totems", IntField(fields, "totemId")) ?? throw new Failure(ErrTotemNotFound);
 			int level = J.Int(totem, "level", 1);
 			int playerLevel = J.Int(J.Obj(data, "user"), "level", 1);
 			if (level >= 15 || level >= (int)Math.Round(playerLevel * 15 / 120f, MidpointRounding.AwayFromZero))
 			{
 				throw new Failure(ErrTotemLevelMax);
 			}
-			string text;
-			fields.TryGetValue("devourIds", out text);
 			var materials = new List<JsonObject>();
-			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			foreach (int id in IdList(fields, "devourIds"))
 			{
-				JsonObject m = FindTotem(data, int.TryParse(s.Trim(), out int id) ? id : -1);
+				JsonObject m = FindIn(data, "totems", id);
 				if (m == null || m == totem || J.Int(m, "status") == 1 || materials.Contains(m))
 				{
 					throw new Failure(ErrTotemDevour);
@@ -470,7 +408,7 @@ namespace GameServer
 			baseOdds = Math.Min(6000, Math.Max(0, baseOdds));
 			JsonObject extend = J.ObjOf(data, "extend");
 			float odds = Math.Min(10000, baseOdds + materials.Count / 5f * J.Int(extend, "totemOdds"));
-			bool success = MechanicDice.Next(10000) < odds;
+			bool success = dice.Next(10000) < odds;
 
 			JsonArray all = J.ArrOf(J.ObjOf(data, "bag"), "totems");
 			foreach (JsonObject m in materials)

@@ -20,13 +20,9 @@ namespace GameServer
 		public const string ErrBarCooling = "shop.barCooling";
 		public const string ErrHeroFull = "hero.full";
 
-		private readonly Random shopRandom = new Random();
-
-		// LimitType numbers the client reads (LimitType.cs) and the Shop column 17 kinds (BuyLimit.cs).
+		// LimitType numbers the client reads (LimitType.cs).
 		private const int LimitGoodsBuy = 2;
 		private const int LimitTaskFinish = 7;
-		private static readonly string[] LimitLists = { null, "life", "daily", "week" };
-		private static readonly string[] LimitChanges = { null, "lifeLimit", "dailyLimit", "weekLimit" };
 
 		/// <summary>The shop state the client reads at login: a bar entry (its cooldown) for each tavern row with a cooldown (HeroLottery ids 1..3) and the list of mystery sellers.</summary>
 		private void FillShop(JsonObject data)
@@ -45,37 +41,6 @@ namespace GameServer
 					bars.Add(new JsonObject { ["type"] = id, ["time"] = 0, ["sTime"] = 0 });
 				}
 			}
-		}
-
-		/// <summary>A limit entry of the account (list 1 life, 2 daily, 3 week), made at 0 when new; a daily one from another day starts again at 0.</summary>
-		private JsonObject Limit(JsonObject data, JsonObject account, int kind, int typeId, int limitId)
-		{
-			JsonArray list = J.ArrOf(J.ObjOf(data, "userLimit"), LimitLists[kind]);
-			foreach (JsonNode node in list)
-			{
-				if (J.Int(node, "typeId") == typeId && J.Int(node, "limitId") == limitId)
-				{
-					if (kind == 2 && J.Int(node, "day") != Today)
-					{
-						node["limitNum"] = 0;
-						node["day"] = Today;
-					}
-					return (JsonObject)node;
-				}
-			}
-			var limit = new JsonObject
-			{
-				["id"] = NextEntityId(), ["typeId"] = typeId, ["limitId"] = limitId, ["limitNum"] = 0,
-				["userId"] = J.Int(account, "userId"), ["day"] = Today,
-			};
-			list.Add(limit);
-			return limit;
-		}
-
-		private void CountLimit(JsonObject limit, int kind, int add, Reply reply)
-		{
-			limit["limitNum"] = J.Int(limit, "limitNum") + add;
-			J.ArrOf(reply.ChangesOf(), LimitChanges[kind]).Add(limit.DeepClone());
 		}
 
 		/// <summary>Takes diamonds: the gift diamonds (coupon) first, then the bought ones (coin); Player.Money is their sum.</summary>
@@ -117,41 +82,6 @@ namespace GameServer
 				type = 2;
 			}
 			Give(data, type + "_" + entry + "_" + count, reply);
-		}
-
-		private JsonObject BagItem(JsonObject data, int itemId)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "items"))
-			{
-				if (J.Int(node, "itemId") == itemId)
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
-		}
-
-		private int ItemCount(JsonObject data, int itemId) => J.Int(BagItem(data, itemId), "itemNum");
-
-		/// <summary>Takes num of a bag item, removing the entry when none is left.</summary>
-		private void TakeItem(JsonObject data, int itemId, int num, Reply reply)
-		{
-			JsonObject item = BagItem(data, itemId);
-			int have = J.Int(item, "itemNum");
-			if (num <= 0 || have < num)
-			{
-				throw new Failure(ErrItemLack);
-			}
-			if (have == num)
-			{
-				J.ArrOf(J.ObjOf(data, "bag"), "items").Remove(item);
-				J.ArrOf(reply.RemovesOf(), "items").Add(J.Int(item, "id"));
-			}
-			else
-			{
-				item["itemNum"] = have - num;
-				J.ArrOf(reply.ChangesOf(), "items").Add(new JsonObject { ["id"] = J.Int(item, "id"), ["itemNum"] = have - num });
-			}
 		}
 
 		/// <summary>401 GOODS_BUY: goodsId (a Shop row), num, cprice (the unit price the client shows): Shop column 7 at the column 14 rate, in gold (column 6 = 1) or diamonds, within the column 17 limit; gives num times column 10 of column 8/9.</summary>
@@ -211,7 +141,7 @@ namespace GameServer
 						if (p.Length == 3 && CsvTables.Int(p, 0) == 2 && CsvTables.Int(p, 1) == goodsId) cap = CsvTables.Int(p, 2);
 					}
 				}
-				limit = Limit(data, account, kind, LimitGoodsBuy, goodsId);
+				limit = Limit(data, kind, LimitGoodsBuy, goodsId);
 				if (J.Int(limit, "limitNum") + num > cap)
 				{
 					throw new Failure(ErrBuyLimit);
@@ -227,7 +157,7 @@ namespace GameServer
 			}
 			if (limit != null)
 			{
-				CountLimit(limit, kind, num, reply);
+				CountLimit(data, limit, kind, num, reply);
 			}
 			GiveGoods(data, CsvTables.Int(row, 8), CsvTables.Int(row, 9), CsvTables.Int(row, 10) * num, reply);
 		}
@@ -359,12 +289,12 @@ namespace GameServer
 				if (CsvTables.Int(bar[5].Split('|'), 0) == 6)
 				{
 					// The malt bar's free recruits a day (Bar.isTop reads this TASK_FINISH limit).
-					JsonObject limit = Limit(data, account, 2, LimitTaskFinish, 0);
+					JsonObject limit = Limit(data, 2, LimitTaskFinish, 0);
 					if (J.Int(limit, "limitNum") >= CsvTables.Int(bar, 10))
 					{
 						throw new Failure(ErrBuyLimit);
 					}
-					CountLimit(limit, 2, 1, reply);
+					CountLimit(data, limit, 2, 1, reply);
 				}
 				state["time"] = now;
 			}
@@ -462,7 +392,7 @@ namespace GameServer
 					{
 						foreach (string[] drop in Tables.Rows("BoxDrop"))
 						{
-							if (CsvTables.Int(drop, 1) == CsvTables.Int(props, 18) && shopRandom.Next(100) < CsvTables.Int(drop, 5))
+							if (CsvTables.Int(drop, 1) == CsvTables.Int(props, 18) && dice.Next(100) < CsvTables.Int(drop, 5))
 							{
 								GiveGoods(data, CsvTables.Int(drop, 2), CsvTables.Int(drop, 3), CsvTables.Int(drop, 4), reply);
 							}

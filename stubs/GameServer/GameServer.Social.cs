@@ -67,13 +67,7 @@ namespace GameServer
 
 		private static List<int> Ids(Dictionary<string, string> fields, string key)
 		{
-			string text;
-			fields.TryGetValue(key, out text);
-			var ids = new List<int>();
-			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				ids.Add(int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : 0);
-			}
+			List<int> ids = IdList(fields, key);
 			if (ids.Count == 0)
 			{
 				throw new Failure(ErrParam);
@@ -487,10 +481,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrMailNoAttach);
 			}
-			foreach (string reward in attach.Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				Give(J.Obj(account, "userData"), reward, reply);
-			}
+			GiveAll(J.Obj(account, "userData"), attach.Split(',', StringSplitOptions.RemoveEmptyEntries), reply);
 			mail["status"] = 3;
 			reply.Data["res"] = MailOut(account, mail);
 		}

@@ -46,6 +46,7 @@ namespace GameServer
 		public const string ErrCreated = "user.created";
 		public const string ErrUserNotFound = "user.notFound";
 		public const string ErrGoldLack = "user.goldNotEnough";
+		public const string ErrItemLack = "item.notEnough";
 		public const string ErrRewardGot = "user.loginRewardGot";
 		public const string ErrHeroNotFound = "hero.notFound";
 		public const string ErrPosition = "hero.positionErr";
@@ -505,6 +506,141 @@ namespace GameServer
 			J.ObjOf(reply.ChangesOf(), "user")["gold"] = gold - cost;
 		}
 
+		private readonly Random dice = new Random();
+
+		/// <summary>A random row of a table's rows that match, by the weight in column weightCol; null when none weighs.</summary>
+		private string[] DrawByWeight(List<string[]> rows, int weightCol)
+		{
+			int total = 0;
+			foreach (string[] row in rows)
+			{
+				total += Math.Max(0, CsvTables.Int(row, weightCol));
+			}
+			if (total <= 0)
+			{
+				return null;
+			}
+			int pick = dice.Next(total);
+			foreach (string[] row in rows)
+			{
+				pick -= Math.Max(0, CsvTables.Int(row, weightCol));
+				if (pick < 0)
+				{
+					return row;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The ids of a comma-separated field; one that is no number reads as -1.</summary>
+		private static List<int> IdList(Dictionary<string, string> fields, string key)
+		{
+			string text;
+			fields.TryGetValue(key, out text);
+			var ids = new List<int>();
+			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				ids.Add(int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : -1);
+			}
+			return ids;
+		}
+
+		/// <summary>An entry of a bag list ("equips", "runes", "totems") by id, or null.</summary>
+		private static JsonObject FindIn(JsonObject data, string kind, int id)
+		{
+			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), kind))
+			{
+				if (J.Int(node, "id") == id)
+				{
+					return (JsonObject)node;
+				}
+			}
+			return null;
+		}
+
+		private JsonObject BagItem(JsonObject data, int itemId)
+		{
+			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "items"))
+			{
+				if (J.Int(node, "itemId") == itemId)
+				{
+					return (JsonObject)node;
+				}
+			}
+			return null;
+		}
+
+		private int ItemCount(JsonObject data, int itemId) => J.Int(BagItem(data, itemId), "itemNum");
+
+		/// <summary>Takes num of a bag item, removing the entry when none is left.</summary>
+		private void TakeItem(JsonObject data, int itemId, int num, Reply reply)
+		{
+			JsonObject item = BagItem(data, itemId);
+			int have = J.Int(item, "itemNum");
+			if (num <= 0 || have < num)
+			{
+				throw new Failure(ErrItemLack);
+			}
+			if (have == num)
+			{
+				J.ArrOf(J.ObjOf(data, "bag"), "items").Remove(item);
+				J.ArrOf(reply.RemovesOf(), "items").Add(J.Int(item, "id"));
+			}
+			else
+			{
+				item["itemNum"] = have - num;
+				J.ArrOf(reply.ChangesOf(), "items").Add(new JsonObject { ["id"] = J.Int(item, "id"), ["itemNum"] = have - num });
+			}
+		}
+
+		// The lists of userData.userLimit by the Shop column 17 kinds (BuyLimit.cs), and their keys in the changes.
+		private static readonly string[] LimitLists = { null, "life", "daily", "week" };
+		private static readonly string[] LimitChanges = { null, "lifeLimit", "dailyLimit", "weekLimit" };
+
+		/// <summary>A limit entry of the player (list 1 life, 2 daily, 3 week); a new one is made at 0 and kept once counted (the client takes a kept entry of some types as used); a daily one from another day starts again at 0.</summary>
+		private JsonObject Limit(JsonObject data, int kind, int typeId, int limitId)
+		{
+			JsonArray list = J.ArrOf(J.ObjOf(data, "userLimit"), LimitLists[kind]);
+			foreach (JsonNode node in list)
+			{
+				if (J.Int(node, "typeId") == typeId && J.Int(node, "limitId") == limitId)
+				{
+					if (kind == 2 && J.Int(node, "day") != Today)
+					{
+						node["limitNum"] = 0;
+						node["day"] = Today;
+					}
+					return (JsonObject)node;
+				}
+			}
+			var limit = new JsonObject
+			{
+				["id"] = NextEntityId(), ["typeId"] = typeId, ["limitId"] = limitId, ["limitNum"] = 0,
+				["userId"] = J.Int(J.Obj(data, "user"), "id"), ["day"] = Today,
+			};
+			return limit;
+		}
+
+		private void CountLimit(JsonObject data, JsonObject limit, int kind, int add, Reply reply)
+		{
+			JsonArray list = J.ArrOf(J.ObjOf(data, "userLimit"), LimitLists[kind]);
+			if (!list.Contains(limit))
+			{
+				list.Add(limit);
+			}
+			limit["limitNum"] = J.Int(limit, "limitNum") + add;
+			J.ArrOf(reply.ChangesOf(), LimitChanges[kind]).Add(limit.DeepClone());
+		}
+
+		/// <summary>Gives each "type_id_count" of a list.</summary>
+		private void GiveAll(JsonObject data, IEnumerable<string> rewards, Reply reply)
+		{
+			foreach (string reward in rewards)
+			{
+				Give(data, reward.Trim(), reply);
+			}
+		}
+
 		/// <summary>Gives one reward "type_id_count" (ItemType numbers) and records it in the reply's changes.</summary>
 		private void Give(JsonObject data, string reward, Reply reply)
 		{
@@ -542,16 +678,11 @@ namespace GameServer
 					J.ObjOf(changes, "user")["exp"] = J.Int(user, "exp");
 					break;
 				case 2: // Item
-					JsonArray items = J.ArrOf(J.ObjOf(data, "bag"), "items");
-					JsonObject item = null;
-					foreach (JsonNode node in items)
-					{
-						if (J.Int(node, "itemId") == entry) item = (JsonObject)node;
-					}
+					JsonObject item = BagItem(data, entry);
 					if (item == null)
 					{
 						item = new JsonObject { ["id"] = NextEntityId(), ["itemId"] = entry, ["itemNum"] = 0, ["expire"] = 0, ["sailPrice"] = CsvTables.Int(Tables.Row("Props", entry), 7) };
-						items.Add(item);
+						J.ArrOf(J.ObjOf(data, "bag"), "items").Add(item);
 					}
 					item["itemNum"] = J.Int(item, "itemNum") + count;
 					J.ArrOf(changes, "items").Add(item.DeepClone());
@@ -894,10 +1025,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrRewardGot);
 			}
-			foreach (string reward in (J.Str(due, "rewards") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				Give(data, reward, reply);
-			}
+			GiveAll(data, (J.Str(due, "rewards") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries), reply);
 			due["status"] = 0;
 		}
 
@@ -1029,14 +1157,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrHeroNotFound);
 			}
-			string devourIds;
-			fields.TryGetValue("devourIds", out devourIds);
-			var ids = new List<int>();
-			foreach (string s in (devourIds ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				ids.Add(int.TryParse(s.Trim(), out int id) ? id : -1);
-			}
-			List<JsonObject> materials = Materials(data, targetId, ids);
+			List<JsonObject> materials = Materials(data, targetId, IdList(fields, "devourIds"));
 
 			int level = J.Int(hero, "level", 1);
 			int cap = HeroLevelCap(data);
