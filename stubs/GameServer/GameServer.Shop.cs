@@ -20,13 +20,9 @@ namespace GameServer
 		public const string ErrBarCooling = "shop.barCooling";
 		public const string ErrHeroFull = "hero.full";
 
-		private readonly Random shopRandom = new Random();
-
-		// LimitType numbers the client reads (LimitType.cs) and the Shop column 17 kinds (BuyLimit.cs).
+		// LimitType numbers the client reads (LimitType.cs).
 		private const int LimitGoodsBuy = 2;
 		private const int LimitTaskFinish = 7;
-		private static readonly string[] LimitLists = { null, "life", "daily", "week" };
-		private static readonly string[] LimitChanges = { null, "lifeLimit", "dailyLimit", "weekLimit" };
 
 		/// <summary>The shop state the client reads at login: a bar entry (its cooldown) for each tavern row with a cooldown (HeroLottery ids 1..3) and the list of mystery sellers.</summary>
 		private void FillShop(JsonObject data)
@@ -45,37 +41,6 @@ namespace GameServer
 					bars.Add(new JsonObject { ["type"] = id, ["time"] = 0, ["sTime"] = 0 });
 				}
 			}
-		}
-
-		/// <summary>A limit entry of the account (list 1 life, 2 daily, 3 week), made at 0 when new; a daily one from another day starts again at 0.</summary>
-		private JsonObject Limit(JsonObject data, JsonObject account, int kind, int typeId, int limitId)
-		{
-			JsonArray list = J.ArrOf(J.ObjOf(data, "userLimit"), LimitLists[kind]);
-			foreach (JsonNode node in list)
-			{
-				if (J.Int(node, "typeId") == typeId && J.Int(node, "limitId") == limitId)
-				{
-					if (kind == 2 && J.Int(node, "day") != Today)
-					{
-						node["limitNum"] = 0;
-						node["day"] = Today;
-					}
-					return (JsonObject)node;
-				}
-			}
-			var limit = new JsonObject
-			{
-				["id"] = NextEntityId(), ["typeId"] = typeId, ["limitId"] = limitId, ["limitNum"] = 0,
-				["userId"] = J.Int(account, "userId"), ["day"] = Today,
-			};
-			list.Add(limit);
-			return limit;
-		}
-
-		private void CountLimit(JsonObject limit, int kind, int add, Reply reply)
-		{
-			limit["limitNum"] = J.Int(limit, "limitNum") + add;
-			J.ArrOf(reply.ChangesOf(), LimitChanges[kind]).Add(limit.DeepClone());
 		}
 
 		/// <summary>Takes diamonds: the gift diamonds (coupon) first, then the bought ones (coin); Player.Money is their sum.</summary>
@@ -117,41 +82,6 @@ namespace GameServer
 				type = 2;
 			}
 			Give(data, type + "_" + entry + "_" + count, reply);
-		}
-
-		private JsonObject BagItem(JsonObject data, int itemId)
-		{
-			foreach (JsonNode node in J.ArrOf(J.ObjOf(data, "bag"), "items"))
-			{
-				if (J.Int(node, "itemId") == itemId)
-				{
-					return (JsonObject)node;
-				}
-			}
-			return null;
-		}
-
-		private int ItemCount(JsonObject data, int itemId) => J.Int(BagItem(data, itemId), "itemNum");
-
-		/// <summary>Takes num of a bag item, removing the entry when none is left.</summary>
-		private void TakeItem(JsonObject data, int itemId, int num, Reply reply)
-		{
-			JsonObject item = BagItem(data, itemId);
-			int have = J.Int(item, "itemNum");
-			if (num <= 0 || have < num)
-			{
-				throw new Failure(ErrItemLack);
-			}
-			if (have == num)
-			{
-				J.ArrOf(J.ObjOf(data, "bag"), "items").Remove(item);
-				J.ArrOf(reply.RemovesOf(), "items").Add(J.Int(item, "id"));
-			}
-			else
-			{
-				item["itemNum"] = have - num;
-				J.ArrOf(reply.ChangesOf(), "items").Add(new JsonObject { ["id"] = J.Int(item, "id"), ["itemNum"] = have - num });
-			}
 		}
 
 		/// <summary>401 GOODS_BUY: goodsId (a Shop row), num, cprice (the unit price the client shows): Shop column 7 at the column 14 rate, in gold (column 6 = 1) or diamonds, within the column 17 limit; gives num times column 10 of column 8/9.</summary>
@@ -211,7 +141,7 @@ namespace GameServer
 						if (p.Length == 3 && CsvTables.Int(p, 0) == 2 && CsvTables.Int(p, 1) == goodsId) cap = CsvTables.Int(p, 2);
 					}
 				}
-				limit = Limit(data, account, kind, LimitGoodsBuy, goodsId);
+				limit = Limit(data, kind, LimitGoodsBuy, goodsId);
 				if (J.Int(limit, "limitNum") + num > cap)
 				{
 					throw new Failure(ErrBuyLimit);
@@ -227,7 +157,7 @@ namespace GameServer
 			}
 			if (limit != null)
 			{
-				CountLimit(limit, kind, num, reply);
+				CountLimit(data, limit, kind, num, reply);
 			}
 			GiveGoods(data, CsvTables.Int(row, 8), CsvTables.Int(row, 9), CsvTables.Int(row, 10) * num, reply);
 		}
@@ -275,30 +205,13 @@ namespace GameServer
 			reply.Data["gold"] = gold;
 		}
 
-		/// <summary>One recruit draw from the HeroDrop rows of a drop (column 1): hero column 2 at level column 3, weight column 4; a first recruit of a bar of quality 3 or more draws only heroes of that color or better.</summary>
-		private void DrawHero(JsonObject data, int dropId, int minColor, Reply reply)
+		/// <summary>One recruit draw from the HeroDrop rows of a drop (column 1): hero column 2 at level 1, drawn by the weight of column 3.</summary>
+		private void DrawHero(JsonObject data, int dropId, Reply reply)
 		{
-			var rows = new List<string[]>();
-			foreach (string[] row in Tables.Rows("HeroDrop"))
+			string[] row = DrawByWeight(Tables.Rows("HeroDrop").FindAll(r => CsvTables.Int(r, 1) == dropId), 3);
+			if (row != null)
 			{
-				if (CsvTables.Int(row, 1) == dropId && CsvTables.Int(Tables.Row("Hero", CsvTables.Int(row, 2)), 6) >= minColor) rows.Add(row);
-			}
-			if (rows.Count == 0 && minColor > 0)
-			{
-				DrawHero(data, dropId, 0, reply);
-				return;
-			}
-			int total = 0;
-			foreach (string[] row in rows) total += CsvTables.Int(row, 4);
-			int pick = shopRandom.Next(Math.Max(total, 1));
-			foreach (string[] row in rows)
-			{
-				pick -= CsvTables.Int(row, 4);
-				if (pick < 0)
-				{
-					AddHero(data, CsvTables.Int(row, 2), CsvTables.Int(row, 3, 1), reply);
-					return;
-				}
+				AddHero(data, CsvTables.Int(row, 2), 1, reply);
 			}
 		}
 
@@ -342,7 +255,7 @@ namespace GameServer
 			reply.Data["userSSeller"] = seller.DeepClone();
 		}
 
-		/// <summary>403 GOODS_BAR: dropId (HeroLottery column 6 of a bar 1..3), isPay: free once the column 11 cooldown has passed (bar 1 also column 10 times a day), else one column 5 item; gives the column 13 gift hero and one drawn hero.</summary>
+		/// <summary>403 GOODS_BAR: dropId (HeroLottery column 6 of a bar 1..3), isPay: free once the column 11 cooldown has passed (the bar of item 6 also column 10 times a day), else one column 5 item; gives the column 13 gift hero and one hero drawn from the drop (the column 7 drop at the first recruit).</summary>
 		private void Bar(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -373,15 +286,15 @@ namespace GameServer
 				{
 					throw new Failure(ErrBarCooling);
 				}
-				if (CsvTables.Int(bar, 5) == 6)
+				if (CsvTables.Int(bar[5].Split('|'), 0) == 6)
 				{
 					// The malt bar's free recruits a day (Bar.isTop reads this TASK_FINISH limit).
-					JsonObject limit = Limit(data, account, 2, LimitTaskFinish, 0);
+					JsonObject limit = Limit(data, 2, LimitTaskFinish, 0);
 					if (J.Int(limit, "limitNum") >= CsvTables.Int(bar, 10))
 					{
 						throw new Failure(ErrBuyLimit);
 					}
-					CountLimit(limit, 2, 1, reply);
+					CountLimit(data, limit, 2, 1, reply);
 				}
 				state["time"] = now;
 			}
@@ -391,7 +304,7 @@ namespace GameServer
 			}
 			state["sTime"] = now;
 			GiveBarGift(data, bar, reply);
-			DrawHero(data, dropId, first ? CsvTables.Int(bar, 4) : 0, reply);
+			DrawHero(data, first ? CsvTables.Int(bar, 7) : dropId, reply);
 			reply.Data["userSelectHero"] = state.DeepClone();
 			MaybeSeller(data, reply);
 		}
@@ -412,7 +325,7 @@ namespace GameServer
 			GiveBarGift(data, bar, reply);
 			for (int i = 0; i < count; i++)
 			{
-				DrawHero(data, CsvTables.Int(bar, 6), 0, reply);
+				DrawHero(data, CsvTables.Int(bar, 6), reply);
 			}
 			MaybeSeller(data, reply);
 		}
@@ -479,7 +392,7 @@ namespace GameServer
 					{
 						foreach (string[] drop in Tables.Rows("BoxDrop"))
 						{
-							if (CsvTables.Int(drop, 1) == CsvTables.Int(props, 18) && shopRandom.Next(100) < CsvTables.Int(drop, 5))
+							if (CsvTables.Int(drop, 1) == CsvTables.Int(props, 18) && dice.Next(100) < CsvTables.Int(drop, 5))
 							{
 								GiveGoods(data, CsvTables.Int(drop, 2), CsvTables.Int(drop, 3), CsvTables.Int(drop, 4), reply);
 							}

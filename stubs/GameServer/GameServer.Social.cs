@@ -67,13 +67,7 @@ namespace GameServer
 
 		private static List<int> Ids(Dictionary<string, string> fields, string key)
 		{
-			string text;
-			fields.TryGetValue(key, out text);
-			var ids = new List<int>();
-			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				ids.Add(int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : 0);
-			}
+			List<int> ids = IdList(fields, key);
 			if (ids.Count == 0)
 			{
 				throw new Failure(ErrParam);
@@ -378,13 +372,16 @@ namespace GameServer
 			return n;
 		}
 
-		/// <summary>VIP column 9 "send_id_count|accept_id_count": the day's gift limits of a VIP level (part 0 sends, part 1 accepts).</summary>
+		/// <summary>VIP column 9 entries "kind_0_count" joined by "|": the day's gift limits of a VIP level (kind 1 sends, kind 2 accepts), as Vip.Decode reads them.</summary>
 		private int GiftLimit(JsonObject account, int part)
 		{
 			string[] row = Tables.Row("VIP", J.Int(J.Obj(J.Obj(account, "userData"), "account"), "vip"));
-			string[] parts = row != null && row.Length > 9 ? row[9].Split('|') : new string[0];
-			string[] p = parts.Length > part ? parts[part].Split('_') : new string[0];
-			return p.Length == 3 && int.TryParse(p[2], out int n) ? n : 0;
+			foreach (string entry in (row != null && row.Length > 9 ? row[9] : "").Split('|'))
+			{
+				string[] p = entry.Split('_');
+				if (p.Length == 3 && CsvTables.Int(p, 0) == part + 1 && CsvTables.Int(p, 1) == 0) return CsvTables.Int(p, 2);
+			}
+			return 0;
 		}
 
 		/// <summary>706 FRIEND_SENDGIFT: friendIds (one), giftId: a friend's daily energy gift, pushed to it (710); the sender gets 1 energy.</summary>
@@ -484,10 +481,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrMailNoAttach);
 			}
-			foreach (string reward in attach.Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				Give(J.Obj(account, "userData"), reward, reply);
-			}
+			GiveAll(J.Obj(account, "userData"), attach.Split(',', StringSplitOptions.RemoveEmptyEntries), reply);
 			mail["status"] = 3;
 			reply.Data["res"] = MailOut(account, mail);
 		}
