@@ -11,7 +11,8 @@ public static class FirstScene
     {
         var mainCamera = new GameObject("Main Camera");
         mainCamera.tag = "MainCamera";
-        mainCamera.AddComponent<Camera>();
+        // The 3D camera sees every layer but the UI's, which its cameras see alone.
+        mainCamera.AddComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer("UIForward"));
 
         var root = new GameObject("UI Root (2D)");
         root.layer = LayerMask.NameToLayer("UI");
@@ -20,7 +21,7 @@ public static class FirstScene
         AddCamera(root, "CameraForward", "UIForward");
         var model = new GameObject("ModelCamera");
         model.transform.parent = root.transform;
-        model.AddComponent<Camera>();
+        model.AddComponent<Camera>().cullingMask = 1 << LayerMask.NameToLayer("Model");
 
         new GameObject(SdkObjectName).AddComponent<SDK>();
         new GameObject("MainGlobe").AddComponent<MainGlobe>();
@@ -31,7 +32,11 @@ public static class FirstScene
         var cam = new GameObject(name);
         cam.layer = LayerMask.NameToLayer(layer);
         cam.transform.parent = root.transform;
-        cam.AddComponent<Camera>();
+        // Orthographic over the UI's height in UI units (the root is not scaled), so one unit is a screen pixel.
+        var camera = cam.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = root.GetComponent<UIRoot>().activeHeight / 2f;
+        camera.cullingMask = 1 << cam.layer;
         cam.AddComponent<UICamera>();
         var anchor = new GameObject("Anchor");
         anchor.layer = cam.layer;

@@ -1,5 +1,5 @@
 // Stand-in for the device's screen and finger (not part of NGUI or the game): a console that shows
-// what the UI holds and delivers clicks, typing and keys as NGUI's camera would, between engine frames.
+// what the UI holds and delivers clicks, typing, drags and keys as NGUI's camera (and EasyTouch, for a drag) would, between engine frames.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -259,7 +259,7 @@ public static class GameConsole
 	/// <summary>
 	/// drag &lt;path|name&gt; &lt;dx&gt; &lt;dy&gt;: a finger presses the object, moves by (dx, dy) pixels over a few frames
 	/// (OnDrag with each step's delta) and lifts: OnPress(true), OnDrag..., OnPress(false), and no OnClick, as
-	/// NGUI's camera sends a drag.
+	/// NGUI's camera sends a drag; EasyTouch sees the same finger as a swipe.
 	/// </summary>
 	private static void Drag(string rest, TextWriter output)
 	{
@@ -288,6 +288,7 @@ public static class GameConsole
 		UICamera.hoveredObject = go;
 		UICamera.selectedObject = go;
 		Notify(go, "OnPress", true, output);
+		Finger(TouchPhase.Began, touch.pos, Vector2.zero, output);
 		const int steps = 5;
 		for (int i = 0; i < steps; i++)
 		{
@@ -295,9 +296,24 @@ public static class GameConsole
 			touch.pos += delta;
 			UICamera.lastTouchPosition = touch.pos;
 			Notify(go, "OnDrag", delta, output);
+			Finger(TouchPhase.Moved, touch.pos, delta, output);
 			Engine.Frame();
 		}
 		Notify(go, "OnPress", false, output);
+		Finger(TouchPhase.Ended, touch.pos, Vector2.zero, output);
+	}
+
+	/// <summary>The same finger as EasyTouch sees it (its swipe events).</summary>
+	private static void Finger(TouchPhase phase, Vector2 pos, Vector2 delta, TextWriter output)
+	{
+		try
+		{
+			EasyTouch.Finger(phase, pos, delta);
+		}
+		catch (Exception e)
+		{
+			output.WriteLine("EasyTouch " + phase + ": " + Describe(e));
+		}
 	}
 
 	private static void Type(string rest, TextWriter output)

@@ -1,4 +1,4 @@
-// Stand-in for EasyTouch's Gesture: what a touch event reports (swipe, pinch, positions, picked object). No touches arrive here, so only a sender of events would fill one.
+// Stand-in for EasyTouch's Gesture: what a touch event reports (swipe, pinch, positions, picked object). Only the console's drag reaches EasyTouch (EasyTouch.Finger), and it fills the swipe fields.
 using UnityEngine;
 
 public class Gesture
