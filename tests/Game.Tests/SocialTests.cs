@@ -185,6 +185,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SwipingAFriendsRowShowsItsDeleteButtonThatEndsTheFriendship()
+        {
+            using var game = new GameRun();
+            const string Row = "AllList/Grid/UIFriend_AllList_Cell(Clone)_0/";
+            var screens = Screens(game.Run(GameRun.Home + "; click BtnMenuFriend; wait 2; click UIFriend_AllList_Cell(Clone)_0; wait 1; " +
+                "click UIFriend_SysList_Cell(Clone)_0/btnRefuse; wait 2; show; drag Exist/AllMsgContainer/AllList/Grid -200 0; wait 1; show; " +
+                "click " + Row + "UserSelectionCell/Swipe/btnDel; wait 1; show; click btnOk; wait 2; show", Socialite));
+            Assert.Contains(Row + "txtName: label \"Rival\"", screens[1]);
+            Assert.DoesNotContain("btnDel", screens[1]);
+            Assert.Contains(Row + "UserSelectionCell/Swipe/btnDel/label: text \"删除\"", screens[2]);
+            Assert.DoesNotContain(Row + "UserSelectionCell/SwipeNone", screens[2]);
+            Assert.Contains("UIDialog(Clone)/txtContent: text \"确认要与好友Rival断绝好友关系吗？\"", screens[3]);
+            Assert.Contains("UIFriend(Clone)/None/btnNoneAdd", screens[4]);
+            Assert.DoesNotContain("npc-rival", OtherPlayer.Account(game.DataDir, "socialite")["userData"]["userFriends"]["friendDetail"].ToJsonString());
+            Assert.DoesNotContain("socialite", OtherPlayer.Account(game.DataDir, "npc-rival")["userData"]["userFriends"]?["friendDetail"]?.ToJsonString() ?? "");
+        }
+
+        [Fact]
         public void WorldLinesReachEveryoneAndANameOpensThatPlayersHome()
         {
             using var game = new GameRun();
