@@ -107,6 +107,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TappingTheTransformerModelShowsItAndLookOpensTheTransformerList()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click 6; wait 1; show; click BtnTLook; wait 2; show", "GAME_SDK_USER=mechanic").Split("> show");
+            Assert.Contains("TransformerSelected/Transformer/txtTransformerName: text \"机械兽\"", screens[1]);
+            Assert.Contains("TransformerSelected/Transformer/txtTransformerLv: text \"LV.2\"", screens[1]);
+            Assert.Contains("UITransformerList(Clone)/TempTranformerInfo/IconBox/txtValue: label \"LV.2\"", screens[2]);
+        }
+
+        [Fact]
         public void EmptySlotsOfTheHomeTakeBenchHeroesUpToTheLimitAndChangeTakesOneOut()
         {
             using var game = new GameRun();
