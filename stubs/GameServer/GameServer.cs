@@ -428,6 +428,7 @@ namespace GameServer
 			}
 			data["heros"] = heros;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
+			data["nextBattles"] = NextBattles(stored);
 			JsonObject extend = J.ObjOf(data, "extend");
 			int maxLoginDay = MaxLoginDay;
 			extend["maxLoginDay"] = maxLoginDay;
@@ -677,6 +678,10 @@ namespace GameServer
 				case 103: InitUser(fields, account, reply); break;
 				case 106: LoginReward(account, reply); break;
 				case 112: AddNewGuide(fields, account, reply); break;
+				case 201: BattleGetInfo(fields, account, reply); break;
+				case 202: BattleFinish(fields, account, reply); break;
+				case 203: BattleResetTimes(fields, account, reply); break;
+				case 204: BattleGetReward(fields, account, reply); break;
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;

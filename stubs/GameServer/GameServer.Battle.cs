@@ -1,0 +1,291 @@
+// The battle area of the stand-in game server: the stages of the world map (ops 201-204), from the
+// Dungeon, DungeonGroup, Monster, Drop and DropGroup tables and the stages each player has fought.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class GameServer
+	{
+		public const string ErrStageLocked = "battle.locked";
+		public const string ErrStageTimes = "battle.timesOut";
+		public const string ErrStageNotFought = "battle.notFought";
+		public const string ErrStageNoEntry = "battle.noEntry";
+		public const string ErrStarLack = "battle.starNotEnough";
+		public const string ErrStarRewardGot = "battle.rewardGot";
+		public const string ErrEnergyLack = "user.energyNotEnough";
+		public const string ErrCoinLack = "user.coinNotEnough";
+
+		/// <summary>LimitType.MAX_CAMP_STAR: a group's star reward, kept as a life limit.</summary>
+		private const int LimitCampStar = 15;
+
+		private readonly Random battleRandom = new Random();
+
+		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds. The stage's waves (Dungeon column 12: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from the stage's drop group (column 13, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
+		private void BattleGetInfo(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			int id = IntField(fields, "id");
+			string[] stage = Tables.Row("Dungeon", id);
+			if (stage == null || !StageOpen(data, id))
+			{
+				throw new Failure(ErrStageLocked);
+			}
+			if (J.Int(J.ObjOf(data, "user"), "lastEnergy") < CsvTables.Int(stage, 5))
+			{
+				throw new Failure(ErrEnergyLack);
+			}
+			JsonObject fought = FoughtStage(data, id);
+			if (fought != null && J.Int(fought, "times") >= CsvTables.Int(stage, 10))
+			{
+				throw new Failure(ErrStageTimes);
+			}
+			var info = new JsonArray();
+			var drops = new JsonArray();
+			foreach (string wave in stage[12].Split(';'))
+			{
+				var heros = new JsonArray();
+				foreach (string place in wave.Split('|'))
+				{
+					int monster = int.Parse(place, CultureInfo.InvariantCulture);
+					if (monster == 0 || Tables.Row("Monster", monster) == null)
+					{
+						heros.Add(null);
+						continue;
+					}
+					JsonArray drop = DrawDrops(CsvTables.Int(stage, 13));
+					foreach (JsonNode d in drop)
+					{
+						drops.Add(d.DeepClone());
+					}
+					heros.Add(new JsonObject { ["id"] = monster, ["drop"] = drop });
+				}
+				while (heros.Count < 5)
+				{
+					heros.Add(null);
+				}
+				info.Add(new JsonArray(new JsonObject { ["type"] = 1, ["heros"] = heros, ["mb"] = null }));
+			}
+			data["battleNow"] = new JsonObject { ["id"] = id, ["drops"] = drops };
+			reply.Data["info"] = info;
+			reply.Data["firstIn"] = fought == null;
+		}
+
+		/// <summary>Drops of one monster: each row of the group taken at its odds, [type, id, number].</summary>
+		private JsonArray DrawDrops(int group)
+		{
+			var drops = new JsonArray();
+			foreach (string[] row in Tables.Rows("Drop"))
+			{
+				if (group == 0 || CsvTables.Int(row, 1) != group || battleRandom.Next(100) >= CsvTables.Int(row, 5))
+				{
+					continue;
+				}
+				int least = CsvTables.Int(row, 6, 1);
+				int number = battleRandom.Next(least, Math.Max(least, CsvTables.Int(row, 7, 1)) + 1);
+				drops.Add(new JsonArray(CsvTables.Int(row, 3), CsvTables.Int(row, 4), number));
+			}
+			return drops;
+		}
+
+		private bool StageOpen(JsonObject data, int id)
+		{
+			if (FoughtStage(data, id) != null)
+			{
+				return true;
+			}
+			foreach (JsonNode next in NextBattles(data))
+			{
+				if ((int)next == id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times} and nextBattles.</summary>
+		private void BattleFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			int id = IntField(fields, "id");
+			string[] stage = Tables.Row("Dungeon", id);
+			JsonObject now = J.Obj(data, "battleNow");
+			if (stage == null || now == null || J.Int(now, "id") != id)
+			{
+				throw new Failure(ErrStageNoEntry);
+			}
+			data.Remove("battleNow");
+			JsonArray end = null;
+			fields.TryGetValue("report", out string report);
+			try
+			{
+				foreach (JsonNode record in JsonNode.Parse(report ?? "[]").AsArray())
+				{
+					if (record is JsonArray r && r.Count >= 4 && (int)r[0] == 1)
+					{
+						end = r;
+					}
+				}
+			}
+			catch (Exception e) when (e is System.Text.Json.JsonException || e is InvalidOperationException || e is FormatException)
+			{
+				end = null;
+			}
+			if (end == null || (int)end[1] != 1)
+			{
+				reply.Data["verifyErr"] = 1;
+				return;
+			}
+			int team = 0;
+			foreach (JsonNode hero in J.ArrOf(data, "heros"))
+			{
+				if (J.Int(hero, "position") > 0) team++;
+			}
+			int alive = (int)end[3];
+			int star = alive >= team ? 3 : alive == team - 1 ? 2 : 1;
+
+			JsonObject user = J.ObjOf(data, "user");
+			user["lastEnergy"] = Math.Max(0, J.Int(user, "lastEnergy") - CsvTables.Int(stage, 5));
+			J.ObjOf(reply.ChangesOf(), "user")["lastEnergy"] = J.Int(user, "lastEnergy");
+			JsonObject fought = FoughtStage(data, id);
+			if (fought == null)
+			{
+				fought = new JsonObject { ["id"] = id, ["star"] = 0, ["times"] = 0 };
+				J.ArrOf(data, "battles").Add(fought);
+				foreach (string first in stage[7].Split(';'))
+				{
+					string[] parts = first.Split('|');
+					if (parts.Length == 2)
+					{
+						Give(data, parts[0] + "_" + parts[1] + "_1", reply);
+					}
+				}
+			}
+			fought["star"] = Math.Max(star, J.Int(fought, "star"));
+			fought["times"] = J.Int(fought, "times") + 1;
+			GiveUserExp(data, CsvTables.Int(stage, 11), reply);
+			foreach (JsonNode drop in J.ArrOf(now, "drops"))
+			{
+				Give(data, (int)drop[0] + "_" + (int)drop[1] + "_" + (int)drop[2], reply);
+			}
+			reply.Data["battle"] = new JsonObject { ["star"] = star, ["times"] = J.Int(fought, "times") };
+			reply.Data["nextBattles"] = NextBattles(data);
+		}
+
+		/// <summary>Player exp and the level it reaches (UserLevel column 1: the exp that finishes a level).</summary>
+		private void GiveUserExp(JsonObject data, int exp, Reply reply)
+		{
+			Give(data, "1000_0_" + exp, reply);
+			JsonObject user = J.ObjOf(data, "user");
+			int level = J.Int(user, "level", 1);
+			string[] row;
+			while ((row = Tables.Row("UserLevel", level)) != null && J.Int(user, "exp") >= CsvTables.Int(row, 1, int.MaxValue) && Tables.Row("UserLevel", level + 1) != null)
+			{
+				level++;
+			}
+			if (level != J.Int(user, "level", 1))
+			{
+				user["level"] = level;
+				J.ObjOf(reply.ChangesOf(), "user")["level"] = level;
+			}
+		}
+
+		/// <summary>203 BATTLE_RESETTIMES: id. A fought stage whose daily times are used up gets them back for its diamond price (Dungeon column 18).</summary>
+		private void BattleResetTimes(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			int id = IntField(fields, "id");
+			string[] stage = Tables.Row("Dungeon", id);
+			JsonObject fought = stage == null ? null : FoughtStage(data, id);
+			if (fought == null || J.Int(fought, "times") < CsvTables.Int(stage, 10))
+			{
+				throw new Failure(ErrStageNotFought);
+			}
+			int price = CsvTables.Int(stage, 18);
+			JsonObject money = J.ObjOf(data, "account");
+			int coupon = J.Int(money, "coupon"), coin = J.Int(money, "coin");
+			if (coupon + coin < price)
+			{
+				throw new Failure(ErrCoinLack);
+			}
+			int fromCoupon = Math.Min(coupon, price);
+			money["coupon"] = coupon - fromCoupon;
+			money["coin"] = coin - (price - fromCoupon);
+			J.ObjOf(reply.ChangesOf(), "account")["coupon"] = J.Int(money, "coupon");
+			J.ObjOf(reply.ChangesOf(), "account")["coin"] = J.Int(money, "coin");
+			fought["times"] = 0;
+			reply.Data["battle"] = new JsonObject { ["star"] = J.Int(fought, "star"), ["times"] = 0 };
+			reply.Data["nextBattles"] = NextBattles(data);
+		}
+
+		/// <summary>204 BATTLE_GETREWARD: id (stage group), star. Once a group's stages hold the stars its reward asks (DungeonGroup column 7, "stars|energy"), the energy is given and the claim kept as a MAX_CAMP_STAR life limit.</summary>
+		private void BattleGetReward(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			int group = IntField(fields, "id");
+			string[] row = Tables.Row("DungeonGroup", group);
+			if (row == null)
+			{
+				throw new Failure(ErrStarLack);
+			}
+			string[] reward = row[7].Split('|');
+			int need = int.Parse(reward[0], CultureInfo.InvariantCulture);
+			int energy = reward.Length > 1 ? int.Parse(reward[1], CultureInfo.InvariantCulture) : need;
+			int stars = 0;
+			foreach (string[] stage in Tables.Rows("Dungeon"))
+			{
+				if (CsvTables.Int(stage, 3) == group && FoughtStage(data, CsvTables.Int(stage, 0)) is JsonObject fought)
+				{
+					stars += J.Int(fought, "star");
+				}
+			}
+			if (need <= 0 || stars < need)
+			{
+				throw new Failure(ErrStarLack);
+			}
+			JsonArray life = J.ArrOf(J.ObjOf(data, "userLimit"), "life");
+			foreach (JsonNode limit in life)
+			{
+				if (J.Int(limit, "typeId") == LimitCampStar && J.Int(limit, "limitId") == group)
+				{
+					throw new Failure(ErrStarRewardGot);
+				}
+			}
+			var claim = new JsonObject { ["id"] = NextEntityId(), ["limitId"] = group, ["typeId"] = LimitCampStar, ["limitNum"] = 1, ["userId"] = J.Int(account, "userId") };
+			life.Add(claim);
+			J.ArrOf(reply.ChangesOf(), "lifeLimit").Add(claim.DeepClone());
+			Give(data, "7_0_" + energy, reply);
+		}
+		/// <summary>The fought stages kept for a player: {id, star, times}.</summary>
+		private static JsonObject FoughtStage(JsonObject data, int id)
+		{
+			foreach (JsonNode node in J.ArrOf(data, "battles"))
+			{
+				if (J.Int(node, "id") == id)
+				{
+					return (JsonObject)node;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The stages open to fight and not yet fought: those whose earlier stage (Dungeon column 4) is fought or none.</summary>
+		private JsonArray NextBattles(JsonObject data)
+		{
+			var next = new JsonArray();
+			foreach (string[] row in Tables.Rows("Dungeon"))
+			{
+				int id = CsvTables.Int(row, 0);
+				int before = CsvTables.Int(row, 4);
+				if (FoughtStage(data, id) == null && (before == 0 || FoughtStage(data, before) != null))
+				{
+					next.Add(id);
+				}
+			}
+			return next;
+		}
+	}
+}
