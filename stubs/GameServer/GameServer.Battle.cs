@@ -90,6 +90,17 @@ namespace GameServer
 			return drops;
 		}
 
+		/// <summary>The battle randoms (0-9999) the client's hit, critical and block rolls take in turn.</summary>
+		private JsonArray BattleRandoms()
+		{
+			var randoms = new JsonArray();
+			for (int i = 0; i < 100; i++)
+			{
+				randoms.Add(battleRandom.Next(10000));
+			}
+			return randoms;
+		}
+
 		private bool StageOpen(JsonObject data, int id)
 		{
 			if (FoughtStage(data, id) != null)

@@ -429,6 +429,7 @@ namespace GameServer
 			data["heros"] = heros;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
 			data["nextBattles"] = NextBattles(stored);
+			data["randoms"] = BattleRandoms();
 			JsonObject extend = J.ObjOf(data, "extend");
 			int maxLoginDay = MaxLoginDay;
 			extend["maxLoginDay"] = maxLoginDay;
