@@ -1,0 +1,74 @@
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The world map, a stage's choice and its battle to the win or loss screen, the stage-star energy and a stage's reset, from the start command.</summary>
+    public class BattleTests
+    {
+        const string Fighter = "GAME_SDK_USER=fighter";
+        const string Starred = "GAME_SDK_USER=fighter2";
+        const string Map = "; click btnBattle; wait 3";
+
+        [Fact]
+        public void WorldMapShowsOpenStagesGatesFeaturesAndGoesHome()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; show; click UIbtn/jingjichang; wait 1; show; click btnOk; wait 1; " +
+                "click btnHome; wait 3; show", Fighter).Split("> show");
+            Assert.Contains("UIbtn/fuben0/icon: sprite \"baobao\"", screens[1]);
+            Assert.Contains("UIbtn/fuben1/icon: sprite \"suo\"", screens[1]);
+            Assert.Contains("角色等级达到'32'级后开放", screens[2]);
+            Assert.Contains("UIHomeworldMenu(Clone)", screens[3]);
+            Assert.DoesNotContain("UIDungeon(Clone)", screens[3]);
+        }
+
+        [Fact]
+        public void StageWonInABattleKeepsItsStarsAndOpensTheNext()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; show heroList; click go; wait 4; show; " +
+                "click TimeScaleButton; wait 35; show; click btnCancel; wait 4; show heroList", Fighter).Split("> show");
+            Assert.Contains("Cell(Clone)_1/txtName: text \"幽暗小径\"", screens[1]);
+            Assert.Contains("UIBattle(Clone)/upRegion/TopRight/btnOperate/label: text \"必杀\"", screens[2]);
+            Assert.Contains("playerSubBlood/0/TempIconBox/iconSprite: sprite \"1_315\"", screens[2]);
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[3]);
+            Assert.Contains("Cell(Clone)_2/txtName: text \"狼王巢穴\"", screens[4]);
+            string state = File.ReadAllText(Path.Combine(game.DataDir, "server-state.json"));
+            Assert.Matches("\"id\": 102,\\s*\"star\": [123],\\s*\"times\": 1", state);
+        }
+
+        [Fact]
+        public void EscapedBattleShowsTheLossAndItsSuggestionsOpenTheirScreens()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click btnEscape; wait 4; show; " +
+                "click btn1; wait 4; show", Fighter).Split("> show");
+            Assert.Contains("UIBattleLose(Clone)", screens[1]);
+            Assert.Contains("UITeam(Clone)", screens[2]);
+        }
+
+        [Fact]
+        public void StageWithItsTimesUsedUpIsResetForDiamonds()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click UIDungeonSelect_HeroList_Cell(Clone)_0; wait 1; " +
+                "click go; wait 1; show; click btnOk; wait 2; show", Fighter).Split("> show");
+            Assert.Contains("重置", screens[1]);
+            Assert.Contains("副本重置完毕", screens[2]);
+            string state = File.ReadAllText(Path.Combine(game.DataDir, "server-state.json"));
+            Assert.Matches("\"id\": 101,\\s*\"star\": 3,\\s*\"times\": 0", state);
+        }
+
+        [Fact]
+        public void FullStarsOfAGroupGiveTheirEnergyOnce()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click UIDungeonSelect_HeroList_Cell(Clone)_3/go; wait 2; show; " +
+                "click btnOk; wait 1; show heroList", Starred).Split("> show");
+            Assert.Contains("体力领取完毕", screens[1]);
+            Assert.Contains("奖品已经领取过", screens[2]);
+            Assert.Contains("\"lastEnergy\": 59", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+        }
+    }
+}
