@@ -8,6 +8,7 @@ namespace Game.Tests
     {
         const string Fighter = "GAME_SDK_USER=fighter";
         const string Starred = "GAME_SDK_USER=fighter2";
+        const string BeforeTheBoss = "GAME_SDK_USER=fighter3";
         const string Map = "; click btnBattle; wait 3";
 
         [Fact]
@@ -69,6 +70,17 @@ namespace Game.Tests
             Assert.Contains("体力领取完毕", screens[1]);
             Assert.Contains("奖品已经领取过", screens[2]);
             Assert.Contains("\"lastEnergy\": 59", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+        }
+
+        [Fact]
+        public void StageWithAFilmPlaysItWaitsForATapAndEndsInItsRewardGame()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 8; show FilmSpeak; click FilmMask; " +
+                "click TimeScaleButton; wait 35; show; wait 10; show", BeforeTheBoss).Split("> show");
+            Assert.Contains("FilmSpeak/txtSpeak: text \"出发吧，伙伴们！\"", screens[1]);
+            Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[2]);
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[3]);
         }
     }
 }
