@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
+using GameServer;
 using Xunit;
 
 namespace Game.Tests
@@ -81,6 +84,28 @@ namespace Game.Tests
             Assert.Contains("FilmSpeak/txtSpeak: text \"出发吧，伙伴们！\"", screens[1]);
             Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[2]);
             Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[3]);
+        }
+
+        [Fact]
+        public void ServerOpensStagesInTurnAndStarsTheWinByTheHeroesLeft()
+        {
+            var server = new GameServer.GameServer(new StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }, () => 0, () => 0);
+            string token = (string)server.Process(new Dictionary<string, string> { ["op"] = "101", ["person"] = "fighter" })["data"]["token"];
+            JsonObject Send(int op, int id, string report = null)
+            {
+                var fields = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token, ["id"] = id.ToString(), ["friendIds"] = "" };
+                if (report != null) fields["report"] = report;
+                return server.Process(fields);
+            }
+            Assert.Equal("battle.locked", (string)Send(201, 103)["error"]);
+            Assert.Equal("battle.timesOut", (string)Send(201, 101)["error"]);
+            Assert.Equal("battle.noEntry", (string)Send(202, 102, "[]")["error"]);
+            Assert.Equal(2, Send(201, 102)["data"]["info"].AsArray().Count);
+            JsonNode won = Send(202, 102, "[[2,1001,1,0],[1,1,0,1,5]]")["data"];
+            Assert.Equal(2, (int)won["battle"]["star"]);
+            Assert.Equal("[103]", won["nextBattles"].ToJsonString());
+            Send(201, 102);
+            Assert.NotNull(Send(202, 102, "[[1,2,0,0,5]]")["data"]["verifyErr"]);
         }
     }
 }
