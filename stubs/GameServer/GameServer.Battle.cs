@@ -184,6 +184,26 @@ namespace GameServer
 			}
 			reply.Data["battle"] = new JsonObject { ["star"] = star, ["times"] = J.Int(fought, "times") };
 			reply.Data["nextBattles"] = NextBattles(data);
+			JsonObject ally = battleRandom.Next(100) < settings.AllyOdds ? MeetAlly(account) : null;
+			if (ally != null)
+			{
+				JsonObject allyUser = J.ObjOf(J.Obj(ally, "userData"), "user");
+				reply.Data["friends"] = new JsonArray(new JsonObject { ["name"] = J.Str(ally, "name"), ["icon"] = J.Int(allyUser, "icon"), ["level"] = J.Int(allyUser, "level", 1) });
+			}
+		}
+
+		/// <summary>An ally met in battle: another created player, not yet a friend, drawn at random.</summary>
+		private JsonObject MeetAlly(JsonObject account)
+		{
+			var others = new List<JsonObject>();
+			foreach (JsonObject other in Accounts())
+			{
+				if (other != account && other["created"]?.GetValue<bool>() == true && J.Str(other, "name") != null && !AreFriends(account, other))
+				{
+					others.Add(other);
+				}
+			}
+			return others.Count == 0 ? null : others[battleRandom.Next(others.Count)];
 		}
 
 		/// <summary>Player exp and the level it reaches (UserLevel column 1: the exp that finishes a level).</summary>

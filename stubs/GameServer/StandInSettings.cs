@@ -46,10 +46,12 @@ namespace GameServer
 		public string SdkUser = "player1";
 		/// <summary>Delay of each SDK reply, in milliseconds.</summary>
 		public int SdkDelayMs = 100;
+		/// <summary>Chance in 100 that a won stage meets an ally (another player, not yet a friend) to befriend.</summary>
+		public int AllyOdds = 10;
 
 		/// <summary>
 		/// Settings from environment variables: GAME_ASSETS_DIR, GAME_SERVER_DATA (data folder),
-		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1.
+		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1, GAME_BATTLE_ALLY (AllyOdds).
 		/// </summary>
 		public static StandInSettings FromEnvironment()
 		{
@@ -62,6 +64,7 @@ namespace GameServer
 			string user = Environment.GetEnvironmentVariable("GAME_SDK_USER");
 			if (!string.IsNullOrEmpty(user)) s.SdkUser = user;
 			s.StartUpdateServer = Environment.GetEnvironmentVariable("GAME_NO_UPDATE_SERVER") != "1";
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_BATTLE_ALLY"), out int ally)) s.AllyOdds = ally;
 			return s;
 		}
 

@@ -87,6 +87,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AllyMetInAWonStageIsAskedToBeAFriend()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 35; " +
+                "show UIFriendRecommend(Clone); click btnOk; wait 3; show", Fighter + " GAME_BATTLE_ALLY=100").Split("> show");
+            Assert.Contains("UIFriendRecommend(Clone)/txtName: label", screens[1]);
+            Assert.Contains("已发送好友申请！", screens[2]);
+            Assert.Matches("\"person\": \"fighter\",\\s*\"status\": 1", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+        }
+
+        [Fact]
         public void ServerOpensStagesInTurnAndStarsTheWinByTheHeroesLeft()
         {
             var server = new GameServer.GameServer(new StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }, () => 0, () => 0);

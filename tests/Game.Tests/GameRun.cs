@@ -35,8 +35,11 @@ namespace Game.Tests
             info.Environment["GAME_ASSETS_DIR"] = Path.Combine(RepoRoot, "Assets");
             if (extraEnv != null)
             {
-                var kv = extraEnv.Split('=', 2);
-                info.Environment[kv[0]] = kv[1];
+                foreach (var pair in extraEnv.Split(' '))
+                {
+                    var kv = pair.Split('=', 2);
+                    info.Environment[kv[0]] = kv[1];
+                }
             }
             using var p = Process.Start(info);
             var err = p.StandardError.ReadToEndAsync();
