@@ -434,6 +434,7 @@ namespace GameServer
 			extend["loginDay"] = Math.Min(J.Int(account, "loginDays", 1), maxLoginDay);
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
+			data["userBoss"] = UserBossOut(J.Int(account, "userId"));
 			if (J.Obj(data, "userFriends") is JsonObject friends)
 			{
 				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))
@@ -681,6 +682,12 @@ namespace GameServer
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 305: SetPosition(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 718: BossResponse(account, reply); break;
+				case 1101: GetUserBoss(account, reply); break;
+				case 1102: AskBossHelp(fields, account, reply); break;
+				case 1106: FightFriendBoss(fields, account, reply); break;
+				case 1107: FriendBossPrize(fields, account, reply); break;
+				case 1108: GetBoss(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

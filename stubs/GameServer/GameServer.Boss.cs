@@ -1,0 +1,361 @@
+// Stand-in game server, friend bosses and the world boss: ops 718, 1101-1113 and the pushes
+// 1103-1105. Each account keeps the friend bosses it met in its "friendBosses" (HP, helpers asked,
+// attacks); each player sees the bosses it created, was asked to help with or hit.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class GameServer
+	{
+		public const string ErrBossNotFound = "boss.notFound";
+		public const string ErrBossNotAttackable = "boss.notAttackable";
+		public const string ErrBossPrize = "boss.prizeErr";
+		public const string ErrBossEnergy = "boss.energyNotEnough";
+		public const string ErrNotFriend = "friend.notFriend";
+		public const string ErrBossCoolDown = "boss.coolDown";
+
+		/// <summary>Every account's bosses; a boss of the starting state gets its id, creator, HP and lifetime (FriendBoss columns 7 and 4) when first seen.</summary>
+		private List<JsonObject> FriendBosses
+		{
+			get
+			{
+				var list = new List<JsonObject>();
+				foreach (JsonObject a in Accounts())
+				{
+					foreach (JsonNode node in a["friendBosses"] as JsonArray ?? new JsonArray())
+					{
+						var boss = (JsonObject)node;
+						if (boss["bossId"] == null)
+						{
+							string[] row = Tables.Row("FriendBoss", J.Int(boss, "dId"));
+							boss["bossId"] = NextEntityId();
+							boss["createId"] = J.Int(a, "userId");
+							boss["created"] = J.Now();
+							boss["expire"] = J.Now() + CsvTables.Int(row, 4);
+							if (boss["HP"] == null) boss["HP"] = CsvTables.Int(row, 7);
+							if (boss["update"] == null) boss["update"] = 0;
+							var helpers = new JsonArray();
+							foreach (JsonNode person in J.ArrOf(boss, "helpers"))
+							{
+								helpers.Add(J.Int(AccountByPerson(person.GetValue<string>()), "userId"));
+							}
+							boss["helpers"] = helpers;
+						}
+						list.Add(boss);
+					}
+				}
+				return list;
+			}
+		}
+
+		private JsonObject FindFriendBoss(int bossId)
+		{
+			return FriendBosses.Find(b => J.Int(b, "bossId") == bossId);
+		}
+
+		private static bool HasId(JsonNode list, int id)
+		{
+			foreach (JsonNode node in list as JsonArray ?? new JsonArray())
+			{
+				if ((node is JsonObject o ? J.Int(o, "userId") : node.GetValue<int>()) == id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static bool SeesBoss(JsonObject boss, int userId) =>
+			J.Int(boss, "createId") == userId || HasId(boss["helpers"], userId) || HasId(boss["attackers"], userId);
+
+		/// <summary>Status as FriendBoss.StatusType: 1 attackable, 2 dead, 3 prize taken by this player, 4 fled.</summary>
+		private static int BossStatus(JsonObject boss, int userId)
+		{
+			if (J.Int(boss, "HP") <= 0)
+			{
+				return HasId(boss["prized"], userId) ? 3 : 2;
+			}
+			return J.Int(boss, "expire") <= J.Now() ? 4 : 1;
+		}
+
+		private JsonObject AccountById(int userId) => FindAccount(a => J.Int(a, "userId") == userId);
+
+		private JsonObject UserOf(int userId) => J.Obj(J.Obj(AccountById(userId), "userData"), "user");
+
+		/// <summary>The boss's attack list as 1108 and the login's detail send it: [0] the boss's HP and birth, then each hit.</summary>
+		private JsonArray BossDetail(JsonObject boss)
+		{
+			var list = new JsonArray { new JsonObject { ["bossId"] = J.Int(boss, "bossId"), ["HP"] = J.Int(boss, "HP"), ["time"] = J.Int(boss, "created") } };
+			foreach (JsonNode hit in J.ArrOf(boss, "attackers"))
+			{
+				JsonObject user = UserOf(J.Int(hit, "userId"));
+				list.Add(new JsonObject
+				{
+					["HP"] = J.Int(hit, "HP"),
+					["userId"] = J.Int(hit, "userId"),
+					["time"] = J.Int(hit, "time"),
+					["icon"] = J.Int(user, "icon"),
+					["name"] = J.Str(user, "name") ?? "",
+				});
+			}
+			return list;
+		}
+
+		private JsonObject BossOut(JsonObject boss, int userId)
+		{
+			int num = 0;
+			foreach (JsonNode hit in J.ArrOf(boss, "attackers"))
+			{
+				if (J.Int(hit, "userId") == userId) num++;
+			}
+			return new JsonObject
+			{
+				["status"] = BossStatus(boss, userId),
+				["bossId"] = J.Int(boss, "bossId"),
+				["dId"] = J.Int(boss, "dId"),
+				["createId"] = J.Int(boss, "createId"),
+				["expire"] = J.Int(boss, "expire"),
+				["num"] = num,
+				["update"] = J.Int(boss, "update"),
+				["HP"] = J.Int(boss, "HP"),
+				["detail"] = BossDetail(boss),
+			};
+		}
+
+		/// <summary>The login's and 1101's userBoss: {userBoss, help, creates}.</summary>
+		private JsonObject UserBossOut(int userId)
+		{
+			var bosses = new JsonArray();
+			var creates = new JsonArray();
+			var creators = new HashSet<int>();
+			JsonObject help = null;
+			foreach (JsonObject boss in FriendBosses)
+			{
+				if (!SeesBoss(boss, userId))
+				{
+					continue;
+				}
+				bosses.Add(BossOut(boss, userId));
+				int creator = J.Int(boss, "createId");
+				if (creator == userId && BossStatus(boss, userId) == 1)
+				{
+					var helpers = new JsonArray();
+					foreach (JsonNode id in J.ArrOf(boss, "helpers"))
+					{
+						helpers.Add(new JsonObject { ["userId"] = id.GetValue<int>() });
+					}
+					help = new JsonObject { ["bossId"] = J.Int(boss, "bossId"), ["helpFriendIds"] = helpers };
+				}
+				if (creators.Add(creator) && UserOf(creator) is JsonObject user)
+				{
+					creates.Add(new JsonObject { ["id"] = creator, ["icon"] = J.Int(user, "icon"), ["level"] = J.Int(user, "level", 1), ["name"] = J.Str(user, "name") ?? "" });
+				}
+			}
+			return new JsonObject { ["userBoss"] = bosses, ["help"] = help, ["creates"] = creates };
+		}
+
+		/// <summary>What a boss push carries: the boss and its creator's name, level and icon (UIPushAlert).</summary>
+		private JsonObject BossPush(JsonObject boss)
+		{
+			JsonObject user = UserOf(J.Int(boss, "createId"));
+			return new JsonObject
+			{
+				["bossId"] = J.Int(boss, "bossId"),
+				["dId"] = J.Int(boss, "dId"),
+				["createId"] = J.Int(boss, "createId"),
+				["update"] = J.Int(boss, "update"),
+				["icon"] = J.Int(user, "icon"),
+				["level"] = J.Int(user, "level", 1),
+				["name"] = J.Str(user, "name") ?? "",
+				["serverTime"] = J.Now(),
+			};
+		}
+
+		/// <summary>Pushes to everyone concerned with a boss (creator, helpers, attackers) but the one who caused it.</summary>
+		private void PushBoss(JsonObject boss, int op, int except)
+		{
+			var sent = new HashSet<int> { except };
+			var ids = new List<int> { J.Int(boss, "createId") };
+			foreach (JsonNode id in J.ArrOf(boss, "helpers")) ids.Add(id.GetValue<int>());
+			foreach (JsonNode hit in J.ArrOf(boss, "attackers")) ids.Add(J.Int(hit, "userId"));
+			foreach (int id in ids)
+			{
+				if (sent.Add(id))
+				{
+					StandInServers.Push?.PushToUser(id, op, BossPush(boss));
+				}
+			}
+		}
+
+		private List<int> FriendIds(JsonObject data)
+		{
+			var ids = new List<int>();
+			foreach (JsonNode entry in J.ArrOf(J.ObjOf(data, "userFriends"), "friendDetail"))
+			{
+				JsonObject other = AccountByPerson(J.Str(entry, "person"));
+				if (other != null && J.Int(entry, "status", 2) == 2) ids.Add(J.Int(other, "userId"));
+			}
+			return ids;
+		}
+
+		/// <summary>1101 BOSS_GETUSERBOSS: the player's and friends' bosses.</summary>
+		private void GetUserBoss(JsonObject account, Reply reply)
+		{
+			JsonObject boss = UserBossOut(J.Int(account, "userId"));
+			foreach (var pair in boss)
+			{
+				reply.Data[pair.Key] = pair.Value?.DeepClone();
+			}
+		}
+
+		/// <summary>1102 BOSS_HELP: bossId, friendIds "a,b": asks friends to help with an attackable boss of the player's; each friend asked gets push 1103.</summary>
+		private void AskBossHelp(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			int userId = J.Int(account, "userId");
+			JsonObject boss = FindFriendBoss(IntField(fields, "bossId"));
+			if (boss == null || J.Int(boss, "createId") != userId)
+			{
+				throw new Failure(ErrBossNotFound);
+			}
+			if (BossStatus(boss, userId) != 1)
+			{
+				throw new Failure(ErrBossNotAttackable);
+			}
+			List<int> friends = FriendIds(J.Obj(account, "userData"));
+			var asked = new List<int>();
+			string text;
+			fields.TryGetValue("friendIds", out text);
+			foreach (string s in (text ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (!int.TryParse(s.Trim(), out int id) || !friends.Contains(id))
+				{
+					throw new Failure(ErrNotFriend);
+				}
+				if (!asked.Contains(id)) asked.Add(id);
+			}
+			var ids = new JsonArray();
+			foreach (int id in asked)
+			{
+				if (!HasId(boss["helpers"], id))
+				{
+					J.ArrOf(boss, "helpers").Add(id);
+				}
+				ids.Add(id);
+				StandInServers.Push?.PushToUser(id, 1103, BossPush(boss));
+			}
+			reply.Data["friendIds"] = ids;
+		}
+
+		/// <summary>718 FRIEND_GETBOSSRESPONSE: for each friend, how often the player asked it for help and how often it hit the player's bosses.</summary>
+		private void BossResponse(JsonObject account, Reply reply)
+		{
+			int userId = J.Int(account, "userId");
+			var res = new JsonArray();
+			foreach (int friend in FriendIds(J.Obj(account, "userData")))
+			{
+				int help = 0, response = 0;
+				foreach (JsonObject node in FriendBosses)
+				{
+					if (J.Int(node, "createId") != userId) continue;
+					if (HasId(node["helpers"], friend)) help++;
+					if (HasId(node["attackers"], friend)) response++;
+				}
+				res.Add(new JsonObject { ["friendId"] = friend, ["help"] = help, ["response"] = response });
+			}
+			reply.Data["res"] = res;
+		}
+
+		/// <summary>1108 BOSS_GETBOSS: bossId: the boss's HP and its attacks.</summary>
+		private void GetBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject boss = FindFriendBoss(IntField(fields, "bossId"));
+			if (boss == null || !SeesBoss(boss, J.Int(account, "userId")))
+			{
+				throw new Failure(ErrBossNotFound);
+			}
+			reply.Data["boss"] = BossDetail(boss);
+		}
+
+		/// <summary>
+		/// 1106 BOSS_FIGHT: bossId, HP (the damage done), isPay, report. A hit costs one boss energy
+		/// (FriendBoss column 5; isPay doubles it); the damage the client counted is taken off the
+		/// current stage. A first stage drained wakes the boss to its second stage (column 10,
+		/// push 1104); a second stage drained kills it (push 1105).
+		/// </summary>
+		private void FightFriendBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			int userId = J.Int(account, "userId");
+			JsonObject data = J.Obj(account, "userData");
+			JsonObject boss = FindFriendBoss(IntField(fields, "bossId"));
+			if (boss == null || !SeesBoss(boss, userId))
+			{
+				throw new Failure(ErrBossNotFound);
+			}
+			if (BossStatus(boss, userId) != 1)
+			{
+				throw new Failure(ErrBossNotAttackable);
+			}
+			string[] row = Tables.Row("FriendBoss", J.Int(boss, "dId"));
+			int cost = Math.Max(1, CsvTables.Int(row, 5, 1)) * (IntField(fields, "isPay") > 0 ? 2 : 1);
+			JsonObject user = J.ObjOf(data, "user");
+			int energy = J.Int(user, "lastBEnergy");
+			if (energy < cost)
+			{
+				throw new Failure(ErrBossEnergy);
+			}
+			user["lastBEnergy"] = energy - cost;
+			user["lastBModify"] = J.Now();
+			J.ObjOf(reply.ChangesOf(), "user")["lastBEnergy"] = energy - cost;
+			J.ObjOf(reply.ChangesOf(), "user")["lastBModify"] = J.Now();
+
+			int damage = Math.Max(0, IntField(fields, "HP"));
+			int now = J.Now();
+			int hp = J.Int(boss, "HP") - damage;
+			int update = 0;
+			J.ArrOf(boss, "attackers").Add(new JsonObject { ["userId"] = userId, ["HP"] = damage, ["time"] = now });
+			if (hp <= 0 && J.Int(boss, "update") == 0 && CsvTables.Int(row, 10) > 0)
+			{
+				boss["update"] = 1;
+				boss["expire"] = now + CsvTables.Int(row, 4);
+				hp = CsvTables.Int(row, 10);
+				update = 1;
+				boss["HP"] = hp;
+				PushBoss(boss, 1104, userId);
+			}
+			else
+			{
+				boss["HP"] = Math.Max(0, hp);
+				if (hp <= 0)
+				{
+					PushBoss(boss, 1105, userId);
+				}
+			}
+			reply.Data["header"] = new JsonObject { ["bossId"] = J.Int(boss, "bossId"), ["HP"] = J.Int(boss, "HP") };
+			reply.Data["addEntity"] = new JsonObject { ["HP"] = damage, ["userId"] = userId, ["time"] = now, ["iconId"] = J.Int(user, "icon") };
+			reply.Data["update"] = update;
+		}
+
+		/// <summary>1107 BOSS_GETPRIZE: bossId: the prize of a dead boss, once, for its creator or a player who hit it (FriendBossRewards columns 4-6 by the boss's row).</summary>
+		private void FriendBossPrize(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			int userId = J.Int(account, "userId");
+			JsonObject boss = FindFriendBoss(IntField(fields, "bossId"));
+			if (boss == null || BossStatus(boss, userId) != 2 || (J.Int(boss, "createId") != userId && !HasId(boss["attackers"], userId)))
+			{
+				throw new Failure(ErrBossPrize);
+			}
+			J.ArrOf(boss, "prized").Add(userId);
+			JsonObject data = J.Obj(account, "userData");
+			foreach (string[] row in Tables.Rows("FriendBossRewards"))
+			{
+				if (CsvTables.Int(row, 3) == J.Int(boss, "dId"))
+				{
+					Give(data, "5_0_" + CsvTables.Int(row, 4), reply);
+					break;
+				}
+			}
+		}
+	}
+}

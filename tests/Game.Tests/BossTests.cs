@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Friend bosses, the world boss and the sky tower, from the start command.</summary>
+    public class BossTests
+    {
+        const string Champion = "GAME_SDK_USER=champion";
+
+        /// <summary>Another player of the same server, acting through the game server's ops while the game runs.</summary>
+        sealed class OtherPlayer
+        {
+            readonly HttpClient http = new HttpClient();
+            readonly string url;
+            string token;
+
+            public OtherPlayer(GameRun game, string person)
+            {
+                // The game's login reward (op 106) is taken on the way home: from then on the
+                // server keeps its port and the player's state in the data folder.
+                string file = Path.Combine(game.DataDir, "server-state.json");
+                for (int i = 0; i < 600 && !File.ReadAllText(Exists(file)).Contains("\"status\": 0"); i++)
+                    Thread.Sleep(200);
+                url = "http://127.0.0.1:" + JsonNode.Parse(File.ReadAllText(file))["gamePort"] + "/";
+                token = (string)Post(101, "person", person, "sso", person)["data"]["token"];
+            }
+
+            static string Exists(string file)
+            {
+                while (!File.Exists(file)) Thread.Sleep(200);
+                return file;
+            }
+
+            public JsonNode Post(int op, params object[] fields)
+            {
+                var form = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token ?? "" };
+                for (int i = 0; i < fields.Length; i += 2) form[(string)fields[i]] = fields[i + 1].ToString();
+                var reply = http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
+                return JsonNode.Parse(reply.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void FriendBossPushesShowOnTheHome()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; show UIPushAlert(Clone); wait 5; show UIPushAlert(Clone); wait 5; show UIPushAlert(Clone)", Champion));
+            var ally = new OtherPlayer(game, "champion-ally");
+            var bosses = ally.Post(1101)["data"];
+            int own = (int)bosses["help"]["bossId"], champions = 0, champion = 0;
+            foreach (var boss in bosses["userBoss"].AsArray())
+                if ((int)boss["bossId"] != own) (champions, champion) = ((int)boss["bossId"], (int)boss["createId"]);
+            Thread.Sleep(7000);
+            // The ally asks the champion for help (1103), then drains the first stage of the
+            // champion's boss, which wakes it (1104), then kills it (1105).
+            Assert.Equal(champion, (int)ally.Post(1102, "bossId", own, "friendIds", champion)["data"]["friendIds"][0]);
+            Assert.Equal(1, (int)ally.Post(1106, "bossId", champions, "HP", 3000, "isPay", 0)["data"]["update"]);
+            Assert.Equal(0, (int)ally.Post(1106, "bossId", champions, "HP", 6000, "isPay", 0)["data"]["header"]["HP"]);
+            var screens = run.Result.Split("> show");
+            Assert.Contains("txtContent: text \"Ally:\\nhelp\"", screens[1]);
+            Assert.Contains("txtContent: text \"Champion 的 魔王 魔王发怒了", screens[2]);
+            Assert.Contains("txtContent: text \"Champion 的 魔王 魔王被杀死了", screens[3]);
+        }
+    }
+}
