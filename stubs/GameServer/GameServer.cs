@@ -689,6 +689,11 @@ namespace GameServer
 				case 305: SetPosition(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
 				case 718: BossResponse(account, reply); break;
+				case 1001: ArenaGetInfo(account, reply); break;
+				case 1004: ArenaRefresh(fields, account, reply); break;
+				case 1005: ArenaGetAward(account, reply); break;
+				case 1007: ArenaBuy(account, reply); break;
+				case 1009: ArenaGetReward(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;
 				case 1106: FightFriendBoss(fields, account, reply); break;

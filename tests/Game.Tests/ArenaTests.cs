@@ -1,0 +1,63 @@
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The arena: opponents, attempts, rank reward, lottery and fights, from the start command.</summary>
+    public class ArenaTests
+    {
+        const string Champion = "GAME_SDK_USER=champion";
+        const string Arena = GameRun.Home + "; click btnBattle; wait 4; click jingjichang; wait 3";
+
+        static JsonNode Account(GameRun game, string person)
+        {
+            foreach (var a in JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray())
+                if ((string)a["person"] == person) return a;
+            return null;
+        }
+
+        [Fact]
+        public void ArenaShowsGradeRankAttemptsAndOpponentsAndPaysTheRankReward()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; show UIArena(Clone); click btnRank; wait 2; show; click btnOk; wait 1; show UIArena(Clone)/btnRank", Champion).Split("> show");
+            Assert.Contains("player/playerAreanLevel: label \"学徒\"", screens[1]);
+            Assert.Contains("player/playerAreanScores: label \"90\"", screens[1]);
+            Assert.Contains("vs/Right/rightAreanLevel: label \"学士\"", screens[1]);
+            Assert.Contains("challenge/challengeCount: text \"5\"", screens[1]);
+            Assert.Contains("btnSearch/label: text \"我的竞技排行:1\"", screens[1]);
+            Assert.Contains("ui/4/name: text", screens[1]);
+            Assert.Contains("btnRank/times: text \"(点击领奖)\"", screens[1]);
+            Assert.Contains("txtContent: text \"奖品领取成功\"", screens[2]);
+            Assert.Contains("txtGold: text \"5W\"", screens[2]);
+            Assert.Matches("btnRank/times: text \"\\(\\d\\d:\\d\\d:\\d\\d领取\\)\"", screens[3]);
+            Assert.Equal(52011, (int)Account(game, "champion")["userData"]["user"]["gold"]);
+        }
+
+        [Fact]
+        public void RefreshIsFreeThreeTimesThenCostsDiamonds()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; show UIArena(Clone)/ui; click refresh; wait 1; show UIArena(Clone)/ui; click refresh; wait 1; click refresh; wait 1; " +
+                "show UIArena(Clone)/refresh; click refresh; wait 1; show UIDialog(Clone); click btnOk; wait 2; show UIArena(Clone)/refresh", Champion).Split("> show");
+            Assert.NotEqual(screens[1].Substring(screens[1].IndexOf('\n')), screens[2].Substring(screens[2].IndexOf('\n')));
+            Assert.Contains("refreshNum: label \"20\"", screens[3]);
+            Assert.Contains("花费20", screens[4]);
+            Assert.Equal(180, (int)Account(game, "champion")["userData"]["account"]["coin"]);
+            Assert.Equal(4, (int)Account(game, "champion")["userData"]["arena"]["refreshTimes"]);
+        }
+
+        [Fact]
+        public void BuyingAttemptsRaisesThemAndTheirPrice()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; click challengeAddButton; wait 1; click btnOk; wait 2; show UIArena(Clone)/challenge; " +
+                "click challengeAddButton; wait 1; show UIDialog(Clone); click btnOk; wait 2; click challengeAddButton; wait 1; click btnOk; wait 2; show UIArena(Clone)/challenge", Champion).Split("> show");
+            Assert.Contains("challengeCount: text \"6\"", screens[1]);
+            Assert.Contains("花费20增加一次挑战机会", screens[2]);
+            Assert.Contains("challengeCount: text \"8\"", screens[3]);
+            Assert.Equal(140, (int)Account(game, "champion")["userData"]["account"]["coin"]);
+        }
+    }
+}
