@@ -242,6 +242,109 @@ namespace GameServer
 			reply.Data["enemyList"] = EnemyList(arena);
 		}
 
+		/// <summary>A player's team as a battle's defendTeams: the heroes by their places 1-5 and the battle transformer.</summary>
+		private JsonArray DefendTeams(JsonObject data)
+		{
+			var heros = new JsonArray(null, null, null, null, null);
+			foreach (JsonNode node in J.ArrOf(data, "heros"))
+			{
+				int place = J.Int(node, "position");
+				if (place >= 1 && place <= 5) heros[place - 1] = HeroOut((JsonObject)node);
+			}
+			JsonNode mb = null;
+			foreach (JsonNode node in J.ArrOf(data, "mb"))
+			{
+				if (J.Int(node, "status") != 0 && mb == null) mb = node.DeepClone();
+			}
+			return new JsonArray(new JsonObject { ["heros"] = heros, ["mb"] = mb });
+		}
+
+		private JsonObject ArenaEnemy(JsonObject arena, int type, int id)
+		{
+			foreach (JsonNode enemy in J.ArrOf(arena, "enemies"))
+			{
+				if (J.Int(enemy, "type") == type && J.Int(enemy, "id") == id && J.Int(enemy, "win") != 1) return (JsonObject)enemy;
+			}
+			throw new Failure(ErrArenaEnemy);
+		}
+
+		/// <summary>1002 ARENA_GETENEMY: id, a player among the opponents: that player's team.</summary>
+		private void ArenaGetEnemy(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject arena = Arena(account);
+			if (J.Int(arena, "attackTimes") <= 0)
+			{
+				throw new Failure(ErrArenaTimes);
+			}
+			int id = IntField(fields, "id");
+			ArenaEnemy(arena, 1, id);
+			reply.Data["defendTeams"] = DefendTeams(J.Obj(AccountById(id), "userData"));
+		}
+
+		/// <summary>The result of a battle record (a JSON list of records; the end record is [1, result, ...], 1 a win): 1 a win, 0 a loss, -1 no end.</summary>
+		private static int ReportResult(string report)
+		{
+			int result = -1;
+			try
+			{
+				foreach (JsonNode record in JsonNode.Parse(report ?? "[]").AsArray())
+				{
+					if (record is JsonArray r && r.Count >= 2 && (int)r[0] == 1) result = (int)r[1] == 1 ? 1 : 0;
+				}
+			}
+			catch (Exception e) when (e is System.Text.Json.JsonException || e is InvalidOperationException || e is FormatException)
+			{
+				return -1;
+			}
+			return result;
+		}
+
+		/// <summary>Keeps a fight's record for the replays (1008, 1209, 2001) and returns its id.</summary>
+		private string KeepReport(string kind, JsonObject account, int defender, string defenderName, int result, string report, int chipId = 0)
+		{
+			string id = kind + NextEntityId();
+			J.ArrOf(store, "reports").Add(new JsonObject
+			{
+				["id"] = id, ["kind"] = kind, ["time"] = J.Now(), ["attacker"] = J.Int(account, "userId"),
+				["attackerName"] = J.Str(J.Obj(J.Obj(account, "userData"), "user"), "name") ?? "",
+				["defender"] = defender, ["defenderName"] = defenderName, ["result"] = result, ["chipId"] = chipId, ["report"] = report,
+			});
+			return id;
+		}
+
+		/// <summary>1003 ARENA_FINISH: type, id, report: an attempt is spent; a win marks the opponent beaten and adds the grade's win score (SportsLV column 2); a record without an end is refused (verifyErr).</summary>
+		private void ArenaFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject arena = Arena(account);
+			if (J.Int(arena, "attackTimes") <= 0)
+			{
+				throw new Failure(ErrArenaTimes);
+			}
+			int type = IntField(fields, "type"), id = IntField(fields, "id");
+			JsonObject enemy = ArenaEnemy(arena, type, id);
+			fields.TryGetValue("report", out string report);
+			int result = ReportResult(report);
+			if (result < 0)
+			{
+				reply.Data["verifyErr"] = 1;
+				return;
+			}
+			arena["attackTimes"] = J.Int(arena, "attackTimes") - 1;
+			if (result == 1)
+			{
+				enemy["win"] = 1;
+				int score = J.Int(arena, "score") + CsvTables.Int(Tables.Row("SportsLV", J.Int(arena, "grade", 1)), 2);
+				arena["score"] = score;
+				arena["grade"] = ArenaGrade(score);
+			}
+			KeepReport("arena", account, type == 1 ? id : 0, J.Str(EnemyInfo(enemy), "name"), result, report);
+			reply.Data["arena"] = new JsonObject
+			{
+				["attackTimes"] = J.Int(arena, "attackTimes"), ["score"] = J.Int(arena, "score"), ["reportNum"] = ReportCount(account, "arena"),
+				["canBuy"] = J.Int(arena, "buyTimes") < BuyLimit(account), ["rank"] = ArenaRank(account),
+			};
+		}
+
 		/// <summary>Takes diamonds, the coupons first and then the coins.</summary>
 		private void TakeDiamonds(JsonObject data, int cost, Reply reply)
 		{

@@ -690,6 +690,8 @@ namespace GameServer
 				case 711: Visit(fields, reply); break;
 				case 718: BossResponse(account, reply); break;
 				case 1001: ArenaGetInfo(account, reply); break;
+				case 1002: ArenaGetEnemy(fields, account, reply); break;
+				case 1003: ArenaFinish(fields, account, reply); break;
 				case 1004: ArenaRefresh(fields, account, reply); break;
 				case 1005: ArenaGetAward(account, reply); break;
 				case 1007: ArenaBuy(account, reply); break;
