@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -66,6 +67,24 @@ namespace Game.Tests
             Assert.Contains("txtContent: text \"Ally:\\nhelp\"", screens[1]);
             Assert.Contains("txtContent: text \"Champion 的 魔王 魔王发怒了", screens[2]);
             Assert.Contains("txtContent: text \"Champion 的 魔王 魔王被杀死了", screens[3]);
+        }
+
+        [Fact]
+        public void FriendBossScreenListsTheBossAndAsksAFriendForHelp()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; show UIFriendBoss(Clone); click BtnInvite; wait 2; show UIAskForHelp(Clone); " +
+                "click UIAskForHelp_List_Cell(Clone)_0; wait 2; show", Champion).Split("> show");
+            Assert.Contains("BossBg1/txtMonsterName: text \"魔王\"", screens[1]);
+            Assert.Contains("txtBossHp: text \"3000/3000\"", screens[1]);
+            Assert.Contains("txtInfo: text \"你 发现了 魔王\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Rival\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_1/RTxtMsgDesc: text \"1次求援,0次回应\"", screens[2]);
+            Assert.Contains("txtContent: text \"成功发送求援!\"", screens[3]);
+            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
+            JsonNode Person(string person) { foreach (var a in accounts) if ((string)a["person"] == person) return a; return null; }
+            Assert.Equal(new[] { (int)Person("champion-ally")["userId"], (int)Person("npc-rival")["userId"] },
+                Person("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
         }
     }
 }
