@@ -696,6 +696,7 @@ namespace GameServer
 				case 1005: ArenaGetAward(account, reply); break;
 				case 1007: ArenaBuy(account, reply); break;
 				case 1009: ArenaGetReward(account, reply); break;
+				case 1401: ActivityList(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;
 				case 1106: FightFriendBoss(fields, account, reply); break;
