@@ -357,5 +357,189 @@ namespace GameServer
 				}
 			}
 		}
+
+		/// <summary>
+		/// The world boss's round: level, HP and start of the round (state "worldBoss"). A round
+		/// lasts WorldBoss column 5 seconds from its start; when none is running a new one starts,
+		/// one level up (while WorldBoss has the row) after a kill. HP from column 4, the boss's
+		/// monster in column 2.
+		/// </summary>
+		private JsonObject WorldBossRound()
+		{
+			JsonObject boss = J.Obj(store, "worldBoss");
+			int now = J.Now();
+			if (boss != null && J.Int(boss, "HP") > 0 && now < J.Int(boss, "startTime") + CsvTables.Int(Tables.Row("WorldBoss", J.Int(boss, "level")), 5))
+			{
+				return boss;
+			}
+			if (boss != null && J.Int(boss, "HP") > 0)
+			{
+				EndWorldBossRound(boss);
+			}
+			int level = boss == null ? 1 : J.Int(boss, "level");
+			if (boss != null && J.Obj(boss, "lastUser") != null && Tables.Row("WorldBoss", level + 1) != null)
+			{
+				level++;
+			}
+			int hp = CsvTables.Int(Tables.Row("WorldBoss", level), 4, 1);
+			boss = new JsonObject
+			{
+				["bossId"] = NextEntityId(), ["level"] = level, ["HP"] = hp, ["MHP"] = hp, ["startTime"] = now,
+				["attackers"] = new JsonArray(), ["lastUser"] = null, ["previous"] = boss?["lastUser"]?.DeepClone(),
+			};
+			store["worldBoss"] = boss;
+			return boss;
+		}
+
+		/// <summary>Each attacker of a round that ended gets its prize by its damage rank, kept until 1111 takes it.</summary>
+		private void EndWorldBossRound(JsonObject boss)
+		{
+			List<JsonObject> ranking = WorldBossRanking(boss);
+			for (int i = 0; i < ranking.Count; i++)
+			{
+				JsonObject account = AccountById(J.Int(ranking[i], "userId"));
+				if (account != null) account["worldBossPrize"] = new JsonObject { ["bossId"] = J.Int(boss, "bossId"), ["rank"] = i + 1 };
+			}
+			boss["ended"] = true;
+		}
+
+		private static List<JsonObject> WorldBossRanking(JsonObject boss)
+		{
+			var list = new List<JsonObject>();
+			foreach (JsonNode node in J.ArrOf(boss, "attackers")) list.Add((JsonObject)node);
+			list.Sort((x, y) => J.Int(y, "HP").CompareTo(J.Int(x, "HP")));
+			return list;
+		}
+
+		private JsonObject WorldBossAttacker(JsonObject boss, int userId)
+		{
+			foreach (JsonNode node in J.ArrOf(boss, "attackers"))
+			{
+				if (J.Int(node, "userId") == userId) return (JsonObject)node;
+			}
+			return null;
+		}
+
+		/// <summary>One attacker as WorldBoss.UserWBossDetail reads it.</summary>
+		private JsonObject WorldBossDetail(JsonObject attacker, int rank)
+		{
+			JsonObject user = UserOf(J.Int(attacker, "userId"));
+			return new JsonObject
+			{
+				["icon"] = J.Int(user, "icon"), ["userName"] = J.Str(user, "name") ?? "", ["HP"] = J.Int(attacker, "HP"), ["num"] = J.Int(attacker, "num"),
+				["isLastFight"] = J.Int(attacker, "isLastFight") == 1, ["status"] = 1, ["lastTime"] = J.Int(attacker, "lastTime"), ["rank"] = rank,
+			};
+		}
+
+		private JsonObject SwBoss(JsonObject boss)
+		{
+			var rank = new JsonArray();
+			List<JsonObject> ranking = WorldBossRanking(boss);
+			for (int i = 0; i < ranking.Count && i < 10; i++) rank.Add(WorldBossDetail(ranking[i], i + 1));
+			JsonNode last = boss["lastUser"] ?? boss["previous"];
+			return new JsonObject
+			{
+				["bossId"] = J.Int(boss, "bossId"), ["level"] = J.Int(boss, "level"), ["HP"] = J.Int(boss, "HP"), ["MHP"] = J.Int(boss, "MHP"),
+				["startTime"] = J.Int(boss, "startTime"), ["rank"] = rank, ["lastUser"] = last?.DeepClone(),
+			};
+		}
+
+		private int WorldBossRank(JsonObject boss, int userId) => WorldBossRanking(boss).FindIndex(a => J.Int(a, "userId") == userId) + 1;
+
+		/// <summary>1109 BOSS_GETWBOSS: bossId: the running round (a new one if none runs), its top ten, how many joined and the player's rank.</summary>
+		private void GetWorldBoss(JsonObject account, Reply reply)
+		{
+			JsonObject boss = WorldBossRound();
+			reply.Data["res"] = new JsonObject
+			{
+				["swboss"] = SwBoss(boss), ["userNum"] = J.ArrOf(boss, "attackers").Count, ["selfRank"] = WorldBossRank(boss, J.Int(account, "userId")),
+			};
+		}
+
+		/// <summary>1112 BOSS_SETUSERWBOSSCD: bossId, isPay: starts an attack; within the cool-down (WorldBoss column 6) only paying (column 7 diamonds) skips it. Replies the time of the next free attack.</summary>
+		private void WorldBossCoolDown(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject boss = WorldBossRound();
+			int userId = J.Int(account, "userId");
+			if (IntField(fields, "bossId") != J.Int(boss, "bossId"))
+			{
+				throw new Failure(ErrBossNotAttackable);
+			}
+			string[] row = Tables.Row("WorldBoss", J.Int(boss, "level"));
+			JsonObject attacker = WorldBossAttacker(boss, userId);
+			int now = J.Now();
+			if (attacker != null && now < J.Int(attacker, "lastTime") + CsvTables.Int(row, 6))
+			{
+				if (IntField(fields, "isPay") != 1)
+				{
+					throw new Failure(ErrBossCoolDown);
+				}
+				TakeDiamonds(J.Obj(account, "userData"), CsvTables.Int(row, 7), reply);
+			}
+			if (attacker == null)
+			{
+				attacker = new JsonObject { ["userId"] = userId, ["HP"] = 0, ["num"] = 0 };
+				J.ArrOf(boss, "attackers").Add(attacker);
+			}
+			attacker["lastTime"] = now;
+			attacker["fighting"] = 1;
+			reply.Data["res"] = now + CsvTables.Int(row, 6);
+		}
+
+		/// <summary>1110 BOSS_FIGHTWBOSS: bossId, hp (the damage), report: after 1112, the damage is taken off the boss; the hit that kills it ends the round (lastUser).</summary>
+		private void FightWorldBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject boss = J.Obj(store, "worldBoss");
+			int userId = J.Int(account, "userId");
+			JsonObject attacker = boss == null || IntField(fields, "bossId") != J.Int(boss, "bossId") ? null : WorldBossAttacker(boss, userId);
+			if (attacker == null || J.Int(attacker, "fighting") != 1)
+			{
+				throw new Failure(ErrBossNotAttackable);
+			}
+			attacker["fighting"] = 0;
+			if (J.Int(boss, "HP") > 0 && boss["ended"] == null)
+			{
+				int damage = Math.Min(J.Int(boss, "HP"), Math.Max(0, IntField(fields, "hp")));
+				attacker["HP"] = J.Int(attacker, "HP") + damage;
+				attacker["num"] = J.Int(attacker, "num") + 1;
+				boss["HP"] = J.Int(boss, "HP") - damage;
+				if (J.Int(boss, "HP") <= 0)
+				{
+					JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
+					attacker["isLastFight"] = 1;
+					boss["lastUser"] = new JsonObject { ["userId"] = userId, ["userName"] = J.Str(user, "name") ?? "", ["userIcon"] = J.Int(user, "icon") };
+					EndWorldBossRound(boss);
+				}
+			}
+			int rank = WorldBossRank(boss, userId);
+			reply.Data["res"] = new JsonObject { ["selfRank"] = rank, ["swboss"] = SwBoss(boss), ["userWBoss"] = WorldBossDetail(attacker, rank) };
+		}
+
+		/// <summary>1113 BOSS_GETUSERWBOSS: the player's prize due from an ended round and its part in the running one.</summary>
+		private void GetUserWorldBoss(JsonObject account, Reply reply)
+		{
+			var res = new JsonObject();
+			if (J.Obj(account, "worldBossPrize") is JsonObject prize) res["userWBossPrize"] = prize.DeepClone();
+			JsonObject boss = J.Obj(store, "worldBoss");
+			JsonObject attacker = boss == null ? null : WorldBossAttacker(boss, J.Int(account, "userId"));
+			if (attacker != null) res["userWBoss"] = WorldBossDetail(attacker, WorldBossRank(boss, J.Int(account, "userId")));
+			reply.Data["res"] = res;
+		}
+
+		/// <summary>1111 BOSS_GETWBOSSPRIZE: the prize of the rank reached in an ended round: gold as WorldBoss.RewardGold, and the WorldBossReward row of the rank (column 1, type_id_count).</summary>
+		private void WorldBossPrize(JsonObject account, Reply reply)
+		{
+			JsonObject prize = J.Obj(account, "worldBossPrize");
+			if (prize == null)
+			{
+				throw new Failure(ErrBossPrize);
+			}
+			int rank = J.Int(prize, "rank");
+			JsonObject data = J.Obj(account, "userData");
+			Give(data, "5_0_" + ((int)Math.Ceiling(50000000.0 / (rank + 50)) + 100000), reply);
+			string[] row = Tables.Row("WorldBossReward", rank);
+			if (row != null && row.Length > 1) Give(data, row[1], reply);
+			account.Remove("worldBossPrize");
+		}
 	}
 }

@@ -696,6 +696,11 @@ namespace GameServer
 				case 1005: ArenaGetAward(account, reply); break;
 				case 1007: ArenaBuy(account, reply); break;
 				case 1009: ArenaGetReward(account, reply); break;
+				case 1109: GetWorldBoss(account, reply); break;
+				case 1110: FightWorldBoss(fields, account, reply); break;
+				case 1111: WorldBossPrize(account, reply); break;
+				case 1112: WorldBossCoolDown(fields, account, reply); break;
+				case 1113: GetUserWorldBoss(account, reply); break;
 				case 1401: ActivityList(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;

@@ -26,16 +26,22 @@ namespace Game.Tests
                 // The game's login reward (op 106) is taken on the way home: from then on the
                 // server keeps its port and the player's state in the data folder.
                 string file = Path.Combine(game.DataDir, "server-state.json");
-                for (int i = 0; i < 600 && !File.ReadAllText(Exists(file)).Contains("\"status\": 0"); i++)
+                for (int i = 0; i < 600 && (int?)Account(file, "champion")?["userData"]?["userLoginReward"]?["status"] != 0; i++)
                     Thread.Sleep(200);
                 url = "http://127.0.0.1:" + JsonNode.Parse(File.ReadAllText(file))["gamePort"] + "/";
                 token = (string)Post(101, "person", person, "sso", person)["data"]["token"];
             }
 
-            static string Exists(string file)
+            static JsonNode Account(string file, string person)
             {
-                while (!File.Exists(file)) Thread.Sleep(200);
-                return file;
+                try
+                {
+                    foreach (var a in JsonNode.Parse(File.ReadAllText(file))["accounts"].AsArray())
+                        if ((string)a["person"] == person) return a;
+                }
+                catch (IOException) { }
+                catch (System.Text.Json.JsonException) { }
+                return null;
             }
 
             public JsonNode Post(int op, params object[] fields)
@@ -85,6 +91,28 @@ namespace Game.Tests
             JsonNode Person(string person) { foreach (var a in accounts) if ((string)a["person"] == person) return a; return null; }
             Assert.Equal(new[] { (int)Person("champion-ally")["userId"], (int)Person("npc-rival")["userId"] },
                 Person("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
+        }
+
+        [Fact]
+        public void WorldBossShowsItsHpTheRankingAndPaysThePrizeDue()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; " +
+                "show UIWorldBoss(Clone); click btnRank; wait 2; show UIWorldBossRank(Clone); click BtnCancel; wait 1; click btnPrize; wait 2; show UIReward(Clone)", Champion));
+            // Another player hits the round's boss first.
+            var ally = new OtherPlayer(game, "champion-ally");
+            int boss = (int)ally.Post(1109, "bossId", 0)["data"]["res"]["swboss"]["bossId"];
+            ally.Post(1112, "bossId", boss, "isPay", 0);
+            Assert.Equal(195000, (int)ally.Post(1110, "bossId", boss, "hp", 5000)["data"]["res"]["swboss"]["HP"]);
+            Assert.Equal("boss.coolDown", (string)ally.Post(1112, "bossId", boss, "isPay", 0)["error"]);
+            var screens = run.Result.Split("> show");
+            Assert.Contains("txtName: text \"暗影魔龙  LV.1\"", screens[1]);
+            Assert.Contains("txtBossHp: text \"19W/20W (98%)\"", screens[1]);
+            Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Ally\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/txtDmgP: text \"伤害：2.50%\"", screens[2]);
+            Assert.Contains("txtTitle: text \"领取成功\"", screens[3]);
+            Assert.Contains("_Cell(Clone)_1/IconBox/txtValue: label \"30\"", screens[3]);
         }
     }
 }
