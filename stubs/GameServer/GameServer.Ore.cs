@@ -8,6 +8,162 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
+		public const string ErrFormulaNotFound = "ore.formulaNotFound";
+		public const string ErrChipLack = "ore.chipNotEnough";
+		public const string ErrOreEnemy = "ore.enemyErr";
+		public const string ErrPKLack = "user.pkNotEnough";
+
+		private readonly Random oreRandom = new Random();
+
+		/// <summary>The account's pieces: userData.chips, piece id to number held.</summary>
+		private JsonObject Chips(JsonObject account) => J.ObjOf(J.Obj(account, "userData"), "chips");
+
+		private static List<int> FormulaChips(string[] formula)
+		{
+			var ids = new List<int>();
+			foreach (string s in (formula?[1] ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+			{
+				ids.Add(int.Parse(s));
+			}
+			return ids;
+		}
+
+		private string[] Formula(Dictionary<string, string> fields)
+		{
+			return Tables.Row("Formula", IntField(fields, "formulaId")) ?? throw new Failure(ErrFormulaNotFound);
+		}
+
+		/// <summary>Who robbed a piece of the player last (userData.robbedBy: piece id to user id).</summary>
+		private JsonObject RobbedBy(JsonObject account) => J.ObjOf(J.Obj(account, "userData"), "robbedBy");
+
+		/// <summary>1201 ORE_GETFORMULAS: the formulas of which the player holds a piece (or lost one), the pieces held and who robbed them.</summary>
+		private void OreFormulas(JsonObject account, Reply reply)
+		{
+			JsonObject chips = Chips(account), robbed = RobbedBy(account);
+			var ids = new JsonArray();
+			var list = new JsonArray();
+			var listed = new HashSet<int>();
+			foreach (string[] formula in Tables.Rows("Formula"))
+			{
+				List<int> pieces = FormulaChips(formula);
+				if (!pieces.Exists(c => J.Int(chips, c.ToString()) > 0 || robbed[c.ToString()] != null))
+				{
+					continue;
+				}
+				ids.Add(CsvTables.Int(formula, 0));
+				foreach (int chip in pieces)
+				{
+					if (!listed.Add(chip)) continue;
+					var entry = new JsonObject { ["id"] = chip, ["num"] = J.Int(chips, chip.ToString()) };
+					JsonObject robber = AccountById(J.Int(robbed, chip.ToString()));
+					if (robber != null)
+					{
+						JsonObject user = J.Obj(J.Obj(robber, "userData"), "user");
+						entry["enemy"] = new JsonObject { ["id"] = J.Int(robber, "userId"), ["icon"] = J.Int(user, "icon"), ["level"] = J.Int(user, "level", 1), ["name"] = J.Str(user, "name") ?? "" };
+					}
+					list.Add(entry);
+				}
+			}
+			reply.Data["formulaIds"] = ids.Count > 0 ? ids : null;
+			reply.Data["chips"] = list;
+			reply.Data["reportNum"] = ReportCount(account, "ore");
+		}
+
+		/// <summary>1202 ORE_COMPOSE: formulaId: one of each piece makes the formula's target (Formula column 2 the kind: 3 a totem; column 3 its id); removed when no piece of it is left.</summary>
+		private void OreCompose(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			string[] formula = Formula(fields);
+			JsonObject chips = Chips(account);
+			List<int> pieces = FormulaChips(formula);
+			if (pieces.Count == 0 || pieces.Exists(c => J.Int(chips, c.ToString()) <= 0))
+			{
+				throw new Failure(ErrChipLack);
+			}
+			bool left = false;
+			foreach (int chip in pieces)
+			{
+				chips[chip.ToString()] = J.Int(chips, chip.ToString()) - 1;
+				left |= J.Int(chips, chip.ToString()) > 0;
+				RobbedBy(account).Remove(chip.ToString());
+			}
+			JsonObject data = J.Obj(account, "userData");
+			int kind = CsvTables.Int(formula, 2), entry = CsvTables.Int(formula, 3);
+			if (kind == 3)
+			{
+				string[] row = Tables.Row("Totems", entry);
+				var totem = new JsonObject { ["id"] = NextEntityId(), ["totemId"] = entry, ["level"] = 1, ["status"] = 0, ["sailPrice"] = CsvTables.Int(row, 4), ["effects"] = new JsonArray() };
+				J.ArrOf(J.ObjOf(data, "bag"), "totems").Add(totem);
+				J.ArrOf(reply.ChangesOf(), "totems").Add(totem.DeepClone());
+			}
+			reply.Data["removed"] = !left;
+		}
+
+		/// <summary>
+		/// Opponents for the pieces of a formula the player lacks: other players holding one (odds
+		/// 50%) and the robots of MProbot (0 id, 1 name, 2 level, 3 icon hero, 4 monsters "a|b|..",
+		/// 5 odds in 1/100 %), at most five, drawn at random.
+		/// </summary>
+		private JsonArray OreEnemies(JsonObject account, string[] formula)
+		{
+			JsonObject chips = Chips(account);
+			var pool = new List<JsonObject>();
+			foreach (int chip in FormulaChips(formula))
+			{
+				if (J.Int(chips, chip.ToString()) > 0) continue;
+				foreach (JsonObject other in ArenaRanking())
+				{
+					if (other == account || J.Int(Chips(other), chip.ToString()) <= 0) continue;
+					JsonObject user = J.Obj(J.Obj(other, "userData"), "user");
+					pool.Add(new JsonObject { ["chipId"] = chip, ["icon"] = J.Int(user, "icon"), ["id"] = J.Int(other, "userId"), ["level"] = J.Int(user, "level", 1), ["type"] = 1, ["name"] = J.Str(user, "name") ?? "", ["odds"] = 5000 });
+				}
+				foreach (string[] robot in Tables.Rows("MProbot"))
+				{
+					pool.Add(new JsonObject { ["chipId"] = chip, ["icon"] = CsvTables.Int(robot, 3), ["id"] = CsvTables.Int(robot, 0), ["level"] = CsvTables.Int(robot, 2, 1), ["type"] = 2, ["name"] = robot[1], ["odds"] = CsvTables.Int(robot, 5) });
+				}
+			}
+			var enemies = new JsonArray();
+			while (enemies.Count < 5 && pool.Count > 0)
+			{
+				int i = oreRandom.Next(pool.Count);
+				enemies.Add(pool[i]);
+				pool.RemoveAt(i);
+			}
+			return enemies;
+		}
+
+		/// <summary>1203 ORE_GETENEMYS: formulaId: the opponents to rob a missing piece from (kept for 1204/1205).</summary>
+		private void OreGetEnemies(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			string[] formula = Formula(fields);
+			JsonArray enemies = OreEnemies(account, formula);
+			J.Obj(account, "userData")["oreEnemies"] = enemies.DeepClone();
+			reply.Data["enemys"] = enemies;
+			reply.Data["reportNum"] = ReportCount(account, "ore");
+		}
+
+		/// <summary>1206 ORE_REFRESHENEMY: formulaId: other opponents for one PK energy.</summary>
+		private void OreRefresh(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			string[] formula = Formula(fields);
+			TakePK(account, 1, reply);
+			reply.Data["user"] = J.Obj(reply.ChangesOf(), "user").DeepClone();
+			OreGetEnemies(fields, account, reply);
+		}
+
+		private void TakePK(JsonObject account, int cost, Reply reply)
+		{
+			JsonObject user = J.ObjOf(J.Obj(account, "userData"), "user");
+			int energy = J.Int(user, "lastPKEnergy");
+			if (energy < cost)
+			{
+				throw new Failure(ErrPKLack);
+			}
+			user["lastPKEnergy"] = energy - cost;
+			user["lastPKModify"] = J.Now();
+			J.ObjOf(reply.ChangesOf(), "user")["lastPKEnergy"] = energy - cost;
+			J.ObjOf(reply.ChangesOf(), "user")["lastPKModify"] = J.Now();
+		}
+
 		/// <summary>
 		/// 1401 ACTIVITY_GETLIST: each activity of the actiontime table (column 1 the action id,
 		/// 3 the weekday 1-7 or 0 for every day, 4-5 the opening and closing hour, both 0 for the

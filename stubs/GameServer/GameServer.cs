@@ -701,6 +701,10 @@ namespace GameServer
 				case 1111: WorldBossPrize(account, reply); break;
 				case 1112: WorldBossCoolDown(fields, account, reply); break;
 				case 1113: GetUserWorldBoss(account, reply); break;
+				case 1201: OreFormulas(account, reply); break;
+				case 1202: OreCompose(fields, account, reply); break;
+				case 1203: OreGetEnemies(fields, account, reply); break;
+				case 1206: OreRefresh(fields, account, reply); break;
 				case 1401: ActivityList(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -21,6 +22,47 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_2/openText: text \"周一开放\"", screens[1]);
             Assert.Contains("Cell/title: text \"经验试炼\"", screens[2]);
             Assert.Contains("_Cell(Clone)_2/text: text \"开始战斗\"", screens[2]);
+        }
+
+        static JsonNode Account(GameRun game, string person)
+        {
+            foreach (var a in JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray())
+                if ((string)a["person"] == person) return a;
+            return null;
+        }
+
+        [Fact]
+        public void FormulasListThePiecesHeldAndComposeAFullOne()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; show UIFormula(Clone)/bxFormula; click UIFormula_FormulaList_Cell(Clone)_1; wait 1; show UIFormula(Clone)/bxFormula; " +
+                "click btnCompose; wait 4; show UIRewardCard(Clone); click MaskLayer; wait 2; show UIFormula(Clone)/bxFormula/formulaList", Champion).Split("> show");
+            Assert.Contains("Item0/iconSprite: sprite \"chip104\"", screens[1]);
+            Assert.Contains("Item1/txtValue: label \"[ff0000]0[-]\"", screens[1]);
+            Assert.Contains("btnFight/label: text \"战斗\"", screens[1]);
+            Assert.Contains("target/iconSprite: sprite \"0_totem2\"", screens[2]);
+            Assert.Contains("btnCompose/label: text \"合成\"", screens[2]);
+            Assert.Contains("IconBox/iconSprite: sprite \"0_totem2\"", screens[3]);
+            Assert.DoesNotContain("_Cell(Clone)_1", screens[4]);
+            var data = Account(game, "champion")["userData"];
+            Assert.Equal(0, (int)data["chips"]["101"]);
+            Assert.Equal(2, (int)data["bag"]["totems"][0]["totemId"]);
+        }
+
+        static string Names(string screen) => string.Join(",", System.Text.RegularExpressions.Regex.Matches(screen, "/name: text \"([^\"]*)\"").Select(m => m.Groups[1].Value));
+
+        [Fact]
+        public void FightingForAPieceListsItsHoldersAndARefreshCostsPKEnergy()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone); click refreshBtn; wait 2; show UIOre(Clone)", Champion).Split("> show");
+            Assert.Contains("aimIconBox/iconSprite: sprite \"0_totem3\"", screens[1]);
+            Assert.Contains("oreicon/iconSprite: sprite \"chip105\"", screens[1]);
+            Assert.Contains("txtPKEnergy: label \"活力：10/10\"", screens[1]);
+            Assert.Contains("txtPKEnergy: label \"活力：9/10\"", screens[2]);
+            Assert.Equal(9, (int)Account(game, "champion")["userData"]["user"]["lastPKEnergy"]);
+            Assert.Matches("ui/0/name: text \"(Ally lv.30|碎片\\w+ lv.\\d+)\"", screens[2]);
+            Assert.NotEqual(Names(screens[1]), Names(screens[2]));
         }
     }
 }
