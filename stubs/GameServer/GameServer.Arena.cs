@@ -38,6 +38,11 @@ namespace GameServer
 			}
 			if (arena["rewardTime"] == null) arena["rewardTime"] = J.Now() + SecondsToNextDay;
 			if (arena["grade"] == null) arena["grade"] = 1;
+			// Opponents of the starting state may name a player by person.
+			foreach (JsonNode enemy in J.ArrOf(arena, "enemies"))
+			{
+				if (enemy["person"] != null && enemy["id"] == null) enemy["id"] = J.Int(AccountByPerson(J.Str(enemy, "person")), "userId");
+			}
 			return arena;
 		}
 

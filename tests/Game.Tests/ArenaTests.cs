@@ -59,5 +59,23 @@ namespace Game.Tests
             Assert.Contains("challengeCount: text \"8\"", screens[3]);
             Assert.Equal(140, (int)Account(game, "champion")["userData"]["account"]["coin"]);
         }
+
+        [Fact]
+        public void BeatingAnOpponentAddsScoreSpendsAnAttemptAndRaisesTheGrade()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; click ui/0; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton; wait 35; show UIBattleWin(Clone)/arena; " +
+                "click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge; show UIArenaLevel(Clone)", Champion).Split("> show");
+            Assert.Contains("vsName: text \"木桩学员\"", screens[1]);
+            Assert.Contains("txtVsInfo: text \"你战胜了木桩学员,积分+30\"", screens[2]);
+            Assert.Contains("playerAreanScores: label \"120\"", screens[3]);
+            Assert.Contains("playerAreanLevel: label \"学士\"", screens[3]);
+            Assert.Contains("challengeCount: text \"4\"", screens[4]);
+            Assert.Contains("LeftProps/leftLevel: text \"学徒\"", screens[5]);
+            Assert.Contains("CurrentLevel: text \"学士\"", screens[5]);
+            var arena = Account(game, "champion")["userData"]["arena"];
+            Assert.Equal(1, (int)arena["enemies"][0]["win"]);
+            Assert.Equal(2, (int)arena["grade"]);
+        }
     }
 }
