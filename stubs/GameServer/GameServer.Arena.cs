@@ -350,6 +350,45 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>The player's reports of a kind, the latest first, as UIRecordDialog lists them (result 1 won, 2 lost).</summary>
+		private JsonArray Reports(JsonObject account, string kind)
+		{
+			int userId = J.Int(account, "userId");
+			var list = new JsonArray();
+			foreach (JsonNode r in J.ArrOf(store, "reports"))
+			{
+				if (J.Str(r, "kind") != kind || (J.Int(r, "attacker") != userId && J.Int(r, "defender") != userId)) continue;
+				list.Insert(0, new JsonObject
+				{
+					["time"] = J.Int(r, "time"), ["attackerName"] = J.Str(r, "attackerName"), ["defenderName"] = J.Str(r, "defenderName"),
+					["reportId"] = J.Str(r, "id"), ["result"] = J.Int(r, "result") == 1 ? 1 : 2, ["chipId"] = J.Int(r, "chipId"),
+				});
+			}
+			return list;
+		}
+
+		/// <summary>1008 ARENA_GETREPORTS: the player's arena fights, as attacker or defender.</summary>
+		private void ArenaReports(JsonObject account, Reply reply) => reply.Data["reports"] = Reports(account, "arena");
+
+		/// <summary>1209 ORE_GETREPORTS: the player's fights for pieces, as robber or robbed.</summary>
+		private void OreReports(JsonObject account, Reply reply) => reply.Data["reports"] = Reports(account, "ore");
+
+		/// <summary>2001 WAR_GETREPORT: id: the record of a fight the player was in, to replay it.</summary>
+		private void WarReport(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			fields.TryGetValue("id", out string id);
+			int userId = J.Int(account, "userId");
+			foreach (JsonNode r in J.ArrOf(store, "reports"))
+			{
+				if (J.Str(r, "id") == id && (J.Int(r, "attacker") == userId || J.Int(r, "defender") == userId))
+				{
+					reply.Data["report"] = J.Str(r, "report");
+					return;
+				}
+			}
+			throw new Failure(ErrReportNotFound);
+		}
+
 		/// <summary>Takes diamonds, the coupons first and then the coins.</summary>
 		private void TakeDiamonds(JsonObject data, int cost, Reply reply)
 		{

@@ -695,6 +695,7 @@ namespace GameServer
 				case 1004: ArenaRefresh(fields, account, reply); break;
 				case 1005: ArenaGetAward(account, reply); break;
 				case 1007: ArenaBuy(account, reply); break;
+				case 1008: ArenaReports(account, reply); break;
 				case 1009: ArenaGetReward(account, reply); break;
 				case 1109: GetWorldBoss(account, reply); break;
 				case 1110: FightWorldBoss(fields, account, reply); break;
@@ -705,12 +706,14 @@ namespace GameServer
 				case 1202: OreCompose(fields, account, reply); break;
 				case 1203: OreGetEnemies(fields, account, reply); break;
 				case 1206: OreRefresh(fields, account, reply); break;
+				case 1209: OreReports(account, reply); break;
 				case 1401: ActivityList(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;
 				case 1106: FightFriendBoss(fields, account, reply); break;
 				case 1107: FriendBossPrize(fields, account, reply); break;
 				case 1108: GetBoss(fields, account, reply); break;
+				case 2001: WarReport(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

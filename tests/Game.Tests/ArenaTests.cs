@@ -77,5 +77,16 @@ namespace Game.Tests
             Assert.Equal(1, (int)arena["enemies"][0]["win"]);
             Assert.Equal(2, (int)arena["grade"]);
         }
+
+        [Fact]
+        public void ArenaRecordsListTheFightAndReplayIt()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; click ui/0; wait 4; click TimeScaleButton; wait 35; click btnCancel; wait 4; click btnOk; wait 1; " +
+                "click recordbtn; wait 2; show UIRecordDialog(Clone); click play; wait 30; show UIBattleWin(Clone)", Champion).Split("> show");
+            Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您挑战玩家木桩学员胜利了\"", screens[1]);
+            Assert.Contains("pvpReply/txtEnemyName: text \"木桩学员\"", screens[2]);
+            Assert.Contains("btnOk/label: text \"再看一遍\"", screens[2]);
+        }
     }
 }
