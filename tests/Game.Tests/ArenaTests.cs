@@ -88,5 +88,18 @@ namespace Game.Tests
             Assert.Contains("pvpReply/txtEnemyName: text \"木桩学员\"", screens[2]);
             Assert.Contains("btnOk/label: text \"再看一遍\"", screens[2]);
         }
+
+        [Fact]
+        public void WithEveryOpponentBeatenTheLotteryDealsItsPrizeAndNewOpponents()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; show UIArenaLottery(Clone); click UIArenaLottery_CardList_Cell(Clone)_2; wait 1; show UIRewardCard(Clone)", "GAME_SDK_USER=champion-lucky").Split("> show");
+            Assert.Contains("_Cell(Clone)_4/bg: sprite \"pai1\"", screens[1]);
+            Assert.Contains("IconBox/iconSprite: sprite \"0_jinbi\"", screens[2]);
+            Assert.Contains("IconBox/txtValue: label \"1200\"", screens[2]);
+            var data = Account(game, "champion-lucky")["userData"];
+            Assert.Equal(4200, (int)data["user"]["gold"]);
+            Assert.All(data["arena"]["enemies"].AsArray(), e => Assert.False((bool)e["win"]));
+        }
     }
 }
