@@ -437,6 +437,7 @@ namespace GameServer
 			extend["loginDay"] = Math.Min(J.Int(account, "loginDays", 1), maxLoginDay);
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
+			data["userBoss"] = UserBossOut(J.Int(account, "userId"));
 			if (J.Obj(data, "userFriends") is JsonObject friends)
 			{
 				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))
@@ -700,6 +701,32 @@ namespace GameServer
 				case 803: DeleteMail(fields, account, reply); break;
 				case 804: TakeAttachment(fields, account, reply); break;
 				case 1901: GetRank(fields, account, reply); break;
+				case 718: BossResponse(account, reply); break;
+				case 1001: ArenaGetInfo(account, reply); break;
+				case 1002: ArenaGetEnemy(fields, account, reply); break;
+				case 1003: ArenaFinish(fields, account, reply); break;
+				case 1004: ArenaRefresh(fields, account, reply); break;
+				case 1005: ArenaGetAward(account, reply); break;
+				case 1007: ArenaBuy(account, reply); break;
+				case 1008: ArenaReports(account, reply); break;
+				case 1009: ArenaGetReward(account, reply); break;
+				case 1109: GetWorldBoss(account, reply); break;
+				case 1110: FightWorldBoss(fields, account, reply); break;
+				case 1111: WorldBossPrize(account, reply); break;
+				case 1112: WorldBossCoolDown(fields, account, reply); break;
+				case 1113: GetUserWorldBoss(account, reply); break;
+				case 1201: OreFormulas(account, reply); break;
+				case 1202: OreCompose(fields, account, reply); break;
+				case 1203: OreGetEnemies(fields, account, reply); break;
+				case 1206: OreRefresh(fields, account, reply); break;
+				case 1209: OreReports(account, reply); break;
+				case 1401: ActivityList(account, reply); break;
+				case 1101: GetUserBoss(account, reply); break;
+				case 1102: AskBossHelp(fields, account, reply); break;
+				case 1106: FightFriendBoss(fields, account, reply); break;
+				case 1107: FriendBossPrize(fields, account, reply); break;
+				case 1108: GetBoss(fields, account, reply); break;
+				case 2001: WarReport(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Friend bosses, the world boss and the sky tower, from the start command.</summary>
+    public class BossTests
+    {
+        const string Champion = "GAME_SDK_USER=champion";
+
+        /// <summary>Another player of the same server, acting through the game server's ops while the game runs.</summary>
+        sealed class OtherPlayer
+        {
+            readonly HttpClient http = new HttpClient();
+            readonly string url;
+            string token;
+
+            public OtherPlayer(GameRun game, string person)
+            {
+                // The game's login reward (op 106) is taken on the way home: from then on the
+                // server keeps its port and the player's state in the data folder.
+                string file = Path.Combine(game.DataDir, "server-state.json");
+                for (int i = 0; i < 600 && (int?)Account(file, "champion")?["userData"]?["userLoginReward"]?["status"] != 0; i++)
+                    Thread.Sleep(200);
+                url = "http://127.0.0.1:" + JsonNode.Parse(File.ReadAllText(file))["gamePort"] + "/";
+                token = (string)Post(101, "person", person, "sso", person)["data"]["token"];
+            }
+
+            static JsonNode Account(string file, string person)
+            {
+                try
+                {
+                    foreach (var a in JsonNode.Parse(File.ReadAllText(file))["accounts"].AsArray())
+                        if ((string)a["person"] == person) return a;
+                }
+                catch (IOException) { }
+                catch (System.Text.Json.JsonException) { }
+                return null;
+            }
+
+            public JsonNode Post(int op, params object[] fields)
+            {
+                var form = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token ?? "" };
+                for (int i = 0; i < fields.Length; i += 2) form[(string)fields[i]] = fields[i + 1].ToString();
+                var reply = http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
+                return JsonNode.Parse(reply.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void FriendBossPushesShowOnTheHome()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; show UIPushAlert(Clone); wait 5; show UIPushAlert(Clone); wait 5; show UIPushAlert(Clone)", Champion));
+            var ally = new OtherPlayer(game, "champion-ally");
+            var bosses = ally.Post(1101)["data"];
+            int own = (int)bosses["help"]["bossId"], champions = 0, champion = 0;
+            foreach (var boss in bosses["userBoss"].AsArray())
+                if ((int)boss["bossId"] != own) (champions, champion) = ((int)boss["bossId"], (int)boss["createId"]);
+            Thread.Sleep(7000);
+            // The ally asks the champion for help (1103), then drains the first stage of the
+            // champion's boss, which wakes it (1104), then kills it (1105).
+            Assert.Equal(champion, (int)ally.Post(1102, "bossId", own, "friendIds", champion)["data"]["friendIds"][0]);
+            Assert.Equal(1, (int)ally.Post(1106, "bossId", champions, "HP", 3000, "isPay", 0)["data"]["update"]);
+            Assert.Equal(0, (int)ally.Post(1106, "bossId", champions, "HP", 6000, "isPay", 0)["data"]["header"]["HP"]);
+            var screens = run.Result.Split("> show");
+            Assert.Contains("txtContent: text \"Ally:\\nhelp\"", screens[1]);
+            Assert.Contains("txtContent: text \"Champion 的 魔王 魔王发怒了", screens[2]);
+            Assert.Contains("txtContent: text \"Champion 的 魔王 魔王被杀死了", screens[3]);
+        }
+
+        [Fact]
+        public void FriendBossScreenListsTheBossAndAsksAFriendForHelp()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; show UIFriendBoss(Clone); click BtnInvite; wait 2; show UIAskForHelp(Clone); " +
+                "click UIAskForHelp_List_Cell(Clone)_0; wait 2; show", Champion).Split("> show");
+            Assert.Contains("BossBg1/txtMonsterName: text \"魔王\"", screens[1]);
+            Assert.Contains("txtBossHp: text \"3000/3000\"", screens[1]);
+            Assert.Contains("txtInfo: text \"你 发现了 魔王\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Rival\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_1/RTxtMsgDesc: text \"1次求援,0次回应\"", screens[2]);
+            Assert.Contains("txtContent: text \"成功发送求援!\"", screens[3]);
+            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
+            JsonNode Person(string person) { foreach (var a in accounts) if ((string)a["person"] == person) return a; return null; }
+            Assert.Equal(new[] { (int)Person("champion-ally")["userId"], (int)Person("npc-rival")["userId"] },
+                Person("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
+        }
+
+        [Fact]
+        public void WorldBossShowsItsHpTheRankingAndPaysThePrizeDue()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; " +
+                "show UIWorldBoss(Clone); click btnRank; wait 2; show UIWorldBossRank(Clone); click BtnCancel; wait 1; click btnPrize; wait 2; show UIReward(Clone)", Champion));
+            // Another player hits the round's boss first.
+            var ally = new OtherPlayer(game, "champion-ally");
+            int boss = (int)ally.Post(1109, "bossId", 0)["data"]["res"]["swboss"]["bossId"];
+            ally.Post(1112, "bossId", boss, "isPay", 0);
+            Assert.Equal(195000, (int)ally.Post(1110, "bossId", boss, "hp", 5000)["data"]["res"]["swboss"]["HP"]);
+            Assert.Equal("boss.coolDown", (string)ally.Post(1112, "bossId", boss, "isPay", 0)["error"]);
+            var screens = run.Result.Split("> show");
+            Assert.Contains("txtName: text \"暗影魔龙  LV.1\"", screens[1]);
+            Assert.Contains("txtBossHp: text \"19W/20W (98%)\"", screens[1]);
+            Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Ally\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/txtDmgP: text \"伤害：2.50%\"", screens[2]);
+            Assert.Contains("txtTitle: text \"领取成功\"", screens[3]);
+            Assert.Contains("_Cell(Clone)_1/IconBox/txtValue: label \"30\"", screens[3]);
+        }
+    }
+}
