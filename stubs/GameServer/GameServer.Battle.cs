@@ -117,7 +117,7 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times} and nextBattles.</summary>
+		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times} and nextBattles; at the odds of the settings, a friend boss met (boss) or else an ally to befriend (friends).</summary>
 		private void BattleFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -184,7 +184,20 @@ namespace GameServer
 			}
 			reply.Data["battle"] = new JsonObject { ["star"] = star, ["times"] = J.Int(fought, "times") };
 			reply.Data["nextBattles"] = NextBattles(data);
-			JsonObject ally = battleRandom.Next(100) < settings.AllyOdds ? MeetAlly(account) : null;
+			List<string[]> bosses = Tables.Rows("FriendBoss");
+			JsonObject ally = null;
+			if (battleRandom.Next(100) < settings.BossOdds && bosses.Count > 0)
+			{
+				// A boss met here belongs to the player; the friend-boss list gives it its id, HP and lifetime.
+				var boss = new JsonObject { ["dId"] = CsvTables.Int(bosses[battleRandom.Next(bosses.Count)], 0) };
+				J.ArrOf(account, "friendBosses").Add(boss);
+				_ = FriendBosses;
+				reply.Data["boss"] = BossOut(boss, J.Int(account, "userId"));
+			}
+			else if (battleRandom.Next(100) < settings.AllyOdds)
+			{
+				ally = MeetAlly(account);
+			}
 			if (ally != null)
 			{
 				JsonObject allyUser = J.ObjOf(J.Obj(ally, "userData"), "user");

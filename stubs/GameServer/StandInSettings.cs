@@ -48,10 +48,12 @@ namespace GameServer
 		public int SdkDelayMs = 100;
 		/// <summary>Chance in 100 that a won stage meets an ally (another player, not yet a friend) to befriend.</summary>
 		public int AllyOdds = 10;
+		/// <summary>Chance in 100 that a won stage meets a friend boss (a FriendBoss row drawn at random) that the player then owns.</summary>
+		public int BossOdds = 10;
 
 		/// <summary>
 		/// Settings from environment variables: GAME_ASSETS_DIR, GAME_SERVER_DATA (data folder),
-		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1, GAME_BATTLE_ALLY (AllyOdds).
+		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_NO_UPDATE_SERVER=1, GAME_BATTLE_ALLY (AllyOdds), GAME_BATTLE_BOSS (BossOdds).
 		/// </summary>
 		public static StandInSettings FromEnvironment()
 		{
@@ -65,6 +67,7 @@ namespace GameServer
 			if (!string.IsNullOrEmpty(user)) s.SdkUser = user;
 			s.StartUpdateServer = Environment.GetEnvironmentVariable("GAME_NO_UPDATE_SERVER") != "1";
 			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_BATTLE_ALLY"), out int ally)) s.AllyOdds = ally;
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_BATTLE_BOSS"), out int boss)) s.BossOdds = boss;
 			return s;
 		}
 

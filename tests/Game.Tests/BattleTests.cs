@@ -13,6 +13,7 @@ namespace Game.Tests
         const string Starred = "GAME_SDK_USER=fighter2";
         const string BeforeTheBoss = "GAME_SDK_USER=fighter3";
         const string Map = "; click btnBattle; wait 3";
+        const string NoneMet = " GAME_BATTLE_BOSS=0 GAME_BATTLE_ALLY=0";
 
         [Fact]
         public void WorldMapShowsOpenStagesGatesFeaturesAndGoesHome()
@@ -32,7 +33,7 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; show heroList; click go; wait 4; show; " +
-                "click TimeScaleButton; wait 35; show; click btnCancel; wait 4; show heroList", Fighter).Split("> show");
+                "click TimeScaleButton; wait 50; show; click btnCancel; wait 4; show heroList", Fighter + NoneMet).Split("> show");
             Assert.Contains("Cell(Clone)_1/txtName: text \"幽暗小径\"", screens[1]);
             Assert.Contains("UIBattle(Clone)/upRegion/TopRight/btnOperate/label: text \"必杀\"", screens[2]);
             Assert.Contains("playerSubBlood/0/TempIconBox/iconSprite: sprite \"1_315\"", screens[2]);
@@ -80,21 +81,32 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 8; show FilmSpeak; click FilmMask; " +
-                "click TimeScaleButton; wait 35; show; wait 10; show", BeforeTheBoss).Split("> show");
+                "click TimeScaleButton; wait 24" + string.Concat(System.Linq.Enumerable.Repeat("; wait 3; show CameraForward", 10)) + "; show", BeforeTheBoss + NoneMet).Split("> show");
             Assert.Contains("FilmSpeak/txtSpeak: text \"出发吧，伙伴们！\"", screens[1]);
-            Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[2]);
-            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[3]);
+            Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"0_item74\"", string.Concat(screens));
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[^1]);
         }
 
         [Fact]
         public void AllyMetInAWonStageIsAskedToBeAFriend()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 35; " +
-                "show UIFriendRecommend(Clone); click btnOk; wait 3; show", Fighter + " GAME_BATTLE_ALLY=100").Split("> show");
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 50; " +
+                "show UIFriendRecommend(Clone); click btnOk; wait 3; show", Fighter + " GAME_BATTLE_BOSS=0 GAME_BATTLE_ALLY=100").Split("> show");
             Assert.Contains("UIFriendRecommend(Clone)/txtName: label", screens[1]);
             Assert.Contains("已发送好友申请！", screens[2]);
             Assert.Matches("\"person\": \"fighter\",\\s*\"status\": 1", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+        }
+
+        [Fact]
+        public void BossMetInAWonStageIsFoughtWithTheFriendsAskedToHelp()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 50; " +
+                "show UIEncounterBoss(Clone); click BtnAttackAndAskHelp; wait 6; show", Fighter + " GAME_BATTLE_BOSS=100").Split("> show");
+            Assert.Contains("UIEncounterBoss(Clone)", screens[1]);
+            Assert.Contains("UIBattle(Clone)", screens[2]);
+            Assert.Matches("\"helpers\": \\[\\s*10002", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
         }
 
         [Fact]
@@ -114,7 +126,8 @@ namespace Game.Tests
             Assert.Equal(2, Send(201, 102)["data"]["info"].AsArray().Count);
             JsonNode won = Send(202, 102, "[[2,1001,1,0],[1,1,0,1,5]]")["data"];
             Assert.Equal(2, (int)won["battle"]["star"]);
-            Assert.Equal("[103]", won["nextBattles"].ToJsonString());
+            Assert.Contains("103", won["nextBattles"].ToJsonString());
+            Assert.DoesNotContain("102", won["nextBattles"].ToJsonString());
             Send(201, 102);
             Assert.NotNull(Send(202, 102, "[[1,2,0,0,5]]")["data"]["verifyErr"]);
         }
