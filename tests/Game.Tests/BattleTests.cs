@@ -48,9 +48,10 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click btnEscape; wait 4; show; " +
-                "click btn1; wait 4; show", Fighter).Split("> show");
-            Assert.Contains("UIBattleLose(Clone)", screens[1]);
-            Assert.Contains("UITeam(Clone)", screens[2]);
+                "click btn2; wait 4; show", Fighter).Split("> show");
+            Assert.Contains("UIBattleLose(Clone)/enemy/txtReturnValue: text \"返还6点体力值\"", screens[1]);
+            Assert.Contains("lossContainer/btn2", screens[1]);
+            Assert.Contains("UIHeroList(Clone)", screens[2]);
         }
 
         [Fact]
