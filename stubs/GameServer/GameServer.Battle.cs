@@ -16,7 +16,6 @@ namespace GameServer
 		public const string ErrStarLack = "battle.starNotEnough";
 		public const string ErrStarRewardGot = "battle.rewardGot";
 		public const string ErrEnergyLack = "user.energyNotEnough";
-		public const string ErrCoinLack = "user.coinNotEnough";
 
 		/// <summary>LimitType.MAX_CAMP_STAR: a group's star reward, kept as a life limit.</summary>
 		private const int LimitCampStar = 15;
