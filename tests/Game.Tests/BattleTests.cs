@@ -12,6 +12,7 @@ namespace Game.Tests
         const string Fighter = "GAME_SDK_USER=fighter";
         const string Starred = "GAME_SDK_USER=fighter2";
         const string BeforeTheBoss = "GAME_SDK_USER=fighter3";
+        const string Tired = "GAME_SDK_USER=fighter4";
         const string Map = "; click btnBattle; wait 3";
         const string NoneMet = " GAME_BATTLE_BOSS=0 GAME_BATTLE_ALLY=0";
 
@@ -52,6 +53,16 @@ namespace Game.Tests
             Assert.Contains("UIBattleLose(Clone)/enemy/txtReturnValue: text \"返还6点体力值\"", screens[1]);
             Assert.Contains("lossContainer/btn2", screens[1]);
             Assert.Contains("UIHeroList(Clone)", screens[2]);
+        }
+
+        [Fact]
+        public void StageWithoutTheEnergyItCostsOffersBreadAndStaysOnTheMap()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 2; show", Tired).Split("> show");
+            Assert.Contains("面包不足了！", screens[1]);
+            Assert.DoesNotContain("UIBattle(Clone)", screens[1]);
+            Assert.DoesNotContain("battleNow", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
         }
 
         [Fact]
