@@ -445,12 +445,15 @@ namespace GameServer
 			}
 			data["mb"] = mbs;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
+			data["nextBattles"] = NextBattles(stored);
+			data["randoms"] = BattleRandoms();
 			JsonObject extend = J.ObjOf(data, "extend");
 			int maxLoginDay = MaxLoginDay;
 			extend["maxLoginDay"] = maxLoginDay;
 			extend["loginDay"] = Math.Min(J.Int(account, "loginDays", 1), maxLoginDay);
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
+			data["userBoss"] = UserBossOut(J.Int(account, "userId"));
 			if (J.Obj(data, "userFriends") is JsonObject friends)
 			{
 				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))
@@ -833,6 +836,10 @@ namespace GameServer
 				case 115: CdkeyPrize(fields, account, reply); break;
 				case 116: BuyFund(account, reply); break;
 				case 117: MealEnergy(account, reply); break;
+				case 201: BattleGetInfo(fields, account, reply); break;
+				case 202: BattleFinish(fields, account, reply); break;
+				case 203: BattleResetTimes(fields, account, reply); break;
+				case 204: BattleGetReward(fields, account, reply); break;
 				case 301: Devour(fields, account, reply); break;
 				case 302: UpgradeStar(fields, account, reply); break;
 				case 303: ComposeHero(fields, account, reply); break;
@@ -854,6 +861,7 @@ namespace GameServer
 				case 706: SendGift(fields, account, reply); break;
 				case 707: AcceptGift(fields, account, reply); break;
 				case 711: Visit(fields, reply); break;
+				case 718: BossResponse(account, reply); break;
 				case 802: ReadMail(fields, account, reply); break;
 				case 803: DeleteMail(fields, account, reply); break;
 				case 804: TakeAttachment(fields, account, reply); break;
@@ -865,9 +873,33 @@ namespace GameServer
 				case 908: MbChipCompose(fields, account, reply); break;
 				case 910: MbWash(fields, account, reply); break;
 				case 911: MbSaveProps(fields, account, reply); break;
+				case 1001: ArenaGetInfo(account, reply); break;
+				case 1002: ArenaGetEnemy(fields, account, reply); break;
+				case 1003: ArenaFinish(fields, account, reply); break;
+				case 1004: ArenaRefresh(fields, account, reply); break;
+				case 1005: ArenaGetAward(account, reply); break;
+				case 1007: ArenaBuy(account, reply); break;
+				case 1008: ArenaReports(account, reply); break;
+				case 1009: ArenaGetReward(account, reply); break;
+				case 1101: GetUserBoss(account, reply); break;
+				case 1102: AskBossHelp(fields, account, reply); break;
+				case 1106: FightFriendBoss(fields, account, reply); break;
+				case 1107: FriendBossPrize(fields, account, reply); break;
+				case 1108: GetBoss(fields, account, reply); break;
+				case 1109: GetWorldBoss(account, reply); break;
+				case 1110: FightWorldBoss(fields, account, reply); break;
+				case 1111: WorldBossPrize(account, reply); break;
+				case 1112: WorldBossCoolDown(fields, account, reply); break;
+				case 1113: GetUserWorldBoss(account, reply); break;
+				case 1201: OreFormulas(account, reply); break;
+				case 1202: OreCompose(fields, account, reply); break;
+				case 1203: OreGetEnemies(fields, account, reply); break;
+				case 1206: OreRefresh(fields, account, reply); break;
+				case 1209: OreReports(account, reply); break;
 				case 1301: MapBoxes(account, reply); break;
 				case 1302: ActivateBox(fields, account, reply); break;
 				case 1303: CollectBoxes(account, reply); break;
+				case 1401: ActivityList(account, reply); break;
 				case 1601: TotemDevour(fields, account, reply); break;
 				case 1603: TotemUse(fields, account, reply); break;
 				case 1702: SellerBuy(fields, account, reply); break;
@@ -875,6 +907,7 @@ namespace GameServer
 				case 1801: DevourRunes(fields, account, reply); break;
 				case 1803: SwitchRunes(fields, account, reply); break;
 				case 1901: GetRank(fields, account, reply); break;
+				case 2001: WarReport(fields, account, reply); break;
 				default: throw new Failure(ErrUnknownOp);
 			}
 		}

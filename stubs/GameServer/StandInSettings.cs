@@ -50,11 +50,15 @@ namespace GameServer
 		public string SdkSwitchUser;
 		/// <summary>Delay of each SDK reply, in milliseconds.</summary>
 		public int SdkDelayMs = 100;
+		/// <summary>Chance in 100 that a won stage meets an ally (another player, not yet a friend) to befriend.</summary>
+		public int AllyOdds = 10;
+		/// <summary>Chance in 100 that a won stage meets a friend boss (a FriendBoss row drawn at random) that the player then owns.</summary>
+		public int BossOdds = 10;
 
 		/// <summary>
 		/// Settings from environment variables: GAME_ASSETS_DIR, GAME_SERVER_DATA (data folder),
 		/// GAME_UPDATE_PORT, GAME_SERVER_PORT, GAME_PUSH_PORT, GAME_SDK_USER, GAME_SDK_SWITCH_USER,
-		/// GAME_NO_UPDATE_SERVER=1, GAME_SERVER_HOUR (ClockHour).
+		/// GAME_NO_UPDATE_SERVER=1, GAME_SERVER_HOUR (ClockHour), GAME_BATTLE_ALLY (AllyOdds), GAME_BATTLE_BOSS (BossOdds).
 		/// </summary>
 		public static StandInSettings FromEnvironment()
 		{
@@ -69,6 +73,8 @@ namespace GameServer
 			s.SdkSwitchUser = Environment.GetEnvironmentVariable("GAME_SDK_SWITCH_USER");
 			s.StartUpdateServer = Environment.GetEnvironmentVariable("GAME_NO_UPDATE_SERVER") != "1";
 			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_HOUR"), out int hour)) s.ClockHour = hour;
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_BATTLE_ALLY"), out int ally)) s.AllyOdds = ally;
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_BATTLE_BOSS"), out int boss)) s.BossOdds = boss;
 			return s;
 		}
 
