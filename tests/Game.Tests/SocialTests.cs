@@ -258,7 +258,8 @@ namespace Game.Tests
             Assert.Contains("UIRank_List_Cell(Clone)_0/txtFp: text \"900000\"", screens[1]);
             foreach (int tab in new[] { 1, 2, 3 })
                 Descending(screens[tab]);
-            Assert.Contains("UIRoleHomeWorld(Clone)/Top/baseInfo/txtName: text \"Pal\"", screens[4]);
+            string first = System.Text.RegularExpressions.Regex.Match(screens[3], "UIRank_List_Cell\\(Clone\\)_0/txtName: text \"([^\"]*)\"").Groups[1].Value;
+            Assert.Contains("UIRoleHomeWorld(Clone)/Top/baseInfo/txtName: text \"" + first + "\"", screens[4]);
             Assert.Contains("已发送好友申请！", screens[5]);
         }
 
@@ -300,7 +301,9 @@ namespace Game.Tests
                 if (i > 0) Assert.Equal((int)list[i - 1]["rank"] + 1, (int)list[i]["rank"]);
             }
             Assert.True(at >= 0);
-            Assert.Equal("Pal", (string)send("op=1901&type=4")["data"]["res"][0]["name"]);
+            var arena = send("op=1901&type=4")["data"]["res"].AsArray();
+            for (int i = 1; i < arena.Count; i++)
+                Assert.True((int)arena[i - 1]["score"] >= (int)arena[i]["score"]);
             Assert.Equal("core.paramError", (string)send("op=1901&type=9")["error"]);
         }
 
