@@ -114,5 +114,22 @@ namespace Game.Tests
             Assert.Contains("txtTitle: text \"领取成功\"", screens[3]);
             Assert.Contains("_Cell(Clone)_1/IconBox/txtValue: label \"30\"", screens[3]);
         }
+
+        [Fact]
+        public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 55; " +
+                "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
+            var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, screens[1]);
+            int hp = 3000 - int.Parse(damage.Groups[1].Value);
+            Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[2]);
+            Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[2]);
+            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[2]);
+            Assert.Contains("Champion", screens[3]);
+            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
+            Assert.Equal(hp, (int)accounts.First(a => (string)a["person"] == "champion")["friendBosses"][0]["HP"]);
+        }
     }
 }
