@@ -384,7 +384,8 @@ namespace GameServer
 			int hp = CsvTables.Int(Tables.Row("WorldBoss", level), 4, 1);
 			boss = new JsonObject
 			{
-				["bossId"] = NextEntityId(), ["level"] = level, ["HP"] = hp, ["MHP"] = hp, ["startTime"] = now,
+				// The client counts a round as running only after its start second.
+				["bossId"] = NextEntityId(), ["level"] = level, ["HP"] = hp, ["MHP"] = hp, ["startTime"] = now - 1,
 				["attackers"] = new JsonArray(), ["lastUser"] = null, ["previous"] = boss?["lastUser"]?.DeepClone(),
 			};
 			store["worldBoss"] = boss;

@@ -119,7 +119,7 @@ namespace Game.Tests
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 55; " +
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 65; " +
                 "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
             var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
             Assert.True(damage.Success, screens[1]);
@@ -130,6 +130,20 @@ namespace Game.Tests
             Assert.Contains("Champion", screens[3]);
             var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
             Assert.Equal(hp, (int)accounts.First(a => (string)a["person"] == "champion")["friendBosses"][0]["HP"]);
+        }
+
+        [Fact]
+        public void AttackingTheWorldBossCountsTheDamageAndTheRank()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 6; " +
+                "click TimeScaleButton; wait 65; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
+            var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, screens[1]);
+            Assert.Contains("我的排行：1\"", screens[2]);
+            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+            Assert.Equal(200000 - int.Parse(damage.Groups[1].Value), (int)accounts["worldBoss"]["HP"]);
+            Assert.Equal(1, (int)accounts["worldBoss"]["attackers"][0]["num"]);
         }
     }
 }
