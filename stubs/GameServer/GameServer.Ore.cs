@@ -150,6 +150,89 @@ namespace GameServer
 			OreGetEnemies(fields, account, reply);
 		}
 
+		/// <summary>A robbery costs 6 PK energy (BattleEntrance.EntraceOre).</summary>
+		private const int OreFightCost = 6;
+
+		/// <summary>The opponent a robbery names: one of the last 1203/1206 list, or the robber of that piece (a revenge).</summary>
+		private JsonObject OreEnemy(Dictionary<string, string> fields, JsonObject account)
+		{
+			int type = IntField(fields, "type"), id = IntField(fields, "enemyId"), chip = IntField(fields, "chipId");
+			foreach (JsonNode enemy in J.ArrOf(J.Obj(account, "userData"), "oreEnemies"))
+			{
+				if (J.Int(enemy, "type") == type && J.Int(enemy, "id") == id && J.Int(enemy, "chipId") == chip) return (JsonObject)enemy;
+			}
+			JsonObject robber = AccountById(J.Int(RobbedBy(account), chip.ToString()));
+			if (type == 1 && robber != null && J.Int(robber, "userId") == id)
+			{
+				JsonObject user = J.Obj(J.Obj(robber, "userData"), "user");
+				return new JsonObject { ["chipId"] = chip, ["id"] = id, ["type"] = 1, ["name"] = J.Str(user, "name") ?? "", ["odds"] = 5000 };
+			}
+			throw new Failure(ErrOreEnemy);
+		}
+
+		/// <summary>1204 ORE_GETENEMY: formulaId, chipId, type, enemyId: the opponent's team (a player's heroes, or the robot's MProbot monsters).</summary>
+		private void OreGetEnemy(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			Formula(fields);
+			JsonObject enemy = OreEnemy(fields, account);
+			if (J.Int(J.Obj(J.Obj(account, "userData"), "user"), "lastPKEnergy") < OreFightCost)
+			{
+				throw new Failure(ErrPKLack);
+			}
+			if (J.Int(enemy, "type") == 1)
+			{
+				reply.Data["defendTeams"] = DefendTeams(J.Obj(AccountById(J.Int(enemy, "id")), "userData"));
+				return;
+			}
+			var heros = new JsonArray();
+			foreach (string m in (Tables.Row("MProbot", J.Int(enemy, "id"))?[4] ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
+			{
+				heros.Add(int.Parse(m));
+			}
+			reply.Data["defendTeams"] = new JsonArray(new JsonObject { ["heros"] = heros, ["mb"] = null });
+		}
+
+		/// <summary>
+		/// 1205 ORE_FINISH: 1204's fields and report: the fight costs its PK energy; a win takes the
+		/// piece at the opponent's odds. A player robbed loses the piece, learns who took it and gets
+		/// push 1210.
+		/// </summary>
+		private void OreFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			Formula(fields);
+			JsonObject enemy = OreEnemy(fields, account);
+			fields.TryGetValue("report", out string report);
+			int result = ReportResult(report);
+			if (result < 0)
+			{
+				reply.Data["verifyErr"] = 1;
+				return;
+			}
+			TakePK(account, OreFightCost, reply);
+			reply.Data["user"] = J.Obj(reply.ChangesOf(), "user").DeepClone();
+			string chip = IntField(fields, "chipId").ToString();
+			JsonObject robbed = J.Int(enemy, "type") == 1 ? AccountById(J.Int(enemy, "id")) : null;
+			bool success = result == 1 && oreRandom.Next(10000) < J.Int(enemy, "odds") && (robbed == null || J.Int(Chips(robbed), chip) > 0);
+			string id = KeepReport("ore", account, robbed == null ? 0 : J.Int(robbed, "userId"), J.Str(enemy, "name"), success ? 1 : 0, report, int.Parse(chip));
+			if (success)
+			{
+				Chips(account)[chip] = J.Int(Chips(account), chip) + 1;
+				RobbedBy(account).Remove(chip);
+				J.ArrOf(reply.ChangesOf(), "chips").Add(new JsonObject { ["chipId"] = int.Parse(chip), ["num"] = 1 });
+				if (robbed != null)
+				{
+					Chips(robbed)[chip] = J.Int(Chips(robbed), chip) - 1;
+					RobbedBy(robbed)[chip] = J.Int(account, "userId");
+					JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
+					StandInServers.Push?.PushToUser(J.Int(robbed, "userId"), 1210, new JsonObject
+					{
+						["report"] = new JsonObject { ["id"] = id, ["chipId"] = int.Parse(chip), ["attackerName"] = J.Str(user, "name") ?? "" },
+					});
+				}
+			}
+			reply.Data["success"] = success;
+		}
+
 		private void TakePK(JsonObject account, int cost, Reply reply)
 		{
 			JsonObject user = J.ObjOf(J.Obj(account, "userData"), "user");

@@ -705,6 +705,8 @@ namespace GameServer
 				case 1201: OreFormulas(account, reply); break;
 				case 1202: OreCompose(fields, account, reply); break;
 				case 1203: OreGetEnemies(fields, account, reply); break;
+				case 1204: OreGetEnemy(fields, account, reply); break;
+				case 1205: OreFinish(fields, account, reply); break;
 				case 1206: OreRefresh(fields, account, reply); break;
 				case 1209: OreReports(account, reply); break;
 				case 1401: ActivityList(account, reply); break;
