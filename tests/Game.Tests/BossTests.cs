@@ -15,7 +15,7 @@ namespace Game.Tests
         const string Champion = "GAME_SDK_USER=champion";
 
         /// <summary>Another player of the same server, acting through the game server's ops while the game runs.</summary>
-        sealed class OtherPlayer
+        internal sealed class OtherPlayer
         {
             readonly HttpClient http = new HttpClient();
             readonly string url;

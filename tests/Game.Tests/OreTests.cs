@@ -79,5 +79,32 @@ namespace Game.Tests
             Assert.Equal(4, (int)data["user"]["lastPKEnergy"]);
             Assert.Equal(screens[2].Contains("成功抢夺：黄金图腾碎片·二碎片") ? 1 : 0, (int?)data["chips"]["105"] ?? 0);
         }
+
+        [Fact]
+        public void APieceRobbedShowsItsRobberForRevenge()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 3; click btnBattle; wait 4; click suipianzhan; wait 3; click UIFormula_FormulaList_Cell(Clone)_1; wait 1; " +
+                "show UIFormula(Clone)/bxFormula/GameObject; click Item2; wait 1; show UIFormulaRevenge(Clone); click btnOk; wait 6; show UIBattle(Clone)/upRegion/TopLeft", Champion));
+            // Another player, who lacks only piece 103 of formula 1, robs it from the champion (push 1210 to the champion).
+            var ally = new BossTests.OtherPlayer(game, "champion-ally");
+            JsonNode robbed = null;
+            for (int i = 0; i < 20 && robbed == null; i++)
+            {
+                var list = ally.Post(i == 0 ? 1203 : 1206, "formulaId", 1)["data"]["enemys"].AsArray();
+                var champion = list.FirstOrDefault(e => (string)e["name"] == "Champion");
+                if (champion == null) continue;
+                ally.Post(1204, "formulaId", 1, "chipId", 103, "type", 1, "enemyId", champion["id"]);
+                if ((bool)ally.Post(1205, "formulaId", 1, "chipId", 103, "type", 1, "enemyId", champion["id"], "report", "[[1,1,0,2,0]]")["data"]["success"])
+                    robbed = champion;
+            }
+            Assert.NotNull(robbed);
+            var screens = run.Result.Split("> show");
+            Assert.Contains("Item2/iconSprite: sprite \"1_341\"", screens[1]);
+            Assert.Contains("Item2/txtValue: label \"Lv.30\"", screens[1]);
+            Assert.Contains("LV.30\\nAlly", screens[2]);
+            Assert.Contains("该玩家成功抢夺了您的白银图腾碎片·三。是否对该玩家进行复仇？", screens[2]);
+            Assert.Contains("vsName: text \"Ally\"", screens[3]);
+        }
     }
 }
