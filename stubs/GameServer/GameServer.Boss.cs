@@ -13,7 +13,6 @@ namespace GameServer
 		public const string ErrBossNotAttackable = "boss.notAttackable";
 		public const string ErrBossPrize = "boss.prizeErr";
 		public const string ErrBossEnergy = "boss.energyNotEnough";
-		public const string ErrNotFriend = "friend.notFriend";
 		public const string ErrBossCoolDown = "boss.coolDown";
 
 		/// <summary>Every account's bosses; a boss of the starting state gets its id, creator, HP and lifetime (FriendBoss columns 7 and 4) when first seen.</summary>
