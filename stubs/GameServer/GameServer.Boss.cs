@@ -541,5 +541,104 @@ namespace GameServer
 			if (row != null && row.Length > 1) Give(data, row[1], reply);
 			account.Remove("worldBossPrize");
 		}
+
+		public const string ErrTowerFloor = "tower.floorErr";
+		public const string ErrTowerReward = "tower.rewardErr";
+
+		/// <summary>1501 TOWER_GETENEMY: id, the next floor (towerId + 1, no floor or chest reward waiting): its waves as 201 sends them, from SkyTower column 11 (waves by ';', places by '|').</summary>
+		private void TowerGetEnemy(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject extend = J.ObjOf(J.Obj(account, "userData"), "extend");
+			int id = IntField(fields, "id");
+			string[] floor = Tables.Row("SkyTower", id);
+			if (floor == null || id != J.Int(extend, "towerId") + 1 || J.Int(extend, "towerAward") == 1 || J.Int(extend, "towerReward") == 1)
+			{
+				throw new Failure(ErrTowerFloor);
+			}
+			var info = new JsonArray();
+			foreach (string wave in (floor.Length > 11 ? floor[11] : "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+			{
+				var heros = new JsonArray();
+				foreach (string place in wave.Split('|'))
+				{
+					int monster = int.Parse(place);
+					heros.Add(monster == 0 ? null : new JsonObject { ["id"] = monster, ["drop"] = new JsonArray() });
+				}
+				while (heros.Count < 5) heros.Add(null);
+				info.Add(new JsonArray(new JsonObject { ["type"] = 1, ["heros"] = heros, ["mb"] = null }));
+			}
+			reply.Data["info"] = info;
+		}
+
+		/// <summary>1502 TOWER_FINISH: id, report: a won floor becomes towerId (towerLevel its place in the layer) with its award due (towerAward); the layer's last floor also makes its chest due (towerReward).</summary>
+		private void TowerFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
+		{
+			JsonObject extend = J.ObjOf(J.Obj(account, "userData"), "extend");
+			int id = IntField(fields, "id");
+			string[] floor = Tables.Row("SkyTower", id);
+			if (floor == null || id != J.Int(extend, "towerId") + 1)
+			{
+				throw new Failure(ErrTowerFloor);
+			}
+			fields.TryGetValue("report", out string report);
+			int result = ReportResult(report);
+			if (result < 0)
+			{
+				reply.Data["verifyErr"] = 1;
+				return;
+			}
+			if (result == 1)
+			{
+				string[] next = Tables.Row("SkyTower", id + 1);
+				extend["towerId"] = id;
+				extend["towerLevel"] = CsvTables.Int(floor, 3);
+				extend["towerAward"] = 1;
+				extend["towerReward"] = next == null || CsvTables.Int(next, 1) != CsvTables.Int(floor, 1) ? 1 : 0;
+				var changed = new JsonObject();
+				foreach (string key in new[] { "towerId", "towerLevel", "towerAward", "towerReward" }) changed[key] = J.Int(extend, key);
+				reply.Data["extend"] = changed.DeepClone();
+				reply.ChangesOf()["extend"] = changed;
+			}
+		}
+
+		/// <summary>1504 TOWER_AWARD: the award of the floor won (SkyTower column 10, "type|id|count" by ';').</summary>
+		private void TowerAward(JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			JsonObject extend = J.ObjOf(data, "extend");
+			if (J.Int(extend, "towerAward") != 1)
+			{
+				throw new Failure(ErrTowerReward);
+			}
+			string[] floor = Tables.Row("SkyTower", J.Int(extend, "towerId"));
+			foreach (string item in (floor?[10] ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+			{
+				Give(data, item.Replace('|', '_'), reply);
+			}
+			extend["towerAward"] = 0;
+			J.ObjOf(reply.ChangesOf(), "extend")["towerAward"] = 0;
+		}
+
+		/// <summary>1503 TOWER_REWARD: the chest of a layer finished: the BoxDrop rows of the drop its box (SkyTower column 9, Props column 18) names, each at its odds (column 5 in 100).</summary>
+		private void TowerReward(JsonObject account, Reply reply)
+		{
+			JsonObject data = J.Obj(account, "userData");
+			JsonObject extend = J.ObjOf(data, "extend");
+			if (J.Int(extend, "towerReward") != 1 || J.Int(extend, "towerAward") == 1)
+			{
+				throw new Failure(ErrTowerReward);
+			}
+			string[] floor = Tables.Row("SkyTower", J.Int(extend, "towerId"));
+			int drop = CsvTables.Int(Tables.Row("Props", CsvTables.Int(floor, 9)), 18);
+			foreach (string[] row in Tables.Rows("BoxDrop"))
+			{
+				if (CsvTables.Int(row, 1) == drop && arenaRandom.Next(100) < CsvTables.Int(row, 5, 100))
+				{
+					Give(data, row[2] + "_" + row[3] + "_" + row[4], reply);
+				}
+			}
+			extend["towerReward"] = 0;
+			J.ObjOf(reply.ChangesOf(), "extend")["towerReward"] = 0;
+		}
 	}
 }

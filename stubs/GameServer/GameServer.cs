@@ -723,6 +723,10 @@ namespace GameServer
 				case 1206: OreRefresh(fields, account, reply); break;
 				case 1209: OreReports(account, reply); break;
 				case 1401: ActivityList(account, reply); break;
+				case 1501: TowerGetEnemy(fields, account, reply); break;
+				case 1502: TowerFinish(fields, account, reply); break;
+				case 1503: TowerReward(account, reply); break;
+				case 1504: TowerAward(account, reply); break;
 				case 1101: GetUserBoss(account, reply); break;
 				case 1102: AskBossHelp(fields, account, reply); break;
 				case 1106: FightFriendBoss(fields, account, reply); break;

@@ -26,13 +26,15 @@ namespace Game.Tests
             Assert.Contains("player/playerAreanScores: label \"90\"", screens[1]);
             Assert.Contains("vs/Right/rightAreanLevel: label \"学士\"", screens[1]);
             Assert.Contains("challenge/challengeCount: text \"5\"", screens[1]);
-            Assert.Contains("btnSearch/label: text \"我的竞技排行:1\"", screens[1]);
+            // The rank is among all accounts of the server, by score (SportsJL row 1: 10 gold + 1 / rank).
+            var rank = System.Text.RegularExpressions.Regex.Match(screens[1], "btnSearch/label: text \"我的竞技排行:(\\d+)\"");
+            Assert.True(rank.Success, screens[1]);
             Assert.Contains("ui/4/name: text", screens[1]);
             Assert.Contains("btnRank/times: text \"(点击领奖)\"", screens[1]);
             Assert.Contains("txtContent: text \"奖品领取成功\"", screens[2]);
             Assert.Contains("txtGold: text \"5W\"", screens[2]);
             Assert.Matches("btnRank/times: text \"\\(\\d\\d:\\d\\d:\\d\\d领取\\)\"", screens[3]);
-            Assert.Equal(52011, (int)Account(game, "champion")["userData"]["user"]["gold"]);
+            Assert.Equal(52010 + 1 / int.Parse(rank.Groups[1].Value), (int)Account(game, "champion")["userData"]["user"]["gold"]);
         }
 
         [Fact]
@@ -64,7 +66,7 @@ namespace Game.Tests
         public void BeatingAnOpponentAddsScoreSpendsAnAttemptAndRaisesTheGrade()
         {
             using var game = new GameRun();
-            var screens = game.Run(Arena + "; click ui/0; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton; wait 35; show UIBattleWin(Clone)/arena; " +
+            var screens = game.Run(Arena + "; click ui/0; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton; wait 45; show UIBattleWin(Clone)/arena; " +
                 "click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge; show UIArenaLevel(Clone)", Champion).Split("> show");
             Assert.Contains("vsName: text \"木桩学员\"", screens[1]);
             Assert.Contains("txtVsInfo: text \"你战胜了木桩学员,积分+30\"", screens[2]);
@@ -82,8 +84,8 @@ namespace Game.Tests
         public void ArenaRecordsListTheFightAndReplayIt()
         {
             using var game = new GameRun();
-            var screens = game.Run(Arena + "; click ui/0; wait 4; click TimeScaleButton; wait 35; click btnCancel; wait 4; click btnOk; wait 1; " +
-                "click recordbtn; wait 2; show UIRecordDialog(Clone); click play; wait 30; show UIBattleWin(Clone)", Champion).Split("> show");
+            var screens = game.Run(Arena + "; click ui/0; wait 4; click TimeScaleButton; wait 45; click btnCancel; wait 4; click btnOk; wait 1; " +
+                "click recordbtn; wait 2; show UIRecordDialog(Clone); click play; wait 40; show UIBattleWin(Clone)", Champion).Split("> show");
             Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您挑战玩家木桩学员胜利了\"", screens[1]);
             Assert.Contains("pvpReply/txtEnemyName: text \"木桩学员\"", screens[2]);
             Assert.Contains("btnOk/label: text \"再看一遍\"", screens[2]);

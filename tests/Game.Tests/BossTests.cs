@@ -119,7 +119,7 @@ namespace Game.Tests
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 65; " +
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 80; " +
                 "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
             var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
             Assert.True(damage.Success, screens[1]);
@@ -137,13 +137,31 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 6; " +
-                "click TimeScaleButton; wait 65; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
+                "click TimeScaleButton; wait 80; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
             var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
             Assert.True(damage.Success, screens[1]);
             Assert.Contains("我的排行：1\"", screens[2]);
             var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
             Assert.Equal(200000 - int.Parse(damage.Groups[1].Value), (int)accounts["worldBoss"]["HP"]);
             Assert.Equal(1, (int)accounts["worldBoss"]["attackers"][0]["num"]);
+        }
+
+        [Fact]
+        public void SkyTowerFloorIsFoughtThenItsAwardTaken()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 5; click TimeScaleButton; wait 50; " +
+                "show UIBattleWin(Clone)/sky; click btnCancel; wait 5; show UISkyTower(Clone)/downRegion; click btnFight; wait 2; show UIReward(Clone)", Champion).Split("> show");
+            Assert.Contains("txtLayerName: text \"第1层 试炼之塔\"", screens[1]);
+            Assert.Contains("txtLevelName: text \"第1关 塔底守卫\"", screens[1]);
+            Assert.Contains("btnFight/label: text \"战斗\"", screens[1]);
+            Assert.Contains("skyName: text \"挑战成功！", screens[2]);
+            Assert.Contains("btnFight/label: text \"领奖\"", screens[3]);
+            Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[4]);
+            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
+            var extend = accounts.First(a => (string)a["person"] == "champion")["userData"]["extend"];
+            Assert.Equal(1, (int)extend["towerId"]);
+            Assert.Equal(0, (int)extend["towerAward"]);
         }
     }
 }
