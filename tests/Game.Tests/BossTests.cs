@@ -119,7 +119,7 @@ namespace Game.Tests
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 80; " +
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 45; " +
                 "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
             var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
             Assert.True(damage.Success, screens[1]);
@@ -137,7 +137,7 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 6; " +
-                "click TimeScaleButton; wait 80; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
+                "click TimeScaleButton; wait 45; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
             var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
             Assert.True(damage.Success, screens[1]);
             Assert.Contains("我的排行：1\"", screens[2]);
