@@ -894,12 +894,18 @@ namespace GameServer
 				case 1201: OreFormulas(account, reply); break;
 				case 1202: OreCompose(fields, account, reply); break;
 				case 1203: OreGetEnemies(fields, account, reply); break;
+				case 1204: OreGetEnemy(fields, account, reply); break;
+				case 1205: OreFinish(fields, account, reply); break;
 				case 1206: OreRefresh(fields, account, reply); break;
 				case 1209: OreReports(account, reply); break;
 				case 1301: MapBoxes(account, reply); break;
 				case 1302: ActivateBox(fields, account, reply); break;
 				case 1303: CollectBoxes(account, reply); break;
 				case 1401: ActivityList(account, reply); break;
+				case 1501: TowerGetEnemy(fields, account, reply); break;
+				case 1502: TowerFinish(fields, account, reply); break;
+				case 1503: TowerReward(account, reply); break;
+				case 1504: TowerAward(account, reply); break;
 				case 1601: TotemDevour(fields, account, reply); break;
 				case 1603: TotemUse(fields, account, reply); break;
 				case 1702: SellerBuy(fields, account, reply); break;
