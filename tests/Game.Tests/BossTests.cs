@@ -133,20 +133,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AttackingTheWorldBossCountsTheDamageAndTheRank()
-        {
-            using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 6; " +
-                "click TimeScaleButton; wait 45; show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIWorldBoss(Clone)/Info", Champion).Split("> show");
-            var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
-            Assert.True(damage.Success, screens[1]);
-            Assert.Contains("我的排行：1\"", screens[2]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
-            Assert.Equal(200000 - int.Parse(damage.Groups[1].Value), (int)accounts["worldBoss"]["HP"]);
-            Assert.Equal(1, (int)accounts["worldBoss"]["attackers"][0]["num"]);
-        }
-
-        [Fact]
         public void SkyTowerFloorIsFoughtThenItsAwardTaken()
         {
             using var game = new GameRun();

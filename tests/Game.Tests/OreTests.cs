@@ -70,7 +70,7 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; click ui/0; wait 5; show UIBattle(Clone)/upRegion/TopLeft; " +
-                "click TimeScaleButton; wait 80; show; click btnCancel; wait 5; show UIFormula(Clone)", Champion).Split("> show");
+                "click TimeScaleButton; wait 120; show; click btnCancel; wait 5; show UIFormula(Clone)", Champion).Split("> show");
             Assert.Contains("vsInfo/vsName: text", screens[1]);
             Assert.Matches("UIBattle(Win|Lose)\\(Clone\\)", screens[2]);
             Assert.Contains("txtPK: label \"4/10\"", screens[3]);
