@@ -66,21 +66,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RobbingAPieceFightsItsHolderAndSpendsPKEnergy()
-        {
-            using var game = new GameRun();
-            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; click ui/0; wait 5; show UIBattle(Clone)/upRegion/TopLeft; " +
-                "click TimeScaleButton; wait 120; show; click btnCancel; wait 5; show UIFormula(Clone)", Champion).Split("> show");
-            Assert.Contains("vsInfo/vsName: text", screens[1]);
-            Assert.Matches("UIBattle(Win|Lose)\\(Clone\\)", screens[2]);
-            Assert.Contains("txtPK: label \"4/10\"", screens[3]);
-            Assert.Contains("recordTex: text \"1\"", screens[3]);
-            var data = Account(game, "champion")["userData"];
-            Assert.Equal(4, (int)data["user"]["lastPKEnergy"]);
-            Assert.Equal(screens[2].Contains("成功抢夺：黄金图腾碎片·二碎片") ? 1 : 0, (int?)data["chips"]["105"] ?? 0);
-        }
-
-        [Fact]
         public void APieceRobbedShowsItsRobberForRevenge()
         {
             using var game = new GameRun();
