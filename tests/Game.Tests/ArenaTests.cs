@@ -18,6 +18,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SearchListsTheRanksFromThePlayersAndCampOpensTheTeam()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; show UIArena(Clone)/btnSearch; click btnSearch; wait 2; show UIRank(Clone)/List; click btnHome; wait 2; " +
+                "click campbtn; wait 2; show UITeam(Clone)", Champion).Split("> show");
+            string rank = System.Text.RegularExpressions.Regex.Match(screens[1], "我的竞技排行:(\\d+)").Groups[1].Value;
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtName: text \"Champion\"", screens[2]);
+            Assert.Contains("UIRank_List_Cell(Clone)_0/txtRank: text \"" + rank + "\"", screens[2]);
+            Assert.Contains("UITeam(Clone)/txtTeamCount: text", screens[3]);
+        }
+
+        [Fact]
         public void ArenaShowsGradeRankAttemptsAndOpponentsAndPaysTheRankReward()
         {
             using var game = new GameRun();
