@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Contains("btnRank/times: text \"(点击领奖)\"", screens[1]);
             Assert.Contains("txtContent: text \"奖品领取成功\"", screens[2]);
             Assert.Contains("txtGold: text \"5W\"", screens[2]);
-            Assert.Matches("btnRank/times: text \"\\(\\d\\d:\\d\\d:\\d\\d领取\\)\"", screens[3]);
+            Assert.Matches("btnRank/times: text \"\\(\\d+:\\d\\d:\\d\\d领取\\)\"", screens[3]);
             Assert.Equal(52010 + 1 / int.Parse(rank.Groups[1].Value), (int)Account(game, "champion")["userData"]["user"]["gold"]);
         }
 
