@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
@@ -13,21 +12,9 @@ namespace Game.Tests
         const string Adventurer = "GAME_SDK_USER=adventurer";
         const string Hub = GameRun.Home + "; click BtnMenuQiYu; wait 2";
 
-        /// <summary>Runs the game with the stand-in server's clock at that local hour (GAME_SERVER_HOUR, inherited by the game's process).</summary>
-        static string RunAt(GameRun game, int hour, string commands, string env = Adventurer)
-        {
-            Environment.SetEnvironmentVariable("GAME_SERVER_HOUR", hour.ToString());
-            try { return game.Run(commands, env); }
-            finally { Environment.SetEnvironmentVariable("GAME_SERVER_HOUR", null); }
-        }
-
-        static JsonObject Stored(GameRun game, string person)
-        {
-            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
-            foreach (JsonNode a in (JsonArray)state["accounts"])
-                if ((string)a["person"] == person) return (JsonObject)a["userData"];
-            return null;
-        }
+        /// <summary>Runs the game with the stand-in server's clock at that local hour (GAME_SERVER_HOUR).</summary>
+        static string RunAt(GameRun game, int hour, string commands, string env = Adventurer) =>
+            game.Run(commands, env + " GAME_SERVER_HOUR=" + hour);
 
         [Fact]
         public void HubListsTheMissionsAndClaimsAFinishedOne()
@@ -55,7 +42,7 @@ namespace Game.Tests
             Assert.Contains("CopyLabel: text \"快来和我一起冒险吧！我的邀请码是 ADVENTURE \"", screens[1]);
             Assert.Contains("邀请码不存在 invite.codeInvalid", screens[1]);
             Assert.DoesNotContain("InviteIdInput", screens[2]);
-            Assert.Equal("KEEPER001", (string)Stored(game, "adventurer")["user"]["invitedCode"]);
+            Assert.Equal("KEEPER001", (string)(JsonObject)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
         }
 
         [Fact]
@@ -64,7 +51,7 @@ namespace Game.Tests
             using var game = new GameRun();
             string output = RunAt(game, 13, Hub + "; click UIAdventure_List_Cell(Clone)_5; wait 1; show; click EatButton; wait 2");
             Assert.Contains("UIAdventureEnergy(Clone)/Item/NameLabel: text \"午餐时段\"", output);
-            JsonObject data = Stored(game, "adventurer");
+            JsonObject data = (JsonObject)game.Account("adventurer")["userData"];
             Assert.Equal(50, (int)data["user"]["lastEnergy"]);
             Assert.Equal(13, (int)data["userLimit"]["daily"][0]["typeId"]);
         }
@@ -77,7 +64,7 @@ namespace Game.Tests
             Assert.Contains("UIAdventureGrade(Clone)/State1/GradeButton", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"10000\"", screens[2]);
             Assert.Contains("UIReward_List_Cell(Clone)_1/IconBox/txtValue: label \"100\"", screens[2]);
-            Assert.Equal(1, (int)Stored(game, "adventurer")["extend"]["grade"]);
+            Assert.Equal(1, (int)(JsonObject)game.Account("adventurer")["userData"]["extend"]["grade"]);
         }
 
         [Fact]
@@ -110,7 +97,7 @@ namespace Game.Tests
             Assert.Contains("State0/GetIconBox/txtValue: label \"100\"", screens[2]);
             Assert.Contains("爽口的西瓜不足，是否需要购买？（将花费20）", screens[3]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"200\"", screens[4]);
-            JsonObject data = Stored(game, "adventurer");
+            JsonObject data = (JsonObject)game.Account("adventurer")["userData"];
             Assert.Empty((JsonArray)data["sseller"]);
             Assert.DoesNotContain(data["bag"]["items"].AsArray(), i => (int)i["itemId"] == 28);
         }
@@ -148,7 +135,7 @@ namespace Game.Tests
             Assert.Contains("恭喜你获得了成长基金，这是回本+赚翻的节奏啊~", screens[2]);
             Assert.Contains("UIAdventureFund_List_Cell(Clone)_0/GotLabel", screens[3]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"100\"", screens[3]);
-            JsonObject data = Stored(game, "adventurer");
+            JsonObject data = (JsonObject)game.Account("adventurer")["userData"];
             Assert.Equal(400, (int)data["account"]["coin"]);
             Assert.Equal(100, (int)data["account"]["coupon"]);
             Assert.NotEqual(0, (int)data["extend"]["fund"]);

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -9,13 +7,6 @@ namespace Game.Tests
     {
         const string Champion = "GAME_SDK_USER=champion";
         const string Arena = GameRun.Home + "; click btnBattle; wait 4; click jingjichang; wait 3";
-
-        static JsonNode Account(GameRun game, string person)
-        {
-            foreach (var a in JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray())
-                if ((string)a["person"] == person) return a;
-            return null;
-        }
 
         [Fact]
         public void SearchListsTheRanksFromThePlayersAndCampOpensTheTeam()
@@ -46,7 +37,7 @@ namespace Game.Tests
             Assert.Contains("txtContent: text \"奖品领取成功\"", screens[2]);
             Assert.Contains("txtGold: text \"5W\"", screens[2]);
             Assert.Matches("btnRank/times: text \"\\(\\d+:\\d\\d:\\d\\d领取\\)\"", screens[3]);
-            Assert.Equal(52010 + 1 / int.Parse(rank.Groups[1].Value), (int)Account(game, "champion")["userData"]["user"]["gold"]);
+            Assert.Equal(52010 + 1 / int.Parse(rank.Groups[1].Value), (int)game.Account("champion")["userData"]["user"]["gold"]);
         }
 
         [Fact]
@@ -58,8 +49,8 @@ namespace Game.Tests
             Assert.NotEqual(screens[1].Substring(screens[1].IndexOf('\n')), screens[2].Substring(screens[2].IndexOf('\n')));
             Assert.Contains("refreshNum: label \"20\"", screens[3]);
             Assert.Contains("花费20", screens[4]);
-            Assert.Equal(180, (int)Account(game, "champion")["userData"]["account"]["coin"]);
-            Assert.Equal(4, (int)Account(game, "champion")["userData"]["arena"]["refreshTimes"]);
+            Assert.Equal(180, (int)game.Account("champion")["userData"]["account"]["coin"]);
+            Assert.Equal(4, (int)game.Account("champion")["userData"]["arena"]["refreshTimes"]);
         }
 
         [Fact]
@@ -71,7 +62,7 @@ namespace Game.Tests
             Assert.Contains("challengeCount: text \"6\"", screens[1]);
             Assert.Contains("花费20增加一次挑战机会", screens[2]);
             Assert.Contains("challengeCount: text \"8\"", screens[3]);
-            Assert.Equal(140, (int)Account(game, "champion")["userData"]["account"]["coin"]);
+            Assert.Equal(140, (int)game.Account("champion")["userData"]["account"]["coin"]);
         }
 
         [Fact]
@@ -87,7 +78,7 @@ namespace Game.Tests
             Assert.Contains("challengeCount: text \"4\"", screens[4]);
             Assert.Contains("LeftProps/leftLevel: text \"学徒\"", screens[5]);
             Assert.Contains("CurrentLevel: text \"学士\"", screens[5]);
-            var arena = Account(game, "champion")["userData"]["arena"];
+            var arena = game.Account("champion")["userData"]["arena"];
             Assert.Equal(1, (int)arena["enemies"][0]["win"]);
             Assert.Equal(2, (int)arena["grade"]);
         }
@@ -111,7 +102,7 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_4/bg: sprite \"pai1\"", screens[1]);
             Assert.Contains("IconBox/iconSprite: sprite \"0_jinbi\"", screens[2]);
             Assert.Contains("IconBox/txtValue: label \"1200\"", screens[2]);
-            var data = Account(game, "champion-lucky")["userData"];
+            var data = game.Account("champion-lucky")["userData"];
             Assert.Equal(4200, (int)data["user"]["gold"]);
             Assert.All(data["arena"]["enemies"].AsArray(), e => Assert.False((bool)e["win"]));
         }

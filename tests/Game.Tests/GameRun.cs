@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.Json.Nodes;
 
 namespace Game.Tests
 {
@@ -20,7 +22,14 @@ namespace Game.Tests
 
         static string Root([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
 
-        public string Run(string commands, params string[] extraEnv)
+        public string Run(string commands, params string[] extraEnv) => Run(commands, null, null, "", extraEnv);
+
+        /// <summary>
+        /// Runs the commands, then shows <paramref name="path"/> every two seconds of game time (at most
+        /// a hundred times) until it prints <paramref name="until"/>, then runs <paramref name="after"/>:
+        /// for fights, whose length in frames hangs on how soon the server's replies come.
+        /// </summary>
+        public string Run(string commands, string path, string until, string after, params string[] extraEnv)
         {
             Directory.CreateDirectory(DataDir);
             var info = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\"")
@@ -43,12 +52,34 @@ namespace Game.Tests
             }
             using var p = Process.Start(info);
             var err = p.StandardError.ReadToEndAsync();
-            p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+            var output = new StringBuilder();
+            p.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+            for (int i = 0; path != null && i < 100; i++)
+            {
+                p.StandardInput.Write("show " + path + "\n# poll " + i + "\nwait 2\n");
+                p.StandardInput.Flush();
+                var shown = new StringBuilder();
+                string line;
+                while ((line = p.StandardOutput.ReadLine()) != null && line != "> # poll " + i)
+                    shown.AppendLine(line);
+                output.Append(shown).AppendLine(line);
+                string text = shown.ToString();
+                if (line == null || text.Substring(text.LastIndexOf("> show " + path)).Contains(until)) break;
+            }
+            p.StandardInput.Write(after.Replace("; ", "\n") + "\nquit\n");
             p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
+            output.Append(p.StandardOutput.ReadToEnd());
             if (!p.WaitForExit(120000))
                 p.Kill(true);
             return output + err.Result;
+        }
+
+        /// <summary>An account as the stand-in server kept it in server-state.json, or null.</summary>
+        public JsonNode Account(string person)
+        {
+            foreach (var account in JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "server-state.json")))["accounts"].AsArray())
+                if ((string)account["person"] == person) return account;
+            return null;
         }
 
         public void Dispose()

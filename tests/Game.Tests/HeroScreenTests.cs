@@ -12,12 +12,6 @@ namespace Game.Tests
 		const string Keeper = "GAME_SDK_USER=hero-keeper";
 		const string List = "Camera/Anchor/UIHeroList(Clone)/heroListContainer/heroList/Grid/UIHeroList_HeroList_Cell(Clone)_";
 
-		static JsonObject KeeperState(GameRun game)
-		{
-			var state = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
-			return (JsonObject)state["accounts"].AsArray().First(a => (string)a["person"] == "hero-keeper")["userData"];
-		}
-
 		[Fact]
 		public void HeroListSortsByQualityThenStarAndShowsTheTappedHero()
 		{
@@ -67,7 +61,7 @@ namespace Game.Tests
 			Assert.Contains("txtContent: text \"您要出售的是高品质伙伴，是否仍要继续？\"", screens[3]);
 			Assert.Contains("txtPage: text \"3/50\"", screens[4]);
 			Assert.DoesNotContain("雷恩", screens[4]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			Assert.Equal(50000 + 2000 + 400 + 1400, (int)data["user"]["gold"]);
 			Assert.Equal(6, data["heros"].AsArray().Count);
 		}
@@ -83,7 +77,7 @@ namespace Game.Tests
 			Assert.Contains("UIHeroCompound(Clone)/heroInfo/txtHeroName: text \"凯特\"", screens[2]);
 			Assert.Contains("hero2/iconBox2/txtValue: label \"Lv.1\"", screens[2]);
 			Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"1_320\"", screens[3]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			var heroIds = data["heros"].AsArray().Select(h => (int)h["heroId"]).ToList();
 			Assert.DoesNotContain(301, heroIds);
 			Assert.Contains(320, heroIds);
@@ -103,7 +97,7 @@ namespace Game.Tests
 			Assert.Contains("UIHeroEquip_EquippedList_Cell(Clone)_0/iconBox/txtTip: text \"武器\"", screens[3]);
 			Assert.Contains("UIDialogMessage(Clone)/txtContent: text \"攻击-25\"", screens[3]);
 			Assert.Contains("content1/txtPower: text \"战力:1232\"", screens[4]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			var wearer = data["bag"]["equips"].AsArray().ToDictionary(e => (int)e["id"], e => (int)e["heroId"]);
 			Assert.Equal(0, wearer[80101]);
 			Assert.Equal(80001, wearer[80103]);
@@ -121,7 +115,7 @@ namespace Game.Tests
 			Assert.Contains("bxProps/txtEffectMain: text \"攻击+30\"", screens[2]);
 			Assert.Contains("UIHeroEquipUpgrade(Clone)/txtCost: text \"200\"", screens[2]);
 			Assert.Contains("此次操作所需金币不足，可以通过酒馆招募商城购买核桃", screens[3]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			Assert.Equal(52000 - 100, (int)data["user"]["gold"]);
 			Assert.Equal(1, (int)data["bag"]["equips"].AsArray().First(e => (int)e["id"] == 80104)["level"]);
 		}
@@ -135,7 +129,7 @@ namespace Game.Tests
 			Assert.Contains("UIHeroRune_EquippedList_Cell(Clone)_0/iconBox/iconSprite: sprite \"0_rune2002\"", screens[1]);
 			Assert.Contains("heroProps/txtRuneName: text \"守护符石\"", screens[1]);
 			Assert.Contains("content1/txtPower: text \"战力:1231\"", screens[2]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			Assert.Equal(80001, (int)data["bag"]["runes"].AsArray().First(r => (int)r["id"] == 80202)["heroId"]);
 		}
 
@@ -150,7 +144,7 @@ namespace Game.Tests
 			Assert.Contains("UIHeroRuneUpgrade(Clone)/txtCost: text \"400\"", screens[2]);
 			Assert.Contains("txtContent: text \"升级失败\\n下次升级成功率+1%\"", screens[3]);
 			Assert.Contains("effectPanel/txtLevel: text \"LV.1\"", screens[3]);
-			JsonObject data = KeeperState(game);
+			JsonObject data = (JsonObject)game.Account("hero-keeper")["userData"];
 			Assert.Equal(100, (int)data["extend"]["runeOdds"]);
 			Assert.Equal(52000 - 400, (int)data["user"]["gold"]);
 			Assert.Equal(3, data["bag"]["runes"].AsArray().Count);

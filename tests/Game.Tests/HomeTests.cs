@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -11,15 +10,6 @@ namespace Game.Tests
         const string Homebody = "GAME_SDK_USER=homebody";
         /// <summary>Homebody has a new notice, so the notice screen opens first; its button goes on to the home.</summary>
         const string Home = GameRun.Home + "; click btnHome; wait 2";
-
-        /// <summary>An account as the server kept it.</summary>
-        static JsonNode Kept(GameRun game, string person)
-        {
-            foreach (JsonNode account in (JsonArray)JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"])
-                if ((string)account["person"] == person)
-                    return account;
-            return null;
-        }
 
         [Fact]
         public void NewNoticeOpensBeforeTheHomeAndAgainFromSettings()
@@ -77,7 +67,7 @@ namespace Game.Tests
             Assert.Contains("UIReward_List_Cell(Clone)_1/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
             Assert.Contains("txtContent: text \"兑换码已被使用\"", screens[2]);
             Assert.Contains("txtContent: text \"兑换码无效\"", screens[3]);
-            Assert.True((bool)Kept(game, "homebody")["cdkeys"][0]["used"]);
+            Assert.True((bool)game.Account("homebody")["cdkeys"][0]["used"]);
         }
 
         [Fact]
@@ -130,7 +120,7 @@ namespace Game.Tests
             Assert.DoesNotContain("UIHeroSelect", screens[4]);
             Assert.Contains("UIHomeworldMenu(Clone)/BottomLeft", screens[4]);
             var positions = new Dictionary<int, int>();
-            foreach (JsonNode hero in (JsonArray)Kept(game, "homebody")["userData"]["heros"])
+            foreach (JsonNode hero in (JsonArray)game.Account("homebody")["userData"]["heros"])
                 positions[(int)hero["heroId"]] = (int)hero["position"];
             Assert.Equal(4, positions[301]);
             Assert.Equal(0, positions[310]);
@@ -150,7 +140,7 @@ namespace Game.Tests
             var next = game.Run(ToStart + "; wait 3; show", "GAME_SDK_USER=trainee").Split("> show");
             Assert.Contains("UIHomeworldMenu", next[1]);
             Assert.DoesNotContain("点击给我升级", next[1]);
-            Assert.Contains("16", Kept(game, "trainee")["userData"]["extend"]["newGuide"].ToString().Split(','));
+            Assert.Contains("16", game.Account("trainee")["userData"]["extend"]["newGuide"].ToString().Split(','));
         }
 
         [Fact]
@@ -161,7 +151,7 @@ namespace Game.Tests
                 Homebody).Split("> show");
             Assert.Contains("UIGuide(Clone)/Talk/TalkLabel: text \"带着强力小伙伴继续战斗吧！\"", screens[1]);
             Assert.DoesNotContain("带着强力小伙伴继续战斗吧！", screens[2]);
-            Assert.Equal("12", Kept(game, "homebody")["userData"]["extend"]["newGuide"].ToString());
+            Assert.Equal("12", game.Account("homebody")["userData"]["extend"]["newGuide"].ToString());
         }
 
         [Fact]

@@ -12,13 +12,6 @@ namespace Game.Tests
         const string List = "; click BtnTLook; wait 2";
         const string Totems = "; click BtnMenuFormation; wait 2; click clickTotem; wait 2";
 
-        /// <summary>The mechanic account's stored userData, as the stand-in server kept it.</summary>
-        static JsonNode Stored(GameRun game)
-        {
-            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
-            return state["accounts"].AsArray().First(a => (string)a["person"] == "mechanic")["userData"];
-        }
-
         [Fact]
         public void ListShowsTheTransformersAndTheInfoOpensTheSkills()
         {
@@ -45,7 +38,7 @@ namespace Game.Tests
             Assert.Contains("txtCore: text \"内核等级：初级\"", screens[1]);
             Assert.Contains("TList_Cell(Clone)_0/sprUsing", screens[2]);
             Assert.Contains("TList_Cell(Clone)_0/txtCore: text \"内核等级:初级-3\"", screens[2]);
-            var mbs = Stored(game)["mb"].AsArray();
+            var mbs = game.Account("mechanic")["userData"]["mb"].AsArray();
             Assert.Equal(new[] { 0, 1, 0 }, mbs.Select(m => (int)m["status"]).ToArray());
         }
 
@@ -59,7 +52,7 @@ namespace Game.Tests
             Assert.Contains("txtExpBar: text \"550/900\"", screens[1]);
             Assert.Contains("txtAtk: text \"150\"", screens[1]);
             Assert.Contains("背包中没有足够的机械零件，是否前往商城购买？", screens[2]);
-            var data = Stored(game);
+            var data = game.Account("mechanic")["userData"];
             Assert.Equal(2150, (int)data["mb"][0]["exp"]);
             Assert.Equal(202000 - 20 * 2, (int)data["user"]["gold"]);
         }
@@ -70,7 +63,7 @@ namespace Game.Tests
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + List + "; click btnUpdate; wait 2; drag Ball 0 -100; wait 10; " +
                 "show Camera/Anchor/UITransformerEvolution(Clone)", Mechanic).Split("> show");
-            var data = Stored(game);
+            var data = game.Account("mechanic")["userData"];
             int starExp = (int)data["mb"][0]["starExp"];
             Assert.Contains(starExp / 10, new[] { 1, 2, 5, 10, 20 });
             Assert.Equal(starExp >= 100 ? 1 : 0, (int)data["mb"][0]["star"]);
@@ -90,7 +83,7 @@ namespace Game.Tests
             Assert.Contains("txtCost: text \"500\"", screens[1]);
             Assert.Contains("TList_Cell(Clone)_1/txtName: text \"钢铁机械兽\"", screens[2]);
             Assert.Contains("TList_Cell(Clone)_4/txtWhite", screens[2]);
-            var data = Stored(game);
+            var data = game.Account("mechanic")["userData"];
             Assert.Equal(new[] { 1, 2, 1, 1 }, data["mb"].AsArray().Select(m => (int)m["mbId"]).ToArray());
             Assert.Equal(0, (int)data["bag"]["items"].AsArray().First(i => (int)i["itemId"] == 70)["itemNum"]);
             Assert.Equal(202000 - 500 - 1000, (int)data["user"]["gold"]);
@@ -105,7 +98,7 @@ namespace Game.Tests
             Assert.Contains("txtEarned: text \"1120\"", screens[1]);
             Assert.Contains("Cell(Clone)_0/txtGold: text \"1030\"", screens[2]);
             Assert.DoesNotContain("Cell(Clone)_1", screens[2]);
-            var data = Stored(game);
+            var data = game.Account("mechanic")["userData"];
             Assert.Equal(2, data["mb"].AsArray().Count);
             Assert.Equal(202000 + 1120, (int)data["user"]["gold"]);
         }
@@ -117,7 +110,7 @@ namespace Game.Tests
             string output = game.Run(GameRun.Home + List + "; click btnCombine; wait 2; click btnPlus; click btnOk; wait 1; show", Mechanic);
             Assert.Contains("合成成功！", output);
             Assert.Contains("txtChipHave: text \"(现有2)\"", output);
-            var items = Stored(game)["bag"]["items"].AsArray();
+            var items = game.Account("mechanic")["userData"]["bag"]["items"].AsArray();
             Assert.Equal(32, (int)items.First(i => (int)i["itemId"] == 14)["itemNum"]);
         }
 
@@ -127,7 +120,7 @@ namespace Game.Tests
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + List + "; click Camera/Anchor/UITransformerList(Clone)/TempTranformerInfo/Props; wait 2; " +
                 "click btnDoIt; wait 2; show Camera/Anchor/UITransformerProps(Clone)/Board; click btnChange; wait 2; show Camera/Anchor/UITransformerProps(Clone)/Board", Mechanic).Split("> show");
-            var mb = Stored(game)["mb"][0];
+            var mb = game.Account("mechanic")["userData"]["mb"][0];
             string[] prop = ((string)mb["propertys"]).Split(',');
             Assert.Equal("", (string)mb["prepropertys"]);
             string shown = " " + new System.Collections.Generic.Dictionary<string, string> { ["att"] = "攻击", ["hp"] = "血量", ["def"] = "防御", ["crit"] = "暴击" }[prop[1]] + "+" + prop[2] + " (LV.1)";
@@ -152,7 +145,7 @@ namespace Game.Tests
             Assert.DoesNotContain("EquipList_Cell(Clone)_1/tagFight", screens[2]);
             Assert.Contains("totemInfo/txtValue0: text \"+20\"", screens[2]);
             Assert.Contains("btnSetFight/label: text \"当前出战\"", screens[2]);
-            var totems = Stored(game)["bag"]["totems"].AsArray();
+            var totems = game.Account("mechanic")["userData"]["bag"]["totems"].AsArray();
             Assert.Equal(new[] { 0, 1, 0, 0 }, totems.Select(t => (int)t["status"]).ToArray());
         }
 
@@ -164,7 +157,7 @@ namespace Game.Tests
                 "click UITotemUpgrade_UpgradeList_Cell(Clone)_0; wait 1; show Camera/Anchor/UITotemUpgrade(Clone); click btnUpgrade; wait 1.5; show CameraForward", Mechanic).Split("> show");
             Assert.Contains("txtUpgradeTip: text \"升级成功率：11.2% (幸运+0%)\"", screens[1]);
             Assert.Contains("upgradeCost/txtCost: text \"4\"", screens[1]);
-            var data = Stored(game);
+            var data = game.Account("mechanic")["userData"];
             var totems = data["bag"]["totems"].AsArray();
             Assert.Equal(3, totems.Count);
             if ((int)totems[1]["level"] == 2)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -24,13 +23,6 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_2/text: text \"开始战斗\"", screens[2]);
         }
 
-        static JsonNode Account(GameRun game, string person)
-        {
-            foreach (var a in JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray())
-                if ((string)a["person"] == person) return a;
-            return null;
-        }
-
         [Fact]
         public void FormulasListThePiecesHeldAndComposeAFullOne()
         {
@@ -44,7 +36,7 @@ namespace Game.Tests
             Assert.Contains("btnCompose/label: text \"合成\"", screens[2]);
             Assert.Contains("IconBox/iconSprite: sprite \"0_totem2\"", screens[3]);
             Assert.DoesNotContain("_Cell(Clone)_1", screens[4]);
-            var data = Account(game, "champion")["userData"];
+            var data = game.Account("champion")["userData"];
             Assert.Equal(0, (int)data["chips"]["101"]);
             Assert.Equal(2, (int)data["bag"]["totems"][0]["totemId"]);
         }
@@ -60,7 +52,7 @@ namespace Game.Tests
             Assert.Contains("oreicon/iconSprite: sprite \"chip105\"", screens[1]);
             Assert.Contains("txtPKEnergy: label \"活力：10/10\"", screens[1]);
             Assert.Contains("txtPKEnergy: label \"活力：9/10\"", screens[2]);
-            Assert.Equal(9, (int)Account(game, "champion")["userData"]["user"]["lastPKEnergy"]);
+            Assert.Equal(9, (int)game.Account("champion")["userData"]["user"]["lastPKEnergy"]);
             Assert.Matches("ui/0/name: text \"(Ally lv.30|碎片\\w+ lv.\\d+)\"", screens[2]);
             Assert.NotEqual(Names(screens[1]), Names(screens[2]));
         }

@@ -12,10 +12,6 @@ namespace Game.Tests
         const string Shopper = "GAME_SDK_USER=shopper";
         const string Bag = "UIBagUse_List_Cell(Clone)_";
 
-        static JsonNode Kept(GameRun game) =>
-            JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray()
-                .First(a => (string)a["person"] == "shopper")["userData"];
-
         [Fact]
         public void UsingEnergyBagSlotAndMonthCardShowsWhatEachGivesAndATotemGoesToItsScreenOnceOpen()
         {
@@ -29,7 +25,7 @@ namespace Game.Tests
             Assert.Contains("Numbers: text \"8/55\"", screens[3]);
             Assert.Contains("成功使用月卡,月卡持续30天", screens[4]);
             Assert.Contains("UIDialogMessage(Clone)/txtContent: text \"图腾开放条件:\\n角色等级达到'34'级\"", screens[5]);
-            var kept = Kept(game);
+            var kept = game.Account("shopper")["userData"];
             Assert.Equal(40, (int)kept["user"]["lastEnergy"]);
             Assert.True((int)kept["extend"]["mcExpire"] > 0);
         }
@@ -44,7 +40,7 @@ namespace Game.Tests
             Assert.Contains("Numbers: text \"8/50\"", screens[2]);
             Assert.DoesNotContain("葡萄酒", screens[2]);
             Assert.DoesNotContain("装备图纸", screens[2]);
-            Assert.Equal(52040, (int)Kept(game)["user"]["gold"]);
+            Assert.Equal(52040, (int)game.Account("shopper")["userData"]["user"]["gold"]);
         }
 
         [Fact]
@@ -56,7 +52,7 @@ namespace Game.Tests
             Assert.Contains("UIBatchUse(Clone)/IconBox/txtValue: label \"3\"", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"10000\"", screens[2]);
             Assert.Contains("iconSprite: sprite \"0_item74\"", screens[2]);
-            var kept = Kept(game);
+            var kept = game.Account("shopper")["userData"];
             Assert.Equal(62000, (int)kept["user"]["gold"]);
             Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 1);
         }
@@ -75,7 +71,7 @@ namespace Game.Tests
             Assert.Contains("葡萄酒已经用完了，您是否要花费钻石100购买1瓶葡萄酒并使用吗？", screens[3]);
             Assert.Contains("UIShopRewardBar(Clone)/txtTitle: text \"请酒成功\"", screens[4]);
             Assert.Contains("UIShopRewardBar_List_Cell(Clone)_9/IconBox/txtValue: label \"lv.1\"", screens[5]);
-            var kept = Kept(game);
+            var kept = game.Account("shopper")["userData"];
             Assert.Equal(400, (int)kept["account"]["coin"]);
             Assert.Equal(2 + 3 * 2 + 11, kept["heros"].AsArray().Count);
             Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 7 || (int)i["itemId"] == 8);
@@ -98,7 +94,7 @@ namespace Game.Tests
             Assert.Contains("txtTitle: text \"钻石不足\"", screens[6]);
             Assert.Contains("shoptext: text \"60钻石\"", screens[7]);
             Assert.Contains("txtContent: text \"功能暂未开通!\"", screens[7]);
-            var kept = Kept(game);
+            var kept = game.Account("shopper")["userData"];
             Assert.Equal(500 - 300 - 2 * 10 - 60, (int)kept["account"]["coin"]);
             Assert.True((int)kept["extend"]["mcExpire"] > 0);
             Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 21 && (int)i["itemNum"] == 5);
@@ -118,7 +114,7 @@ namespace Game.Tests
             Assert.Contains("(今日还可以购买4次)", screens[4]);
             Assert.Contains("txtEnergy: label \"60/60\"", screens[5]);
             Assert.Contains("txtMoney: text \"450\"", screens[5]);
-            var kept = Kept(game);
+            var kept = game.Account("shopper")["userData"];
             Assert.Contains(kept["userLimit"]["daily"].AsArray(), l => (int)l["limitId"] == 12 && (int)l["limitNum"] == 1);
             Assert.DoesNotContain(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 3 || (int)i["itemId"] == 74);
         }
@@ -138,7 +134,7 @@ namespace Game.Tests
             Assert.Contains("btnBuy/label: text \"已购买\"", screens[4]);
             Assert.Contains("txtVipIntro: text \"VIP2特权\"", screens[5]);
             Assert.Contains("btnBuy/label: text \"200\"", screens[5]);
-            Assert.Equal(400, (int)Kept(game)["account"]["coin"]);
+            Assert.Equal(400, (int)game.Account("shopper")["userData"]["account"]["coin"]);
         }
 
         [Fact]
@@ -160,7 +156,7 @@ namespace Game.Tests
             Assert.Contains("UIChest_List_Cell(Clone)_1/IconBox/txtValue: label \"5000\"", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"5000\"", screens[2]);
             Assert.DoesNotContain("UIChest(Clone)", screens[2]);
-            Assert.Contains(Kept(game)["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 2);
+            Assert.Contains(game.Account("shopper")["userData"]["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 2);
         }
 
         [Fact]
@@ -190,8 +186,7 @@ namespace Game.Tests
             Assert.Contains("txtContent: text \"亲~你携带的道具数量已达上限！\\n你可以进行以下操作：\"", screens[3]);
             Assert.Contains("UIBagUse(Clone)/Numbers: text \"3/3\"", screens[4]);
             Assert.DoesNotContain("UIFullAlert", screens[5]);
-            var kept = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray()
-                .First(a => (string)a["person"] == "shopper-full")["userData"];
+            var kept = game.Account("shopper-full")["userData"];
             Assert.Equal(7, (int)kept["extend"]["heroSize"]);
             Assert.Equal(8, (int)kept["extend"]["bagSize"]);
             Assert.Equal(450, (int)kept["account"]["coin"]);
