@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.Contains("CopyLabel: text \"快来和我一起冒险吧！我的邀请码是 ADVENTURE \"", screens[1]);
             Assert.Contains("邀请码不存在 invite.codeInvalid", screens[1]);
             Assert.DoesNotContain("InviteIdInput", screens[2]);
-            Assert.Equal("KEEPER001", (string)(JsonObject)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
+            Assert.Equal("KEEPER001", (string)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
         }
 
         [Fact]
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Contains("UIAdventureGrade(Clone)/State1/GradeButton", screens[1]);
             Assert.Contains("UIReward_List_Cell(Clone)_0/IconBox/txtValue: label \"10000\"", screens[2]);
             Assert.Contains("UIReward_List_Cell(Clone)_1/IconBox/txtValue: label \"100\"", screens[2]);
-            Assert.Equal(1, (int)(JsonObject)game.Account("adventurer")["userData"]["extend"]["grade"]);
+            Assert.Equal(1, (int)game.Account("adventurer")["userData"]["extend"]["grade"]);
         }
 
         [Fact]
