@@ -10,6 +10,7 @@ namespace Game.Tests
     public class ShopTests
     {
         const string Shopper = "GAME_SDK_USER=shopper";
+        const string ShopperBag = "GAME_SDK_USER=shopper-bag";
         const string Bag = "UIBagUse_List_Cell(Clone)_";
 
         [Fact]
@@ -55,6 +56,22 @@ namespace Game.Tests
             var kept = game.Account("shopper")["userData"];
             Assert.Equal(62000, (int)kept["user"]["gold"]);
             Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 88 && (int)i["itemNum"] == 1);
+        }
+
+        [Fact]
+        public void BatchUsingTwoOfThreeSlotCharmsTakesTheCountAndAddsTheirSlots()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "1/btnUse; wait 1; show CameraForward; click btnPlus; wait 0.3; " +
+                "click btnOk; wait 1.5; show", ShopperBag).Split("> show");
+            Assert.Contains("UIBatchUse(Clone)/Counter/txtCount: text \"1\"", screens[1]);
+            Assert.Contains("UIBatchUse(Clone)/IconBox/iconSprite: sprite \"0_item94\"", screens[1]);
+            Assert.Contains("UIDialog(Clone)/txtContent: text \"成功扩充2格伙伴栏\"", screens[2]);
+            Assert.Contains(Bag + "1/IconBox/txtValue: label \"1\"", screens[2]);
+            Assert.DoesNotContain("UIBatchUse(Clone)", screens[2]);
+            var kept = game.Account("shopper-bag")["userData"];
+            Assert.Equal(52, (int)kept["extend"]["heroSize"]);
+            Assert.Contains(kept["bag"]["items"].AsArray(), i => (int)i["itemId"] == 94 && (int)i["itemNum"] == 1);
         }
             [Fact]
         public void TavernRecruitsFreeWithAnItemWithDiamondsAndTenTimes()
