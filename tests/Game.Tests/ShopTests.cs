@@ -177,18 +177,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TappingItemTotemAndHeroIconsOpensTheirTips()
+        public void TappingItemEquipTotemRuneAndHeroIconsOpensTheirTips()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "7/IconBox; wait 1; show CameraForward; click btnOk; wait 0.5; " +
-                "click " + Bag + "9/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; click btnHome; wait 2; click BtnMenuShop; wait 1.5; " +
-                "click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1.5; click UIShopRewardBar(Clone)/Layout/single/IconBox; wait 1; show Camera/Anchor/UIAdventureHeroInfo(Clone)", Shopper).Split("> show");
+            var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "0/IconBox; wait 1; show CameraForward; click btnOk; wait 0.5; " +
+                "click " + Bag + "2/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; click " + Bag + "3/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; " +
+                "click " + Bag + "4/IconBox; wait 1; show CameraForward; click btnOk2; wait 0.5; click btnHome; wait 2; click BtnMenuShop; wait 1.5; " +
+                "click UIShop_ShopList_Cell(Clone)_0/bar/barBtn; wait 1.5; click UIShopRewardBar(Clone)/Layout/single/IconBox; wait 1; show Camera/Anchor/UIAdventureHeroInfo(Clone)", ShopperBag).Split("> show");
+            Assert.Contains("UITipsItem(Clone)/txtName: text \"小面包\"", screens[1]);
             Assert.Contains("UITipsItem(Clone)/txtEffect: text \"恢复20点体力。\"", screens[1]);
             Assert.Contains("UITipsItem(Clone)/IconBox/iconSprite: sprite \"0_item74\"", screens[1]);
-            Assert.Contains("UITipsTotem(Clone)/Single/IconBox2/iconSprite: sprite \"0_totem1\"", screens[2]);
-            Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[2]);
-            Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[3]);
-            Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[3]);
+            Assert.Contains("UITipsEquipOrRune(Clone)/Single/txtTitle2: label \"装备详情\"", screens[2]);
+            Assert.Contains("TipsMain2/txtName2: text \"银戒指\"", screens[2]);
+            Assert.Contains("TipsMain2/txtEffect2: text \"基础：生命 +120 \\n(每提升一级，基础属性+20) \"", screens[2]);
+            Assert.Contains("UITipsTotem(Clone)/Single/IconBox2/iconSprite: sprite \"0_totem1\"", screens[3]);
+            Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[3]);
+            Assert.Contains("UITipsEquipOrRune(Clone)/Single/txtTitle2: label \"符文详情\"", screens[4]);
+            Assert.Contains("TipsMain2/txtName2: text \"力量符石\"", screens[4]);
+            Assert.Contains("TipsMain2/txtEffect2: text \"基础：攻击 +12 \\n每提升一级，基础属性+2 \"", screens[4]);
+            Assert.Contains("TitleLabel: text \"伙伴信息\"", screens[5]);
+            Assert.Contains("content1/txtHeroLevel: text \"Lv.1\"", screens[5]);
         }
             [Fact]
         public void FullRosterAndBagAlertsExpandByBuyingOrWithTheItemAndClearToTheBag()
