@@ -20,7 +20,7 @@ public class UITipsTotem : BaseUITipsTotem, IForward, IModal {
         if (fates.Count > 0) {
             NGUITools.SetActive(mMutiply.gameObject, true);
             NGUITools.SetActive(mSingle.gameObject, false);
-            Show(mIconBox, mTxtEffect);
+            Show(mIconBox, mTxtEffect, mTotemInfo);
             Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(mTipsMain.transform);
             BoxCollider collider = mTipsMain.GetComponent<BoxCollider>();
             if (collider == null) {
@@ -40,20 +40,20 @@ public class UITipsTotem : BaseUITipsTotem, IForward, IModal {
         else {
             NGUITools.SetActive(mMutiply.gameObject, false);
             NGUITools.SetActive(mSingle.gameObject, true);
-            Show(mIconBox2, mTxtEffect2); 
+            Show(mIconBox2, mTxtEffect2, mTotemInfo2); 
         }
     }
 
-    private void Show(UIIconBox iconBox, UIRichText txtEffect) {
+    private void Show(UIIconBox iconBox, UIRichText txtEffect, Transform totemInfo) {
         iconBox.SetIcon(ItemType.Totem, mTotem.EntryId, string.Empty, false);
         txtEffect.text = string.Format("{0}", mTotem.FightPower);
 
         // The loop runs once per team slot, not once per effect. It reads effectList[i], so the
         // totem needs at least Team.Length effects, and children named txtName0, txtValue0 and
-        // onward must exist.
+        // onward must exist in the layout's info.
         for (int i = 0; i < Global.Player.Team.Length; ++i) {
-            var nameTransform = mTotemInfo.Find("txtName" + i);
-            var valueTransform = mTotemInfo.Find("txtValue" + i);
+            var nameTransform = totemInfo.Find("txtName" + i);
+            var valueTransform = totemInfo.Find("txtValue" + i);
             var nameRichText = nameTransform.GetComponent<UIRichText>();
             var valueRichText = valueTransform.GetComponent<UIRichText>();
 

@@ -192,6 +192,8 @@ namespace Game.Tests
             Assert.Contains("TipsMain2/txtEffect2: text \"基础：生命 +120 \\n(每提升一级，基础属性+20) \"", screens[2]);
             Assert.Contains("UITipsTotem(Clone)/Single/IconBox2/iconSprite: sprite \"0_totem1\"", screens[3]);
             Assert.Contains("UITipsTotem(Clone)/Single/txtEffect2: text \"45\"", screens[3]);
+            Assert.Contains("UITipsTotem(Clone)/Single/txtName2: text \"青铜图腾\"", screens[3]);
+            Assert.Contains("UITipsTotem(Clone)/Single/totemInfo2/txtValue2: text \"+50\"", screens[3]);
             Assert.Contains("UITipsEquipOrRune(Clone)/Single/txtTitle2: label \"符文详情\"", screens[4]);
             Assert.Contains("TipsMain2/txtName2: text \"力量符石\"", screens[4]);
             Assert.Contains("TipsMain2/txtEffect2: text \"基础：攻击 +12 \\n每提升一级，基础属性+2 \"", screens[4]);
