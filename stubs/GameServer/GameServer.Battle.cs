@@ -22,7 +22,7 @@ namespace GameServer
 
 		private readonly Random battleRandom = new Random();
 
-		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds. The stage's waves (Dungeon column 12: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from the stage's drop group (column 13, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
+		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds (an activity stage's teams, ActivityFight). The stage's waves (Dungeon column 12: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from the stage's drop group (column 13, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
 		private void BattleGetInfo(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -41,6 +41,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrStageTimes);
 			}
+			int action = ActivityFight(account, id, fields, reply);
 			var info = new JsonArray();
 			var drops = new JsonArray();
 			foreach (string wave in stage[12].Split(';'))
@@ -67,7 +68,7 @@ namespace GameServer
 				}
 				info.Add(new JsonArray(new JsonObject { ["type"] = 1, ["heros"] = heros, ["mb"] = null }));
 			}
-			data["battleNow"] = new JsonObject { ["id"] = id, ["drops"] = drops };
+			data["battleNow"] = new JsonObject { ["id"] = id, ["drops"] = drops, ["action"] = action };
 			reply.Data["info"] = info;
 			reply.Data["firstIn"] = fought == null;
 		}
@@ -116,7 +117,7 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times} and nextBattles; at the odds of the settings, a friend boss met (boss) or else an ally to befriend (friends).</summary>
+		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times}, nextBattles and, for an activity stage, inviteIds (its helpers today); at the odds of the settings, a friend boss met (boss) or else an ally to befriend (friends).</summary>
 		private void BattleFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -183,6 +184,10 @@ namespace GameServer
 			}
 			reply.Data["battle"] = new JsonObject { ["star"] = star, ["times"] = J.Int(fought, "times") };
 			reply.Data["nextBattles"] = NextBattles(data);
+			if (J.Int(now, "action") > 0)
+			{
+				reply.Data["inviteIds"] = ActivityInvites(account, J.Int(now, "action")).DeepClone();
+			}
 			List<string[]> bosses = Tables.Rows("FriendBoss");
 			JsonObject ally = null;
 			if (battleRandom.Next(100) < settings.BossOdds && bosses.Count > 0)

@@ -2,6 +2,7 @@
 // daily activities (1401).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -248,12 +249,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// 1401 ACTIVITY_GETLIST: each activity of the actiontime table (column 1 the action id,
+		/// Each activity's next opening and closing by the actiontime table (column 1 the action id,
 		/// 3 the weekday 1-7 or 0 for every day, 4-5 the opening and closing hour, both 0 for the
-		/// whole day) with its next opening: today's if it opens today, else the next day it opens;
-		/// inviteIds the friends who helped in it today.
+		/// whole day): today's if it opens today, else the next day it opens; [0, 0] open all day.
 		/// </summary>
-		private void ActivityList(JsonObject account, Reply reply)
+		private Dictionary<int, int[]> ActivityTimes()
 		{
 			int dayStart = Today * 86400 - settings.ZoneOffset;
 			int weekday = (Today + 3) % 7 + 1;
@@ -269,6 +269,68 @@ namespace GameServer
 					times[id] = at;
 				}
 			}
+			return times;
+		}
+
+		/// <summary>The friends who helped the player in an activity today (userData.activityInvites: day, action id to ids).</summary>
+		private JsonArray ActivityInvites(JsonObject account, int action)
+		{
+			JsonObject invites = J.ObjOf(J.Obj(account, "userData"), "activityInvites");
+			if (J.Int(invites, "day") != Today)
+			{
+				invites.Clear();
+				invites["day"] = Today;
+			}
+			return J.ArrOf(invites, action.ToString());
+		}
+
+		/// <summary>
+		/// 201 of an activity stage (one of action columns 10, 12, 14): refused unless an activity
+		/// naming it is open now. friendIds (0 the player, else friends, in the order their teams
+		/// fight) gives attackTeams: null for the player's own team, else the friend's team and
+		/// level; the friends are kept as the activity's helpers today. Returns the action id, 0
+		/// for a world-map stage.
+		/// </summary>
+		private int ActivityFight(JsonObject account, int stage, Dictionary<string, string> fields, Reply reply)
+		{
+			Dictionary<int, int[]> times = ActivityTimes();
+			int now = J.Now(), action = 0;
+			bool named = false;
+			foreach (string[] row in Tables.Rows("action"))
+			{
+				if (CsvTables.Int(row, 10) != stage && CsvTables.Int(row, 12) != stage && CsvTables.Int(row, 14) != stage) continue;
+				named = true;
+				if (action == 0 && times.TryGetValue(CsvTables.Int(row, 0), out int[] at) && (at[1] == 0 || (at[0] <= now && now < at[1])))
+				{
+					action = CsvTables.Int(row, 0);
+				}
+			}
+			if (!named) return 0;
+			if (action == 0) throw new Failure(ErrStageLocked);
+			List<int> ids = IdList(fields, "friendIds");
+			if (ids.Count == 0) ids.Add(0);
+			var teams = new JsonArray();
+			foreach (int id in ids)
+			{
+				JsonObject friend = id == 0 ? null : AccountById(id);
+				if (id != 0 && (friend == null || !AreFriends(account, friend))) throw new Failure(ErrNotFriend);
+				JsonNode team = friend == null ? null : DefendTeams(J.Obj(friend, "userData"))[0].DeepClone();
+				if (team != null) team["level"] = J.Int(J.Obj(J.Obj(friend, "userData"), "user"), "level", 1);
+				teams.Add(team);
+			}
+			JsonArray helpers = ActivityInvites(account, action);
+			foreach (int id in ids)
+			{
+				if (id != 0 && !helpers.Any(h => (int)h == id)) helpers.Add(id);
+			}
+			reply.Data["attackTeams"] = teams;
+			return action;
+		}
+
+		/// <summary>1401 ACTIVITY_GETLIST: each activity with its next opening (ActivityTimes); inviteIds the friends who helped in it today.</summary>
+		private void ActivityList(JsonObject account, Reply reply)
+		{
+			Dictionary<int, int[]> times = ActivityTimes();
 			JsonObject invites = J.Obj(J.Obj(account, "userData"), "activityInvites");
 			var info = new JsonArray();
 			var ids = new List<int>(times.Keys);

@@ -14,13 +14,43 @@ namespace Game.Tests
         public void ActivitiesListWhatIsOpenAndOpenTheirStages()
         {
             using var game = new GameRun();
-            var screens = game.Run(Map + "; click meiriweituo; wait 3; show UIActivity(Clone); click UIActivity_List_Cell(Clone)_1; wait 2; show UIActivitySelect(Clone)", Champion).Split("> show");
+            var screens = game.Run(Map + "; click meiriweituo; wait 3; show UIActivity(Clone); click UIActivity_List_Cell(Clone)_2; wait 2; show UIActivitySelect(Clone)", Champion).Split("> show");
             Assert.Contains("_Cell(Clone)_0/title: text \"世界BOSS\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_1/title: text \"经验试炼\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_1/openText: text \"全天开放\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_2/openText: text \"周一开放\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_2/title: text \"经验试炼\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_2/openText: text \"全天开放\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_3/openText: text \"周一开放\"", screens[1]);
             Assert.Contains("Cell/title: text \"经验试炼\"", screens[2]);
             Assert.Contains("_Cell(Clone)_2/text: text \"开始战斗\"", screens[2]);
+        }
+
+        [Fact]
+        public void AnActivityStageIsFoughtForItsRewardsAndATime()
+        {
+            using var game = new GameRun();
+            string output = game.Run(Map + "; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_2; wait 2; click UIActivitySelect_List_Cell(Clone)_0; wait 1; click btnOk; wait 3",
+                "Camera/Anchor", "playerExp: text", "click btnCancel; wait 3; show UIActivitySelect(Clone)/Info", Champion);
+            var screens = output.Split("> show");
+            Assert.Contains("playerSubBlood/0/TempIconBox/iconSprite: sprite \"1_315\"", output);
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[^2]);
+            Assert.Contains("_Cell(Clone)_0/times: text \"9\"", screens[^1]);
+            var data = game.Account("champion")["userData"];
+            Assert.Equal(54, (int)data["user"]["lastEnergy"]);
+            Assert.Equal(50, (int)data["user"]["exp"]);
+            Assert.Contains(data["battles"].AsArray(), b => (int)b["id"] == 901 && (int)b["times"] == 1);
+        }
+
+        [Fact]
+        public void AFriendChosenForAFriendStageBringsHisTeamIntoTheFight()
+        {
+            using var game = new GameRun();
+            string output = game.Run(Map + "; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_1; wait 2; click UIActivitySelect_List_Cell(Clone)_0; wait 1; click btnOk; wait 1; " +
+                "click none2; wait 1; show UIActivityForHelp(Clone); click UIActivityForHelp_List_Cell(Clone)_2; wait 1; click BtnOk; wait 3",
+                "Camera/Anchor", "playerExp: text", "", Champion);
+            Assert.Contains("_Cell(Clone)_2/friends/Head/TxtPlayerName: label \"Ally\"", output.Split("> show")[1]);
+            Assert.Contains("activityPlayer/player0/iconSprite: sprite \"1_315\"", output);
+            Assert.Contains("activityPlayer/player1/iconSprite: sprite \"1_341\"", output);
+            var ally = game.Account("champion-ally");
+            Assert.Equal(ally["userId"].ToJsonString(), game.Account("champion")["userData"]["activityInvites"]["3"][0].ToJsonString());
         }
 
         [Fact]
