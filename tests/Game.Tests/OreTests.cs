@@ -88,6 +88,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARobberyIsFoughtToItsResultAndCostsPKEnergy()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 3",
+                "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel", "", Champion).Split("> show");
+            string name = System.Text.RegularExpressions.Regex.Match(screens[1], "name: text \"(\\S+) lv").Groups[1].Value;
+            Assert.Contains("vsInfo/vsName: text \"" + name + "\"", string.Join("", screens));
+            Assert.Matches("UIBattleWin\\(Clone\\)/ore/ore(Success|Lose)|UIBattleLose\\(Clone\\)/BattleEndBtn", screens[^1]);
+            Assert.Equal(4, (int)game.Account("champion")["userData"]["user"]["lastPKEnergy"]);
+        }
+
+        [Fact]
+        public void AnOreFightIsListedInTheRecordsAndReplayed()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 5; click btnEscape; wait 4; click btnCancel; wait 3; " +
+                "click recordbtn; wait 2; show UIRecordDialog(Clone)/List; click play; wait 3", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel", "", Champion).Split("> show");
+            string name = System.Text.RegularExpressions.Regex.Match(screens[1], "name: text \"(\\S+) lv").Groups[1].Value;
+            Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您抢夺玩家" + name + "的黄金图腾碎片·二碎片\"", screens[2]);
+            Assert.Contains("pvpReply/txtEnemyName: text \"" + name + "\"", screens[^1]);
+            Assert.Contains("btnOk/label: text \"再看一遍\"", screens[^1]);
+        }
+
+        [Fact]
         public void APieceRobbedShowsItsRobberForRevenge()
         {
             using var game = new GameRun();
