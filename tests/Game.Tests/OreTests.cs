@@ -54,6 +54,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFriendStageTakesNoOneButFriends()
+        {
+            var server = new global::GameServer.GameServer(new global::GameServer.StandInSettings { AssetsPath = System.IO.Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
+            string token = (string)server.Process(new() { ["op"] = "101", ["person"] = "champion" })["data"]["token"];
+            string stranger = server.Account("socialfan")["userId"].ToString();
+            var reply = server.Process(new() { ["op"] = "201", ["token"] = token, ["id"] = "904", ["friendIds"] = "0," + stranger });
+            Assert.Equal("friend.notFriend", (string)reply["error"]);
+            Assert.Null(server.Account("champion")["userData"]["battleNow"]);
+        }
+
+        [Fact]
         public void FormulasListThePiecesHeldAndComposeAFullOne()
         {
             using var game = new GameRun();
