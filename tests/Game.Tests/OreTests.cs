@@ -114,10 +114,11 @@ namespace Game.Tests
         public void AnOreFightIsListedInTheRecordsAndReplayed()
         {
             using var game = new GameRun();
-            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 5; click btnEscape; wait 4; click btnCancel; wait 3; " +
-                "click recordbtn; wait 2; show UIRecordDialog(Clone)/List; click play; wait 3", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel", "", Champion).Split("> show");
+            // The fight is left at once, so its replay is short.
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 5; click btnEscape; wait 1", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel",
+                "click btnCancel; wait 3; click recordbtn; wait 2; show UIRecordDialog(Clone)/List; click play; wait 15; show Camera/Anchor", Champion).Split("> show");
             string name = System.Text.RegularExpressions.Regex.Match(screens[1], "name: text \"(\\S+) lv").Groups[1].Value;
-            Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您抢夺玩家" + name + "的黄金图腾碎片·二碎片\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您抢夺玩家" + name + "的黄金图腾碎片·二碎片\"", screens[^2]);
             Assert.Contains("pvpReply/txtEnemyName: text \"" + name + "\"", screens[^1]);
             Assert.Contains("btnOk/label: text \"再看一遍\"", screens[^1]);
         }
