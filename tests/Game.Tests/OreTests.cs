@@ -14,13 +14,54 @@ namespace Game.Tests
         public void ActivitiesListWhatIsOpenAndOpenTheirStages()
         {
             using var game = new GameRun();
-            var screens = game.Run(Map + "; click meiriweituo; wait 3; show UIActivity(Clone); click UIActivity_List_Cell(Clone)_1; wait 2; show UIActivitySelect(Clone)", Champion).Split("> show");
+            var screens = game.Run(Map + "; click meiriweituo; wait 3; show UIActivity(Clone); click UIActivity_List_Cell(Clone)_2; wait 2; show UIActivitySelect(Clone)", Champion).Split("> show");
             Assert.Contains("_Cell(Clone)_0/title: text \"世界BOSS\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_1/title: text \"经验试炼\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_1/openText: text \"全天开放\"", screens[1]);
-            Assert.Contains("_Cell(Clone)_2/openText: text \"周一开放\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_2/title: text \"经验试炼\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_2/openText: text \"全天开放\"", screens[1]);
+            Assert.Contains("_Cell(Clone)_3/openText: text \"周一开放\"", screens[1]);
             Assert.Contains("Cell/title: text \"经验试炼\"", screens[2]);
             Assert.Contains("_Cell(Clone)_2/text: text \"开始战斗\"", screens[2]);
+        }
+
+        [Fact]
+        public void AnActivityStageIsFoughtForItsRewardsAndATime()
+        {
+            using var game = new GameRun();
+            string output = game.Run(Map + "; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_2; wait 2; click UIActivitySelect_List_Cell(Clone)_0; wait 1; click btnOk; wait 3",
+                "Camera/Anchor", "playerExp: text", "click btnCancel; wait 3; show UIActivitySelect(Clone)/Info", Champion);
+            var screens = output.Split("> show");
+            Assert.Contains("playerSubBlood/0/TempIconBox/iconSprite: sprite \"1_315\"", output);
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[^2]);
+            Assert.Contains("_Cell(Clone)_0/times: text \"9\"", screens[^1]);
+            var data = game.Account("champion")["userData"];
+            Assert.Equal(54, (int)data["user"]["lastEnergy"]);
+            Assert.Equal(50, (int)data["user"]["exp"]);
+            Assert.Contains(data["battles"].AsArray(), b => (int)b["id"] == 901 && (int)b["times"] == 1);
+        }
+
+        [Fact]
+        public void AFriendChosenForAFriendStageBringsHisTeamIntoTheFight()
+        {
+            using var game = new GameRun();
+            string output = game.Run(Map + "; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_1; wait 2; click UIActivitySelect_List_Cell(Clone)_0; wait 1; click btnOk; wait 1; " +
+                "click none2; wait 1; show UIActivityForHelp(Clone); click UIActivityForHelp_List_Cell(Clone)_2; wait 1; click BtnOk; wait 3",
+                "Camera/Anchor", "playerExp: text", "", Champion);
+            Assert.Contains("_Cell(Clone)_2/friends/Head/TxtPlayerName: label \"Ally\"", output.Split("> show")[1]);
+            Assert.Contains("activityPlayer/player0/iconSprite: sprite \"1_315\"", output);
+            Assert.Contains("activityPlayer/player1/iconSprite: sprite \"1_341\"", output);
+            var ally = game.Account("champion-ally");
+            Assert.Equal(ally["userId"].ToJsonString(), game.Account("champion")["userData"]["activityInvites"]["3"][0].ToJsonString());
+        }
+
+        [Fact]
+        public void AFriendStageTakesNoOneButFriends()
+        {
+            var server = new global::GameServer.GameServer(new global::GameServer.StandInSettings { AssetsPath = System.IO.Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
+            string token = (string)server.Process(new() { ["op"] = "101", ["person"] = "champion" })["data"]["token"];
+            string stranger = server.Account("socialfan")["userId"].ToString();
+            var reply = server.Process(new() { ["op"] = "201", ["token"] = token, ["id"] = "904", ["friendIds"] = "0," + stranger });
+            Assert.Equal("friend.notFriend", (string)reply["error"]);
+            Assert.Null(server.Account("champion")["userData"]["battleNow"]);
         }
 
         [Fact]
@@ -55,6 +96,31 @@ namespace Game.Tests
             Assert.Equal(9, (int)game.Account("champion")["userData"]["user"]["lastPKEnergy"]);
             Assert.Matches("ui/0/name: text \"(Ally lv.30|碎片\\w+ lv.\\d+)\"", screens[2]);
             Assert.NotEqual(Names(screens[1]), Names(screens[2]));
+        }
+
+        [Fact]
+        public void ARobberyIsFoughtToItsResultAndCostsPKEnergy()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 3",
+                "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel", "", Champion).Split("> show");
+            string name = System.Text.RegularExpressions.Regex.Match(screens[1], "name: text \"(\\S+) lv").Groups[1].Value;
+            Assert.Contains("vsInfo/vsName: text \"" + name + "\"", string.Join("", screens));
+            Assert.Matches("UIBattleWin\\(Clone\\)/ore/ore(Success|Lose)|UIBattleLose\\(Clone\\)/BattleEndBtn", screens[^1]);
+            Assert.Equal(4, (int)game.Account("champion")["userData"]["user"]["lastPKEnergy"]);
+        }
+
+        [Fact]
+        public void AnOreFightIsListedInTheRecordsAndReplayed()
+        {
+            using var game = new GameRun();
+            // The fight is left at once, so its replay is short.
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3; show UIOre(Clone)/ui/0/name; click ui/0; wait 5; click btnEscape; wait 1", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel",
+                "click btnCancel; wait 3; click recordbtn; wait 2; show UIRecordDialog(Clone)/List; click play; wait 15; show Camera/Anchor", Champion).Split("> show");
+            string name = System.Text.RegularExpressions.Regex.Match(screens[1], "name: text \"(\\S+) lv").Groups[1].Value;
+            Assert.Contains("_Cell(Clone)_0/text: text \"刚刚 您抢夺玩家" + name + "的黄金图腾碎片·二碎片\"", screens[^2]);
+            Assert.Contains("pvpReply/txtEnemyName: text \"" + name + "\"", screens[^1]);
+            Assert.Contains("btnOk/label: text \"再看一遍\"", screens[^1]);
         }
 
         [Fact]
