@@ -383,8 +383,9 @@ namespace GameServer
 			int hp = CsvTables.Int(Tables.Row("WorldBoss", level), 4, 1);
 			boss = new JsonObject
 			{
-				// The client counts a round as running only after its start second.
-				["bossId"] = NextEntityId(), ["level"] = level, ["HP"] = hp, ["MHP"] = hp, ["startTime"] = now - 1,
+				// The client counts a round as running only after its start second, on a clock that
+				// can run a second behind this one (Now.CorrectTime rounds the login's time).
+				["bossId"] = NextEntityId(), ["level"] = level, ["HP"] = hp, ["MHP"] = hp, ["startTime"] = now - 2,
 				["attackers"] = new JsonArray(), ["lastUser"] = null, ["previous"] = boss?["lastUser"]?.DeepClone(),
 			};
 			store["worldBoss"] = boss;

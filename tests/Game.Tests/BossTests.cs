@@ -116,6 +116,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttackingTheWorldBossFightsAndShowsItsHpOurDamageAndRank()
+        {
+            using var game = new GameRun();
+            string output = game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 5; click TimeScaleButton",
+                "UIBattleLose(Clone)/boss", "点伤害\"", "click btnCancel; wait 4; show UIWorldBoss(Clone)", Champion);
+            var damage = System.Text.RegularExpressions.Regex.Match(output, "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, output);
+            int dealt = int.Parse(damage.Groups[1].Value);
+            string screen = output.Substring(output.LastIndexOf("> show UIWorldBoss(Clone)"));
+            Assert.Contains("txtBossHp: text \"" + (200000 - dealt) / 10000 + "W/20W", screen);
+            Assert.Contains("txtDamage: text \"我的伤害：" + (dealt / 200000f * 100f).ToString("F2") + "%\\n我的排行：1\"", screen);
+            Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screen);
+            Assert.Contains("ConAtk/txtCD: text \"(剩余CD：", screen);
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
+            Assert.Equal(200000 - dealt, (int)state["worldBoss"]["HP"]);
+        }
+
+        [Fact]
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
