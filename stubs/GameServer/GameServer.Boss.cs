@@ -336,7 +336,14 @@ namespace GameServer
 			reply.Data["update"] = update;
 		}
 
-		/// <summary>1107 BOSS_GETPRIZE: bossId: the prize of a dead boss, once, for its creator or a player who hit it (FriendBossRewards columns 4-6 by the boss's row).</summary>
+		/// <summary>
+		/// 1107 BOSS_GETPRIZE: bossId: the prize of a dead boss, once, for its creator or a player who
+		/// hit it, as FriendBoss.GetBossAward shows it. The FriendBossRewards rows of the boss (column 3)
+		/// set the grade bounds (column 1; {1, 60, 80, 100, 120} when fewer than five): fewer hits
+		/// (halved once woken) earn a higher grade, whose bound picks the row. Gold is column 2
+		/// (+20000 woken) / 10000 * column 4 * shares, the item column 5 (6 woken) times the player's
+		/// hits plus 5/3/2/1 by damage rank; the creator has one share more.
+		/// </summary>
 		private void FriendBossPrize(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			int userId = J.Int(account, "userId");
@@ -345,15 +352,44 @@ namespace GameServer
 			{
 				throw new Failure(ErrBossPrize);
 			}
-			J.ArrOf(boss, "prized").Add(userId);
-			JsonObject data = J.Obj(account, "userData");
+			var bounds = new List<int>();
 			foreach (string[] row in Tables.Rows("FriendBossRewards"))
 			{
-				if (CsvTables.Int(row, 3) == J.Int(boss, "dId"))
-				{
-					Give(data, "5_0_" + CsvTables.Int(row, 4), reply);
-					break;
-				}
+				if (CsvTables.Int(row, 3) == J.Int(boss, "dId")) bounds.Add(CsvTables.Int(row, 1));
+			}
+			if (bounds.Count < 5) bounds = new List<int> { 1, 60, 80, 100, 120 };
+			bool woken = J.Int(boss, "update") == 1;
+			var damage = new Dictionary<int, int>();
+			int hits = 0, own = 0;
+			foreach (JsonNode hit in J.ArrOf(boss, "attackers"))
+			{
+				int id = J.Int(hit, "userId");
+				damage[id] = (damage.TryGetValue(id, out int d) ? d : 0) + J.Int(hit, "HP");
+				hits++;
+				if (id == userId) own++;
+			}
+			int count = woken ? hits / 2 : hits;
+			int bound = count < bounds[3] ? bounds[4] : count < bounds[2] ? bounds[3] : count < bounds[1] ? bounds[2] : count < bounds[0] ? bounds[1] : bounds[0];
+			int rank = -1;
+			if (damage.TryGetValue(userId, out int mine) && mine != 0)
+			{
+				rank = 1;
+				foreach (var pair in damage) if (pair.Key != userId && pair.Value > mine) rank++;
+			}
+			int shares = own + (rank == 1 ? 5 : rank == 2 ? 3 : rank == 3 ? 2 : rank > 3 ? 1 : 0);
+			string[] prize = Tables.Rows("FriendBossRewards").Find(r => CsvTables.Int(r, 1) == bound && CsvTables.Int(r, 3) == J.Int(boss, "dId"));
+			if (prize == null)
+			{
+				throw new Failure(ErrBossPrize);
+			}
+			J.ArrOf(boss, "prized").Add(userId);
+			JsonObject data = J.Obj(account, "userData");
+			int gold = CsvTables.Int(prize, 2) + (woken ? 20000 : 0);
+			Give(data, "5_0_" + (int)Math.Floor(gold / 10000f * CsvTables.Int(prize, 4) * (shares + (J.Int(boss, "createId") == userId ? 1 : 0))), reply);
+			string[] item = prize[woken ? 6 : 5].Split('_');
+			if (item.Length == 3 && CsvTables.Int(item, 2) * shares > 0)
+			{
+				Give(data, item[0] + "_" + item[1] + "_" + CsvTables.Int(item, 2) * shares, reply);
 			}
 		}
 

@@ -13,6 +13,8 @@ namespace Game.Tests
     public class BossTests
     {
         const string Champion = "GAME_SDK_USER=champion";
+        const string Keeper = "GAME_SDK_USER=boss-keeper";
+        const string FriendBoss = GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; ";
 
         /// <summary>Another player of the same server, acting through the game server's ops while the game runs.</summary>
         internal sealed class OtherPlayer
@@ -148,6 +150,34 @@ namespace Game.Tests
             Assert.Contains("Champion", screens[3]);
             var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
             Assert.Equal(hp, (int)accounts.First(a => (string)a["person"] == "champion")["friendBosses"][0]["HP"]);
+        }
+
+        [Fact]
+        public void BuyingBossEnergyBuysThePotionThenUsesIt()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "show UIFriendBoss(Clone)/Main/MagicPower; click BtnBuy; wait 1; show UIDialog(Clone); click btnOk; wait 2; " +
+                "show UIFriendBoss(Clone)/Main/MagicPower", Keeper).Split("> show");
+            Assert.Contains("txtMagic: label \"魔能：3/10\"", screens[1]);
+            Assert.Contains("您可以花费50购买1个魔能药剂,恢复全部魔能", screens[2]);
+            Assert.Contains("txtMagic: label \"魔能：10/10\"", screens[3]);
+            var data = game.Account("boss-keeper")["userData"];
+            Assert.Equal(150, (int)data["account"]["coin"]);
+            Assert.Empty(data["bag"]["items"].AsArray());
+        }
+
+        [Fact]
+        public void ADeadFriendBossPrizeIsClaimedOnce()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "show UIFriendBoss(Clone)/Bottom; click BtnPrize; wait 2; show UIReward(Clone); click btnOk; wait 1; " +
+                "show UIFriendBoss(Clone)/Main/ListArea", Keeper).Split("> show");
+            Assert.Contains("IconGold/txtValue: label \"300\"", screens[1]);
+            Assert.Contains("txtTitle: text \"领取成功\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/IconBox/txtValue: label \"300\"", screens[2]);
+            Assert.DoesNotContain("_Cell(Clone)_1", screens[3]);
+            var keeper = game.Account("boss-keeper");
+            Assert.Equal((int)keeper["userId"], (int)keeper["friendBosses"][1]["prized"][0]);
         }
 
         [Fact]
