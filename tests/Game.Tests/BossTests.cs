@@ -197,5 +197,20 @@ namespace Game.Tests
             Assert.Equal(1, (int)extend["towerId"]);
             Assert.Equal(0, (int)extend["towerAward"]);
         }
+
+        [Fact]
+        public void ALayerFinishedOpensItsChest()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 2; show UIReward(Clone)", Keeper).Split("> show");
+            Assert.Contains("txtLayerName: text \"第1层 试炼之塔 已通关\"", screens[1]);
+            Assert.Contains("btnFight/label: text \"领奖\"", screens[1]);
+            Assert.Contains("txtContent: text \"恭喜你通关'试炼之塔'获得丰厚的奖励！\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/IconBox/txtValue: label \"5000\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_1/IconBox/iconSprite: sprite \"0_item74\"", screens[2]);
+            var extend = game.Account("boss-keeper")["userData"]["extend"];
+            Assert.Equal(0, (int)extend["towerReward"]);
+            Assert.Equal(2, (int)extend["towerId"]);
+        }
     }
 }
