@@ -96,6 +96,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AskingForHelpWithNoFriendsLeadsToTheFriendScreen()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "click UIFriendBoss_List_Cell(Clone)_1; wait 1; click BtnInvite; wait 1; show UIFriendNoneAlert(Clone); " +
+                "click UIFriendNoneAlert(Clone)/btnOk; wait 3; show", Keeper).Split("> show");
+            Assert.Contains("txtContent: text \"暂无好友\\n出门在外靠朋友快去加一些吧\"", screens[1]);
+            Assert.Contains("UIFriend(Clone)/None/btnNoneAdd/label: text \"添加好友\"", screens[2]);
+            Assert.DoesNotContain("UIFriendBoss(Clone)", screens[2]);
+        }
+
+        [Fact]
         public void WorldBossShowsItsHpTheRankingAndPaysThePrizeDue()
         {
             using var game = new GameRun();
