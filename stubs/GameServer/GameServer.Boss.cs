@@ -523,7 +523,7 @@ namespace GameServer
 			reply.Data["res"] = now + CsvTables.Int(row, 6);
 		}
 
-		/// <summary>1110 BOSS_FIGHTWBOSS: bossId, hp (the damage), report: after 1112, the damage is taken off the boss; the hit that kills it ends the round (lastUser).</summary>
+		/// <summary>1110 BOSS_FIGHTWBOSS: bossId, hp (the damage), report: after 1112, the damage is taken off the boss; the hit that kills it ends the round (lastUser). A hit that comes after the round ended is refused (the client's "Boss已被消灭" alert).</summary>
 		private void FightWorldBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject boss = J.Obj(store, "worldBoss");
@@ -534,19 +534,20 @@ namespace GameServer
 				throw new Failure(ErrBossNotAttackable);
 			}
 			attacker["fighting"] = 0;
-			if (J.Int(boss, "HP") > 0 && boss["ended"] == null)
+			if (J.Int(boss, "HP") <= 0 || boss["ended"] != null)
 			{
-				int damage = Math.Min(J.Int(boss, "HP"), Math.Max(0, IntField(fields, "hp")));
-				attacker["HP"] = J.Int(attacker, "HP") + damage;
-				attacker["num"] = J.Int(attacker, "num") + 1;
-				boss["HP"] = J.Int(boss, "HP") - damage;
-				if (J.Int(boss, "HP") <= 0)
-				{
-					JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
-					attacker["isLastFight"] = 1;
-					boss["lastUser"] = new JsonObject { ["userId"] = userId, ["userName"] = J.Str(user, "name") ?? "", ["userIcon"] = J.Int(user, "icon") };
-					EndWorldBossRound(boss);
-				}
+				throw new Failure(ErrBossNotAttackable);
+			}
+			int damage = Math.Min(J.Int(boss, "HP"), Math.Max(0, IntField(fields, "hp")));
+			attacker["HP"] = J.Int(attacker, "HP") + damage;
+			attacker["num"] = J.Int(attacker, "num") + 1;
+			boss["HP"] = J.Int(boss, "HP") - damage;
+			if (J.Int(boss, "HP") <= 0)
+			{
+				JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
+				attacker["isLastFight"] = 1;
+				boss["lastUser"] = new JsonObject { ["userId"] = userId, ["userName"] = J.Str(user, "name") ?? "", ["userIcon"] = J.Int(user, "icon") };
+				EndWorldBossRound(boss);
 			}
 			int rank = WorldBossRank(boss, userId);
 			reply.Data["res"] = new JsonObject { ["selfRank"] = rank, ["swboss"] = SwBoss(boss), ["userWBoss"] = WorldBossDetail(attacker, rank) };

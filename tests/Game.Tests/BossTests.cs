@@ -46,6 +46,15 @@ namespace Game.Tests
                 return null;
             }
 
+            /// <summary>The server's kept state while the game runs, or null while it is being written.</summary>
+            public static JsonNode Kept(GameRun game)
+            {
+                try { return JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json"))); }
+                catch (IOException) { }
+                catch (System.Text.Json.JsonException) { }
+                return null;
+            }
+
             public JsonNode Post(int op, params object[] fields)
             {
                 var form = new Dictionary<string, string> { ["op"] = op.ToString(), ["token"] = token ?? "" };
@@ -144,6 +153,27 @@ namespace Game.Tests
             Assert.Contains("ConAtk/txtCD: text \"(剩余CD：", screen);
             var state = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
             Assert.Equal(200000 - dealt, (int)state["worldBoss"]["HP"]);
+        }
+
+        [Fact]
+        public void AWorldBossKilledDuringTheFightEndsInTheAlertAndTheWorldMap()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 3",
+                "UIDialog(Clone)", "Boss已被消灭", "click btnOk; wait 4; show", Champion));
+            var ally = new OtherPlayer(game, "champion-ally");
+            // Once the champion's attack (1112) is kept, the ally kills the boss while the champion fights.
+            JsonNode boss = null;
+            for (int i = 0; i < 600 && (boss = OtherPlayer.Kept(game)?["worldBoss"])?["attackers"]?.AsArray().Count != 1; i++)
+                Thread.Sleep(200);
+            int id = (int)boss["bossId"];
+            ally.Post(1112, "bossId", id, "isPay", 0);
+            Assert.Equal(0, (int)ally.Post(1110, "bossId", id, "hp", 200000)["data"]["res"]["swboss"]["HP"]);
+            string output = run.Result;
+            Assert.Contains("txtContent: text \"Boss已被消灭!\\n(点击按钮离开战斗)\"", output);
+            string screen = output.Substring(output.LastIndexOf("> show\n"));
+            Assert.Contains("UIDungeon(Clone)", screen);
+            Assert.DoesNotContain("UIBattle", screen);
         }
 
         [Fact]
