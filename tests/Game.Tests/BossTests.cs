@@ -98,10 +98,8 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Rival\"", screens[2]);
             Assert.Contains("_Cell(Clone)_1/RTxtMsgDesc: text \"1次求援,0次回应\"", screens[2]);
             Assert.Contains("txtContent: text \"成功发送求援!\"", screens[3]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            JsonNode Person(string person) { foreach (var a in accounts) if ((string)a["person"] == person) return a; return null; }
-            Assert.Equal(new[] { (int)Person("champion-ally")["userId"], (int)Person("npc-rival")["userId"] },
-                Person("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
+            Assert.Equal(new[] { (int)game.Account("champion-ally")["userId"], (int)game.Account("npc-rival")["userId"] },
+                game.Account("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
         }
 
         [Fact]
@@ -151,8 +149,7 @@ namespace Game.Tests
             Assert.Contains("txtDamage: text \"我的伤害：" + (dealt / 200000f * 100f).ToString("F2") + "%\\n我的排行：1\"", screen);
             Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screen);
             Assert.Contains("ConAtk/txtCD: text \"(剩余CD：", screen);
-            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
-            Assert.Equal(200000 - dealt, (int)state["worldBoss"]["HP"]);
+            Assert.Equal(200000 - dealt, (int)OtherPlayer.Kept(game)["worldBoss"]["HP"]);
         }
 
         [Fact]
@@ -189,8 +186,7 @@ namespace Game.Tests
             Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[2]);
             Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[2]);
             Assert.Contains("Champion", screens[3]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            Assert.Equal(hp, (int)accounts.First(a => (string)a["person"] == "champion")["friendBosses"][0]["HP"]);
+            Assert.Equal(hp, (int)game.Account("champion")["friendBosses"][0]["HP"]);
         }
 
         [Fact]
@@ -233,8 +229,7 @@ namespace Game.Tests
             Assert.Contains("skyName: text \"挑战成功！", screens[2]);
             Assert.Contains("btnFight/label: text \"领奖\"", screens[3]);
             Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[4]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            var extend = accounts.First(a => (string)a["person"] == "champion")["userData"]["extend"];
+            var extend = game.Account("champion")["userData"]["extend"];
             Assert.Equal(1, (int)extend["towerId"]);
             Assert.Equal(0, (int)extend["towerAward"]);
         }
