@@ -204,6 +204,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BossEnergyFromAPotionOwnedIsUsedWithoutBuying()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "click BtnBuy; wait 1; show UIDialog(Clone); click btnOk; wait 1; show UIDialog(Clone); click btnOk; wait 2; " +
+                "show UIFriendBoss(Clone)/Main/MagicPower", "GAME_SDK_USER=boss-stocked").Split("> show");
+            Assert.Contains("背包中还有魔能药剂,是否吃掉补充全部魔能？", screens[1]);
+            Assert.Contains("当前魔能未用尽,你仍然要补充魔能吗?", screens[2]);
+            Assert.Contains("txtMagic: label \"魔能：10/10\"", screens[3]);
+            var data = game.Account("boss-stocked")["userData"];
+            Assert.Equal(200, (int)data["account"]["coin"]);
+            Assert.Equal(1, (int)data["bag"]["items"][0]["itemNum"]);
+        }
+
+        [Fact]
         public void ADeadFriendBossPrizeIsClaimedOnce()
         {
             using var game = new GameRun();
