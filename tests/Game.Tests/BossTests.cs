@@ -177,15 +177,15 @@ namespace Game.Tests
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 45; " +
-                "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
-            var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
-            Assert.True(damage.Success, screens[1]);
+            var screens = game.Run(FriendBoss + "click BtnAttack; wait 5; click TimeScaleButton", "UIBattleLose(Clone)/boss", "点伤害\"",
+                "click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
+            var damage = System.Text.RegularExpressions.Regex.Match(screens[^3], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, screens[^3]);
             int hp = 3000 - int.Parse(damage.Groups[1].Value);
-            Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[2]);
-            Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[2]);
-            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[2]);
-            Assert.Contains("Champion", screens[3]);
+            Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[^2]);
+            Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[^2]);
+            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[^2]);
+            Assert.Contains("Champion", screens[^1]);
             Assert.Equal(hp, (int)game.Account("champion")["friendBosses"][0]["HP"]);
         }
 
@@ -235,14 +235,14 @@ namespace Game.Tests
         public void SkyTowerFloorIsFoughtThenItsAwardTaken()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 5; click TimeScaleButton; wait 50; " +
-                "show UIBattleWin(Clone)/sky; click btnCancel; wait 5; show UISkyTower(Clone)/downRegion; click btnFight; wait 2; show UIReward(Clone)", Champion).Split("> show");
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 5; click TimeScaleButton",
+                "UIBattleWin(Clone)/sky", "挑战成功", "click btnCancel; wait 5; show UISkyTower(Clone)/downRegion; click btnFight; wait 2; show UIReward(Clone)", Champion).Split("> show");
             Assert.Contains("txtLayerName: text \"第1层 试炼之塔\"", screens[1]);
             Assert.Contains("txtLevelName: text \"第1关 塔底守卫\"", screens[1]);
             Assert.Contains("btnFight/label: text \"战斗\"", screens[1]);
-            Assert.Contains("skyName: text \"挑战成功！", screens[2]);
-            Assert.Contains("btnFight/label: text \"领奖\"", screens[3]);
-            Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[4]);
+            Assert.Contains("skyName: text \"挑战成功！", screens[^3]);
+            Assert.Contains("btnFight/label: text \"领奖\"", screens[^2]);
+            Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[^1]);
             var extend = game.Account("champion")["userData"]["extend"];
             Assert.Equal(1, (int)extend["towerId"]);
             Assert.Equal(0, (int)extend["towerAward"]);
