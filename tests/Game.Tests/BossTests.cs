@@ -13,6 +13,8 @@ namespace Game.Tests
     public class BossTests
     {
         const string Champion = "GAME_SDK_USER=champion";
+        const string Keeper = "GAME_SDK_USER=boss-keeper";
+        const string FriendBoss = GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; ";
 
         /// <summary>Another player of the same server, acting through the game server's ops while the game runs.</summary>
         internal sealed class OtherPlayer
@@ -39,6 +41,15 @@ namespace Game.Tests
                     foreach (var a in JsonNode.Parse(File.ReadAllText(file))["accounts"].AsArray())
                         if ((string)a["person"] == person) return a;
                 }
+                catch (IOException) { }
+                catch (System.Text.Json.JsonException) { }
+                return null;
+            }
+
+            /// <summary>The server's kept state while the game runs, or null while it is being written.</summary>
+            public static JsonNode Kept(GameRun game)
+            {
+                try { return JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json"))); }
                 catch (IOException) { }
                 catch (System.Text.Json.JsonException) { }
                 return null;
@@ -87,10 +98,19 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_0/TxtPlayerName: label \"Rival\"", screens[2]);
             Assert.Contains("_Cell(Clone)_1/RTxtMsgDesc: text \"1次求援,0次回应\"", screens[2]);
             Assert.Contains("txtContent: text \"成功发送求援!\"", screens[3]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            JsonNode Person(string person) { foreach (var a in accounts) if ((string)a["person"] == person) return a; return null; }
-            Assert.Equal(new[] { (int)Person("champion-ally")["userId"], (int)Person("npc-rival")["userId"] },
-                Person("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
+            Assert.Equal(new[] { (int)game.Account("champion-ally")["userId"], (int)game.Account("npc-rival")["userId"] },
+                game.Account("champion")["friendBosses"][0]["helpers"].AsArray().Select(id => (int)id));
+        }
+
+        [Fact]
+        public void AskingForHelpWithNoFriendsLeadsToTheFriendScreen()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "click UIFriendBoss_List_Cell(Clone)_1; wait 1; click BtnInvite; wait 1; show UIFriendNoneAlert(Clone); " +
+                "click UIFriendNoneAlert(Clone)/btnOk; wait 3; show", Keeper).Split("> show");
+            Assert.Contains("txtContent: text \"暂无好友\\n出门在外靠朋友快去加一些吧\"", screens[1]);
+            Assert.Contains("UIFriend(Clone)/None/btnNoneAdd/label: text \"添加好友\"", screens[2]);
+            Assert.DoesNotContain("UIFriendBoss(Clone)", screens[2]);
         }
 
         [Fact]
@@ -116,38 +136,131 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttackingTheWorldBossFightsAndShowsItsHpOurDamageAndRank()
+        {
+            using var game = new GameRun();
+            string output = game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 5; click TimeScaleButton",
+                "UIBattleLose(Clone)/boss", "点伤害\"", "click btnCancel; wait 4; show UIWorldBoss(Clone)", Champion);
+            var damage = System.Text.RegularExpressions.Regex.Match(output, "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, output);
+            int dealt = int.Parse(damage.Groups[1].Value);
+            string screen = output.Substring(output.LastIndexOf("> show UIWorldBoss(Clone)"));
+            Assert.Contains("txtBossHp: text \"" + (200000 - dealt) / 10000 + "W/20W", screen);
+            Assert.Contains("txtDamage: text \"我的伤害：" + (dealt / 200000f * 100f).ToString("F2") + "%\\n我的排行：1\"", screen);
+            Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screen);
+            Assert.Contains("ConAtk/txtCD: text \"(剩余CD：", screen);
+            Assert.Equal(200000 - dealt, (int)OtherPlayer.Kept(game)["worldBoss"]["HP"]);
+        }
+
+        [Fact]
+        public void AWorldBossKilledDuringTheFightEndsInTheAlertAndTheWorldMap()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 3",
+                "UIDialog(Clone)", "Boss已被消灭", "click btnOk; wait 4; show", Champion));
+            var ally = new OtherPlayer(game, "champion-ally");
+            // Once the champion's attack (1112) is kept, the ally kills the boss while the champion fights.
+            JsonNode boss = null;
+            for (int i = 0; i < 600 && (boss = OtherPlayer.Kept(game)?["worldBoss"])?["attackers"]?.AsArray().Count != 1; i++)
+                Thread.Sleep(200);
+            int id = (int)boss["bossId"];
+            ally.Post(1112, "bossId", id, "isPay", 0);
+            Assert.Equal(0, (int)ally.Post(1110, "bossId", id, "hp", 200000)["data"]["res"]["swboss"]["HP"]);
+            string output = run.Result;
+            Assert.Contains("txtContent: text \"Boss已被消灭!\\n(点击按钮离开战斗)\"", output);
+            string screen = output.Substring(output.LastIndexOf("> show\n"));
+            Assert.Contains("UIDungeon(Clone)", screen);
+            Assert.DoesNotContain("UIBattle", screen);
+        }
+
+        [Fact]
         public void FightingAFriendBossTakesItsDamageOffAndCostsBossEnergy()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click qingbaochu; wait 3; click BtnAttack; wait 5; click TimeScaleButton; wait 45; " +
-                "show UIBattleLose(Clone)/boss; click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
-            var damage = System.Text.RegularExpressions.Regex.Match(screens[1], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
-            Assert.True(damage.Success, screens[1]);
+            var screens = game.Run(FriendBoss + "click BtnAttack; wait 5; click TimeScaleButton", "UIBattleLose(Clone)/boss", "点伤害\"",
+                "click btnCancel; wait 5; show UIFriendBoss(Clone)/Main; click BtnReport; wait 2; show UIFightReport(Clone)", Champion).Split("> show");
+            var damage = System.Text.RegularExpressions.Regex.Match(screens[^3], "txtBossDamage: text \"对魔王造成(\\d+)点伤害\"");
+            Assert.True(damage.Success, screens[^3]);
             int hp = 3000 - int.Parse(damage.Groups[1].Value);
-            Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[2]);
-            Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[2]);
-            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[2]);
-            Assert.Contains("Champion", screens[3]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            Assert.Equal(hp, (int)accounts.First(a => (string)a["person"] == "champion")["friendBosses"][0]["HP"]);
+            Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[^2]);
+            Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[^2]);
+            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[^2]);
+            Assert.Contains("Champion", screens[^1]);
+            Assert.Equal(hp, (int)game.Account("champion")["friendBosses"][0]["HP"]);
+        }
+
+        [Fact]
+        public void BuyingBossEnergyBuysThePotionThenUsesIt()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "show UIFriendBoss(Clone)/Main/MagicPower; click BtnBuy; wait 1; show UIDialog(Clone); click btnOk; wait 2; " +
+                "show UIFriendBoss(Clone)/Main/MagicPower", Keeper).Split("> show");
+            Assert.Contains("txtMagic: label \"魔能：3/10\"", screens[1]);
+            Assert.Contains("您可以花费50购买1个魔能药剂,恢复全部魔能", screens[2]);
+            Assert.Contains("txtMagic: label \"魔能：10/10\"", screens[3]);
+            var data = game.Account("boss-keeper")["userData"];
+            Assert.Equal(150, (int)data["account"]["coin"]);
+            Assert.Empty(data["bag"]["items"].AsArray());
+        }
+
+        [Fact]
+        public void BossEnergyFromAPotionOwnedIsUsedWithoutBuying()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "click BtnBuy; wait 1; show UIDialog(Clone); click btnOk; wait 1; show UIDialog(Clone); click btnOk; wait 2; " +
+                "show UIFriendBoss(Clone)/Main/MagicPower", "GAME_SDK_USER=boss-stocked").Split("> show");
+            Assert.Contains("背包中还有魔能药剂,是否吃掉补充全部魔能？", screens[1]);
+            Assert.Contains("当前魔能未用尽,你仍然要补充魔能吗?", screens[2]);
+            Assert.Contains("txtMagic: label \"魔能：10/10\"", screens[3]);
+            var data = game.Account("boss-stocked")["userData"];
+            Assert.Equal(200, (int)data["account"]["coin"]);
+            Assert.Equal(1, (int)data["bag"]["items"][0]["itemNum"]);
+        }
+
+        [Fact]
+        public void ADeadFriendBossPrizeIsClaimedOnce()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(FriendBoss + "show UIFriendBoss(Clone)/Bottom; click BtnPrize; wait 2; show UIReward(Clone); click btnOk; wait 1; " +
+                "show UIFriendBoss(Clone)/Main/ListArea", Keeper).Split("> show");
+            Assert.Contains("IconGold/txtValue: label \"300\"", screens[1]);
+            Assert.Contains("txtTitle: text \"领取成功\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/IconBox/txtValue: label \"300\"", screens[2]);
+            Assert.DoesNotContain("_Cell(Clone)_1", screens[3]);
+            var keeper = game.Account("boss-keeper");
+            Assert.Equal((int)keeper["userId"], (int)keeper["friendBosses"][1]["prized"][0]);
         }
 
         [Fact]
         public void SkyTowerFloorIsFoughtThenItsAwardTaken()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 5; click TimeScaleButton; wait 50; " +
-                "show UIBattleWin(Clone)/sky; click btnCancel; wait 5; show UISkyTower(Clone)/downRegion; click btnFight; wait 2; show UIReward(Clone)", Champion).Split("> show");
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 5; click TimeScaleButton",
+                "UIBattleWin(Clone)/sky", "挑战成功", "click btnCancel; wait 5; show UISkyTower(Clone)/downRegion; click btnFight; wait 2; show UIReward(Clone)", Champion).Split("> show");
             Assert.Contains("txtLayerName: text \"第1层 试炼之塔\"", screens[1]);
             Assert.Contains("txtLevelName: text \"第1关 塔底守卫\"", screens[1]);
             Assert.Contains("btnFight/label: text \"战斗\"", screens[1]);
-            Assert.Contains("skyName: text \"挑战成功！", screens[2]);
-            Assert.Contains("btnFight/label: text \"领奖\"", screens[3]);
-            Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[4]);
-            var accounts = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")))["accounts"].AsArray();
-            var extend = accounts.First(a => (string)a["person"] == "champion")["userData"]["extend"];
+            Assert.Contains("skyName: text \"挑战成功！", screens[^3]);
+            Assert.Contains("btnFight/label: text \"领奖\"", screens[^2]);
+            Assert.Contains("txtContent: text \"恭喜你战胜'塔底守卫'获得丰厚的奖励！\"", screens[^1]);
+            var extend = game.Account("champion")["userData"]["extend"];
             Assert.Equal(1, (int)extend["towerId"]);
             Assert.Equal(0, (int)extend["towerAward"]);
+        }
+
+        [Fact]
+        public void ALayerFinishedOpensItsChest()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + "; click btnBattle; wait 4; click tongtianta; wait 3; show UISkyTower(Clone); click btnFight; wait 2; show UIReward(Clone)", Keeper).Split("> show");
+            Assert.Contains("txtLayerName: text \"第1层 试炼之塔 已通关\"", screens[1]);
+            Assert.Contains("btnFight/label: text \"领奖\"", screens[1]);
+            Assert.Contains("txtContent: text \"恭喜你通关'试炼之塔'获得丰厚的奖励！\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_0/IconBox/txtValue: label \"5000\"", screens[2]);
+            Assert.Contains("_Cell(Clone)_1/IconBox/iconSprite: sprite \"0_item74\"", screens[2]);
+            var extend = game.Account("boss-keeper")["userData"]["extend"];
+            Assert.Equal(0, (int)extend["towerReward"]);
+            Assert.Equal(2, (int)extend["towerId"]);
         }
     }
 }
