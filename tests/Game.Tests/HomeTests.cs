@@ -33,10 +33,12 @@ namespace Game.Tests
             var before = first.Split("> show")[1];
             Assert.Contains("musicBtn/music: sprite", before);
             Assert.Contains("audioBtn/audio: sprite", before);
-            Assert.DoesNotContain("battery/batter:", before);
+            // The battery shows at 30 fps, the default of a player with an odd id (App.DefaultFPS).
+            bool thirty = (int)game.Account("homebody")["userId"] % 2 == 1;
+            Assert.Equal(thirty, before.Contains("battery/batter: sprite"));
             Assert.DoesNotContain("musicBtn/music:", next[1]);
             Assert.DoesNotContain("audioBtn/audio:", next[1]);
-            Assert.Contains("battery/batter: sprite", next[1]);
+            Assert.Equal(!thirty, next[1].Contains("battery/batter: sprite"));
         }
 
         [Fact]
