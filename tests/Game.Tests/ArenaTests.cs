@@ -84,6 +84,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LosingToAPlayerOpponentSpendsAnAttemptAndKeepsTheScore()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Arena + "; click ui/1; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel",
+                "show UIBattleLose(Clone)/arena; click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge", Champion).Split("> show");
+            Assert.Contains("vsName: text \"Ally\"", screens[1]);
+            Assert.Contains("txtVsInfo: text \"你挑战Ally失败了,积分-0\"", screens[^3]);
+            Assert.Contains("playerAreanScores: label \"90\"", screens[^2]);
+            Assert.Contains("challengeCount: text \"4\"", screens[^1]);
+        }
+
+        [Fact]
         public void ArenaRecordsListTheFightAndReplayIt()
         {
             using var game = new GameRun();
