@@ -191,7 +191,7 @@ namespace GameServer
 				{
 					throw new Failure(ErrCoinLack);
 				}
-				TakeDiamonds(J.Obj(account, "userData"), ArenaRefreshPrice, reply);
+				TakeMoney(J.Obj(account, "userData"), ArenaRefreshPrice, reply);
 			}
 			arena["refreshTimes"] = times + 1;
 			arena["enemies"] = DrawEnemies(account);
@@ -206,7 +206,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrArenaBuy);
 			}
-			TakeDiamonds(J.Obj(account, "userData"), BuyPrice(arena), reply);
+			TakeMoney(J.Obj(account, "userData"), BuyPrice(arena), reply);
 			arena["buyTimes"] = J.Int(arena, "buyTimes") + 1;
 			arena["attackTimes"] = J.Int(arena, "attackTimes") + 1;
 			reply.Data["attackTimes"] = J.Int(arena, "attackTimes");
@@ -387,22 +387,6 @@ namespace GameServer
 				}
 			}
 			throw new Failure(ErrReportNotFound);
-		}
-
-		/// <summary>Takes diamonds, the coupons first and then the coins.</summary>
-		private void TakeDiamonds(JsonObject data, int cost, Reply reply)
-		{
-			JsonObject account = J.ObjOf(data, "account");
-			int coupon = J.Int(account, "coupon"), coin = J.Int(account, "coin");
-			if (coupon + coin < cost)
-			{
-				throw new Failure(ErrCoinLack);
-			}
-			int fromCoupon = Math.Min(coupon, cost);
-			account["coupon"] = coupon - fromCoupon;
-			account["coin"] = coin - (cost - fromCoupon);
-			J.ObjOf(reply.ChangesOf(), "account")["coupon"] = J.Int(account, "coupon");
-			J.ObjOf(reply.ChangesOf(), "account")["coin"] = J.Int(account, "coin");
 		}
 	}
 }

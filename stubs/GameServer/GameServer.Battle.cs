@@ -252,18 +252,7 @@ namespace GameServer
 			{
 				throw new Failure(ErrStageNotFought);
 			}
-			int price = CsvTables.Int(stage, 18);
-			JsonObject money = J.ObjOf(data, "account");
-			int coupon = J.Int(money, "coupon"), coin = J.Int(money, "coin");
-			if (coupon + coin < price)
-			{
-				throw new Failure(ErrCoinLack);
-			}
-			int fromCoupon = Math.Min(coupon, price);
-			money["coupon"] = coupon - fromCoupon;
-			money["coin"] = coin - (price - fromCoupon);
-			J.ObjOf(reply.ChangesOf(), "account")["coupon"] = J.Int(money, "coupon");
-			J.ObjOf(reply.ChangesOf(), "account")["coin"] = J.Int(money, "coin");
+			TakeMoney(data, CsvTables.Int(stage, 18), reply);
 			fought["times"] = 0;
 			reply.Data["battle"] = new JsonObject { ["star"] = J.Int(fought, "star"), ["times"] = 0 };
 			reply.Data["nextBattles"] = NextBattles(data);

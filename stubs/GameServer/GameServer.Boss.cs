@@ -511,7 +511,7 @@ namespace GameServer
 				{
 					throw new Failure(ErrBossCoolDown);
 				}
-				TakeDiamonds(J.Obj(account, "userData"), CsvTables.Int(row, 7), reply);
+				TakeMoney(J.Obj(account, "userData"), CsvTables.Int(row, 7), reply);
 			}
 			if (attacker == null)
 			{
