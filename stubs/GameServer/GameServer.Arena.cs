@@ -21,8 +21,6 @@ namespace GameServer
 		/// <summary>Free attempts a day, free refreshes a day (UIArena.FREE_REFRESH_COUNT), diamonds of a paid refresh (the price UIArena shows), of the first bought attempt (each next one 10 more), attempts one may buy a day (plus the VIP level).</summary>
 		private const int ArenaDailyTimes = 5, ArenaFreeRefresh = 3, ArenaRefreshPrice = 20, ArenaBuyPrice = 10, ArenaBuyTimes = 2;
 
-		private readonly Random arenaRandom = new Random();
-
 		/// <summary>The account's arena, with its daily counts renewed on a new day.</summary>
 		private JsonObject Arena(JsonObject account)
 		{
@@ -93,7 +91,7 @@ namespace GameServer
 			var enemies = new JsonArray();
 			while (enemies.Count < 5 && pool.Count > 0)
 			{
-				int i = arenaRandom.Next(pool.Count);
+				int i = dice.Next(pool.Count);
 				enemies.Add(pool[i]);
 				pool.RemoveAt(i);
 			}

@@ -20,8 +20,6 @@ namespace GameServer
 		/// <summary>LimitType.MAX_CAMP_STAR: a group's star reward, kept as a life limit.</summary>
 		private const int LimitCampStar = 15;
 
-		private readonly Random battleRandom = new Random();
-
 		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds (an activity stage's teams, ActivityFight). The stage's waves (Dungeon column 12: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from the stage's drop group (column 13, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
 		private void BattleGetInfo(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
@@ -79,12 +77,12 @@ namespace GameServer
 			var drops = new JsonArray();
 			foreach (string[] row in Tables.Rows("Drop"))
 			{
-				if (group == 0 || CsvTables.Int(row, 1) != group || battleRandom.Next(100) >= CsvTables.Int(row, 5))
+				if (group == 0 || CsvTables.Int(row, 1) != group || dice.Next(100) >= CsvTables.Int(row, 5))
 				{
 					continue;
 				}
 				int least = CsvTables.Int(row, 6, 1);
-				int number = battleRandom.Next(least, Math.Max(least, CsvTables.Int(row, 7, 1)) + 1);
+				int number = dice.Next(least, Math.Max(least, CsvTables.Int(row, 7, 1)) + 1);
 				drops.Add(new JsonArray(CsvTables.Int(row, 3), CsvTables.Int(row, 4), number));
 			}
 			return drops;
@@ -96,7 +94,7 @@ namespace GameServer
 			var randoms = new JsonArray();
 			for (int i = 0; i < 100; i++)
 			{
-				randoms.Add(battleRandom.Next(10000));
+				randoms.Add(dice.Next(10000));
 			}
 			return randoms;
 		}
@@ -190,15 +188,15 @@ namespace GameServer
 			}
 			List<string[]> bosses = Tables.Rows("FriendBoss");
 			JsonObject ally = null;
-			if (battleRandom.Next(100) < settings.BossOdds && bosses.Count > 0)
+			if (dice.Next(100) < settings.BossOdds && bosses.Count > 0)
 			{
 				// A boss met here belongs to the player; the friend-boss list gives it its id, HP and lifetime.
-				var boss = new JsonObject { ["dId"] = CsvTables.Int(bosses[battleRandom.Next(bosses.Count)], 0) };
+				var boss = new JsonObject { ["dId"] = CsvTables.Int(bosses[dice.Next(bosses.Count)], 0) };
 				J.ArrOf(account, "friendBosses").Add(boss);
 				_ = FriendBosses;
 				reply.Data["boss"] = BossOut(boss, J.Int(account, "userId"));
 			}
-			else if (battleRandom.Next(100) < settings.AllyOdds)
+			else if (dice.Next(100) < settings.AllyOdds)
 			{
 				ally = MeetAlly(account);
 			}
@@ -220,7 +218,7 @@ namespace GameServer
 					others.Add(other);
 				}
 			}
-			return others.Count == 0 ? null : others[battleRandom.Next(others.Count)];
+			return others.Count == 0 ? null : others[dice.Next(others.Count)];
 		}
 
 		/// <summary>Player exp and the level it reaches (UserLevel column 1: the exp that finishes a level).</summary>

@@ -670,7 +670,7 @@ namespace GameServer
 			int drop = CsvTables.Int(Tables.Row("Props", CsvTables.Int(floor, 9)), 18);
 			foreach (string[] row in Tables.Rows("BoxDrop"))
 			{
-				if (CsvTables.Int(row, 1) == drop && arenaRandom.Next(100) < CsvTables.Int(row, 5, 100))
+				if (CsvTables.Int(row, 1) == drop && dice.Next(100) < CsvTables.Int(row, 5, 100))
 				{
 					Give(data, row[2] + "_" + row[3] + "_" + row[4], reply);
 				}

@@ -14,8 +14,6 @@ namespace GameServer
 		public const string ErrOreEnemy = "ore.enemyErr";
 		public const string ErrPKLack = "user.pkNotEnough";
 
-		private readonly Random oreRandom = new Random();
-
 		/// <summary>The account's pieces: userData.chips, piece id to number held.</summary>
 		private JsonObject Chips(JsonObject account) => J.ObjOf(J.Obj(account, "userData"), "chips");
 
@@ -125,7 +123,7 @@ namespace GameServer
 			var enemies = new JsonArray();
 			while (enemies.Count < 5 && pool.Count > 0)
 			{
-				int i = oreRandom.Next(pool.Count);
+				int i = dice.Next(pool.Count);
 				enemies.Add(pool[i]);
 				pool.RemoveAt(i);
 			}
@@ -213,7 +211,7 @@ namespace GameServer
 			reply.Data["user"] = J.Obj(reply.ChangesOf(), "user").DeepClone();
 			string chip = IntField(fields, "chipId").ToString();
 			JsonObject robbed = J.Int(enemy, "type") == 1 ? AccountById(J.Int(enemy, "id")) : null;
-			bool success = result == 1 && oreRandom.Next(10000) < J.Int(enemy, "odds") && (robbed == null || J.Int(Chips(robbed), chip) > 0);
+			bool success = result == 1 && dice.Next(10000) < J.Int(enemy, "odds") && (robbed == null || J.Int(Chips(robbed), chip) > 0);
 			string id = KeepReport("ore", account, robbed == null ? 0 : J.Int(robbed, "userId"), J.Str(enemy, "name"), success ? 1 : 0, report, int.Parse(chip));
 			if (success)
 			{
