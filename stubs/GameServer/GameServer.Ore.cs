@@ -335,9 +335,8 @@ namespace GameServer
 			ids.Sort((x, y) => y.CompareTo(x));
 			foreach (int id in ids)
 			{
-				var pair = new KeyValuePair<int, int[]>(id, times[id]);
-				var invited = J.Int(invites, "day") == Today ? invites[pair.Key.ToString()]?.DeepClone() as JsonArray : null;
-				info.Add(new JsonObject { ["id"] = pair.Key, ["openTime"] = pair.Value[0], ["closeTime"] = pair.Value[1], ["inviteIds"] = invited ?? new JsonArray() });
+				var invited = J.Int(invites, "day") == Today ? invites[id.ToString()]?.DeepClone() as JsonArray : null;
+				info.Add(new JsonObject { ["id"] = id, ["openTime"] = times[id][0], ["closeTime"] = times[id][1], ["inviteIds"] = invited ?? new JsonArray() });
 			}
 			reply.Data["info"] = info;
 		}
