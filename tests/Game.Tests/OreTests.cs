@@ -99,6 +99,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARefreshWithoutPKEnergyOffersThePotionWhoseBuyRefillsIt()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click suipianzhan; wait 3; click btnFight; wait 3" + string.Concat(Enumerable.Repeat("; click refreshBtn; wait 1", 11)) +
+                "; show UIDialog(Clone)/txtContent; click btnOk; wait 3; show UIOre(Clone)/aimOre/txtPKEnergy", Champion).Split("> show");
+            Assert.Contains("txtContent: text \"活力药水不足了！\\n您可以花费50购买1个活力药水,恢复全部活力", screens[1]);
+            Assert.Contains("txtPKEnergy: label \"活力：10/10\"", screens[2]);
+            Assert.DoesNotContain("Exception", string.Join("", screens));
+            var data = game.Account("champion")["userData"];
+            Assert.Equal(10, (int)data["user"]["lastPKEnergy"]);
+            Assert.Equal(150, (int)data["account"]["coin"]);
+        }
+
+        [Fact]
         public void ARobberyIsFoughtToItsResultAndCostsPKEnergy()
         {
             using var game = new GameRun();
