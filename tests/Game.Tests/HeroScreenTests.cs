@@ -134,6 +134,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RuneScreenRefusesASecondRuneOfAKindWithItsMessage()
+		{
+			using var game = new GameRun();
+			string output = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click btnRune; wait 1; " +
+				"click UIHeroRune_RuneList_Cell(Clone)_2; wait 1; click UIHeroRune_RuneList_Cell(Clone)_2; wait 1; show", Keeper);
+			Assert.Contains("Anchor/UIDialogMessage(Clone)/txtContent: text \"已镶嵌相同的符石\"", output.Split("> show")[1]);
+		}
+
+		[Fact]
 		public void RuneUpgradeWithAZeroOddsStuffFailsUsesItUpAndRaisesTheLuck()
 		{
 			using var game = new GameRun();
