@@ -39,6 +39,7 @@ namespace Game.Tests
             Assert.Contains("UIBattle(Clone)/upRegion/TopRight/btnOperate/label: text \"必杀\"", screens[2]);
             Assert.Contains("playerSubBlood/0/TempIconBox/iconSprite: sprite \"1_315\"", screens[2]);
             Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[3]);
+            Assert.Contains("UIBattleWin(Clone)/rewardExp/playerLevel: text \"lv.10\"", screens[3]);
             Assert.Contains("Cell(Clone)_2/txtName: text \"狼王巢穴\"", screens[4]);
             string state = File.ReadAllText(Path.Combine(game.DataDir, "server-state.json"));
             Assert.Matches("\"id\": 102,\\s*\"star\": [123],\\s*\"times\": 1", state);

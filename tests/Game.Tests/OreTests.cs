@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_0/times: text \"9\"", screens[^1]);
             var data = game.Account("champion")["userData"];
             Assert.Equal(54, (int)data["user"]["lastEnergy"]);
-            Assert.Equal(50, (int)data["user"]["exp"]);
+            Assert.Equal(172200 + 50, (int)data["user"]["exp"]);
             Assert.Contains(data["battles"].AsArray(), b => (int)b["id"] == 901 && (int)b["times"] == 1);
         }
 
