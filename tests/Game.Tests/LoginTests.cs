@@ -13,7 +13,9 @@ namespace Game.Tests
         public void NewAccountNamesItselfPicksAHeroAndReachesHome()
         {
             using var game = new GameRun();
-            var screens = game.Run(ToStart + "; show" + Create).Split("> show");
+            string output = game.Run(ToStart + "; show" + Create);
+            var screens = output.Split("> show");
+            Assert.DoesNotContain("Exception", output);
             Assert.Contains("pageCreate/NicknameInput: input", screens[1]);
             Assert.Contains("target0/HeroNameLabel: text \"莉娜\"", screens[2]);
             Assert.Contains("target1/HeroNameLabel: text \"格罗姆\"", screens[2]);
