@@ -241,7 +241,7 @@ namespace GameServer
 
 		private JsonObject AccountByPerson(string person) => FindAccount(a => J.Str(a, "person") == person);
 
-		/// <summary>Completes a stored userData: user ids and name, entity ids, each hero's color.</summary>
+		/// <summary>Completes a stored userData: user ids and name, an invite code ("I" and the id in eight digits: the nine characters UIAdventureInvite takes), entity ids, each hero's color.</summary>
 		private void FillUserData(JsonObject data, int userId, string name)
 		{
 			int now = J.Now();
@@ -249,7 +249,7 @@ namespace GameServer
 			user["id"] = userId;
 			user["accountId"] = userId;
 			user["name"] = name ?? "";
-			if (user["inviteCode"] == null) user["inviteCode"] = "I" + userId;
+			if (user["inviteCode"] == null) user["inviteCode"] = "I" + userId.ToString("D8");
 			if (user["invitedCode"] == null) user["invitedCode"] = "";
 			foreach (string key in new[] { "lastModify", "lastBModify", "lastPKModify" })
 			{

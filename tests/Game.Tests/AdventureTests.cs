@@ -38,11 +38,11 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = RunAt(game, 16, Hub + "; click UIAdventure_List_Cell(Clone)_10; wait 1; show; type InviteIdInput WRONGCODE; click ConfirmButton; " +
-                "wait 1; click btnOk; wait 2; type InviteIdInput KEEPER001; click ConfirmButton; wait 1; click btnOk; wait 2; show").Split("> show");
+                "wait 1; click btnOk; wait 2; type InviteIdInput I00010001; click ConfirmButton; wait 1; click btnOk; wait 2; show").Split("> show");
             Assert.Contains("CopyLabel: text \"快来和我一起冒险吧！我的邀请码是 ADVENTURE \"", screens[1]);
             Assert.Contains("邀请码不存在 invite.codeInvalid", screens[1]);
             Assert.DoesNotContain("InviteIdInput", screens[2]);
-            Assert.Equal("KEEPER001", (string)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
+            Assert.Equal("I00010001", (string)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
         }
 
         [Fact]
