@@ -574,7 +574,7 @@ namespace GameServer
 			}
 			int rank = J.Int(prize, "rank");
 			JsonObject data = J.Obj(account, "userData");
-			Give(data, "5_0_" + ((int)Math.Ceiling(50000000.0 / (rank + 50)) + 100000), reply);
+			Give(data, "5_0_" + (50000000 / (rank + 50) + 100000), reply);
 			string[] row = Tables.Row("WorldBossReward", rank);
 			if (row != null && row.Length > 1) Give(data, row[1], reply);
 			account.Remove("worldBossPrize");

@@ -133,6 +133,9 @@ namespace Game.Tests
             Assert.Contains("_Cell(Clone)_0/txtDmgP: text \"伤害：2.50%\"", screens[2]);
             Assert.Contains("txtTitle: text \"领取成功\"", screens[3]);
             Assert.Contains("_Cell(Clone)_1/IconBox/txtValue: label \"30\"", screens[3]);
+            // Rank 2's gold as WorldBoss.RewardGold gives it: 50000000 / 52 in whole numbers, + 100000.
+            Assert.Contains("_Cell(Clone)_0/IconBox/txtValue: label \"106W\"", screens[3]);
+            Assert.Equal(50000 + 2000 + 1061538, (int)game.Account("champion")["userData"]["user"]["gold"]);
         }
 
         [Fact]
