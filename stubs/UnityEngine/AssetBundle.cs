@@ -29,7 +29,6 @@ namespace UnityEngine
         }
 
         public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary, "memory");
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) => new AssetBundleCreateRequest(FromBytes(binary, "memory"));
         public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null;
 
 
@@ -103,12 +102,6 @@ namespace UnityEngine
                 return ms.ToArray();
             }
         }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; }
-        internal AssetBundleCreateRequest(AssetBundle b) { assetBundle = b; done = true; }
     }
 
     public class AssetBundleRequest : AsyncOperation
