@@ -1,7 +1,8 @@
 // Stand-in game server, the arena: ops 1001-1009 and the battle reports (2001). Opponents are the
-// other accounts and the robots of SportsJS (0 id, 1 name, 2 level, 3 icon hero, 4-8 monsters,
-// 9 machine, 10 grade); grades by SportsLV (4 the score that leaves the grade, 2 the score of a
-// win, 3 the lottery's gold); the daily rank reward by SportsJL (1-2 ranks, 3 gold, 4 gold / rank).
+// other accounts and the robots of SportsJS (0 id, 1 grade, 2 level, 3 name, 4-8 monsters,
+// 9 machine, 10 power, 11 icon hero); grades by SportsLV (4 the score that leaves the grade; 2-3
+// its rank range, not read here); a win adds ArenaWinScore, the lottery gives ArenaLotteryGold a
+// grade; the daily rank reward by SportsJL (1-2 ranks, 3 gold, 4 gold / rank).
 // Each account keeps its arena in userData.arena; reports are kept in the state's "reports".
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,9 @@ namespace GameServer
 
 		/// <summary>Free attempts a day, free refreshes a day (UIArena.FREE_REFRESH_COUNT), diamonds of a paid refresh (the price UIArena shows), of the first bought attempt (each next one 10 more), attempts one may buy a day (plus the VIP level).</summary>
 		private const int ArenaDailyTimes = 5, ArenaFreeRefresh = 3, ArenaRefreshPrice = 20, ArenaBuyPrice = 10, ArenaBuyTimes = 2;
+
+		/// <summary>The score a win adds, and the lottery's gold for each grade (no SportsLV column names either).</summary>
+		private const int ArenaWinScore = 30, ArenaLotteryGold = 400;
 
 		/// <summary>The account's arena, with its daily counts renewed on a new day.</summary>
 		private JsonObject Arena(JsonObject account)
@@ -103,7 +107,7 @@ namespace GameServer
 			if (J.Int(enemy, "type") == 2)
 			{
 				string[] row = Tables.Row("SportsJS", J.Int(enemy, "id"));
-				return new JsonObject { ["grade"] = CsvTables.Int(row, 10, 1), ["icon"] = CsvTables.Int(row, 3), ["id"] = J.Int(enemy, "id"), ["level"] = CsvTables.Int(row, 2, 1), ["name"] = row?[1] ?? "", ["type"] = 2, ["rank"] = 0 };
+				return new JsonObject { ["grade"] = CsvTables.Int(row, 1, 1), ["icon"] = CsvTables.Int(row, 11), ["id"] = J.Int(enemy, "id"), ["level"] = CsvTables.Int(row, 2, 1), ["name"] = row?[3] ?? "", ["type"] = 2, ["rank"] = 0 };
 			}
 			JsonObject other = AccountById(J.Int(enemy, "id"));
 			JsonObject user = J.Obj(J.Obj(other, "userData"), "user");
@@ -228,7 +232,7 @@ namespace GameServer
 			reply.Data["rewardTime"] = J.Int(arena, "rewardTime");
 		}
 
-		/// <summary>1005 ARENA_GETAWARD: with every opponent beaten, the lottery's gold (SportsLV column 3 of the grade) and new opponents.</summary>
+		/// <summary>1005 ARENA_GETAWARD: with every opponent beaten, the lottery's gold (ArenaLotteryGold times the grade) and new opponents.</summary>
 		private void ArenaGetAward(JsonObject account, Reply reply)
 		{
 			JsonObject arena = Arena(account);
@@ -239,7 +243,7 @@ namespace GameServer
 					throw new Failure(ErrArenaLottery);
 				}
 			}
-			int gold = CsvTables.Int(Tables.Row("SportsLV", J.Int(arena, "grade", 1)), 3);
+			int gold = ArenaLotteryGold * J.Int(arena, "grade", 1);
 			if (gold > 0) Give(J.Obj(account, "userData"), "5_0_" + gold, reply);
 			arena["enemies"] = DrawEnemies(account);
 			reply.Data["enemyList"] = EnemyList(arena);
@@ -315,7 +319,7 @@ namespace GameServer
 			return id;
 		}
 
-		/// <summary>1003 ARENA_FINISH: type, id, report: an attempt is spent; a win marks the opponent beaten and adds the grade's win score (SportsLV column 2); a record without an end is refused (verifyErr).</summary>
+		/// <summary>1003 ARENA_FINISH: type, id, report: an attempt is spent; a win marks the opponent beaten and adds ArenaWinScore; a record without an end is refused (verifyErr).</summary>
 		private void ArenaFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject arena = Arena(account);
@@ -336,7 +340,7 @@ namespace GameServer
 			if (result == 1)
 			{
 				enemy["win"] = 1;
-				int score = J.Int(arena, "score") + CsvTables.Int(Tables.Row("SportsLV", J.Int(arena, "grade", 1)), 2);
+				int score = J.Int(arena, "score") + ArenaWinScore;
 				arena["score"] = score;
 				arena["grade"] = ArenaGrade(score);
 			}

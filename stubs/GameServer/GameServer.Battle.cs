@@ -20,7 +20,7 @@ namespace GameServer
 		/// <summary>LimitType.MAX_CAMP_STAR: a group's star reward, kept as a life limit.</summary>
 		private const int LimitCampStar = 15;
 
-		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds (an activity stage's teams, ActivityFight). The stage's waves (Dungeon column 12: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from the stage's drop group (column 13, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
+		/// <summary>201 BATTLE_GETINFO: id (stage), friendIds (an activity stage's teams, ActivityFight). The stage's waves (Dungeon column 13: waves split by ';', the five places of a wave by '|', 0 an empty place), each monster with the drops drawn from its drop group (Monster column 31, Drop rows of that group: column 3 type, 4 id, 5 odds in 100, 6-7 least and most); the drops are kept for 202.</summary>
 		private void BattleGetInfo(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -42,18 +42,19 @@ namespace GameServer
 			int action = ActivityFight(account, id, fields, reply);
 			var info = new JsonArray();
 			var drops = new JsonArray();
-			foreach (string wave in stage[12].Split(';'))
+			foreach (string wave in stage[13].Split(';'))
 			{
 				var heros = new JsonArray();
 				foreach (string place in wave.Split('|'))
 				{
 					int monster = int.Parse(place, CultureInfo.InvariantCulture);
-					if (monster == 0 || Tables.Row("Monster", monster) == null)
+					string[] row = Tables.Row("Monster", monster);
+					if (monster == 0 || row == null)
 					{
 						heros.Add(null);
 						continue;
 					}
-					JsonArray drop = DrawDrops(CsvTables.Int(stage, 13));
+					JsonArray drop = DrawDrops(CsvTables.Int(row, 31));
 					foreach (JsonNode d in drop)
 					{
 						drops.Add(d.DeepClone());
@@ -115,7 +116,7 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) to the player, the drops drawn at 201 and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times}, nextBattles and, for an activity stage, inviteIds (its helpers today); at the odds of the settings, a friend boss met (boss) or else an ally to befriend (friends).</summary>
+		/// <summary>202 BATTLE_FINISH: id, report (the battle record: a JSON list of records; the end record is [1, result, organize type, own heroes alive, random start]), auto. A win costs the stage's energy (Dungeon column 5) and one of its daily times, gives its exp (column 11) and gold (column 12) to the player, the drops drawn at 201, the rewards of its events (column 8 the first time, else 9: events by ';' and '|', each Event row's column 3 entries "1|type|id|count" as the film's reward cards show them) and, the first time, its first-win rewards (column 7, "type|id" split by ';'); stars: 3 with the whole team alive, 2 with one fallen, else 1. Replies battle {star, times}, nextBattles and, for an activity stage, inviteIds (its helpers today); at the odds of the settings, a friend boss met (boss) or else an ally to befriend (friends).</summary>
 		private void BattleFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -160,6 +161,20 @@ namespace GameServer
 			user["lastEnergy"] = Math.Max(0, J.Int(user, "lastEnergy") - CsvTables.Int(stage, 5));
 			J.ObjOf(reply.ChangesOf(), "user")["lastEnergy"] = J.Int(user, "lastEnergy");
 			JsonObject fought = FoughtStage(data, id);
+			foreach (string events in stage[fought == null ? 8 : 9].Split(';'))
+			{
+				foreach (string ev in events.Split('|'))
+				{
+					foreach (string reward in (Tables.Row("Event", ev.Trim())?[3] ?? "").Split(';'))
+					{
+						string[] parts = reward.Split('|');
+						if (parts.Length == 4 && parts[0] == "1")
+						{
+							Give(data, parts[1] + "_" + parts[2] + "_" + parts[3], reply);
+						}
+					}
+				}
+			}
 			if (fought == null)
 			{
 				fought = new JsonObject { ["id"] = id, ["star"] = 0, ["times"] = 0 };
@@ -176,6 +191,10 @@ namespace GameServer
 			fought["star"] = Math.Max(star, J.Int(fought, "star"));
 			fought["times"] = J.Int(fought, "times") + 1;
 			GiveUserExp(data, CsvTables.Int(stage, 11), reply);
+			if (CsvTables.Int(stage, 12) > 0)
+			{
+				Give(data, "5_0_" + CsvTables.Int(stage, 12), reply);
+			}
 			foreach (JsonNode drop in J.ArrOf(now, "drops"))
 			{
 				Give(data, (int)drop[0] + "_" + (int)drop[1] + "_" + (int)drop[2], reply);

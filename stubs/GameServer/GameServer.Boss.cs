@@ -583,7 +583,7 @@ namespace GameServer
 		public const string ErrTowerFloor = "tower.floorErr";
 		public const string ErrTowerReward = "tower.rewardErr";
 
-		/// <summary>1501 TOWER_GETENEMY: id, the next floor (towerId + 1, no floor or chest reward waiting): its waves as 201 sends them, from SkyTower column 11 (waves by ';', places by '|').</summary>
+		/// <summary>1501 TOWER_GETENEMY: id, the next floor (towerId + 1, no floor or chest reward waiting): its one wave as 201 sends it, the monsters of SkyTower columns 11-15 (0 an empty place).</summary>
 		private void TowerGetEnemy(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject extend = J.ObjOf(J.Obj(account, "userData"), "extend");
@@ -593,19 +593,13 @@ namespace GameServer
 			{
 				throw new Failure(ErrTowerFloor);
 			}
-			var info = new JsonArray();
-			foreach (string wave in (floor.Length > 11 ? floor[11] : "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+			var heros = new JsonArray();
+			for (int place = 11; place <= 15; place++)
 			{
-				var heros = new JsonArray();
-				foreach (string place in wave.Split('|'))
-				{
-					int monster = int.Parse(place);
-					heros.Add(monster == 0 ? null : new JsonObject { ["id"] = monster, ["drop"] = new JsonArray() });
-				}
-				while (heros.Count < 5) heros.Add(null);
-				info.Add(new JsonArray(new JsonObject { ["type"] = 1, ["heros"] = heros, ["mb"] = null }));
+				int monster = CsvTables.Int(floor, place);
+				heros.Add(monster == 0 ? null : new JsonObject { ["id"] = monster, ["drop"] = new JsonArray() });
 			}
-			reply.Data["info"] = info;
+			reply.Data["info"] = new JsonArray(new JsonArray(new JsonObject { ["type"] = 1, ["heros"] = heros, ["mb"] = null }));
 		}
 
 		/// <summary>1502 TOWER_FINISH: id, report: a won floor becomes towerId (towerLevel its place in the layer) with its award due (towerAward); the layer's last floor also makes its chest due (towerReward).</summary>

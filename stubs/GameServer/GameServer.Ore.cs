@@ -99,8 +99,10 @@ namespace GameServer
 
 		/// <summary>
 		/// Opponents for the pieces of a formula the player lacks: other players holding one (odds
-		/// 50%) and the robots of MProbot (0 id, 1 name, 2 level, 3 icon hero, 4 monsters "a|b|..",
-		/// 5 odds in 1/100 %), at most five, drawn at random.
+		/// 50%) and the robots of MProbot (0 id, 1 level, 2 difficulty: the chance in 1/100 % that
+		/// a won robbery takes nothing, 3-5 its transformer's MachinePet id (0 none), level and
+		/// stars; past the columns DB.cs names, 6 name, 7 icon hero, 8 monsters "a|b|.."), at most
+		/// five, drawn at random.
 		/// </summary>
 		private JsonArray OreEnemies(JsonObject account, string[] formula)
 		{
@@ -117,7 +119,7 @@ namespace GameServer
 				}
 				foreach (string[] robot in Tables.Rows("MProbot"))
 				{
-					pool.Add(new JsonObject { ["chipId"] = chip, ["icon"] = CsvTables.Int(robot, 3), ["id"] = CsvTables.Int(robot, 0), ["level"] = CsvTables.Int(robot, 2, 1), ["type"] = 2, ["name"] = robot[1], ["odds"] = CsvTables.Int(robot, 5) });
+					pool.Add(new JsonObject { ["chipId"] = chip, ["icon"] = CsvTables.Int(robot, 7), ["id"] = CsvTables.Int(robot, 0), ["level"] = CsvTables.Int(robot, 1, 1), ["type"] = 2, ["name"] = robot[6], ["odds"] = 10000 - CsvTables.Int(robot, 2) });
 				}
 			}
 			var enemies = new JsonArray();
@@ -169,7 +171,7 @@ namespace GameServer
 			throw new Failure(ErrOreEnemy);
 		}
 
-		/// <summary>1204 ORE_GETENEMY: formulaId, chipId, type, enemyId: the opponent's team (a player's heroes, or the robot's MProbot monsters).</summary>
+		/// <summary>1204 ORE_GETENEMY: formulaId, chipId, type, enemyId: the opponent's team (a player's heroes, or the robot's MProbot monsters and transformer).</summary>
 		private void OreGetEnemy(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			Formula(fields);
@@ -183,12 +185,14 @@ namespace GameServer
 				reply.Data["defendTeams"] = DefendTeams(J.Obj(AccountById(J.Int(enemy, "id")), "userData"));
 				return;
 			}
+			string[] robot = Tables.Row("MProbot", J.Int(enemy, "id"));
 			var heros = new JsonArray();
-			foreach (string m in (Tables.Row("MProbot", J.Int(enemy, "id"))?[4] ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
+			foreach (string m in (robot?[8] ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
 			{
 				heros.Add(int.Parse(m));
 			}
-			reply.Data["defendTeams"] = new JsonArray(new JsonObject { ["heros"] = heros, ["mb"] = null });
+			JsonObject mb = CsvTables.Int(robot, 3) == 0 ? null : MbOut(new JsonObject { ["id"] = 0, ["mbId"] = CsvTables.Int(robot, 3), ["level"] = CsvTables.Int(robot, 4, 1), ["star"] = CsvTables.Int(robot, 5), ["status"] = 1 });
+			reply.Data["defendTeams"] = new JsonArray(new JsonObject { ["heros"] = heros, ["mb"] = mb });
 		}
 
 		/// <summary>
@@ -248,8 +252,9 @@ namespace GameServer
 
 		/// <summary>
 		/// Each activity's next opening and closing by the actiontime table (column 1 the action id,
-		/// 3 the weekday 1-7 or 0 for every day, 4-5 the opening and closing hour, both 0 for the
-		/// whole day): today's if it opens today, else the next day it opens; [0, 0] open all day.
+		/// 3 the weekday 1-7 or 0 for every day, 4 the opening hour, 5 how long it lasts in minutes,
+		/// 0 and 1440 the whole day): today's if it opens today, else the next day it opens; [0, 0]
+		/// open all day.
 		/// </summary>
 		private Dictionary<int, int[]> ActivityTimes()
 		{
@@ -258,10 +263,10 @@ namespace GameServer
 			var times = new Dictionary<int, int[]>();
 			foreach (string[] row in Tables.Rows("actiontime"))
 			{
-				int id = CsvTables.Int(row, 1), day = CsvTables.Int(row, 3), open = CsvTables.Int(row, 4), close = CsvTables.Int(row, 5);
+				int id = CsvTables.Int(row, 1), day = CsvTables.Int(row, 3), open = CsvTables.Int(row, 4), minutes = CsvTables.Int(row, 5);
 				int ahead = day == 0 ? 0 : (day - weekday + 7) % 7;
-				int[] at = open == 0 && close == 0 && ahead == 0 ? new[] { 0, 0 } :
-					new[] { dayStart + ahead * 86400 + open * 3600, dayStart + ahead * 86400 + (close == 0 ? 24 : close) * 3600 };
+				int[] at = open == 0 && minutes >= 1440 && ahead == 0 ? new[] { 0, 0 } :
+					new[] { dayStart + ahead * 86400 + open * 3600, dayStart + ahead * 86400 + open * 3600 + minutes * 60 };
 				if (!times.TryGetValue(id, out int[] known) || (known[0] != 0 && (at[0] == 0 || at[0] < known[0])))
 				{
 					times[id] = at;
