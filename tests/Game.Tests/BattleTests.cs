@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
 using Xunit;
@@ -97,6 +98,24 @@ namespace Game.Tests
             Assert.Contains("FilmSpeak/txtSpeak: text \"出发吧，伙伴们！\"", screens[1]);
             Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"0_item74\"", string.Concat(screens));
             Assert.Contains("UIBattleWin(Clone)/rewardExp/playerExp: text \"exp+50\"", screens[^1]);
+            // Item 74: one of the first win (Dungeon column 7), one of the film's event (Event 3002), and the drops the win screen lists.
+            int dropped = System.Text.RegularExpressions.Regex.Matches(screens[^1], "ItemLessList_Cell\\(Clone\\)_\\d+/TempIconBox/txtValue: label \"(\\d+)\"")
+                .Sum(m => int.Parse(m.Groups[1].Value));
+            var data = game.Account("fighter3")["userData"];
+            Assert.Equal(2 + dropped, (int)data["bag"]["items"].AsArray().First(i => (int)i["itemId"] == 74)["itemNum"]);
+            Assert.True((int)data["user"]["gold"] >= 52000 + 50 + 100);
+        }
+
+        [Fact]
+        public void ALockedBuildingTellsWhatOpensItAndAClearedGroupOpensTheNext()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(GameRun.Home + Map + "; show UIbtn; click UIbtn/fuben2; wait 1; show UIDialog(Clone); click btnOk; wait 1; " +
+                "click UIbtn/fuben1; wait 2; show heroList", Starred).Split("> show");
+            Assert.Contains("UIbtn/fuben1/icon: sprite \"jinbi\"", screens[1]);
+            Assert.Contains("UIbtn/fuben2/icon: sprite \"suo\"", screens[1]);
+            Assert.Contains("txtContent: text \"通关幽暗沼泽守卫普通本后开放\"", screens[2]);
+            Assert.Contains("Cell(Clone)_0/txtName: text \"幽暗沼泽入口\"", screens[3]);
         }
 
         [Fact]
