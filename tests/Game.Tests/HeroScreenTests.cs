@@ -71,9 +71,10 @@ namespace Game.Tests
 		{
 			using var game = new GameRun();
 			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; click UIHeroList_HeroList_Cell(Clone)_2; wait 0.5; " +
-				"click btnCompound; wait 1; show; click btnOk; wait 2; click btnCompound; wait 1; " +
+				"click btnCompound; wait 1; show; click btnOk; wait 2; click btnCompound; wait 1; click btnOk; wait 1; " +
 				"click UIHeroCompound_HeroList_Cell(Clone)_0; wait 1; show; click btnOk; wait 3; show", Keeper).Split("> show");
 			Assert.Contains("txtContent: text \"上阵的伙伴不能用来合成，是否下阵？", screens[1]);
+			Assert.Contains("click: Camera/Anchor/UIHeroCompound(Clone)/btnOk is disabled", screens[1]);
 			Assert.Contains("UIHeroCompound(Clone)/heroInfo/txtHeroName: text \"凯特\"", screens[2]);
 			Assert.Contains("hero2/iconBox2/txtValue: label \"Lv.1\"", screens[2]);
 			Assert.Contains("UIRewardCard(Clone)/IconBox/iconSprite: sprite \"1_320\"", screens[3]);
