@@ -93,14 +93,13 @@ namespace Game.Tests
         public void SellingPaysThePriceAndKeepsTheBattleTransformer()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + List + "; click btnSell; wait 2; click UITransformerSell_List_Cell(Clone)_0; wait 0.5; " +
+            var screens = game.Run(GameRun.Home + List + "; click btnSell; wait 2; click UITransformerSell_List_Cell(Clone)_0; wait 0.5; click UITransformerSell_List_Cell(Clone)_1; wait 0.5; " +
                 "show Camera/Anchor/UITransformerSell(Clone)/txtEarned; click btnOk; wait 2; show Camera/Anchor/UITransformerSell(Clone)/TempTransformerList", Mechanic).Split("> show");
-            Assert.Contains("txtEarned: text \"1120\"", screens[1]);
-            Assert.Contains("Cell(Clone)_0/txtGold: text \"1030\"", screens[2]);
-            Assert.DoesNotContain("Cell(Clone)_1", screens[2]);
+            Assert.Contains("txtEarned: text \"2150\"", screens[1]);
+            Assert.DoesNotContain("Cell(Clone)_0", screens[2]);
             var data = game.Account("mechanic")["userData"];
-            Assert.Equal(2, data["mb"].AsArray().Count);
-            Assert.Equal(202000 + 1120, (int)data["user"]["gold"]);
+            Assert.Single(data["mb"].AsArray());
+            Assert.Equal(202000 + 1120 + 1030, (int)data["user"]["gold"]);
         }
 
         [Fact]
