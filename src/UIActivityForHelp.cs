@@ -105,9 +105,7 @@ public class UIActivityForHelp : BaseUIActivityForHelp, IModal
             }
         }
 
-        // The empty row was added above, so datasCount is at least 1 and only the second branch
-        // runs as written.
-        if (mList.datasCount == 0)
+        if (mList.datasCount == 1)
         {
             mABtnCancel.gameObject.SetActive(true);
             mABtnOk.gameObject.SetActive(true);

@@ -54,6 +54,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithNoFriendsTheHelperPickerLeadsToTheFriendScreen()
+        {
+            using var game = new GameRun();
+            var screens = game.Run(Map + "; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_1; wait 2; click UIActivitySelect_List_Cell(Clone)_0; wait 1; click btnOk; wait 1; " +
+                "click none2; wait 1; show UIActivityForHelp(Clone); click aBtnOk; wait 2; show UIFriend(Clone)", "GAME_SDK_USER=boss-stocked").Split("> show");
+            Assert.DoesNotContain("_Cell(Clone)_1", screens[1]);
+            Assert.Contains("Button/aBtnOk/label", screens[1]);
+            Assert.Contains("UIFriend(Clone)/None/btnNoneAdd/label: text \"添加好友\"", screens[2]);
+        }
+
+        [Fact]
         public void AFriendStageTakesNoOneButFriends()
         {
             var server = new global::GameServer.GameServer(new global::GameServer.StandInSettings { AssetsPath = System.IO.Path.Combine(GameRun.RepoRoot, "Assets"), VersionCheck = null }, () => 0, () => 0);
