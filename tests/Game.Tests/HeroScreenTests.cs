@@ -17,7 +17,7 @@ namespace Game.Tests
 		{
 			using var game = new GameRun();
 			var screens = game.Run(GameRun.Home + "; click BtnMenuHero; wait 1; show; click btnSort; wait 0.5; show; " +
-				"click UIHeroList_HeroList_Cell(Clone)_3; wait 0.5; show; drag heroInfo/Texture -200 0; wait 0.5; show", Keeper).Split("> show");
+				"click UIHeroList_HeroList_Cell(Clone)_3; wait 0.5; show; drag heroInfo/Texture -200 0; wait 0.5; show; drag heroInfo/Texture -200 0; wait 0.5; show", Keeper).Split("> show");
 			Assert.Contains("layout/btnRune/label: text \"符石\"", screens[1]);
 			Assert.Contains("layout/btnCompound/label: text \"合成\"", screens[1]);
 			Assert.Contains(List + "3/txtName: text \"雷恩\"", screens[1]);
@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.Contains("content2/heroProps/txtAttack: text \"417\"", screens[4]);
 			Assert.Contains("content2/heroProps/txtDefense: text \"444\"", screens[4]);
 			Assert.Contains("content2/heroProps/txtHp: text \"3360\"", screens[4]);
+			Assert.Contains("content1/txtHeroName: text \"潘达\"", screens[5]);
 		}
 
 		[Fact]
