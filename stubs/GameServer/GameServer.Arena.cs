@@ -315,7 +315,14 @@ namespace GameServer
 			return id;
 		}
 
-		/// <summary>1003 ARENA_FINISH: type, id, report: an attempt is spent; a win marks the opponent beaten and adds the grade's win score (SportsLV column 2); a record without an end is refused (verifyErr).</summary>
+		/// <summary>Per player level, the gold a fight of the arena or the world boss gives (no table names it): a win, a loss.</summary>
+		private const int FightGoldWin = 100, FightGoldLoss = 50;
+
+		/// <summary>Gives a fight's gold by the player's level, in the changes a result screen shows (UIBattleWin/UIBattleLose ShowRewardGold).</summary>
+		private void FightGold(JsonObject data, bool won, Reply reply) =>
+			Give(data, "5_0_" + J.Int(J.Obj(data, "user"), "level", 1) * (won ? FightGoldWin : FightGoldLoss), reply);
+
+		/// <summary>1003 ARENA_FINISH: type, id, report: an attempt is spent and the fight's gold given (FightGold); a win marks the opponent beaten and adds the grade's win score (SportsLV column 2); a record without an end is refused (verifyErr).</summary>
 		private void ArenaFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject arena = Arena(account);
@@ -341,6 +348,7 @@ namespace GameServer
 				arena["grade"] = ArenaGrade(score);
 			}
 			KeepReport("arena", account, type == 1 ? id : 0, J.Str(EnemyInfo(enemy), "name"), result, report);
+			FightGold(J.Obj(account, "userData"), result == 1, reply);
 			reply.Data["arena"] = new JsonObject
 			{
 				["attackTimes"] = J.Int(arena, "attackTimes"), ["score"] = J.Int(arena, "score"), ["reportNum"] = ReportCount(account, "arena"),

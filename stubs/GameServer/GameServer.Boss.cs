@@ -277,10 +277,13 @@ namespace GameServer
 			reply.Data["boss"] = BossDetail(boss);
 		}
 
+		/// <summary>Boss energy of a friend-boss hit (UIFriendBoss.MAGIC_COST) and the diamonds of a paid one, once the player's hits are used up (UIFriendBoss.BUY_ATK_COST).</summary>
+		private const int BossHitEnergy = 6, BossPaidHitPrice = 50;
+
 		/// <summary>
-		/// 1106 BOSS_FIGHT: bossId, HP (the damage done), isPay, report. A hit costs one boss energy
-		/// (FriendBoss column 5; isPay doubles it); the damage the client counted is taken off the
-		/// current stage. A first stage drained wakes the boss to its second stage (column 10,
+		/// 1106 BOSS_FIGHT: bossId, HP (the damage done), isPay, report. A hit costs BossHitEnergy
+		/// boss energy, and isPay BossPaidHitPrice diamonds (TakeMoney), as the client charges
+		/// them; the damage the client counted is taken off the current stage. A first stage drained wakes the boss to its second stage (column 10,
 		/// push 1104); a second stage drained kills it (push 1105).
 		/// </summary>
 		private void FightFriendBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
@@ -297,12 +300,16 @@ namespace GameServer
 				throw new Failure(ErrBossNotAttackable);
 			}
 			string[] row = Tables.Row("FriendBoss", J.Int(boss, "dId"));
-			int cost = Math.Max(1, CsvTables.Int(row, 5, 1)) * (IntField(fields, "isPay") > 0 ? 2 : 1);
+			int cost = BossHitEnergy;
 			JsonObject user = J.ObjOf(data, "user");
 			int energy = J.Int(user, "lastBEnergy");
 			if (energy < cost)
 			{
 				throw new Failure(ErrBossEnergy);
+			}
+			if (IntField(fields, "isPay") > 0)
+			{
+				TakeMoney(data, BossPaidHitPrice, reply);
 			}
 			user["lastBEnergy"] = energy - cost;
 			user["lastBModify"] = J.Now();
@@ -523,7 +530,7 @@ namespace GameServer
 			reply.Data["res"] = now + CsvTables.Int(row, 6);
 		}
 
-		/// <summary>1110 BOSS_FIGHTWBOSS: bossId, hp (the damage), report: after 1112, the damage is taken off the boss; the hit that kills it ends the round (lastUser). A hit that comes after the round ended is refused (the client's "Boss已被消灭" alert).</summary>
+		/// <summary>1110 BOSS_FIGHTWBOSS: bossId, hp (the damage), report: after 1112, the damage is taken off the boss and the fight's gold given (FightGold, the kill a win); the hit that kills it ends the round (lastUser) and gets the final blow's prize (WorldBoss column 8, type_id_count). A hit that comes after the round ended is refused (the client's "Boss已被消灭" alert).</summary>
 		private void FightWorldBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject boss = J.Obj(store, "worldBoss");
@@ -542,11 +549,14 @@ namespace GameServer
 			attacker["HP"] = J.Int(attacker, "HP") + damage;
 			attacker["num"] = J.Int(attacker, "num") + 1;
 			boss["HP"] = J.Int(boss, "HP") - damage;
-			if (J.Int(boss, "HP") <= 0)
+			bool killed = J.Int(boss, "HP") <= 0;
+			FightGold(J.Obj(account, "userData"), killed, reply);
+			if (killed)
 			{
 				JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
 				attacker["isLastFight"] = 1;
 				boss["lastUser"] = new JsonObject { ["userId"] = userId, ["userName"] = J.Str(user, "name") ?? "", ["userIcon"] = J.Int(user, "icon") };
+				Give(J.Obj(account, "userData"), Tables.Row("WorldBoss", J.Int(boss, "level"))?[8] ?? "", reply);
 				EndWorldBossRound(boss);
 			}
 			int rank = WorldBossRank(boss, userId);

@@ -69,10 +69,12 @@ namespace Game.Tests
         public void BeatingAnOpponentAddsScoreSpendsAnAttemptAndRaisesTheGrade()
         {
             using var game = new GameRun();
-            var screens = game.Run(Arena + "; click ui/0; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton; wait 45; show UIBattleWin(Clone)/arena; " +
+            var screens = game.Run(Arena + "; click ui/0; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton; wait 45; show UIBattleWin(Clone); " +
                 "click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge; show UIArenaLevel(Clone)", Champion).Split("> show");
             Assert.Contains("vsName: text \"木桩学员\"", screens[1]);
             Assert.Contains("txtVsInfo: text \"你战胜了木桩学员,积分+30\"", screens[2]);
+            // A win gives 100 gold a player level (the champion's 42).
+            Assert.Contains("rewardGold/playerGold: text \"+4200\"", screens[2]);
             Assert.Contains("playerAreanScores: label \"120\"", screens[3]);
             Assert.Contains("playerAreanLevel: label \"学士\"", screens[3]);
             Assert.Contains("challengeCount: text \"4\"", screens[4]);
@@ -81,6 +83,7 @@ namespace Game.Tests
             var arena = game.Account("champion")["userData"]["arena"];
             Assert.Equal(1, (int)arena["enemies"][0]["win"]);
             Assert.Equal(2, (int)arena["grade"]);
+            Assert.Equal(52000 + 4200, (int)game.Account("champion")["userData"]["user"]["gold"]);
         }
 
         [Fact]
@@ -88,9 +91,12 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(Arena + "; click ui/1; wait 4; show UIBattle(Clone)/upRegion/TopLeft; click TimeScaleButton", "Camera/Anchor", "BattleEndBtn/btnOpreater/btnCancel",
-                "show UIBattleLose(Clone)/arena; click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge", Champion).Split("> show");
+                "wait 2; show UIBattleLose(Clone); click btnCancel; wait 4; show UIArena(Clone)/player; show UIArena(Clone)/challenge", Champion).Split("> show");
             Assert.Contains("vsName: text \"Ally\"", screens[1]);
             Assert.Contains("txtVsInfo: text \"你挑战Ally失败了,积分-0\"", screens[^3]);
+            // A loss gives 50 gold a player level.
+            Assert.Contains("rewardGold/playerGold: text \"+2100\"", screens[^3]);
+            Assert.Equal(52000 + 2100, (int)game.Account("champion")["userData"]["user"]["gold"]);
             Assert.Contains("playerAreanScores: label \"90\"", screens[^2]);
             Assert.Contains("challengeCount: text \"4\"", screens[^1]);
         }

@@ -76,10 +76,14 @@ namespace Game.Tests
                 if ((int)boss["bossId"] != own) (champions, champion) = ((int)boss["bossId"], (int)boss["createId"]);
             Thread.Sleep(7000);
             // The ally asks the champion for help (1103), then drains the first stage of the
-            // champion's boss, which wakes it (1104), then kills it (1105).
+            // champion's boss, which wakes it (1104), then kills it with a paid hit (1105).
             Assert.Equal(champion, (int)ally.Post(1102, "bossId", own, "friendIds", champion)["data"]["friendIds"][0]);
             Assert.Equal(1, (int)ally.Post(1106, "bossId", champions, "HP", 3000, "isPay", 0)["data"]["update"]);
-            Assert.Equal(0, (int)ally.Post(1106, "bossId", champions, "HP", 6000, "isPay", 0)["data"]["header"]["HP"]);
+            var paid = ally.Post(1106, "bossId", champions, "HP", 6000, "isPay", 1);
+            Assert.Equal(0, (int)paid["data"]["header"]["HP"]);
+            // Each hit takes 6 boss energy; the paid one also 50 diamonds.
+            Assert.Equal(20 - 6 - 6, (int)paid["changes"]["user"]["lastBEnergy"]);
+            Assert.Equal(500 - 50, (int)paid["changes"]["account"]["coin"]);
             var screens = run.Result.Split("> show");
             Assert.Contains("txtContent: text \"Ally:\\nhelp\"", screens[1]);
             Assert.Contains("txtContent: text \"Champion 的 魔王 魔王发怒了", screens[2]);
@@ -140,7 +144,7 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             string output = game.Run(GameRun.Home + "; wait 2; click btnBattle; wait 4; click meiriweituo; wait 3; click UIActivity_List_Cell(Clone)_0; wait 3; click btnAtk; wait 5; click TimeScaleButton",
-                "UIBattleLose(Clone)/boss", "点伤害\"", "click btnCancel; wait 4; show UIWorldBoss(Clone)", Champion);
+                "UIBattleLose(Clone)/boss", "点伤害\"", "wait 2; show UIBattleLose(Clone)/rewardGold; click btnCancel; wait 4; show UIWorldBoss(Clone)", Champion);
             var damage = System.Text.RegularExpressions.Regex.Match(output, "txtBossDamage: text \"对暗影魔龙造成(\\d+)点伤害\"");
             Assert.True(damage.Success, output);
             int dealt = int.Parse(damage.Groups[1].Value);
@@ -150,6 +154,9 @@ namespace Game.Tests
             Assert.Contains("txtPlayers: text \"当前参与玩家人数:1\"", screen);
             Assert.Contains("ConAtk/txtCD: text \"(剩余CD：", screen);
             Assert.Equal(200000 - dealt, (int)OtherPlayer.Kept(game)["worldBoss"]["HP"]);
+            // A hit that does not kill gives 50 gold a player level (the champion's 42).
+            Assert.Contains("rewardGold/playerGold: text \"+2100\"", output);
+            Assert.Equal(52000 + 2100, (int)game.Account("champion")["userData"]["user"]["gold"]);
         }
 
         [Fact]
@@ -184,7 +191,7 @@ namespace Game.Tests
             int hp = 3000 - int.Parse(damage.Groups[1].Value);
             Assert.Contains("txtBossHp: text \"" + hp + "/3000\"", screens[^2]);
             Assert.Contains("RTxtAttackCount: text \"已被攻击1次\"", screens[^2]);
-            Assert.Contains("txtMagic: label \"魔能：9/10\"", screens[^2]);
+            Assert.Contains("txtMagic: label \"魔能：4/10\"", screens[^2]);
             Assert.Contains("Champion", screens[^1]);
             Assert.Equal(hp, (int)game.Account("champion")["friendBosses"][0]["HP"]);
         }
