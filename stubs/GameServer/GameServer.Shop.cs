@@ -330,16 +330,30 @@ namespace GameServer
 			MaybeSeller(data, reply);
 		}
 
-		/// <summary>Raises a user value by add, up to its maximum.</summary>
+		/// <summary>How much higher the energy, boss energy and PK energy caps are while the month card lasts (UIShop's confirm after buying it).</summary>
+		private const int MonthCardCap = 12;
+
+		private int CapBonus(JsonObject data) => J.Int(J.Obj(data, "extend"), "mcExpire") > J.Now() ? MonthCardCap : 0;
+
+		/// <summary>Writes the caps the client reads (maxEnergy, maxBEnergy, maxPKEnergy) into a user object sent, raised while the month card lasts.</summary>
+		private void CapsOut(JsonObject data, JsonObject sent)
+		{
+			foreach (string key in new[] { "maxEnergy", "maxBEnergy", "maxPKEnergy" })
+			{
+				sent[key] = J.Int(J.Obj(data, "user"), key) + CapBonus(data);
+			}
+		}
+
+		/// <summary>Raises a user value by add, up to its maximum (raised while the month card lasts).</summary>
 		private void Restore(JsonObject data, string key, string maxKey, int add, Reply reply)
 		{
 			JsonObject user = J.ObjOf(data, "user");
 			int have = J.Int(user, key);
-			user[key] = Math.Max(have, Math.Min(have + add, J.Int(user, maxKey)));
+			user[key] = Math.Max(have, Math.Min(have + add, J.Int(user, maxKey) + CapBonus(data)));
 			J.ObjOf(reply.ChangesOf(), "user")[key] = J.Int(user, key);
 		}
 
-		/// <summary>404 GOODS_USEITEM: itemId (a Props entry), num: by Props column 3 the column 17 amount (energy kinds up to their maximum, bag and hero slots, gold, diamonds), a month card (MoonCard column 2 days), or a chest: its column 16 keys, then each BoxDrop row of its column 18 box with the column 5 chance in 100.</summary>
+		/// <summary>404 GOODS_USEITEM: itemId (a Props entry), num: by Props column 3 the column 17 amount (energy kinds up to their maximum, bag and hero slots, gold, diamonds), a month card (MoonCard column 2 days, the caps MonthCardCap higher while it lasts), or a chest: its column 16 keys, then each BoxDrop row of its column 18 box with the column 5 chance in 100.</summary>
 		private void UseItem(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -381,6 +395,7 @@ namespace GameServer
 					int days = CsvTables.Int(Tables.Row("MoonCard", 1), 2, 30) * num;
 					extend["mcExpire"] = Math.Max(J.Int(extend, "mcExpire"), J.Now()) + days * 86400;
 					J.ObjOf(reply.ChangesOf(), "extend")["mcExpire"] = J.Int(extend, "mcExpire");
+					CapsOut(data, J.ObjOf(reply.ChangesOf(), "user"));
 					break;
 				case 11: // Chest
 					string[] key16 = props[16].Trim().Split('_');

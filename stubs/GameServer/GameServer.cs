@@ -445,6 +445,7 @@ namespace GameServer
 			}
 			data["mb"] = mbs;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
+			CapsOut(stored, J.ObjOf(data, "user"));
 			data["nextBattles"] = NextBattles(stored);
 			data["randoms"] = BattleRandoms();
 			JsonObject extend = J.ObjOf(data, "extend");
