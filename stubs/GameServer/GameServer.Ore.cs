@@ -194,7 +194,7 @@ namespace GameServer
 		/// <summary>
 		/// 1205 ORE_FINISH: 1204's fields and report: the fight costs its PK energy; a win takes the
 		/// piece at the opponent's odds. A player robbed loses the piece, learns who took it and gets
-		/// push 1210.
+		/// push 1210 (and the report in oreReports at its next logins, until it wins the piece back).
 		/// </summary>
 		private void OreFinish(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
@@ -225,11 +225,31 @@ namespace GameServer
 					JsonObject user = J.Obj(J.Obj(account, "userData"), "user");
 					StandInServers.Push?.PushToUser(J.Int(robbed, "userId"), 1210, new JsonObject
 					{
-						["report"] = new JsonObject { ["id"] = id, ["chipId"] = int.Parse(chip), ["attackerName"] = J.Str(user, "name") ?? "" },
+						["report"] = ChipReportOut(id, int.Parse(chip), J.Str(user, "name") ?? ""),
 					});
 				}
 			}
 			reply.Data["success"] = success;
+		}
+
+		/// <summary>A robbery as ChipReport reads it (push 1210, the login's oreReports): id, the number of the kept report "ore&lt;N&gt;" (an int), chipId, attackerName.</summary>
+		private static JsonObject ChipReportOut(string id, int chipId, string attackerName) =>
+			new JsonObject { ["id"] = int.Parse(id.Substring("ore".Length)), ["chipId"] = chipId, ["attackerName"] = attackerName };
+
+		/// <summary>The login's oreReports: the kept robberies of the player's pieces that it has not won back (robbedBy still names the robber).</summary>
+		private JsonArray OreReportsOut(JsonObject account)
+		{
+			int userId = J.Int(account, "userId");
+			JsonObject robbedBy = J.Obj(J.Obj(account, "userData"), "robbedBy");
+			var list = new JsonArray();
+			foreach (JsonNode r in J.ArrOf(store, "reports"))
+			{
+				if (J.Str(r, "kind") == "ore" && J.Int(r, "defender") == userId && J.Int(r, "result") == 1 && J.Int(robbedBy, J.Int(r, "chipId").ToString()) == J.Int(r, "attacker"))
+				{
+					list.Add(ChipReportOut(J.Str(r, "id"), J.Int(r, "chipId"), J.Str(r, "attackerName")));
+				}
+			}
+			return list;
 		}
 
 		private void TakePK(JsonObject account, int cost, Reply reply)

@@ -455,6 +455,7 @@ namespace GameServer
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
 			data["userBoss"] = UserBossOut(J.Int(account, "userId"));
+			data["oreReports"] = OreReportsOut(account);
 			if (J.Obj(data, "userFriends") is JsonObject friends)
 			{
 				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))

@@ -127,7 +127,8 @@ namespace Game.Tests
         public void APieceRobbedShowsItsRobberForRevenge()
         {
             using var game = new GameRun();
-            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 3; click btnBattle; wait 4; click suipianzhan; wait 3; click UIFormula_FormulaList_Cell(Clone)_1; wait 1; " +
+            var run = System.Threading.Tasks.Task.Run(() => game.Run(GameRun.Home + "; wait 3; click btnNews; wait 2; show UIAssistant(Clone); click CancelButton; wait 2; " +
+                "click btnBattle; wait 4; click suipianzhan; wait 3; click UIFormula_FormulaList_Cell(Clone)_1; wait 1; " +
                 "show UIFormula(Clone)/bxFormula/GameObject; click Item2; wait 1; show UIFormulaRevenge(Clone); click btnOk; wait 6; show UIBattle(Clone)/upRegion/TopLeft", Champion));
             // Another player, who lacks only piece 103 of formula 1, robs it from the champion (push 1210 to the champion).
             var ally = new BossTests.OtherPlayer(game, "champion-ally");
@@ -143,11 +144,14 @@ namespace Game.Tests
             }
             Assert.NotNull(robbed);
             var screens = run.Result.Split("> show");
-            Assert.Contains("Item2/iconSprite: sprite \"1_341\"", screens[1]);
-            Assert.Contains("Item2/txtValue: label \"Lv.30\"", screens[1]);
-            Assert.Contains("LV.30\\nAlly", screens[2]);
-            Assert.Contains("该玩家成功抢夺了您的白银图腾碎片·三。是否对该玩家进行复仇？", screens[2]);
-            Assert.Contains("vsName: text \"Ally\"", screens[3]);
+            // The assistant lists the robbery pushed (1210), and again after a new login (oreReports).
+            Assert.Contains("NameLabel: text \"碎片争夺\"", screens[1]);
+            Assert.Contains("Item2/iconSprite: sprite \"1_341\"", screens[2]);
+            Assert.Contains("Item2/txtValue: label \"Lv.30\"", screens[2]);
+            Assert.Contains("LV.30\\nAlly", screens[3]);
+            Assert.Contains("该玩家成功抢夺了您的白银图腾碎片·三。是否对该玩家进行复仇？", screens[3]);
+            Assert.Contains("vsName: text \"Ally\"", screens[4]);
+            Assert.Contains("NameLabel: text \"碎片争夺\"", game.Run("wait 2; click MaskLayer; wait 2; click StartButton; wait 4; click btnNews; wait 2; show UIAssistant(Clone)", Champion));
         }
     }
 }
