@@ -344,7 +344,7 @@ namespace GameServer
 			reply.Data["mapBox"] = mapBox;
 		}
 
-		/// <summary>1302 BOX_GETAREWARD: code, another player's coordinate not yet activated: activates it, gives a hero drawn from BoxDrop 901 (once, lifetime limit 11) and the player's own nine coordinates (mapBox 1).</summary>
+		/// <summary>1302 BOX_GETAREWARD: code, another player's coordinate not yet activated: activates it, gives a hero drawn from BoxDrop 901 (once, lifetime limit 11) and the player's own nine coordinates (mapBox 1); the coordinate's owner gets push 1304 (code, userId).</summary>
 		private void ActivateBox(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject data = J.Obj(account, "userData");
@@ -355,13 +355,13 @@ namespace GameServer
 			}
 			string code;
 			fields.TryGetValue("code", out code);
-			JsonObject box = null;
+			JsonObject box = null, owner = null;
 			foreach (JsonObject other in Accounts())
 			{
 				if (other == account) continue;
 				foreach (JsonNode node in J.ArrOf(J.Obj(other, "userData") ?? new JsonObject(), "userBox"))
 				{
-					if (J.Str(node, "code") == code) box = (JsonObject)node;
+					if (J.Str(node, "code") == code) (box, owner) = ((JsonObject)node, other);
 				}
 			}
 			if (box == null)
@@ -390,6 +390,7 @@ namespace GameServer
 				extend["mapBox"] = 1;
 				J.ObjOf(reply.ChangesOf(), "extend")["mapBox"] = 1;
 			}
+			StandInServers.Push?.PushToUser(J.Int(owner, "userId"), 1304, new JsonObject { ["code"] = code, ["userId"] = J.Int(account, "userId") });
 		}
 
 		/// <summary>1303 BOX_GETSREWARD: once all nine of the player's coordinates are activated, a hero drawn from BoxDrop 902 (once, lifetime limit 12).</summary>

@@ -86,6 +86,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACoordinateActivatedByAnotherPlayerShowsActivatedToItsOwner()
+        {
+            using var game = new GameRun();
+            var run = System.Threading.Tasks.Task.Run(() => RunAt(game, 16, Hub + "; wait 2; click UIAdventure_List_Cell(Clone)_0; wait 1; show UIAdventureHero(Clone)", "GAME_SDK_USER=box-keeper"));
+            // The adventurer activates the keeper's last coordinate while the keeper plays (push 1304).
+            var adventurer = new BossTests.OtherPlayer(game, "adventurer", "box-keeper");
+            Assert.Null(adventurer.Post(1302, "code", "100000000009")["error"]);
+            Assert.Contains("UIAdventureHero(Clone)/State2/JoinButton", run.Result);
+        }
+
+        [Fact]
         public void MysterySellerSellsItsGoodsThenLeavesItsRewardDoubledForBoughtMelons()
         {
             using var game = new GameRun();

@@ -23,12 +23,12 @@ namespace Game.Tests
             readonly string url;
             string token;
 
-            public OtherPlayer(GameRun game, string person)
+            public OtherPlayer(GameRun game, string person, string player = "champion")
             {
                 // The game's login reward (op 106) is taken on the way home: from then on the
                 // server keeps its port and the player's state in the data folder.
                 string file = Path.Combine(game.DataDir, "server-state.json");
-                for (int i = 0; i < 600 && (int?)Account(file, "champion")?["userData"]?["userLoginReward"]?["status"] != 0; i++)
+                for (int i = 0; i < 600 && (int?)Account(file, player)?["userData"]?["userLoginReward"]?["status"] != 0; i++)
                     Thread.Sleep(200);
                 url = "http://127.0.0.1:" + JsonNode.Parse(File.ReadAllText(file))["gamePort"] + "/";
                 token = (string)Post(101, "person", person, "sso", person)["data"]["token"];
