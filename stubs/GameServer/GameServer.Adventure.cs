@@ -118,11 +118,26 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count (e.g. "uhcc" + color for a composed hero, "dbattle" for a dungeon fight); the tasks follow at the next 602/606 or login.</summary>
+		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count ("dbattle" a stage won, "dcompose" and "uhcc" + color a composed hero, "consume" diamonds spent); the player's tasks of that code are pushed: 605 those it finished (the client pops "完成"), 604 the others.</summary>
 		private void AddCount(JsonObject data, string optCode, int add)
 		{
+			FillMissions(data);
+			var before = new Dictionary<JsonNode, int>();
+			foreach (JsonNode task in J.ArrOf(data, "missions"))
+			{
+				if (J.Str(task, "optCode") == optCode && J.Int(task, "status") != StatusEarned) before[task] = J.Int(task, "status");
+			}
 			JsonObject counts = J.ObjOf(data, "counts");
 			counts[optCode] = J.Int(counts, optCode) + add;
+			FillMissions(data);
+			JsonArray moved = new JsonArray(), done = new JsonArray();
+			foreach (var pair in before)
+			{
+				(J.Int(pair.Key, "status") == StatusAccomplished && pair.Value != StatusAccomplished ? done : moved).Add(pair.Key.DeepClone());
+			}
+			int userId = J.Int(J.Obj(data, "user"), "id");
+			if (moved.Count > 0) StandInServers.Push?.PushToUser(userId, 604, new JsonObject { ["res"] = moved });
+			if (done.Count > 0) StandInServers.Push?.PushToUser(userId, 605, new JsonObject { ["res"] = done });
 		}
 
 		/// <summary>Completes and updates the player's tasks: ids, type and op code from the tables, cnum from the counts, the status from the count and the level and VIP limits (a claimed task stays claimed until a new day starts its daily tasks again).</summary>

@@ -186,6 +186,7 @@ namespace GameServer
 			{
 				reply.Data["inviteIds"] = ActivityInvites(account, J.Int(now, "action")).DeepClone();
 			}
+			AddCount(data, "dbattle", 1);
 			List<string[]> bosses = Tables.Rows("FriendBoss");
 			JsonObject ally = null;
 			if (dice.Next(100) < settings.BossOdds && bosses.Count > 0)

@@ -192,6 +192,8 @@ namespace GameServer
 			RemoveHeroes(data, heroes, reply);
 			TakeItem(data, formulaId, 1, reply);
 			Give(data, "3_" + result + "_1", reply);
+			AddCount(data, "dcompose", 1);
+			AddCount(data, "uhcc" + CsvTables.Int(Tables.Row("Hero", result), 6, 1), 1);
 			reply.Data["heroId"] = result;
 		}
 

@@ -59,6 +59,7 @@ namespace GameServer
 			JsonObject changed = J.ObjOf(reply.ChangesOf(), "account");
 			changed["coupon"] = J.Int(account, "coupon");
 			changed["coin"] = J.Int(account, "coin");
+			AddCount(data, "consume", cost);
 		}
 
 		/// <summary>Gives count of a reward of ItemType type: currencies, energy and heroes through Give, anything of the Props table as a bag item.</summary>

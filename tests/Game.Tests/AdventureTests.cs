@@ -150,6 +150,7 @@ namespace Game.Tests
             Assert.Equal(400, (int)data["account"]["coin"]);
             Assert.Equal(100, (int)data["account"]["coupon"]);
             Assert.NotEqual(0, (int)data["extend"]["fund"]);
+            Assert.Equal(120 + 100, (int)data["counts"]["consume"]);
         }
 
         [Fact]

@@ -103,10 +103,12 @@ namespace Game.Tests
         public void AllyMetInAWonStageIsAskedToBeAFriend()
         {
             using var game = new GameRun();
-            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 50; " +
-                "show UIFriendRecommend(Clone); click btnOk; wait 3; show", Fighter + " GAME_BATTLE_BOSS=0 GAME_BATTLE_ALLY=100").Split("> show");
-            Assert.Contains("UIFriendRecommend(Clone)/txtName: label", screens[1]);
-            Assert.Contains("已发送好友申请！", screens[2]);
+            var screens = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton", "UIDialogMessage(Clone)", "已完成",
+                "wait 8; show UIFriendRecommend(Clone); click btnOk; wait 3; show", Fighter + " GAME_BATTLE_BOSS=0 GAME_BATTLE_ALLY=100").Split("> show");
+            // The win is the third stage fight of the day: the daily task is done (push 605).
+            Assert.Contains("txtContent: text \"每日副本已完成!\"", screens[^3]);
+            Assert.Contains("UIFriendRecommend(Clone)/txtName: label", screens[^2]);
+            Assert.Contains("已发送好友申请！", screens[^1]);
             Assert.Matches("\"person\": \"fighter\",\\s*\"status\": 1", File.ReadAllText(Path.Combine(game.DataDir, "server-state.json")));
         }
 
