@@ -283,8 +283,9 @@ namespace GameServer
 		/// <summary>
 		/// 1106 BOSS_FIGHT: bossId, HP (the damage done), isPay, report. A hit costs BossHitEnergy
 		/// boss energy, and isPay BossPaidHitPrice diamonds (TakeMoney), as the client charges
-		/// them; the damage the client counted is taken off the current stage. A first stage drained wakes the boss to its second stage (column 10,
-		/// push 1104); a second stage drained kills it (push 1105).
+		/// them; the damage the client counted is taken off the current stage. A first stage
+		/// drained wakes the boss to its second stage (column 10, push 1104); a second stage drained
+		/// kills it (push 1105).
 		/// </summary>
 		private void FightFriendBoss(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
