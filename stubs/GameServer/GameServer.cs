@@ -445,6 +445,7 @@ namespace GameServer
 			}
 			data["mb"] = mbs;
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
+			CapsOut(stored, J.ObjOf(data, "user"));
 			data["nextBattles"] = NextBattles(stored);
 			data["randoms"] = BattleRandoms();
 			JsonObject extend = J.ObjOf(data, "extend");
@@ -454,6 +455,7 @@ namespace GameServer
 			extend["loginReward"] = Math.Min(J.Int(extend, "loginReward"), J.Int(extend, "loginDay"));
 			if (extend["newGuide"] == null) extend["newGuide"] = "";
 			data["userBoss"] = UserBossOut(J.Int(account, "userId"));
+			data["oreReports"] = OreReportsOut(account);
 			if (J.Obj(data, "userFriends") is JsonObject friends)
 			{
 				foreach (JsonNode entry in J.ArrOf(friends, "friendDetail"))
