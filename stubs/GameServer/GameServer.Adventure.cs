@@ -114,22 +114,26 @@ namespace GameServer
 				case "achieve": return J.Int(user, "achieve");
 				case "recharge": return J.Int(J.Obj(data, "account"), "sumRecharge");
 				case "uvip": return J.Int(J.Obj(data, "account"), "vip");
+				case "friends": return J.ArrOf(J.ObjOf(data, "userFriends"), "friendDetail").Count;
 				default: return J.Int(J.Obj(data, "counts"), optCode ?? "");
 			}
 		}
 
-		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count ("dbattle" a stage won, "dcompose" and "uhcc" + color a composed hero, "consume" diamonds spent); the player's tasks of that code are pushed: 605 those it finished (the client pops "完成"), 604 the others.</summary>
+		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count ("dbattle" a stage won, "dcompose" and "uhcc" + color a composed hero, "consume" diamonds spent; with no count to add, "ulevel" a new level and "friends" a friend made, which Counter reads from the player); the player's tasks of that code, as the client last had them, are pushed: 605 those it finished (the client pops "完成"), 604 the others.</summary>
 		private void AddCount(JsonObject data, string optCode, int add)
 		{
-			FillMissions(data);
 			var before = new Dictionary<JsonNode, int>();
 			foreach (JsonNode task in J.ArrOf(data, "missions"))
 			{
 				if (J.Str(task, "optCode") == optCode && J.Int(task, "status") != StatusEarned) before[task] = J.Int(task, "status");
 			}
-			JsonObject counts = J.ObjOf(data, "counts");
-			counts[optCode] = J.Int(counts, optCode) + add;
 			FillMissions(data);
+			if (add != 0)
+			{
+				JsonObject counts = J.ObjOf(data, "counts");
+				counts[optCode] = J.Int(counts, optCode) + add;
+				FillMissions(data);
+			}
 			JsonArray moved = new JsonArray(), done = new JsonArray();
 			foreach (var pair in before)
 			{

@@ -256,6 +256,7 @@ namespace GameServer
 			{
 				user["level"] = level;
 				J.ObjOf(reply.ChangesOf(), "user")["level"] = level;
+				AddCount(data, "ulevel", 0);
 			}
 		}
 

@@ -306,9 +306,11 @@ namespace GameServer
 				if (Entry(J.ArrOf(Friends(other), "friendDetail"), me) == null)
 					J.ArrOf(Friends(other), "friendDetail").Add(new JsonObject { ["person"] = me, ["status"] = 2 });
 				ids.Add(J.Int(other, "userId"));
+				AddCount(J.Obj(other, "userData"), "friends", 0);
 				Push(other, 715, new JsonObject { ["userDetail"] = FriendOut(account, 2) });
 				SendMail(other, "好友申请", myName + "同意了你的好友申请");
 			}
+			AddCount(J.Obj(account, "userData"), "friends", 0);
 			reply.Data["userDetail"] = ids;
 		}
 

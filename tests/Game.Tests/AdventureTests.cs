@@ -172,6 +172,7 @@ namespace Game.Tests
             var screens = RunAt(game, 16, Hub + "; click AchievementButton; wait 2; show; click UITask_AchievementList_Cell(Clone)_0; wait 3; show; click btnRank; wait 2; show").Split("> show");
             Assert.Contains("_0/txtName: text \"初出茅庐\"", screens[1]);
             Assert.Contains("_0/txtProgressNum: text \"20/20\"", screens[1]);
+            Assert.Contains("txtProgressNum: text \"1/5\"", screens[1]); // 广交好友 counts the one friend
             Assert.Contains("恭喜您获得10点成就", screens[2]);
             Assert.Contains("txtAchPoint: text \"10\"", screens[2]);
             Assert.Contains("txtName: text \"小有名气\"", screens[2]);
