@@ -119,7 +119,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count ("dbattle" a stage won, "dcompose" and "uhcc" + color a composed hero, "consume" diamonds spent; with no count to add, "ulevel" a new level and "friends" a friend made, which Counter reads from the player); the player's tasks of that code, as the client last had them, are pushed: 605 those it finished (the client pops "完成"), 604 the others.</summary>
+		/// <summary>Adds to the player's count of an op code (a task's Mission column 5), for the ops that do what tasks count ("dbattle" a stage won, "dcompose" and "uhcc" + color a composed hero, "consume" diamonds spent; with no count to add, "ulevel" a new level, "friends" a friend made and "achieve" points won, which Counter reads from the player); the player's tasks of that code, as the client last had them, are pushed: 605 those it finished (the client pops "完成"), 604 the others.</summary>
 		private void AddCount(JsonObject data, string optCode, int add)
 		{
 			var before = new Dictionary<JsonNode, int>();
@@ -222,6 +222,7 @@ namespace GameServer
 			}
 			Give(data, info.prize, reply);
 			task["status"] = StatusEarned;
+			AddCount(data, "achieve", 0);
 			var changed = new JsonArray { task.DeepClone() };
 			if (info.next > 0)
 			{

@@ -174,6 +174,7 @@ namespace Game.Tests
             Assert.Contains("_0/txtProgressNum: text \"20/20\"", screens[1]);
             Assert.Contains("txtProgressNum: text \"1/5\"", screens[1]); // 广交好友 counts the one friend
             Assert.Contains("恭喜您获得10点成就", screens[2]);
+            Assert.Matches("成就达人.*已完成!", screens[2]); // the 10 points finish 2002 (push 605)
             Assert.Contains("txtAchPoint: text \"10\"", screens[2]);
             Assert.Contains("txtName: text \"小有名气\"", screens[2]);
             Assert.DoesNotContain("初出茅庐", screens[2]);
