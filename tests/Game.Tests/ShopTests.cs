@@ -18,13 +18,14 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var screens = game.Run(GameRun.Home + "; click BtnMenuBag; wait 1; click " + Bag + "7/btnUse; wait 0.5; show; click btnOk; wait 1.5; show; " +
-                "click btnOk; wait 0.3; click " + Bag + "7/btnUse; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "5/btnUse; wait 1.5; show; " +
+                "click btnOk; wait 0.3; click " + Bag + "7/btnUse; wait 1.5; show; click btnOk; wait 0.3; click " + Bag + "5/btnUse; wait 2.5; show; " +
                 "click btnOk; wait 0.3; click " + Bag + "6/btnUse; wait 0.5; show; click btnHome; wait 2; show UIHomeworldProps(Clone)/TopLeft; wait 2; show UIHomeworldProps(Clone)/TopLeft", Shopper).Split("> show");
             Assert.Contains("背包中还有小面包,是否吃掉补充20点体力？", screens[1]);
             Assert.Contains("txtContent: text \"成功增加20点体力\"", screens[2]);
             Assert.Contains("txtContent: text \"成功扩充5格背包栏\"", screens[3]);
             Assert.Contains("Numbers: text \"8/55\"", screens[3]);
-            Assert.Contains("成功使用月卡,月卡持续30天", screens[4]);
+            // 30 days from the server's second, counted from the client's, which may be a second later.
+            Assert.Matches("成功使用月卡,月卡持续(30天|29天23小时59分)", screens[4]);
             Assert.Contains("UIDialogMessage(Clone)/txtContent: text \"图腾开放条件:\\n角色等级达到'34'级\"", screens[5]);
             // The card raises the energy cap by 12 while it lasts (the label shows the count 5 s of every 6.5).
             Assert.Contains("TopLeft/txtEnergy: label \"40/72\"", screens[6] + screens[7]);
