@@ -280,7 +280,7 @@ namespace GameServer
 			J.ObjOf(reply.ChangesOf(), "extend")["grade"] = 1;
 		}
 
-		/// <summary>105 USER_ACCEPTINVITE: inviteCode, another player's own code; kept as the player's invitedCode, once.</summary>
+		/// <summary>105 USER_ACCEPTINVITE: inviteCode, another player's own code; kept as the player's invitedCode, once, and in the code's owner's userInvitedReward (the client's InviteReward: no table names its coin, and nothing claims it).</summary>
 		private void AcceptInvite(Dictionary<string, string> fields, JsonObject account, Reply reply)
 		{
 			JsonObject user = J.ObjOf(J.Obj(account, "userData"), "user");
@@ -299,6 +299,12 @@ namespace GameServer
 			}
 			user["invitedCode"] = code;
 			J.ObjOf(reply.ChangesOf(), "user")["invitedCode"] = code;
+			J.ArrOf(J.Obj(inviter, "userData"), "userInvitedReward").Add(new JsonObject
+			{
+				["id"] = NextEntityId(), ["userId"] = J.Int(inviter, "userId"), ["sendServerId"] = 0,
+				["sendUserId"] = J.Int(account, "userId"), ["sendName"] = J.Str(user, "name") ?? "",
+				["status"] = 1, ["sendTime"] = J.Now(), ["getTime"] = 0, ["coin"] = 0,
+			});
 		}
 
 		/// <summary>113 USER_GETDLOGINREWARD: the next day's 7-day login reward (Sevendays column 3, ";"-separated) while fewer are taken than days logged in.</summary>

@@ -447,6 +447,7 @@ namespace GameServer
 			J.ObjOf(data, "user")["power"] = TeamPower(stored);
 			CapsOut(stored, J.ObjOf(data, "user"));
 			data["nextBattles"] = NextBattles(stored);
+			data["uos"] = OpenFeatures(stored);
 			data["randoms"] = BattleRandoms();
 			JsonObject extend = J.ObjOf(data, "extend");
 			int maxLoginDay = MaxLoginDay;
@@ -465,6 +466,22 @@ namespace GameServer
 			}
 			SocialOut(account, data);
 			return data;
+		}
+
+		/// <summary>The GradeOpen ids the player already meets, as the client's CheckGradOpen tests them: level (column 3), VIP level (column 4) and stage fought (column 5, 0 none).</summary>
+		private JsonArray OpenFeatures(JsonObject data)
+		{
+			var open = new JsonArray();
+			int level = J.Int(J.Obj(data, "user"), "level", 1), vip = J.Int(J.Obj(data, "account"), "vip");
+			foreach (string[] row in Tables.Rows("GradeOpen"))
+			{
+				int stage = CsvTables.Int(row, 5);
+				if (level >= CsvTables.Int(row, 3) && vip >= CsvTables.Int(row, 4) && (stage <= 0 || FoughtStage(data, stage) != null))
+				{
+					open.Add(CsvTables.Int(row, 0));
+				}
+			}
+			return open;
 		}
 
 		/// <summary>A stored friend entry names the other account by "person"; the client's Friend reads that account's id, name, icon, level, exp, achieve, power and vip.</summary>

@@ -34,12 +34,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InviteCodeOfAnotherPlayerIsKeptAndAWrongOneRefused()
+        public void InviteCodeOfAnotherPlayerIsKeptAndCountedForItsOwnerAndAWrongOneRefused()
         {
             using var game = new GameRun();
+            // champion (level 42) logs in with the features it has open already: no unlock popup.
+            string champion = RunAt(game, 16, Hub.Replace("click StartButton; wait 3", "click StartButton; wait 1; show; wait 2") +
+                "; click UIAdventure_List_Cell(Clone)_5; wait 1; type InviteIdInput ADVENTURE; click ConfirmButton; wait 1; click btnOk; wait 2",
+                "GAME_SDK_USER=champion");
+            Assert.Contains("> show", champion);
+            Assert.DoesNotContain("功能已开放", champion);
             var screens = RunAt(game, 16, Hub + "; click UIAdventure_List_Cell(Clone)_10; wait 1; show; type InviteIdInput WRONGCODE; click ConfirmButton; " +
                 "wait 1; click btnOk; wait 2; type InviteIdInput I00010001; click ConfirmButton; wait 1; click btnOk; wait 2; show").Split("> show");
             Assert.Contains("CopyLabel: text \"快来和我一起冒险吧！我的邀请码是 ADVENTURE \"", screens[1]);
+            Assert.Contains("InviteCountLabel: text \"0/1\"", screens[1]);
             Assert.Contains("邀请码不存在 invite.codeInvalid", screens[1]);
             Assert.DoesNotContain("InviteIdInput", screens[2]);
             Assert.Equal("I00010001", (string)game.Account("adventurer")["userData"]["user"]["invitedCode"]);
