@@ -146,8 +146,8 @@ public class AimData : ICodeRecord, ICodeSimpleRecord
 		self_status = (int)code[num++];
 		aim_status = (int)code[num++];
 		AttackHp = (int)code[num++];
-		// Skips AimIsOwnBuff, so it keeps its current value.
-		num++;
+		// Reads AimIsOwnBuff as written by EncodeBool.
+		AimIsOwnBuff = BattleRecord.DecodeBool((int)code[num++]);
 		ArrayList arrayList = (ArrayList)code[num++];
 		foreach (ArrayList item in arrayList)
 		{
@@ -155,11 +155,12 @@ public class AimData : ICodeRecord, ICodeSimpleRecord
 			switch (num2)
 			{
 			case 1:
-				// As in SkillData, the trigger flags are not restored, only the values.
+				isTriggerBuffEscort = true;
 				buffEscortIndex = (int)item[1];
 				buffEscortHp = (int)item[2];
 				break;
 			case 2:
+				isTriggerBuffReturnDamage = true;
 				buffReturnDamageBuffOnlyId = (string)item[1];
 				buffReturnDamageCamp = (int)item[2];
 				buffReturnDamageHps = (int[])BattleRecord.DecodeArray((ArrayList)item[3], typeof(int));
@@ -168,11 +169,13 @@ public class AimData : ICodeRecord, ICodeSimpleRecord
 				buffReturnDamageHurtType = (EnumBattleHurtType)BattleRecord.DecodeEnum(typeof(EnumBattleHurtType), (int)item[6]);
 				break;
 			case 3:
+				isTriggerBuffValueShield = true;
 				buffValueShieldBuffOnlyId = (string)item[1];
 				buffValueShieldLastValue = (int)item[2];
 				buffValueShieldAbsorbValue = (int)item[3];
 				break;
 			case 4:
+				isTriggerBuffTime = true;
 				buffTimeOnlyId = (string)item[1];
 				buffTimeLastCount = (int)item[2];
 				break;
