@@ -84,7 +84,7 @@ public static class AssetBundleManager {
 		#if (UNITY_ANDROID && !UNITY_EDITOR)
 		string PathURL = "jar:file://" + Application.dataPath + "!/assets/" + "Android" + "/";
 		#else
-		string PathURL = "jar:file://" + Application.dataPath + "!/assets/" + "Android" + "/";
+		string PathURL = "file://" + Application.streamingAssetsPath + "/" + "Android" + "/";
 		#endif
 
 		WWW version = new WWW(PathURL + "/version.txt");

@@ -20,6 +20,7 @@ namespace UnityEngine
 
         // The editor's meaning: the Assets folder (a player's own data lives nowhere on disk here).
         public static string dataPath => Engine.AssetsPath.Replace('\\', '/');
+        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
 
 
         public static void LoadLevel(string name) => Engine.QueueLoad(name, IndexOf(name), false);
