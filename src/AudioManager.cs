@@ -116,9 +116,8 @@ public class AudioManager
 			source.pitch = pitch;
 			source.loop = loop;
 			source.rolloffMode = AudioRolloffMode.Linear;
-			// This overwrites the pitch argument set above, so the pitch parameter has no lasting
-			// effect.
-			source.pitch = IgnoreTimeScale ?  1 : Time.timeScale;
+			// The pitch argument set above is scaled by game speed unless IgnoreTimeScale is set.
+			source.pitch = pitch * (IgnoreTimeScale ?  1 : Time.timeScale);
 			source.mute = PlayerPrefs.GetInt("Audio", 1) == 0;
 			source.Play();
 			// The flag stored here is whether the source ignores time scale; TimeScaleChanged
