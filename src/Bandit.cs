@@ -79,7 +79,7 @@ public class Bandit : MonoBehaviour
 						if (resultCell.transform.localPosition.y > 0) {
 								// On the last step the speed is cut to land the result cell
 								// exactly at y 0.
-								if (resultCell.transform.localPosition.y + speed < 0) {
+								if (resultCell.transform.localPosition.y + speed <= 0) {
 										//调整到中间线上
 										speed = -resultCell.transform.localPosition.y;
 										setAllCellPos ();
