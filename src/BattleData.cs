@@ -163,19 +163,19 @@ public class BattleData : ICodeRecord
                     this.iDefValue = (int)code[tmpIndex++];
                     this.iSpeedValue = (int)code[tmpIndex++];
                     this.iBrokenValue = (int)code[tmpIndex++];
-                    this.hpMaxRadio = (int)code[tmpIndex++];
-                    this.iAttRadio = (int)code[tmpIndex++];
-                    this.iDefRadio = (int)code[tmpIndex++];
-                    this.iSpeedRadio = (int)code[tmpIndex++];
-                    this.iBrokenRadio = (int)code[tmpIndex++];
+                    this.hpMaxRadio = (float)Convert.ToDouble(code[tmpIndex++]);
+                    this.iAttRadio = (float)Convert.ToDouble(code[tmpIndex++]);
+                    this.iDefRadio = (float)Convert.ToDouble(code[tmpIndex++]);
+                    this.iSpeedRadio = (float)Convert.ToDouble(code[tmpIndex++]);
+                    this.iBrokenRadio = (float)Convert.ToDouble(code[tmpIndex++]);
                     this.iHitValue = (int)code[tmpIndex++];
                     this.iDodgeValue = (int)code[tmpIndex++];
                     this.iCritValue = (int)code[tmpIndex++];
                     this.iCritDefValue = (int)code[tmpIndex++];
                     this.iWithstandValue = (int)code[tmpIndex++];
                     this.iAccurateValue = (int)code[tmpIndex++];
-                    this.iDamageAttRate = (int)code[tmpIndex++];
-                    this.iDamageDefRate = (int)code[tmpIndex++];
+                    this.iDamageAttRate = (float)Convert.ToDouble(code[tmpIndex++]);
+                    this.iDamageDefRate = (float)Convert.ToDouble(code[tmpIndex++]);
                     break;
                 }
             case EnumBattleDataType.MONSTER:
@@ -199,8 +199,8 @@ public class BattleData : ICodeRecord
             // MACHINE leaves hp and every other stat untouched.
             case EnumBattleDataType.MACHINE:
                 {
-                    this.iAttValue = (int)code[tmpIndex++];
-                    this.iAttRadio = (int)code[tmpIndex++];
+                    this.iAttValue = (int)Convert.ToDouble(code[tmpIndex++]);
+                    this.iAttRadio = (float)Convert.ToDouble(code[tmpIndex++]);
                     break;
                 }
         }
@@ -995,7 +995,7 @@ public class BattleData : ICodeRecord
                 {
                     if (sameSkillIdBuffList[0].overlying < overlyingCount)
                     {
-                        buff.overlying = sameSkillIdBuffList[0].overlying++;
+                        buff.overlying = sameSkillIdBuffList[0].overlying + 1;
                         this.removeBuffInList(sameSkillIdBuffList[0]);
                         this.addBuffToList(buff);
                     }
