@@ -183,7 +183,7 @@ public class BattleRecord : ICodeRecord, ICodeSimpleRecord
 
 	public static object DecodeEnum(Type systemTypeInstance, int value)
 	{
-		return Enum.Parse(typeof(EnumBattleResult), value.ToString());
+		return Enum.Parse(systemTypeInstance, value.ToString());
 	}
 
 	public static int EncodeBool(bool value)
