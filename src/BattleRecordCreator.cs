@@ -184,7 +184,7 @@ public class BattleRecordCreator : IBattleInstance {
         BattleData[] battleDatas0 = BattleGlobe.GetInstance().GetRealityCampHeroBattleDatas(0);
         // Both camps are scanned slot by slot. Buff 45 is collected as heal over time and buff 46
         // as damage over time. Only the last heal buff on a hero keeps its object in buffHot, and
-        // it is added again after the loop.
+        // it is added after the loop only when it is not already in the list.
         for (int battleIndex = 0; battleIndex < 5; battleIndex++) {
             if (!battleDatas1[battleIndex].IsEmpty && !battleDatas1[battleIndex].isActorDeath && battleDatas1[battleIndex].isOwnerDotBuff) {
                 Buff[] buffArray = battleDatas1[battleIndex].buffList.ToArray();
@@ -201,7 +201,7 @@ public class BattleRecordCreator : IBattleInstance {
                         }
                     }
                 }
-                if (buffHot != null) {
+                if (buffHot != null && !buffHotData.Contains(buffHot)) {
                     buffHotData.Add(buffHot);
                 }
                 if (buffDotAims.Count > 0) {
@@ -227,7 +227,7 @@ public class BattleRecordCreator : IBattleInstance {
                         }
                     }
                 }
-                if (buffHot != null) {
+                if (buffHot != null && !buffHotData.Contains(buffHot)) {
                     buffHotData.Add(buffHot);
                 }
                 if (buffDotAims.Count > 0) {
@@ -499,11 +499,14 @@ public class BattleRecordCreator : IBattleInstance {
                 buffStealth.ValueEnable();
             }
         }
-        int skillEffectType = int.Parse(skillTable[19]);
-        // Column 19 holds a single value here but a ';' list in RecordEffectInfo. Vampire only
-        // triggers in this path when the whole field equals 4.
-        if (skillEffectType == SKILL_VAMPIRE) {
-            RecordVampireInfo(skillData, skillTable[20].Split(':'));
+        string[] skillEffectTypes = skillTable[19].Split(';');
+        // Column 19 is a ';' list, as in RecordEffectInfo. Vampire triggers in this path when an
+        // entry equals 4, using the matching ';' entry of column 20.
+        for (int i = 0; i < skillEffectTypes.Length; i++) {
+            int skillEffectType = int.Parse(skillEffectTypes[i]);
+            if (skillEffectType == SKILL_VAMPIRE) {
+                RecordVampireInfo(skillData, skillTable[20].Split(';')[i].Split(':'));
+            }
         }
     }
     /// <summary>
@@ -926,10 +929,10 @@ public class BattleRecordCreator : IBattleInstance {
         if (type == (int)AimType.SINGLE) { return otherCamp(attackCamp); }
         if (type == (int)AimType.TEAM_RANDOM_ALL) { return attackCamp; }
         if (type == (int)AimType.ENEMY_RANDOM_ALL) { return otherCamp(attackCamp); }
-        if (type == (int)AimType.ENEMY_ROWS) { return attackCamp; }
-        if (type == (int)AimType.ENEMY_COLUMNS) { return attackCamp; }
-        if (type == (int)AimType.TEAM_ROWS){ return otherCamp(attackCamp);}
-        if (type == (int)AimType.TEAM_COLUMNS){ return otherCamp(attackCamp);}
+        if (type == (int)AimType.ENEMY_ROWS) { return otherCamp(attackCamp); }
+        if (type == (int)AimType.ENEMY_COLUMNS) { return otherCamp(attackCamp); }
+        if (type == (int)AimType.TEAM_ROWS){ return attackCamp;}
+        if (type == (int)AimType.TEAM_COLUMNS){ return attackCamp;}
         if (type == (int)AimType.TEAM_ASSIGN_RANDOM) { return attackCamp; }
         if (type == (int)AimType.ENEMY_ASSIGN_RANDOM) { return otherCamp(attackCamp); }
         if (type == (int)AimType.TEAM_HP_LOWEST) { return attackCamp; }
@@ -1247,9 +1250,9 @@ public class BattleRecordCreator : IBattleInstance {
         List<int> excludeBuffActorIndexs = new List<int>();
         List<int> yesBuffActorIndexs = new List<int>();
         int aimBuffId = int.Parse(DataBase.SelectWhere("Skill", 29, skillId));
-        // Returns null rather than an empty array when the skill names no buff in column 29.
+        // Returns an empty array when the skill names no buff in column 29.
         if (aimBuffId == 0) {
-            return null;
+            return new int[0] { };
         }
         for (int i = 0; i < 5; i++) {
             if (isActorCanAim(attackCamp, aimCamp, i, battleHurtType)) {
