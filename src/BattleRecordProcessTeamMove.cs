@@ -252,7 +252,7 @@ public class BattleRecordProcessTeamMove : IBattleRecordProcess, IBattleInstance
 
         if (!enemyMachine.battleData.IsEmpty)
         {
-            iTween.MoveTo(enemyMachine.Model, iTween.Hash("x", globe.mapScript.mapMoveDistance / 2, "time", globe.mapScript.mapScrollTime / 2, "easeType", iTween.EaseType.linear));
+            iTween.MoveBy(enemyMachine.Model, iTween.Hash("x", globe.mapScript.mapMoveDistance / 2, "time", globe.mapScript.mapScrollTime / 2, "easeType", iTween.EaseType.linear));
         }
 
 
