@@ -137,9 +137,9 @@ public class BattleSwipe : MonoBehaviour
         {
             float y = camera.transform.eulerAngles.y;
             if (gesture.swipe == EasyTouch.SwipeType.Down || gesture.swipe == EasyTouch.SwipeType.Left)
-                y -= gesture.deltaPosition.x;
+                y += gesture.deltaPosition.x;
             if (gesture.swipe == EasyTouch.SwipeType.Up || gesture.swipe == EasyTouch.SwipeType.Right)
-                y += gesture.deltaPosition.y;
+                y += gesture.deltaPosition.x;
             // The yaw is clamped to the range from 180 up to the yaw stored in cameraRotation.
             if (y < 180f)
                 y = 180f;
@@ -148,7 +148,8 @@ public class BattleSwipe : MonoBehaviour
             
             // This uses the yaw from before this swipe is applied. For example, with start 200,
             // end 180 and current 190, progress is 0.5.
-            moveProgress = (startMoveY - camera.transform.eulerAngles.y) / (startMoveY - endMoveY);
+            if (startMoveY != endMoveY)
+                moveProgress = (startMoveY - camera.transform.eulerAngles.y) / (startMoveY - endMoveY);
 
             // Distance is reset to the current minimum zoom, so rotating pulls the camera back to
             // its closest allowed zoom.
