@@ -195,9 +195,9 @@ public class BuffDot : Buff
             lastEffectiveTime = BattleGlobe.GetInstance().BattleDurationTime;
         }
         int count = Mathf.FloorToInt(nowTime / intervalTime);                         //生效次数
-        // Rounding to an int means intervals that are not whole seconds shift the leftover
+        // Kept as a float so intervals that are not whole seconds leave the correct leftover
         // fraction.
-        int effectiveTotalTime = Convert.ToInt32(count * intervalTime);               //生效次数的总时间
+        float effectiveTotalTime = count * intervalTime;                              //生效次数的总时间
         float surplusTime = nowTime - effectiveTotalTime;                             //剩余时间  
         float surplusTimeMultiple = surplusTime / intervalTime;
 
