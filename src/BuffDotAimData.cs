@@ -48,8 +48,7 @@ public class BuffDotAimData : ICodeRecord
 		arrayList.Add(BattleRecord.EncodeBool(isNeedRemove));
 		arrayList.Add(BattleRecord.EncodeEnum(typeof(EnumBattleHurtType), dotBuffHurtType));
 		ArrayList arrayList2 = new ArrayList();
-		// The escort sublist carries only its tag, and it is the only record of the escort, since
-		// the trigger flags are not restored on decode.
+		// The escort sublist carries only its tag, and it is the only record of the escort.
 		if (isTriggerBuffEscort)
 		{
 			ArrayList arrayList3 = new ArrayList();
@@ -102,17 +101,21 @@ public class BuffDotAimData : ICodeRecord
 			{
 			// An escort tag has no data to read.
 			case 1:
+				isTriggerBuffEscort = true;
 				break;
 			case 2:
+				isTriggerBuffReturnDamage = true;
 				buffReturnDamageBuffOnlyId = (string)item[1];
 				buffReturnDamageLastCount = (int)item[2];
 				break;
 			case 3:
+				isTriggerBuffValueShield = true;
 				buffValueShieldBuffOnlyId = (string)item[1];
 				buffValueShieldLastValue = (int)item[2];
 				buffValueShieldAbsorbValue = (int)item[3];
 				break;
 			case 4:
+				isTriggerBuffTime = true;
 				buffTimeOnlyId = (string)item[1];
 				buffTimeLastCount = (int)item[2];
 				break;
