@@ -161,8 +161,8 @@ public class BuffManager : MonoBehaviour, IBattleInstance
 			for (int i = 0; i < battleRecord.skillData.Length; i++) {
 				SkillData skillData = battleRecord.skillData [i];
 				if (skillData.buffDatas == null || skillData.buffDatas.Length == 0) {
-					// Stops at the first skill with no buffs, so skills listed after it add none.
-					break;
+					// A skill with no buffs is passed over and the later skills are still checked.
+					continue;
 				}
 				for (int j = 0; j < skillData.buffDatas.Length; j++) {
 					BuffData buffData = skillData.buffDatas [j];
