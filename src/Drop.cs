@@ -40,7 +40,7 @@ public class Drop : ICodeRecord
 	{
 		ArrayList arrayList = new ArrayList();
 		// mum is never written, so an encoded drop does not round-trip its count.
-		arrayList.Add(BattleRecord.EncodeEnum(typeof(EnumDropType), type));
+		arrayList.Add(BattleRecord.EncodeEnum(typeof(ItemType), type));
 		arrayList.Add(id);
 		if (type == ItemType.Hero)
 		{
