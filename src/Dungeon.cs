@@ -116,7 +116,7 @@ public class Dungeon : ICodeRecord
 				{
 					// drop holds waves, each a list of slots, each slot a list of Drop; null
 					// levels are written as empty lists.
-					foreach(ArrayList item2 in item)
+					foreach(List<Drop> item2 in item)
 					{
 						ArrayList itemDrops2 = new ArrayList();
 						if(item2 != null)
@@ -192,7 +192,7 @@ public class Dungeon : ICodeRecord
 				for(int j = 0; j < item.Count; j++)
 				{
 					ArrayList item2 = (ArrayList)item[j];
-					ArrayList itemDrops2 = new ArrayList();
+					List<Drop> itemDrops2 = new List<Drop>();
 					for(int k = 0; k < item2.Count; k++)
 					{
 						Drop dp = new Drop();
