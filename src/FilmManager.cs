@@ -239,6 +239,7 @@ public class FilmManager : MonoBehaviour, IBattleRecordProcess, IBattleInstance
   void OnEnable()
   {
     beginTime = Time.time;
+    breakTotal = 0;
   }
 
   void OnDisable()
@@ -345,7 +346,7 @@ public class FilmManager : MonoBehaviour, IBattleRecordProcess, IBattleInstance
       {
         string effectName = (string)info["effectName"];
         // Each distinct effect name is loaded once and shared by every command that uses it.
-        if (!effectObjectHash.ContainsKey(effectName))
+        if (!string.IsNullOrEmpty(effectName) && !effectObjectHash.ContainsKey(effectName))
         {
           effectObjectHash.Add(effectName, Assets.Load("Effect/" + effectName, typeof(GameObject), Global.AssetBundleEffect) as GameObject);
         }
@@ -395,6 +396,10 @@ public class FilmManager : MonoBehaviour, IBattleRecordProcess, IBattleInstance
   {
     //生成新的播放队列
     List<FilmBase> list = new List<FilmBase>();
+
+    // The new list replaces the old one; parsing does not append to it.
+    processList.Clear();
+    processList = list;
 
     ArrayList filmList = filmJson;
     int length = filmList.Count;
@@ -476,10 +481,6 @@ public class FilmManager : MonoBehaviour, IBattleRecordProcess, IBattleInstance
           break;
       }
     }
-
-    // The new list replaces the old one; parsing does not append to it.
-    processList.Clear();
-    processList = list;
   }
 
   /// <summary>
