@@ -69,9 +69,9 @@ public class FilmRewardGame : IBattleRecordProcess, IBattleInstance
 
         // The reward string is a ';'-separated list of '|'-separated fields; only entries whose
         // first field is 1 are kept, with fields 1..3 as item type, entry id and amount.
-        string[] str_1 = filmRewards.Split(";"[0]);
-        // A one-character string skips straight to End; Split never returns an empty array, so
-        // that is the only early exit for a blank-ish input.
+        string[] str_1 = filmRewards.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        // A one-character string skips straight to End, as does a string with no non-empty
+        // entries; empty entries are dropped by Split.
         if(filmRewards.Length == 1 || str_1.Length <= 0)
         {
             End();
