@@ -286,7 +286,7 @@ public class FriendBoss : System.IComparable<FriendBoss>
 		// and hits of 400, 700: 1000-400=600 stays above zero, then 600-700 is not, so the second
 		// hit's time becomes ArousalTime.
 		int bossHp = int.Parse(mBossInfo[7]); // 第一阶段Boss血量
-		int totalHp = Arousal ? int.Parse(mBossInfo[10]) : bossHp;
+		int totalHp = Arousal ? int.Parse(mBossInfo[10]) + bossHp : bossHp;
 		for (int i = 0; i < data.Count; ++i)
 		{
 			Detail atker;
