@@ -349,9 +349,9 @@ public class Function
     /// </summary>
     public static bool FloatRandom(float count)
     {
-        // The float Range includes its top. The result passes when te < count, a fixed 1 in 10000
-        // for any positive count. Example: count 0.3 draws from [0, 3000].
-        float te = UnityEngine.Random.Range(0, count * 10000);
+        // Random.value draws from [0, 1], so the result passes with probability count. Example:
+        // count 0.3 passes about 30 percent of the time.
+        float te = UnityEngine.Random.value;
 
         if (count > te)
         {
@@ -711,7 +711,7 @@ public class Function
         float[] array = new float[stringarray.Length];
         for (int i = 0; i < stringarray.Length; i++)
         {
-            array[i] = float.Parse(stringarray[i]);
+            array[i] = float.Parse(stringarray[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return array;
     }
@@ -842,11 +842,11 @@ public class Function
     {
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
-            return (Application.dataPath + "/" + path.Substring(path.IndexOf("Assets\\")));
+            return (System.IO.Path.GetDirectoryName(Application.dataPath) + "/" + path.Substring(path.IndexOf("Assets\\")));
         }
         else
         {
-            return (Application.dataPath + "/" + path.Substring(path.IndexOf("Assets/")));
+            return (System.IO.Path.GetDirectoryName(Application.dataPath) + "/" + path.Substring(path.IndexOf("Assets/")));
         }
     }
 
@@ -863,7 +863,7 @@ public class Function
         // int.MaxValue.
         System.DateTime startDate = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         double seconds = (System.DateTime.UtcNow - startDate).TotalSeconds;
-        string id = Application.systemLanguage + "-" + Application.platform + "-" + string.Format("{0:X}", System.Convert.ToInt32(seconds)) + "-" + string.Format("{0:X}", System.Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", rd.Next(1000000000));
+        string id = Application.systemLanguage + "-" + Application.platform + "-" + string.Format("{0:X}", System.Convert.ToInt32(seconds)) + "-" + string.Format("{0:X}", System.Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", rd.Next(1000000000));
         if (PlayerPrefs.HasKey(key))
         {
             id = PlayerPrefs.GetString(key);
