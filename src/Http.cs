@@ -195,7 +195,7 @@ public class Http : EventDispatcher
 		else
 		{
 			// A null result means the body was not a JSON object; a server error reply still
-			// returns its data, so it is not retried and the queue moves on.
+			// returns a non-null result, so it is not retried and the queue moves on.
 			if (Callback(response.text) == null)
 			{
 				UIManager.Alert("请求数据出错，请重新尝试！", "网络错误", () =>
@@ -234,7 +234,8 @@ public class Http : EventDispatcher
 			return null;
 		}
 
-		return Callback(json);
+		Callback(json);
+		return json;
 	}
 
 	// return null on error
