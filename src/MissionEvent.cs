@@ -51,7 +51,7 @@ public class MissionEvent
         HashUtil.TryGetValue( table, "ext", ref ext );
         HashUtil.TryGetValue( table, "type", ref type );
         HashUtil.TryGetValue( table, "name", ref name );
-        HashUtil.TryGetValue( table, "id", ref id );
+        HashUtil.TryGetValue( table, "preTaskId", ref preTaskId );
         HashUtil.TryGetValue( table, "prizeType", ref prizeType );
     }
 }
