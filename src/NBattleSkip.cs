@@ -147,8 +147,8 @@ public class BattleSkip : IBattleInstance
                     if (stepList.Count > 0)
                     {
                         // The loop walks a copy because matching steps are removed from stepList
-                        // inside it. The list is not sorted here, so steps run in insertion order,
-                        // not by time.
+                        // inside it. The list is sorted first, so steps run in time order.
+                        SortStep();
                         Step[] stepArr = stepList.ToArray();
                         for (int i = 0; i < stepArr.Length; i++)
                         {
