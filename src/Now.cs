@@ -39,7 +39,7 @@ public static class Now
 	{
 		get
 		{	
-			return new DateTime((long)(GetCurrentTime() * 10000000 ));
+			return new DateTime(new DateTime(1970, 1, 1).Ticks + (long)(GetCurrentTime() * 10000000 ));
 		}
 	}
 
@@ -47,7 +47,7 @@ public static class Now
 	{
 		get
 		{
-			return new DateTime(((long)((GetCurrentTime() + ZoneOffset) * 10000000)));
+			return new DateTime(new DateTime(1970, 1, 1).Ticks + ((long)((GetCurrentTime() + ZoneOffset) * 10000000)));
 		}
 	}
 	
