@@ -2592,7 +2592,7 @@ public class Player : Role
     }
 
     /// <summary>
-    /// Estimates whether count more units fit. The first stack in Items that is not full is used.
+    /// Estimates whether count more units fit. The first stack of entryId in Items that is not full is used.
     /// If the whole amount fits there, true. Otherwise its free room is taken off and its maximum
     /// becomes the stack size. Without such a stack the size comes from column 8 of Props. With a
     /// stack at 95 of 99 and count 10, 4 remain, which need CeilToInt(4 / 99) = 1 free slot.
@@ -2602,7 +2602,7 @@ public class Player : Role
         int maxAmount = 0;
         foreach (Item i in Items.Values)
         {
-            if (i.Amount < i.AmountMax)
+            if (i.EntryId == entryId && i.Amount < i.AmountMax)
             {
                 if (i.Amount + count <= i.AmountMax)
                 {
