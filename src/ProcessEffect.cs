@@ -40,6 +40,10 @@ internal class ProcessEffect : ProcessBase
 				// local space at Play.
 				Lazy.AddAction(delegate
 				{
+					if (this.effectObjects == null)
+					{
+						return;
+					}
 					GameObject effectObject = ObjectPool.ObtainObject("Effect/" + this.effectName, Global.AssetBundleEffect, 1, relative, true).gameObject;
 					effectObject.gameObject.SetActive(false);
 					this.effectObjects.Add(effectObject);
@@ -49,6 +53,10 @@ internal class ProcessEffect : ProcessBase
 			{
 				Lazy.AddAction(delegate
 				{
+					if (this.effectObjects == null)
+					{
+						return;
+					}
 					Vector3 eulerAngles = prefab.transform.rotation.eulerAngles;
 					ParticleReverseSetting component = prefab.GetComponent<ParticleReverseSetting>();
 					// On the enemy side a prefab with ParticleReverseSetting uses its mirrored
