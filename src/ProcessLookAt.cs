@@ -25,7 +25,7 @@ class ProcessLookAt : ProcessBase {
         int relativeLength = relativeObjects.Length;
         if (relativeLength == 1) {
             for (int i = 0; i < controlLength; ++i) {
-                // Null objects are skipped only in the shared-target case.
+                // Null objects are skipped.
                 if (relativeObjects[0] != null && controlObjects[i] != null) {
                     controlObjects[i].transform.LookAt(EffectController.GetCommandOffset(relativeObjects[0].transform, offset));
                 }
@@ -33,7 +33,9 @@ class ProcessLookAt : ProcessBase {
         }
         else if (relativeLength == controlLength) {
             for (int i = 0; i < controlLength; ++i) {
-                controlObjects[i].transform.LookAt(EffectController.GetCommandOffset(relativeObjects[i].transform, offset));
+                if (relativeObjects[i] != null && controlObjects[i] != null) {
+                    controlObjects[i].transform.LookAt(EffectController.GetCommandOffset(relativeObjects[i].transform, offset));
+                }
             }
         }
     }
