@@ -70,7 +70,7 @@ class ProcessRun : ProcessBase {
 
                 // Every actor is turned toward the first relative target on release, even when
                 // targets were paired per actor.
-                if (relativeObjects[0] != null) {
+                if (relativeObjects.Length > 0 && relativeObjects[0] != null) {
                     Vector3 vectorRelativePosition = EffectController.GetCommandOffset(relativeObjects[0], offset);
                     actorObjects[index].Model.transform.LookAt(vectorRelativePosition);
                 }
