@@ -271,9 +271,8 @@ public class Skill
         if (!isLimit)
         {
             startSkillCDTime = -1;
-            // The public start time is set 7 s into the future, so the icon waits 7 s before the 7
-            // s public cooldown starts, 14 s in total.
-            startPublicCDTime = BattleGlobe.GetInstance().BattleDurationTime + PUBLIC_CD_ALL_TIME;
+            // The public start time is set to now, so the icon waits the 7 s public cooldown.
+            startPublicCDTime = BattleGlobe.GetInstance().BattleDurationTime;
         }
         UISkillReady skillReady = UIManager.Get<UIBattle>().GetUIReadySkillIcon(camp);
         skillReady.UpdateReady();
