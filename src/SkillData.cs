@@ -138,8 +138,7 @@ public class SkillData : ICodeRecord, ICodeSimpleRecord
 	}
 
 	/// <summary>
-	/// Reads the full layout only. The trigger flags are never set here, so after decoding they
-	/// stay false even when their data is present.
+	/// Reads the full layout only. Each trigger flag is set when its sublist is present.
 	/// </summary>
 	public void Decode(ArrayList code)
 	{
@@ -158,22 +157,27 @@ public class SkillData : ICodeRecord, ICodeSimpleRecord
 			switch (num2)
 			{
 			case 1:
+				isTriggerEffectRebirth = true;
 				effectRebirthType = (int)item[1];
 				effectRebirthIndex = (int)item[2];
 				effectRebirthHp = (int)item[3];
 				break;
 			case 2:
+				isTriggerEffectCuring = true;
 				effectCuringHp = (int[])BattleRecord.DecodeArray((ArrayList)item[1], typeof(int));
 				effectCuringCrit = (bool[])BattleRecord.DecodeArray((ArrayList)item[2], typeof(bool));
 				break;
 			case 3:
+				isTriggerEffectVampire = true;
 				isEffectVampireCrit = BattleRecord.DecodeBool((int)item[1]);
 				effectVapireHp = (int)item[2];
 				break;
 			case 4:
+				isTriggerEffectSinglePurify = true;
 				effectSinglePurifyIds = (string[])BattleRecord.DecodeArray((ArrayList)item[1], typeof(string));
 				break;
 			case 5:
+				isTriggerEffectGroupPurify = true;
 				effectGroupPurifyIds = (string[])BattleRecord.DecodeArray((ArrayList)item[1], typeof(string));
 				break;
 			}
