@@ -84,12 +84,12 @@ public static class TimeConverter
 			TimeSpan toNow = TimeConverter.UnixToTimeSpan(end.ToString()).Subtract(
 				TimeConverter.UnixToTimeSpan(start.ToString()));
 			
-			// Reports only the largest unit whose count is above one. Seconds are the fallback.
-			if (toNow.Days > 1) {
+			// Reports only the largest unit whose count is at least one. Seconds are the fallback.
+			if (toNow.Days >= 1) {
 				return string.Format ("{0}天", toNow.Days);
-			} else if (toNow.Hours > 1) {
+			} else if (toNow.Hours >= 1) {
 				return string.Format ("{0}小时", toNow.Hours);
-			} else if (toNow.Minutes > 1) {
+			} else if (toNow.Minutes >= 1) {
 				return string.Format ("{0}分钟", toNow.Minutes);
 			} else {
 				return string.Format ("{0}秒", toNow.Seconds);
