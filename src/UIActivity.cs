@@ -148,6 +148,7 @@ public class UIActivity : BaseUIActivity , IModal
             }
             else
             {
+                cell.lasttimes.gameObject.SetActive(true);
                 cell.lasttimes.text = activityData.desc;
             }
         }
