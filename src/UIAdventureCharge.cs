@@ -100,8 +100,9 @@ public class UIAdventureCharge : BaseUIAdventureCharge, IModal
         mList.gotoData(taskLock);
 
         mTxtDataTip.text = string.Format("剩余{0}", TimeConverter.EncountLastAboutTime(Now.Seconds, taskLock.EndTime));
-        // Updates the countdown every second from taskLock's EndTime. A second call to Init starts
-        // another timer, and only the newest id is kept for removal.
+        // Updates the countdown every second from taskLock's EndTime. A second call to Init stops
+        // the earlier timer before starting another.
+        TaskManager.Remove(ref taskId);
         taskId = TaskManager.Interval(delegate() { mTxtDataTip.text = string.Format("剩余{0}", TimeConverter.EncountLastAboutTime(Now.Seconds, taskLock.EndTime)); }, 1000);
         return this;
     }
