@@ -110,14 +110,14 @@ public class UIArena : BaseUIArena, IModal
             }
             else
             {
-                UIManager.Confirm(string.Format("亲:您可以花费<font color='#FF6934'>{0}</font><img atlasPath ='UI/Common/LayoutAtlas' spriteName ='zjm_tubiao_zuanshi' />钻石刷新敌人列表！", 20), (obj) =>
+                UIManager.Confirm(string.Format("亲:您可以花费<font color='#FF6934'>{0}</font><img atlasPath ='UI/Common/LayoutAtlas' spriteName ='zjm_tubiao_zuanshi' />钻石刷新敌人列表！", Global.Player.AreanInfo.refreshPrice), (obj) =>
                 {
                     if (obj)
                     {
-                        // The client checks the balance against the same price of 20 shown in the
-                        // prompt. A short balance leads to the recharge offer, and no request is
-                        // sent.
-                        if (Global.Player.Money >= 20)
+                        // The client checks the balance against the same server refresh price
+                        // shown in the prompt. A short balance leads to the recharge offer, and no
+                        // request is sent.
+                        if (Global.Player.Money >= Global.Player.AreanInfo.refreshPrice)
                         {
                             this.RefreshEnemyUI();
                         }
@@ -514,8 +514,8 @@ public class UIArena : BaseUIArena, IModal
                     uii.FindChild("level").GetComponent<UIRichText>().text = DataBase.SelectWhere("SportsLV", 1, areanData.grade);
                     uii.FindChild("name").GetComponent<UIRichText>().text = areanData.name;
                     uii.FindChild("rank").GetComponent<UIRichText>().text = "第" + areanData.rank + "名";
-                    // Rows of beaten opponents keep whatever active state and click handler they
-                    // had before; only unbeaten rows are re-enabled and re-bound.
+                    // Rows of beaten opponents are shown with no click handler; unbeaten rows are
+                    // shown and bound to their opponent.
                     if (!areanData.isWin)
                     {
                         uii.gameObject.SetActive(true);
@@ -523,6 +523,11 @@ public class UIArena : BaseUIArena, IModal
                         {
                             UIManager.Get<UIArena>().EnemeyClicked(areanData);
                         };
+                    }
+                    else
+                    {
+                        uii.gameObject.SetActive(true);
+                        UIEventListener.Get(uii.gameObject).onClick = null;
                     }
                 }
                 else
