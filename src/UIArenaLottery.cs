@@ -4,9 +4,12 @@ using System.Collections;
 
 public class UIArenaLottery : BaseUIArenaLottery, IModal {
 
+	private bool mCardPicked = false;
+
 	protected override void Initialite ()
 	{
 		base.Initialite ();
+		mCardPicked = false;
 		// Only the success protocol is listened for. An error response gets no handling on this
 		// screen.
 		mHttp.AddEventListener(Protocol.ARENA_GETAWARD, HttpRequestHandler);
@@ -36,6 +39,8 @@ public class UIArenaLottery : BaseUIArenaLottery, IModal {
 	{
 		if(panel == mCardList)
 		{
+			if(mCardPicked) return;
+			mCardPicked = true;
 			Reward areaData = (Reward) panel.getData(go);
 			PanelCardList.Cell cell = PanelCardList.Get(go);
             // Squashes the card to zero width, swaps the face 100 ms later, then expands it back,
