@@ -650,10 +650,11 @@ public class UIBattleLose : BaseUIBattleLose
             actor = BattleGlobe.GetInstance().GetCampHeroActorBattle(1, index);
         }
 
-        // Falls back to the first hero in slots 0..4 with a model; if none qualifies, actor still
-        // holds the last one tried, which may lack a model.
+        // Falls back to the first hero in slots 0..4 with a model; if none qualifies, no bubble
+        // is shown.
         if (actor == null || actor.Model == null || actor.IsEmpty)
         {
+            index = -1;
             for (int i = 0; i < 5; ++i)
             {
                 actor = BattleGlobe.GetInstance().GetCampHeroActorBattle(1, i);
@@ -662,6 +663,11 @@ public class UIBattleLose : BaseUIBattleLose
                     break;
                 }
             }
+        }
+
+        if (actor == null || actor.Model == null || actor.IsEmpty)
+        {
+            return actor;
         }
 
         GameObject prefab = Assets.Load("UI/UIBattle/FilmSpeak", typeof(GameObject), Global.AssetBundleUI) as GameObject;
