@@ -110,6 +110,7 @@ public class UICheckBoxExt : MonoBehaviour
 			// current points at the sender only while the callback runs.
 			current = this;
 			if (onStateChange != null) onStateChange(this, mChecked);
+			gameObject.SendMessage("OnActivate", mChecked, SendMessageOptions.DontRequireReceiver);
 			current = null;
 		}
 	}
