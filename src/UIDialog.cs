@@ -7,6 +7,8 @@ internal class UIDialog : BaseUIDialog, IForward, IModal
 
 	private Action<bool> ConfirmCallback;
 
+	private Vector3? mBtnOkHome;
+
 	protected override void Initialite()
 	{
 		base.Initialite();
@@ -30,9 +32,9 @@ internal class UIDialog : BaseUIDialog, IForward, IModal
 
 	internal void Alert(string content, string title, Action callback, string label, UIRichText.Direction contentAlign = UIRichText.Direction.Center, int fontSize = 30)
 	{
-		// Only the callback for the current mode is set; a reused dialog keeps any callback left
-		// from an earlier call, and the OK button runs AlertCallback ahead of ConfirmCallback.
+		// The callback for the other mode is cleared so a reused dialog runs only the current one.
 		this.AlertCallback = callback;
+		this.ConfirmCallback = null;
 		if (this.mTxtContent.align != contentAlign)
 		{
 			this.mTxtContent.align = contentAlign;
@@ -44,9 +46,13 @@ internal class UIDialog : BaseUIDialog, IForward, IModal
 		this.mTxtContent.text = content;
 		this.mTxtTitle.text = ((!string.IsNullOrEmpty(title)) ? title : "确认提示");
 		this.mBtnOk.text = ((!string.IsNullOrEmpty(label)) ? label : "确定");
-		// An alert has one button, so OK moves to the centre. Confirm does not turn Cancel back on
-		// or move OK back.
+		// An alert has one button, so OK moves to the centre. Confirm turns Cancel back on
+		// and moves OK back.
 		this.mBtnCancel.gameObject.SetActive(false);
+		if (this.mBtnOkHome == null)
+		{
+			this.mBtnOkHome = this.mBtnOk.transform.localPosition;
+		}
 		Vector3 localPosition = this.mBtnOk.transform.localPosition;
 		localPosition.x = 0f;
 		this.mBtnOk.transform.localPosition = localPosition;
@@ -55,6 +61,7 @@ internal class UIDialog : BaseUIDialog, IForward, IModal
 	internal void Confirm(string content, string title, Action<bool> callback, string label1, string label2, UIRichText.Direction contentAlign = UIRichText.Direction.Center, int fontSize = 30)
 	{
 		this.ConfirmCallback = callback;
+		this.AlertCallback = null;
 		if (this.mTxtContent.align != contentAlign)
 		{
 			this.mTxtContent.align = contentAlign;
@@ -67,6 +74,11 @@ internal class UIDialog : BaseUIDialog, IForward, IModal
 		this.mTxtTitle.text = ((!string.IsNullOrEmpty(title)) ? title : "确认提示");
 		this.mBtnOk.text = ((!string.IsNullOrEmpty(label1)) ? label1 : "确定");
 		this.mBtnCancel.text = ((!string.IsNullOrEmpty(label2)) ? label2 : "取消");
+		this.mBtnCancel.gameObject.SetActive(true);
+		if (this.mBtnOkHome.HasValue)
+		{
+			this.mBtnOk.transform.localPosition = this.mBtnOkHome.Value;
+		}
 	}
 
 	protected override void ButtonClickHandler(GameObject go)
