@@ -95,12 +95,13 @@ public class UIDifficulty : UIBase
 	}
 
     /// <summary>
-    /// This is declared virtual rather than as an override, so a call through the UIBase type does
-    /// not reach it unless the base method is also virtual and this hides it.
+    /// This is declared as an override, so a call through the UIBase type reaches it and it then
+    /// runs the base cleanup.
     /// </summary>
-    protected virtual void Terminate()
+    protected override void Terminate()
     {
         m_UIEvtListener_RtnBtnClick.onClick -= Hdl_RtnBtnClick;
+        base.Terminate();
     }
 
     private void Hdl_RtnBtnClick(GameObject gameObj)
