@@ -168,15 +168,15 @@ public class UIDungeonSelect : BaseUIDungeonSelect, IModal
     }
 
     /// <summary>
-    /// Returns the same first field as isCanReward, the star target; Award compares it against
-    /// energy as the amount added.
+    /// Returns the second field, the stamina granted; Award compares it against energy as the
+    /// amount added.
     /// </summary>
     private int RewardStrengthCount
     {
         get
         {
             string mTempStr = DataBase.SelectWhere("DungeonGroup", 7, dungeonGroupId);
-            int rewardStar = int.Parse(mTempStr.Split('|')[0]);
+            int rewardStar = int.Parse(mTempStr.Split('|')[1]);
 
             return rewardStar;
         }
@@ -217,7 +217,7 @@ public class UIDungeonSelect : BaseUIDungeonSelect, IModal
 
         int page = (int)DataBase.SelectWhereInt("DungeonGroup", 3, dungeonGroupId);
 
-        SelectPage = (UIDungeonSelectPage)page;
+        SavaPage((UIDungeonSelectPage)page, building);
 
 
     }
@@ -731,11 +731,11 @@ public class UIDungeonSelect : BaseUIDungeonSelect, IModal
                 pageSelectIndex = mHeroList.datasCount - 1;
             }
 
-            // An empty page falls back to NORMAL. If NORMAL is empty too, this keeps calling
-            // itself with no end.
+            // An empty page falls back to NORMAL. An empty NORMAL page is left empty.
             if (mHeroList.datasCount == 0)
             {
-                SetSelectPage(UIDungeonSelectPage.NORMAL);
+                if (SelectPage != UIDungeonSelectPage.NORMAL)
+                    SetSelectPage(UIDungeonSelectPage.NORMAL);
                 return;
             }
 
