@@ -12,10 +12,10 @@ public class UIEncounterBoss : BaseUIEncounterBoss, IForward, IModal
         mDid = dID;
         mBossHp = bossHp;
 
-        // The buttons are disabled only when energy is below MAGIC_COST and both the bag and the
-        // hero roster are full; either condition alone leaves them enabled.
+        // The buttons are disabled when energy is below MAGIC_COST, or when both the bag and the
+        // hero roster are full; a full bag or a full roster alone leaves them enabled.
         bool disabled = Global.Player.BossEnergy < UIFriendBoss.MAGIC_COST;
-        if (disabled)
+        if (!disabled)
         {
             disabled = UIFullAlert.IsBagFull() && UIFullAlert.isHeroFull();
         }
