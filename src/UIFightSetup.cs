@@ -49,7 +49,7 @@ public class UIFightSetup : UIBase {
     private PlayerItem[] m_PlayerItemArr = new PlayerItem[3];
 
 
-    protected virtual void Initialite()
+    protected override void Initialite()
     {
         base.Initialite();
 
@@ -76,7 +76,7 @@ public class UIFightSetup : UIBase {
 
     }
 
-    protected virtual void Terminate()
+    protected override void Terminate()
     {
         m_UIEvtListener_EnterBtnClick.onClick -= Hdl_EnterBtnClick;
         
