@@ -89,9 +89,9 @@ public class UIFormula : BaseUIFormula, IModal
 
     void UpdateProperty()
     {
-        // The check is on the label, but RefreshTxt runs on mTimeTxt, which is only set when this
-        // object had no Timetxt at first load.
-        if (mTxtPK != null)
+        // RefreshTxt runs on mTimeTxt, which is only set when this object had no Timetxt at first
+        // load.
+        if (mTimeTxt != null)
         {
             mTimeTxt.RefreshTxt();
         }
