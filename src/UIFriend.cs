@@ -713,8 +713,11 @@ public class UIFriend : BaseUIFriend, IModal {
         {
             Friend fData =  mAllList.getData( go ) as Friend;
             PanelAllList.Cell cell = PanelAllList.Get(go);
-			// fData is used here before any null check; the system row on this list would have no
-			// Friend.
+			// The system row on this list has no Friend, so there is nothing to act on here.
+			if(fData == null)
+			{
+				return;
+			}
 			cell.HeroJob.job = fData.Job;
             if(target == cell.btnAccept.gameObject)
             {
