@@ -1501,7 +1501,7 @@ public class UIGuide : BaseUIGuide
 
             if (!IsFinish(++step) && UIManager.OnTop<UITransformerProps>())
             {
-                AddButtonGuide<UITransformerProps>(0, "btnChange");
+                AddButtonGuide<UITransformerProps>(step, "btnChange");
             }
 
             if (!IsFinish(++step) && UIManager.OnTop<UITransformerProps>())
