@@ -121,6 +121,11 @@ public class UIHeroEquipUpgrade : BaseUIHeroEquipUpgrade, IModal
         {
             // 装备强化到顶
             disableType = 2;
+
+            // 计算花费
+            int value1 = DataBase.SelectWhereInt("EquipSpend", 1, equipLevel);
+            float value2 = float.Parse(DataBase.SelectWhere("EquipSpend2", equip.Position)[1]);
+            cost = Mathf.FloorToInt(value1 * value2 * equip.UpgradeRadio);
         }
 
         // Ok - 下一个阶段没超过等级限制
