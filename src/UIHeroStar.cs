@@ -22,7 +22,7 @@ public class UIHeroStar : UIComponent {
 			return _maxStar;
 		}
 		set{
-			Set(value, _currentStar, false);
+			Set(value, _currentStar, _isHole);
 		}
 	}
 	/// 属性
@@ -31,7 +31,7 @@ public class UIHeroStar : UIComponent {
 			return _currentStar;
 		}
 		set{
-			Set(_maxStar, value, false);
+			Set(_maxStar, value, _isHole);
 		}
 	}
 
