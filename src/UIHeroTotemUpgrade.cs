@@ -289,6 +289,10 @@ public class UIHeroTotemUpgrade : BaseUITotemUpgrade, IModal {
     }
 
     private void HideFlash() {
+        if (taskId != 0) {
+            intervalFlag = false;
+            IntervalShowLevelDiff();
+        }
         TaskManager.Remove(ref taskId);
         intervalFlag = false;
     }
