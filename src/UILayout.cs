@@ -162,7 +162,7 @@ public class UILayout : MonoBehaviour
         {
             Vector3 xPos = x.localPosition;
             Vector3 yPos = y.localPosition;
-            if (changeY && xPos.x >= yPos.x)
+            if (changeY)
             {
                 return yPos.y.CompareTo(xPos.y);
             }
@@ -173,7 +173,8 @@ public class UILayout : MonoBehaviour
         });
 
         // calc and set localPosition
-        totalX = totalY = 0f;
+        // totalY keeps the full height so children are laid from the top down.
+        totalX = 0f;
         for (int i = 0; i < tlist.Count; i++)
         {
             Transform t = tlist[i];
@@ -185,7 +186,7 @@ public class UILayout : MonoBehaviour
                 float y = lp.y;
                 if ( changeX )
                 {
-                    // Shifts each child so its left or bottom edge lands on the running total,
+                    // Shifts each child so its left or top edge lands on the running total,
                     // then moves the total past it and the gap.
                     x += totalX - bb.min.x + offsetX;
                     totalX += bb.max.x - bb.min.x + _gap;
@@ -193,8 +194,8 @@ public class UILayout : MonoBehaviour
 
                 if (changeY)
                 {
-                    y += totalY - bb.min.y + offsetY;
-                    totalY += bb.max.y - bb.min.y + _gap;
+                    y += totalY - bb.max.y + offsetY;
+                    totalY -= bb.max.y - bb.min.y + _gap;
                 }
                 t.localPosition = new Vector3(x, y , lp.z);
             }
