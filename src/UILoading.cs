@@ -84,6 +84,10 @@ public class UILoading : BaseUILoading, IForward, ITransitionNone
                 BattleGlobe.CreateInstance();
                 load();
             }
+            else if (BattleGlobe.GetInstance() == null)
+            {
+                BattleGlobe.CreateInstance();
+            }
         }, sceneName, () =>
         {
             BattleGlobe.BattleProcessType = type;
