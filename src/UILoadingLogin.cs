@@ -47,7 +47,17 @@ public class UILoadingLogin : BaseUILoading
 				data = JsonSerializer.Decode (www.text.Trim ()) as Hashtable;
 			}
 			catch (Exception e)
-			{}
+			{
+				Debug.LogWarning (e);
+			}
+			if (data == null)
+			{
+				UIManager.Alert ("检测更新失败，重试一下？", delegate()
+				                 {
+					Global.LogoutAndReturnToMain (false);
+				});
+				yield break;
+			}
 			url = data ["url"] as string;
 			version = data ["ver"] as string;
 			resList = data ["res"] as ArrayList;
