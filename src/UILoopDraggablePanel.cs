@@ -1250,6 +1250,11 @@ public class UILoopDraggablePanel : MonoBehaviour
                 dataLine = Mathf.RoundToInt(datas.Count * 1f / mGrid.maxPerLine * 1f);
                 mSave = true;
             }
+            else
+            {
+                dataLine = Mathf.CeilToInt(datas.Count * 1f / mGrid.maxPerLine * 1f);
+                mSave = true;
+            }
             addUpdateItem();
         }
     }
@@ -1276,7 +1281,7 @@ public class UILoopDraggablePanel : MonoBehaviour
         {
             datas[index] = data;
             //新数据刷新，需要立即刷新这一个item
-            GameObject item = getItem(index);
+            GameObject item = getItem(index - count * mGrid.maxPerLine);
             if (item != null)
             {
                 addUpdateItem(item);
@@ -1866,10 +1871,10 @@ public class UILoopDraggablePanel : MonoBehaviour
             {
                 realRealCount = c;
             }
-            mPanel.transform.localPosition = new Vector3(cachePos.x + c * 1f * mGrid.cellWidth - cliprestPos, cachePos.y, cachePos.z);
-            mPanel.clipOffset = new Vector2(-c * 1f * mGrid.cellWidth + cliprestPos, 0f);
+            mPanel.transform.localPosition = new Vector3(cachePos.x - c * 1f * mGrid.cellWidth + cliprestPos, cachePos.y, cachePos.z);
+            mPanel.clipOffset = new Vector2(c * 1f * mGrid.cellWidth - cliprestPos, 0f);
             mPanel.clipOffset += Vector2.one; mPanel.clipOffset -= Vector2.one;
-            mGrid.transform.localPosition = new Vector3(mGrid.cachePos.x - realRealCount * 1f * mGrid.cellWidth, mGrid.cachePos.y, mGrid.cachePos.z);
+            mGrid.transform.localPosition = new Vector3(mGrid.cachePos.x + realRealCount * 1f * mGrid.cellWidth, mGrid.cachePos.y, mGrid.cachePos.z);
         }
         // Clamped into the range Loop expects, 0 to dataLine - itemLine.
         this.count = Mathf.Max(0, Mathf.Min(c, dataLine - itemLine));
