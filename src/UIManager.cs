@@ -101,8 +101,10 @@ public static class UIManager
 	{
 		T t = UIManager.Get<T>();
 		GameObject gameObject = null;
+		bool created = false;
 		if ((UnityEngine.Object)t == null)
 		{
+			created = true;
 			UIPanel uIPanel = NGUITools.AddChild<UIPanel>(UIManager.Root);
 			gameObject = uIPanel.gameObject;
 			gameObject.SetActive(false);
@@ -133,7 +135,7 @@ public static class UIManager
 		}
 		// Shifts non-IFix panels down by half the extra height over 640 so they stay aligned once
 		// the root grows taller. Example: manualHeight 1707 moves y by -533.5.
-		if (gameObject != null && !(t is IFix))
+		if (created && gameObject != null && !(t is IFix))
 		{
 			Vector3 position = gameObject.transform.localPosition;
 			position.y = gameObject.transform.localPosition.y - (UIManager.uiRoot.manualHeight - 640) * 0.5f;
@@ -444,6 +446,7 @@ public static class UIManager
 			{
 				UIManager.UIBaseList[i].depth -= num;
 			}
+			UIManager.UpdateMaskLayerDepth();
 		}
 		int num2 = UIManager.GetNextDepth();
 		if (flag)
@@ -663,6 +666,7 @@ public static class UIManager
 			UIEventListener.Get(UIManager.lockLayer.gameObject).onClick = new UIEventListener.VoidDelegate(UIManager.LockCallback);
 		}
 		UIManager.lockCallback = callback;
+		UIManager.Forward.transform.parent.gameObject.SetActive(true);
 		UIManager.lockLayer.parent = UIManager.Forward.transform;
 		UIManager.lockLayer.gameObject.SetActive(true);
 	}
