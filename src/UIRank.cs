@@ -320,6 +320,7 @@ public class UIRank : BaseUIRank, IModal {
                 mExpire[tag] = Now.Seconds + expireTime;
 
                 mList.clearDatas();
+                dicts[tag].Clear();
                 var list = (ArrayList)((Hashtable)he.data)["res"];
                 if (list != null) {
                     var tabTag = (TabTag)mTabList.curSelectedData;
