@@ -252,7 +252,7 @@ public class UIShop : BaseUIShop, IModal
 		}
 		this.RefreshTitle();
 		// shopPage is assigned after the Refresh* calls. RefreshShop therefore saves its scroll
-		// position under the previous page key.
+		// position under its own page key rather than shopPage.
 		this.shopPage = newPage;
 		this.mSelected = (RuntimeConfig.GetObject<ShopPage>(this.shopPage.ToString(), null) as UILoopDraggablePanel.SaveEntity);
 		this.mShopList.Load(this.mSelected);
@@ -921,7 +921,7 @@ public class UIShop : BaseUIShop, IModal
 		if (shop != null)
 		{
 			this.mShopList.gotoData(shop);
-			RuntimeConfig.Set<ShopPage>(this.shopPage.ToString(), this.mShopList.Save());
+			RuntimeConfig.Set<ShopPage>(ShopPage.SHOP_SHOP.ToString(), this.mShopList.Save());
 		}
 	}
 
