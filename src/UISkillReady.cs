@@ -309,9 +309,12 @@ public class UISkillReady : MonoBehaviour
 			fireEffect = moveToFire.transform.Find("particleFireMag");
 		}
 
-		moveEffect.gameObject.SetActive(true);
-		fireEffect.gameObject.SetActive(true);
-		Function.SetParticlePlay(moveEffect);
+		if (moveEffect != null)
+		{
+			moveEffect.gameObject.SetActive(true);
+			fireEffect.gameObject.SetActive(true);
+			Function.SetParticlePlay(moveEffect);
+		}
 		AudioManager.PlaySound("UI_SoundNormal7");
 
 		// The flight is started before HideSkill, because HideSkill clears readySkill, which the
@@ -338,8 +341,8 @@ public class UISkillReady : MonoBehaviour
 		// Flies 0.3 s to 40 px inside the left edge, taking half of App.width as the left edge.
 		TweenPosition tp = TweenPosition.Begin(moveToFire.gameObject,0.3f,new Vector3(-App.width / 2 + 40,0,0));
 		EventDelegate.Add(tp.onFinished,()=>{
-			Function.SetParticleStop(moveEffect);
-			Function.SetParticlePlay(fireEffect);
+			if (moveEffect != null) Function.SetParticleStop(moveEffect);
+			if (fireEffect != null) Function.SetParticlePlay(fireEffect);
 			// The icon holds 200 ms after the fire effect starts, then grows to three times its
 			// size and fades out.
 			TaskManager.Timeout(()=>{
@@ -354,7 +357,7 @@ public class UISkillReady : MonoBehaviour
 		TweenScale.Begin(iconSkillMoveToFire.gameObject,0.3f,Vector3.one * 3);
 		TweenAlpha ta = TweenAlpha.Begin(iconSkillMoveToFire.gameObject,0.3f,0f);
 		EventDelegate.Add(ta.onFinished,()=>{
-			Function.SetParticleStop(fireEffect);
+			if (fireEffect != null) Function.SetParticleStop(fireEffect);
 			iconSkillMoveToFire.gameObject.SetActive(false);
 		},true);
 	}
