@@ -163,7 +163,7 @@ public class UITransformerChip : BaseUITransformerChip, IModal
 
 	protected override void ButtonClickHandler(GameObject go)
 	{
-		if (go == this.mBtnOk.gameObject)
+		if (go == this.mBtnOk.gameObject && this.SelectedChipData != null)
 		{
 			int itemCount = Global.Player.GetItemCount(this.SelectedChipData.NeedItemId);
 			int count = this.mCounter.Count;
