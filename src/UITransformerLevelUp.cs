@@ -218,7 +218,7 @@ public class UITransformerLevelUp : BaseUITransformerLevelUp, IModal
 		{
 			// No rollover happens at level 100 or at the player's cap; the bar just keeps filling.
 			bool reachedMaxLevel = this.fakeLevel >= 100 || this.fakeLevel >= Global.Player.MAX_OTHER_UPGRADE_LEVEL;
-			if (!reachedMaxLevel && this.fakeClearExp + exp > this.fakeClearExpMax)
+			if (!reachedMaxLevel && this.fakeLevel < this.transformer.Level && this.fakeClearExp + exp > this.fakeClearExpMax)
 			{
 				AudioManager.PlaySound("UI_SoundNormal14");
 				Function.PlayParticle("UI_tkz_shengjigx", this.mEffPos, true, null);
