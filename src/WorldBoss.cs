@@ -207,7 +207,7 @@ public class WorldBoss{
 	public string LocalDmgPercentStr
 	{
 		get{ 
-			return percentStr((int)LocalDetial.Dmg);
+			return percentStr(LocalDetial != null ? (int)LocalDetial.Dmg : 0);
 		}
 	}
 
