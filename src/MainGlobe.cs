@@ -27,6 +27,9 @@ public class MainGlobe : MonoBehaviour
         foreach (Object o in objs)
             DontDestroyOnLoad(o);
 
+        // The tables write decimals with a dot, whatever the device's locale.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+
         // Clears reminders left over from an earlier pause before anything else runs.
         Function.CleanNotification();
 
