@@ -116,10 +116,14 @@ namespace Game.Tests
         public void WithEveryOpponentBeatenTheLotteryDealsItsPrizeAndNewOpponents()
         {
             using var game = new GameRun();
-            var screens = game.Run(Arena + "; show UIArenaLottery(Clone); click UIArenaLottery_CardList_Cell(Clone)_2; wait 1; show UIRewardCard(Clone)", "GAME_SDK_USER=champion-lucky").Split("> show");
+            var screens = game.Run(Arena + "; show UIArenaLottery(Clone); click UIArenaLottery_CardList_Cell(Clone)_2; click UIArenaLottery_CardList_Cell(Clone)_3; wait 1; " +
+                "show UIRewardCard(Clone); show UIArenaLottery(Clone)", "GAME_SDK_USER=champion-lucky").Split("> show");
             Assert.Contains("_Cell(Clone)_4/bg: sprite \"pai1\"", screens[1]);
             Assert.Contains("IconBox/iconSprite: sprite \"0_jinbi\"", screens[2]);
             Assert.Contains("IconBox/txtValue: label \"1200\"", screens[2]);
+            // Only the first card picked is turned over.
+            Assert.Contains("_Cell(Clone)_2/bg: sprite \"pai2\"", screens[3]);
+            Assert.Contains("_Cell(Clone)_3/bg: sprite \"pai1\"", screens[3]);
             var data = game.Account("champion-lucky")["userData"];
             Assert.Equal(4200, (int)data["user"]["gold"]);
             Assert.All(data["arena"]["enemies"].AsArray(), e => Assert.False((bool)e["win"]));

@@ -144,6 +144,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BossMetWithTooLittleBossEnergyCannotBeAttacked()
+        {
+            using var game = new GameRun();
+            string output = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton; wait 50; click BtnAttack",
+                "GAME_SDK_USER=boss-keeper GAME_BATTLE_BOSS=100 GAME_BATTLE_ALLY=0");
+            Assert.Contains("/BtnAttack is disabled", output);
+        }
+
+        [Fact]
         public void ServerOpensStagesInTurnAndStarsTheWinByTheHeroesLeft()
         {
             var server = new GameServer.GameServer(new StandInSettings { AssetsPath = Path.Combine(GameRun.RepoRoot, "Assets") }, () => 0, () => 0);
