@@ -59,10 +59,10 @@ public static class UIManager
         if(count>0 )
         for (i = count - 1 ; i >= 0; --i)
         {
-            UIBase uI = UIManager.UIBaseList[i];
-            if (uI.gameObject.activeSelf)
+            UIBase panel = UIManager.UIBaseList[i];
+            if (panel.gameObject.activeSelf)
             {
-                return uI.depth + UIManager.UI_MAX_DEPTH;
+                return panel.depth + UIManager.UI_MAX_DEPTH;
             }
         }
 		return 1;
@@ -77,18 +77,18 @@ public static class UIManager
 	/// </summary>
 	private static void AdaptiveUI()
 	{
-		int num = 960;
-		int num2 = 640;
+		int designWidth = 960;
+		int designHeight = 640;
 		UIManager.uiRoot = UnityEngine.Object.FindObjectOfType<UIRoot>();
 		if (UIManager.uiRoot != null)
 		{
-			if ((float)Screen.height / (float)Screen.width > (float)num2 / (float)num)
+			if ((float)Screen.height / (float)Screen.width > (float)designHeight / (float)designWidth)
 			{
-				UIManager.uiRoot.manualHeight = Mathf.RoundToInt((float)num / (float)Screen.width * (float)Screen.height);
+				UIManager.uiRoot.manualHeight = Mathf.RoundToInt((float)designWidth / (float)Screen.width * (float)Screen.height);
 			}
 			else
 			{
-				UIManager.uiRoot.manualHeight = num2;
+				UIManager.uiRoot.manualHeight = designHeight;
 			}
 		}
 	}
@@ -116,15 +116,15 @@ public static class UIManager
 			// Removed before GetNextDepth so the panel's own old depth is not counted as the top.
 			UIManager.UIBaseList.Remove(t);
 		}
-		int num = UIManager.GetNextDepth();
+		int depth = UIManager.GetNextDepth();
 		// A modal puts the mask at the next depth and itself one band higher, so the mask covers
 		// everything below but not the modal.
 		if (t is IModal)
 		{
-			UIManager.SetMaskLayerDepth(num, t is IForward);
-			num += UIManager.UI_MAX_DEPTH;
+			UIManager.SetMaskLayerDepth(depth, t is IForward);
+			depth += UIManager.UI_MAX_DEPTH;
 		}
-		t.depth = num;
+		t.depth = depth;
 		UIManager.UIBaseList.Add(t);
 		gameObject.SetActive(true);
 		if (t is IForward)
@@ -196,12 +196,12 @@ public static class UIManager
 				int count = UIManager.UIBaseList.Count;
 				while (j < count)
 				{
-					UIBase uI = UIManager.UIBaseList[j];
-					if (uI.gameObject.activeSelf)
+					UIBase panel = UIManager.UIBaseList[j];
+					if (panel.gameObject.activeSelf)
 					{
 						// Each active panel above drops one band to close the gap. This is a
 						// single band even when the closed panel was modal and held two.
-						uI.depth -= UIManager.UI_MAX_DEPTH;
+						panel.depth -= UIManager.UI_MAX_DEPTH;
 					}
                     j++;
 				}
@@ -399,24 +399,23 @@ public static class UIManager
 			{
 				return false;
 			}
-			int num = UIManager.UIBaseList.Count;
-			while (--num >= 0)
+			int index = UIManager.UIBaseList.Count;
+			while (--index >= 0)
 			{
-				UIBase uI = UIManager.UIBaseList[num];
-				Type type = uI.GetType();
-				bool flag = false;
-				Type[] array = ignores;
-				for (int i = 0; i < array.Length; i++)
+				UIBase panel = UIManager.UIBaseList[index];
+				Type type = panel.GetType();
+				bool ignored = false;
+				for (int i = 0; i < ignores.Length; i++)
 				{
-					if (type == array[i])
+					if (type == ignores[i])
 					{
-						flag = true;
+						ignored = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!ignored)
 				{
-					return uI == ui;
+					return panel == ui;
 				}
 			}
 		}
@@ -424,10 +423,10 @@ public static class UIManager
 	}
 	public static void BringToTop(UIBase ui)
 	{
-		int num = UIManager.UIBaseList.IndexOf(ui);
-		if (num >= 0)
+		int index = UIManager.UIBaseList.IndexOf(ui);
+		if (index >= 0)
 		{
-			UIManager.BringToTop(ui, num);
+			UIManager.BringToTop(ui, index);
 		}
 	}
 
@@ -437,24 +436,24 @@ public static class UIManager
 	/// </summary>
 	private static void BringToTop(UIBase ui, int index)
 	{
-		bool flag = ui is IModal;
+		bool isModal = ui is IModal;
 		UIManager.UIBaseList.RemoveAt(index);
 		if (ui.gameObject.activeSelf)
 		{
-			int num = flag ? (UIManager.UI_MAX_DEPTH * 2) : UIManager.UI_MAX_DEPTH;
+			int bands = isModal ? (UIManager.UI_MAX_DEPTH * 2) : UIManager.UI_MAX_DEPTH;
 			for (int i = index; i < UIManager.UIBaseList.Count; i++)
 			{
-				UIManager.UIBaseList[i].depth -= num;
+				UIManager.UIBaseList[i].depth -= bands;
 			}
 			UIManager.UpdateMaskLayerDepth();
 		}
-		int num2 = UIManager.GetNextDepth();
-		if (flag)
+		int depth = UIManager.GetNextDepth();
+		if (isModal)
 		{
-			UIManager.SetMaskLayerDepth(num2, ui is IForward);
-			num2 += UIManager.UI_MAX_DEPTH;
+			UIManager.SetMaskLayerDepth(depth, ui is IForward);
+			depth += UIManager.UI_MAX_DEPTH;
 		}
-		ui.depth = num2;
+		ui.depth = depth;
 		UIManager.UIBaseList.Add(ui);
 		ui.gameObject.SetActive(true);
 	}
