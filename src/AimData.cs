@@ -151,8 +151,8 @@ public class AimData : ICodeRecord, ICodeSimpleRecord
 		ArrayList arrayList = (ArrayList)code[num++];
 		foreach (ArrayList item in arrayList)
 		{
-			int num2 = (int)item[0];
-			switch (num2)
+			int tag = (int)item[0];
+			switch (tag)
 			{
 			case 1:
 				isTriggerBuffEscort = true;

@@ -96,8 +96,8 @@ public class BuffDotAimData : ICodeRecord
 		ArrayList arrayList = (ArrayList)code[num++];
 		foreach (ArrayList item in arrayList)
 		{
-			int num2 = (int)item[0];
-			switch (num2)
+			int tag = (int)item[0];
+			switch (tag)
 			{
 			// An escort tag has no data to read.
 			case 1:

@@ -153,8 +153,8 @@ public class SkillData : ICodeRecord, ICodeSimpleRecord
 		foreach (ArrayList item in arrayList)
 		{
 			// Unknown tags are skipped, so new tags can be added without breaking older readers.
-			int num2 = (int)item[0];
-			switch (num2)
+			int tag = (int)item[0];
+			switch (tag)
 			{
 			case 1:
 				isTriggerEffectRebirth = true;
