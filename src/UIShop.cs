@@ -990,10 +990,10 @@ public class UIShop : BaseUIShop, IModal
 	{
 		// Shows progress toward the next VIP level, capped at 7. Once VipLevel reaches 7, the bar
 		// is filled and the counters are hidden.
-		int num = Global.Player.VipLevel + 1;
-		if (num > 7)
+		int nextLevel = Global.Player.VipLevel + 1;
+		if (nextLevel > 7)
 		{
-			num = 7;
+			nextLevel = 7;
 			this.mExpBar.SetValue(7f, 7f);
 			this.mVipSubCount.text = "VIP已升至最高等级";
 			this.mMoney.text = "0";
@@ -1011,12 +1011,12 @@ public class UIShop : BaseUIShop, IModal
 			this.mTitleLable.gameObject.SetActive(true);
 			// Column 3 of the VIP row for the next level is the target exp. For example, a target
 			// of 500 with 320 exp displays 180 remaining and 320/500.
-			int num2 = DataBase.SelectWhereInt("VIP", 3, num);
-			this.mVipSubCount.text = "VIP." + num;
-			this.mExpBar.SetValue((float)Global.Player.VipExp, (float)num2);
-			this.mMoney.text = string.Empty + (num2 - Global.Player.VipExp);
+			int nextExp = DataBase.SelectWhereInt("VIP", 3, nextLevel);
+			this.mVipSubCount.text = "VIP." + nextLevel;
+			this.mExpBar.SetValue((float)Global.Player.VipExp, (float)nextExp);
+			this.mMoney.text = string.Empty + (nextExp - Global.Player.VipExp);
 			this.mTxtProgressNum.gameObject.SetActive(true);
-			this.mTxtProgressNum.text = string.Format("{0}/{1}", Global.Player.VipExp, num2);
+			this.mTxtProgressNum.text = string.Format("{0}/{1}", Global.Player.VipExp, nextExp);
 		}
 		this.mVipCount.text = "VIP." + Global.Player.VipLevel;
 		this.mTitle.Layout();
