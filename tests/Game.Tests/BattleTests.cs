@@ -144,6 +144,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StageWithABattleTransformerIsFoughtToTheWin()
+        {
+            using var game = new GameRun();
+            string output = game.Run(GameRun.Home + Map + "; click UIbtn/fuben0; wait 2; click go; wait 4; click TimeScaleButton", "UIBattleWin(Clone)", "playerGold", "",
+                "GAME_SDK_USER=mechanic" + NoneMet);
+            Assert.Contains("UIBattleWin(Clone)/rewardGold/playerGold: text", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void BossMetWithTooLittleBossEnergyCannotBeAttacked()
         {
             using var game = new GameRun();
