@@ -92,6 +92,18 @@ public class UIHeroEquipUpgrade : BaseUIHeroEquipUpgrade, IModal
         mEquipList.gotoData(equip);
 	}
 
+    /// <summary>
+    /// Cost is floored; for example 100 from the level row times 1.5 for the position times
+    /// UpgradeRadio 1.2 gives 180.
+    /// </summary>
+    private int UpgradeCost()
+    {
+        // 按照英雄等级
+        int value1 = DataBase.SelectWhereInt("EquipSpend", 1, equipLevel);
+        float value2 = float.Parse(DataBase.SelectWhere("EquipSpend2", equip.Position)[1]);
+        return Mathf.FloorToInt(value1 * value2 * equip.UpgradeRadio);
+    }
+
     private void ShowEquip(Equip equip)
     {
         RuntimeConfig.Set<UIHeroEquipUpgrade>("equipId", equip.Id);
@@ -123,9 +135,7 @@ public class UIHeroEquipUpgrade : BaseUIHeroEquipUpgrade, IModal
             disableType = 2;
 
             // 计算花费
-            int value1 = DataBase.SelectWhereInt("EquipSpend", 1, equipLevel);
-            float value2 = float.Parse(DataBase.SelectWhere("EquipSpend2", equip.Position)[1]);
-            cost = Mathf.FloorToInt(value1 * value2 * equip.UpgradeRadio);
+            cost = UpgradeCost();
         }
 
         // Ok - 下一个阶段没超过等级限制
@@ -143,13 +153,7 @@ public class UIHeroEquipUpgrade : BaseUIHeroEquipUpgrade, IModal
             // 计算花费
             else
             {
-                // 按照英雄等级
-                int value1 = DataBase.SelectWhereInt("EquipSpend", 1, equipLevel);
-                float value2 = float.Parse(DataBase.SelectWhere("EquipSpend2", equip.Position)[1]);
-
-                // Cost is floored; for example 100 from the level row times 1.5 for the position
-                // times UpgradeRadio 1.2 gives 180.
-                cost = Mathf.FloorToInt(value1 * value2 * equip.UpgradeRadio);
+                cost = UpgradeCost();
             }
         }
 
