@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -73,11 +72,11 @@ public class BattleRecordProcessMechineProfom : IBattleRecordProcess, IBattleIns
 
             // Local offset of the camera's look target under the machine, for example "1;2;3"
             // gives (1, 2, 3).
-            Vector3 machinPoint = new Vector3(float.Parse(lookTargetDeformStartPos[0], CultureInfo.InvariantCulture), float.Parse(lookTargetDeformStartPos[1], CultureInfo.InvariantCulture), float.Parse(lookTargetDeformStartPos[2], CultureInfo.InvariantCulture));
+            Vector3 machinPoint = new Vector3(float.Parse(lookTargetDeformStartPos[0]), float.Parse(lookTargetDeformStartPos[1]), float.Parse(lookTargetDeformStartPos[2]));
            
             // Offset added to the look target's world position at 1.5 s, moving it over 4 s while
             // the camera keeps facing it.
-            Vector3 lookTargetDeformEndPos = new Vector3(float.Parse(lookLookTargetDeformEndPos[0], CultureInfo.InvariantCulture), float.Parse(lookLookTargetDeformEndPos[1], CultureInfo.InvariantCulture), float.Parse(lookLookTargetDeformEndPos[2], CultureInfo.InvariantCulture));
+            Vector3 lookTargetDeformEndPos = new Vector3(float.Parse(lookLookTargetDeformEndPos[0]), float.Parse(lookLookTargetDeformEndPos[1]), float.Parse(lookLookTargetDeformEndPos[2]));
        
             // Hides map, heroes, living enemies and hero UI, and saves the camera transform before
             // this sequence moves the camera.

@@ -711,7 +711,7 @@ public class Function
         float[] array = new float[stringarray.Length];
         for (int i = 0; i < stringarray.Length; i++)
         {
-            array[i] = float.Parse(stringarray[i], System.Globalization.CultureInfo.InvariantCulture);
+            array[i] = float.Parse(stringarray[i]);
         }
         return array;
     }
