@@ -170,8 +170,6 @@ public class AttackActionQueue : IBattleInstance
 	/// </summary>
 	public void NextAttack ()
 	{
-		roundChange = false;
-		//回合是否开始切换.
 		if (BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleGlobe.CAMP_ENEMY) == null ||
 		   BattleGlobe.GetInstance ().GetRunTimeCampHeroBattleDatas (BattleGlobe.CAMP_PLAYER) == null) {
 			//任意一方为不存在
@@ -284,6 +282,7 @@ public class AttackActionQueue : IBattleInstance
 		
 		// 执行战报.
 		BattleRecordCreator.GetInstance ().CreateBattleRecordAttack (attackAction.camp, attackAction.index, attackAction.skillId, roundChange);
+		roundChange = false;
 	}
 
 	public bool IsBeyondRoundMax ()

@@ -252,6 +252,7 @@ public class BattleRecordCreator : IBattleInstance {
         this.battleRecord.self_index = attackIndex;
         this.battleRecord.self_camp = attackCamp;
         this.battleRecord.skill_id = skillId;
+        this.battleRecord.roundChange = roundChange;
         if (battleRecord.battleAttackType == EnumBattleAttackType.MACHINE_SKILL)
         {
             this.battleRecord.battleRecordType = EnumBattleRecordType.MECHINE_ATTACK;

@@ -108,7 +108,7 @@ public class UIAdventureSeller : BaseUIAdventureSeller, IModal {
 		} else if (go == mDoubleGetButton.gameObject) {
 			if (UIFullAlert.CanGetReward(reward, this)) {
 				if (Global.Player.GetItemCount(needItemId) < needItemNum) {
-					this.buyCount = needItemNum - Global.Player.GetItemCount(UIAdventureSeller.shopId);
+					this.buyCount = needItemNum - Global.Player.GetItemCount(needItemId);
 					string[] shopInfo = DataBase.SelectWhere("Shop", UIAdventureSeller.shopId); // 按id取商品信息
 					int discount = int.Parse(shopInfo[14]); // 折扣
 					int material = int.Parse(shopInfo[7]); // 原始金钱

@@ -191,8 +191,8 @@ public class UIBattle : BaseUIBattle, ITransitionNone
             var friendBossData = DataBase.SelectWhere("FriendBoss", dungeon.friendBossdID);
             mFriendBossVsName.text = dungeon.isFriendBossAwake ? friendBossData[2] : friendBossData[1];
             mFriendBossIconBox.SetIcon(UIIconBox.IconType.HERO, friendBossData[12]);
-            mGreen.fillAmount = dungeon.friendBossStartHp / float.Parse(friendBossData[7]);
             var maxHp = dungeon.isFriendBossAwake ? friendBossData[10] : friendBossData[7];
+            mGreen.fillAmount = dungeon.friendBossStartHp / float.Parse(maxHp);
             mTxtBossHp.text = string.Format("{0}/{1}", dungeon.friendBossStartHp >= 0 ? dungeon.friendBossStartHp : 0, maxHp);
 
         }
@@ -302,8 +302,9 @@ public class UIBattle : BaseUIBattle, ITransitionNone
     public void UpdateFriendBossHp(int hp)
     {
         var friendBossData = DataBase.SelectWhere("FriendBoss", dungeon.friendBossdID);
-        mGreen.fillAmount = hp / float.Parse(friendBossData[7]);
-        mTxtBossHp.text = string.Format("{0}/{1}", hp >= 0 ? hp : 0, friendBossData[7]);
+        var maxHp = dungeon.isFriendBossAwake ? friendBossData[10] : friendBossData[7];
+        mGreen.fillAmount = hp / float.Parse(maxHp);
+        mTxtBossHp.text = string.Format("{0}/{1}", hp >= 0 ? hp : 0, maxHp);
     }
     //刷新世界BossBoss血量
     public void UpdateWorldBossHp(int hp)
@@ -1352,8 +1353,8 @@ public class UIBattle : BaseUIBattle, ITransitionNone
                 }
                 else
                 {
-                    UIEventListener.Get(iconObjects[i].gameObject).onClick = PlayerSkillIconClicked;
-                    UIEventListener.Get(iconObjects[i].gameObject).onPress = PlayerSkillIconPressed;
+                    UIEventListener.Get(iconObjects[i].gameObject).onClick = null;
+                    UIEventListener.Get(iconObjects[i].gameObject).onPress = null;
                 }
             }
 
@@ -1366,8 +1367,8 @@ public class UIBattle : BaseUIBattle, ITransitionNone
                 }
                 else
                 {
-                    UIEventListener.Get(fitIconObjects[i].gameObject).onClick = PlayerSkillIconClicked;
-                    UIEventListener.Get(fitIconObjects[i].gameObject).onPress = PlayerSkillIconPressed;
+                    UIEventListener.Get(fitIconObjects[i].gameObject).onClick = null;
+                    UIEventListener.Get(fitIconObjects[i].gameObject).onPress = null;
                 }
             }
         }

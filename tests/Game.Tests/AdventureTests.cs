@@ -121,6 +121,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MelonsToBuyForADoubledRewardAreTheNeededItemsMissing()
+        {
+            using var game = new GameRun();
+            var output = RunAt(game, 16, Hub + "; click UIAdventure_List_Cell(Clone)_6; wait 1; click BuyButton; wait 2; click DoubleGetButton; wait 1; show UIDialog(Clone)",
+                "GAME_SDK_USER=melon-holder");
+            // MyBusinessman row 11 needs one of item 6; the three melons held don't count.
+            Assert.Contains("爽口的西瓜不足，是否需要购买？（将花费10）", output);
+        }
+
+        [Fact]
         public void SevenDayLoginRewardOfTheFirstDay()
         {
             using var game = new GameRun();

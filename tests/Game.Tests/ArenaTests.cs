@@ -84,6 +84,10 @@ namespace Game.Tests
             Assert.Equal(1, (int)arena["enemies"][0]["win"]);
             Assert.Equal(2, (int)arena["grade"]);
             Assert.Equal(52000 + 4200, (int)game.Account("champion")["userData"]["user"]["gold"]);
+            // The first attack of each new round is marked in the fight's record (a hero attack: [2, skill, camp, index, round change, ...]).
+            var state = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(game.DataDir, "server-state.json")));
+            var report = System.Text.Json.Nodes.JsonNode.Parse((string)state["reports"][0]["report"]).AsArray();
+            Assert.Contains(report, r => (int)r[0] == 2 && (int)r[4] == 1);
         }
 
         [Fact]

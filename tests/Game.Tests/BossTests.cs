@@ -200,6 +200,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAwakenedFriendBossShowsItsSecondStageHpInTheFight()
+        {
+            using var game = new GameRun();
+            string output = game.Run(FriendBoss + "show UIFriendBoss(Clone)/Main; click BtnAttack; wait 5; click TimeScaleButton", "Camera/Anchor", "UIBattleLose(Clone)/boss/txtBossDamage", "",
+                "GAME_SDK_USER=boss-woken");
+            Assert.Contains("txtBossHp: text \"6000/6000\"", output);
+            var hp = System.Text.RegularExpressions.Regex.Matches(output, "friendBossProgress/txtBossHp: text \"(\\d+)/(\\d+)\"").Last();
+            Assert.Equal("6000", hp.Groups[2].Value);
+            Assert.True(int.Parse(hp.Groups[1].Value) < 6000, output);
+        }
+
+        [Fact]
         public void BuyingBossEnergyBuysThePotionThenUsesIt()
         {
             using var game = new GameRun();
