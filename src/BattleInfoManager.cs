@@ -85,6 +85,9 @@ public class BattleInfoManager
         case EnumDungeonType.ORE:
             Creat<BattleOre>();
             break;
+        case EnumDungeonType.SKY:
+            Creat<BattleSky>();
+            break;
 	    case EnumDungeonType.FIRENDBOSS:
             Creat<BattleFriendBoss>();
             break;

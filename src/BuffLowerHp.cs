@@ -21,9 +21,7 @@ public class BuffLowerHp : Buff
     {
         if (!isValueEnable)
         {
-            // Enable and disable add and remove the raw value, not the stacked one, so stacking
-            // does not change what is applied.
-            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate + reduceCure);
+            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate + GetOverlyingValue(reduceCure));
             isValueEnable = true;
         }
     }
@@ -32,7 +30,7 @@ public class BuffLowerHp : Buff
     {
         if (isValueEnable)
         {
-            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate - reduceCure);
+            applyBattleData.iCureDefRate = (float)(applyBattleData.iCureDefRate - GetOverlyingValue(reduceCure));
             isValueEnable = false;
         }
     }

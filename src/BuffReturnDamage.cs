@@ -109,12 +109,11 @@ public class BuffReturnDamage : Buff
             {
                 case 51://单体 物理
                 case 53://单体 魔法
-                    // Returning here skips InvalidTypeCount and leaves buffReturnDamageLastCount
-                    // unset, even though a use was already spent above.
+                    // An attacker that reflect damage can't affect still spends the use, as in the all-target case.
                     if (!returnDamageBattleData.IsCanBeAffectBuffReturnDamage)
                     {
                         aimData.isTriggerBuffReturnDamage = false;
-                        return;
+                        break;
                     }
 
                     if (buffId == DB.SKILLBUFF_WUDANFAN)
@@ -155,9 +154,7 @@ public class BuffReturnDamage : Buff
 
                     aimData.buffReturnDamageCamp = selfCamp;
 
-                    // This reads slot 0, while the damage was written at the attacker's id. The
-                    // value it gets depends on what that id is.
-                    BattleGlobe.GetInstance().GetVirtualCampHeroBattleData(selfCamp, selfIndex).BeDamage(EnumDamageType.BUFF_RETURN_DAMAGE, aimData.buffReturnDamageHps[0]);
+                    BattleGlobe.GetInstance().GetVirtualCampHeroBattleData(selfCamp, selfIndex).BeDamage(EnumDamageType.BUFF_RETURN_DAMAGE, aimData.buffReturnDamageHps[returnDamageBattleData.id]);
 
                     break;
                 case 52://全体 物理

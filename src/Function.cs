@@ -282,8 +282,9 @@ public class Function
             }
         }
         // A looping root effect is returned and never destroyed here, and its callback never runs;
-        // the caller owns its cleanup. The root must carry a ParticleSystem, or this line throws.
-        if (particle.transform.GetComponent<ParticleSystem>().loop) return particle;
+        // the caller owns its cleanup. A root without a ParticleSystem counts as not looping.
+        ParticleSystem root = particle.transform.GetComponent<ParticleSystem>();
+        if (root != null && root.loop) return particle;
         TaskManager.Timeout(() =>
         {
             UnityEngine.Object.Destroy(particle);

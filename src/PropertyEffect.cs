@@ -44,7 +44,7 @@ public struct PropertyEffect
 			InitInfo();
 			if (int.Parse(info[3]) == 2)
 			{
-				return value / 100;
+				return value / 100f;
 			}
 			return value;
 		}

@@ -214,7 +214,6 @@ public class UILogin : BaseUILogin
 			if (!string.IsNullOrEmpty (mUsernameInput.value))
 			{
 				PlayerPrefs.SetString ("username", mUsernameInput.value);
-				PlayerPrefs.SetString ("password", mPasswordInput.value);
 				ChangeState (1);
 			}
 		} else if (go == mChangeButton.gameObject)

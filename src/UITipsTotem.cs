@@ -48,16 +48,15 @@ public class UITipsTotem : BaseUITipsTotem, IForward, IModal {
         iconBox.SetIcon(ItemType.Totem, mTotem.EntryId, string.Empty, false);
         txtEffect.text = string.Format("{0}", mTotem.FightPower);
 
-        // The loop runs once per team slot, not once per effect. It reads effectList[i], so the
-        // totem needs at least Team.Length effects, and children named txtName0, txtValue0 and
-        // onward must exist in the layout's info.
+        // The loop runs once per team slot, not once per effect; slots past the totem's effects
+        // stay empty. Children named txtName0, txtValue0 and onward must exist in the layout's info.
         for (int i = 0; i < Global.Player.Team.Length; ++i) {
             var nameTransform = totemInfo.Find("txtName" + i);
             var valueTransform = totemInfo.Find("txtValue" + i);
             var nameRichText = nameTransform.GetComponent<UIRichText>();
             var valueRichText = valueTransform.GetComponent<UIRichText>();
 
-            if (mTotem != null) {
+            if (mTotem != null && i < mTotem.effectList.Count) {
                 nameRichText.text = mTotem.effectList[i].name;
                 valueRichText.text = "+" + mTotem.effectList[i].value;
             }

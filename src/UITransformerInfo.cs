@@ -71,6 +71,7 @@ public class UITransformerInfo : BaseTempTranformerInfo
             mTxtLevel.text = "LV.--";
             mExpBar.SetValue(0f, 100f);
             mTxtCore.text = "内核等级：---";
+            mList.clearDatas(false);
 
             mSkill1.SetIcon(UIIconBox.IconType.EMPTY, string.Empty, 0, string.Empty);
             mSkill2.SetIcon(UIIconBox.IconType.EMPTY, string.Empty, 0, string.Empty);

@@ -90,7 +90,7 @@ namespace GameServer
 			if (kind == 3)
 			{
 				string[] row = Tables.Row("Totems", entry);
-				var totem = new JsonObject { ["id"] = NextEntityId(), ["totemId"] = entry, ["level"] = 1, ["status"] = 0, ["sailPrice"] = CsvTables.Int(row, 4), ["effects"] = new JsonArray() };
+				var totem = new JsonObject { ["id"] = NextEntityId(), ["totemId"] = entry, ["level"] = 1, ["status"] = 0, ["sailPrice"] = CsvTables.Int(row, 4), ["effects"] = TotemEffects(entry, 1) };
 				J.ArrOf(J.ObjOf(data, "bag"), "totems").Add(totem);
 				J.ArrOf(reply.ChangesOf(), "totems").Add(totem.DeepClone());
 			}
